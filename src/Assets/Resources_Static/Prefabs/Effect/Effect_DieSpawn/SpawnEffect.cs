@@ -1,0 +1,10 @@
+using UnityEngine;
+using PathologicalGames;
+
+public class SpawnEffect : MonoBehaviour
+{
+    void OnDespawned(SpawnPool pool)
+    {
+        PoolManager.Pools["Effect"].Spawn("aegisdie", transform.position, Quaternion.identity);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MainUnlockIcon : MonoBehaviour
+{
+    public Image m_image_icon;
+}

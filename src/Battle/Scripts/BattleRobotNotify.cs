@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BattleRobotNotify
+{
+    public char status;
+    public int score;
+    public float life;
+    public int wave;
+}

@@ -1,0 +1,73 @@
+using Sproto;
+namespace SprotoType {
+#region Protocol UpgradeTechFinish
+	// UpgradeTechFinish
+    public class UpgradeTechFinish {
+        public UpgradeTechFinish(){}
+
+
+		// UpgradeTechFinish.request
+		public class request : Sproto.SprotoTypeBase {
+			private static int max_field_count = 2;
+			public request() : base( max_field_count ) {}
+			public request( byte[] buffer ) : base( max_field_count, buffer ) {
+				this.decode ();
+			}
+			
+			protected override void decode () {
+				int tag = -1;
+				while ( -1 != (tag = this.deserialize.read_tag ()) ) {
+					switch (tag) {
+					case 1:
+						this.tech_type = this.deserialize.read_integer ();
+						break;
+					default:
+						this.deserialize.read_unknow_data ();
+						break;
+					}
+				}
+			}
+
+			public override string ToString () {
+				string str = "{";
+			
+				if (has_field.has_field(0)) {
+					str += "tech_type:" + this.tech_type + ";";
+				}
+			
+				str += "}";
+				return str;
+			}
+
+			public override int encode (Sproto.SprotoStream stream) {
+				this.serialize.open (stream);
+				if (has_field.has_field(0)) {
+					this.serialize.write_integer (this.tech_type, 1);
+				}
+				
+				return this.serialize.close ();
+			}
+
+			private long _tech_type;
+			public long tech_type {
+				get {
+					return this._tech_type;
+				}
+				set {
+					has_field.set_field(0, true);
+					this._tech_type = value;
+					}
+			}
+
+			public bool HasTech_type {
+				get {
+					return has_field.has_field(0);
+				}
+			}
+
+		}
+	}
+#endregion
+
+
+}

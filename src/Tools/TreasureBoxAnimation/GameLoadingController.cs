@@ -1,0 +1,11 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Loading界面
+/// </summary>
+public class GameLoadingController : UIController
+{
+    
+}

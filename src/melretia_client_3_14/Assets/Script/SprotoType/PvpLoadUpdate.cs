@@ -1,0 +1,60 @@
+using Sproto;
+
+namespace SprotoType
+{
+	public class PvpLoadUpdate
+	{
+		public class request : SprotoTypeBase
+		{
+			static int max_field_count = 2;
+			public request() : base(max_field_count) {}
+			public request(byte[] buffer) : base(max_field_count, buffer) { decode (); }
+			private long _progress;
+			public long progress {
+				set {
+					has_field.set_field(0, true);
+					_progress = value;
+				}
+				get {
+					return _progress;
+				}
+			}
+			public bool HasProgress {
+				get { return has_field.has_field (0); }
+			}
+			protected override void decode()
+			{
+				int tag = -1;
+				while(-1 != (tag = deserialize.read_tag()))
+				{
+					switch (tag) {
+					case 1 :
+						this.progress = deserialize.read_integer ();
+						break;
+					default :
+						deserialize.read_unknow_data ();
+						break;
+					}
+				}
+			}
+			public override int encode (SprotoStream stream)
+			{
+				this.serialize.open (stream);
+				if (this.has_field.has_field (0))
+				{
+					this.serialize.write_integer (this.progress, 1);
+				}
+				return this.serialize.close ();
+			}
+			public override string ToString ()
+			{
+				string str = "{";
+				if (this.has_field.has_field (0)) {
+					str += "progress" + ":" + progress.ToString () + ";";
+				}
+				str += "}";
+				return str;
+			}
+		}
+	}
+}

@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using Sproto;
+
+namespace SprotoType
+{
+	public class PvpReplay
+	{
+		public class request : SprotoTypeBase
+		{
+			static int max_field_count = 2;
+			public request() : base(max_field_count) {}
+			public request(byte[] buffer) : base(max_field_count, buffer) { decode (); }
+			private long _uid;
+			public long uid {
+				set {
+					has_field.set_field(0, true);
+					_uid = value;
+				}
+				get {
+					return _uid;
+				}
+			}
+			public bool HasUid {
+				get { return has_field.has_field (0); }
+			}
+			protected override void decode()
+			{
+				int tag = -1;
+				while(-1 != (tag = deserialize.read_tag()))
+				{
+					switch (tag) {
+					case 1 :
+						this.uid = deserialize.read_integer ();
+						break;
+					default :
+						deserialize.read_unknow_data ();
+						break;
+					}
+				}
+			}
+			public override int encode (SprotoStream stream)
+			{
+				this.serialize.open (stream);
+				if (this.has_field.has_field (0))
+				{
+					this.serialize.write_integer (this.uid, 1);
+				}
+				return this.serialize.close ();
+			}
+			public override string ToString ()
+			{
+				string str = "{";
+				if (this.has_field.has_field (0)) {
+					str += "uid" + ":" + uid.ToString () + ";";
+				}
+				str += "}";
+				return str;
+			}
+		}
+		public class response : SprotoTypeBase
+		{
+			static int max_field_count = 2;
+			public response() : base(max_field_count) {}
+			public response(byte[] buffer) : base(max_field_count, buffer) { decode (); }
+			private List<pvp.BattleField> _replayinfo;
+			public List<pvp.BattleField> replayinfo {
+				set {
+					has_field.set_field(0, true);
+					_replayinfo = value;
+				}
+				get {
+					return _replayinfo;
+				}
+			}
+			public bool HasReplayinfo {
+				get { return has_field.has_field (0); }
+			}
+			protected override void decode()
+			{
+				int tag = -1;
+				while(-1 != (tag = deserialize.read_tag()))
+				{
+					switch (tag) {
+					case 1 :
+						this.replayinfo = deserialize.read_obj_list<pvp.BattleField> ();
+						break;
+					default :
+						deserialize.read_unknow_data ();
+						break;
+					}
+				}
+			}
+			public override int encode (SprotoStream stream)
+			{
+				this.serialize.open (stream);
+				if (this.has_field.has_field (0))
+				{
+					this.serialize.write_obj (this.replayinfo, 1);
+				}
+				return this.serialize.close ();
+			}
+			public override string ToString ()
+			{
+				string str = "{";
+				if (this.has_field.has_field (0)) {
+					foreach (pvp.BattleField val in replayinfo)
+					{
+						str += val.ToString () + ";";
+					}
+				}
+				str += "}";
+				return str;
+			}
+		}
+	}
+}
