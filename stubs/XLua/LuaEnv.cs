@@ -1,5 +1,6 @@
 // Stand-in for xLua's LuaEnv: a Lua state that really runs Lua, handed on to MoonSharp.
 using System;
+using System.Reflection;
 using MoonSharp.Interpreter;
 
 namespace XLua
@@ -11,6 +12,18 @@ namespace XLua
 
 		static LuaEnv()
 		{
+			// MoonSharp takes any UnityEngine.* type (the engine stand-in's) for the real Unity and then looks for
+			// Unity's script assets; here it runs on plain .NET, so its platform is detected first and Unity cleared
+			Type detector = typeof(Script).Assembly.GetType("MoonSharp.Interpreter.Platforms.PlatformAutoDetector");
+			MethodInfo detect = detector == null ? null : detector.GetMethod("AutoDetectPlatformFlags", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			PropertyInfo unity = detector == null ? null : detector.GetProperty("IsRunningOnUnity", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			PropertyInfo unityNative = detector == null ? null : detector.GetProperty("IsUnityNative", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			if (detect != null && unity != null && unityNative != null && unity.GetSetMethod(true) != null && unityNative.GetSetMethod(true) != null)
+			{
+				detect.Invoke(null, null);
+				unity.GetSetMethod(true).Invoke(null, new object[] { false });
+				unityNative.GetSetMethod(true).Invoke(null, new object[] { false });
+			}
 			// xLua reaches any C# type by reflection; MoonSharp does the same once types register themselves
 			UserData.RegistrationPolicy = MoonSharp.Interpreter.Interop.InteropRegistrationPolicy.Automatic;
 		}
@@ -18,6 +31,8 @@ namespace XLua
 		public LuaEnv()
 		{
 			script = new Script(CoreModules.Preset_Complete);
+			// xLua's print goes to the Unity console, which prints to standard output here
+			script.Options.DebugPrint = s => Console.WriteLine(s);
 			global = new LuaTable(this, script.Globals);
 			script.Globals["CS"] = CSharpNamespace.Create(script, string.Empty);
 		}
