@@ -102,7 +102,7 @@ namespace Game.Tests
 				CardSetModel back = StartSaveManager().GetEndlessCardSet(901);
 				Assert.NotNull(back);
 				Assert.Equal(3, back.m_hero);
-				Assert.Equal(new List<int> { 11, 12 }, back.m_towers.ToList());
+				Assert.Equal("11,12", string.Join(",", back.m_towers));
 
 				Setting.repVersion = "8";
 				Assert.Null(StartSaveManager().GetEndlessCardSet(901));
