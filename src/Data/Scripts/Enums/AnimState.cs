@@ -1,0 +1,13 @@
+namespace table
+{
+	// Unit animation state; ToString() is the clip name.
+	public enum AnimState
+	{
+		stand,
+		startup,
+		none,
+		run,
+		death,
+		attack,
+	}
+}

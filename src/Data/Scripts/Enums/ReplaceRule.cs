@@ -1,0 +1,10 @@
+namespace table
+{
+	// Buff stacking rule.
+	public enum ReplaceRule
+	{
+		Overlay,
+		Replace,
+		ResetTime,
+	}
+}

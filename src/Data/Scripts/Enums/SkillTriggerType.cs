@@ -1,0 +1,9 @@
+namespace table
+{
+	// How an active skill triggers.
+	public enum SkillTriggerType
+	{
+		CD,
+		CDRandom,
+	}
+}

@@ -1,0 +1,10 @@
+namespace table
+{
+	// Targeting anchor (TargetArgs.Target/Center).
+	public enum TargetType
+	{
+		Target,
+		None,
+		Caster,
+	}
+}

@@ -1,0 +1,9 @@
+namespace table
+{
+	// What a tech upgrade does.
+	public enum TechActionType
+	{
+		UpgradeTowerLevel,
+		UpgradeTowerSkillLevel,
+	}
+}
