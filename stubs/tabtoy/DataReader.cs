@@ -7,8 +7,6 @@ using System.Text;
 
 namespace tabtoy
 {
-	public delegate void DeserializeHandler<T>(T ins, DataReader reader);
-
 	// The text form: one field a line, "<tag> <FieldName> <value>", the tag in decimal or 0x-hex.
 	// A struct value is "{" and its fields follow on the next lines up to a line "}".
 	// A list field repeats its line once per element. Strings are written in double quotes
@@ -22,6 +20,7 @@ namespace tabtoy
 		private int m_line;
 		private int m_depth;
 		private string m_value;
+		private string m_name;
 		private int m_valueLine;
 
 		public DataReader(Stream stream)
@@ -50,7 +49,7 @@ namespace tabtoy
 		{
 			if (m_value != null)
 			{
-				throw Error(m_valueLine, "the value of the previous field was not read");
+				throw Error(m_valueLine, "field " + m_name + " was not read: its tag is not one of the struct being read");
 			}
 			string line = NextLine();
 			if (line == null)
@@ -96,6 +95,7 @@ namespace tabtoy
 			{
 				throw Error(m_line + 1, "bad tag '" + tagText + "'");
 			}
+			m_name = rest.Substring(0, nameEnd);
 			m_value = rest.Substring(nameEnd).Trim();
 			m_valueLine = m_line + 1;
 			m_line++;
@@ -109,17 +109,6 @@ namespace tabtoy
 			if (!int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
 			{
 				throw Error(m_valueLine, "'" + v + "' is not an int32");
-			}
-			return result;
-		}
-
-		public long ReadInt64()
-		{
-			string v = TakeValue();
-			long result;
-			if (!long.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
-			{
-				throw Error(m_valueLine, "'" + v + "' is not an int64");
 			}
 			return result;
 		}
