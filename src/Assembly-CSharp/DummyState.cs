@@ -1,0 +1,5 @@
+// State machine of the dummies that skills spawn (Map.cs).
+public enum DummyState
+{
+    DummySkill = 1,
+}

@@ -1,0 +1,5 @@
+// Source of a map limit (MapLimit); read as an int from map files.
+public enum EnumLimitType
+{
+    ConfigTableLimit,
+}

@@ -1,0 +1,7 @@
+// Daily sign-in icon state.
+public enum EnumSignType
+{
+    Get,
+    Reach,
+    Approach,
+}

@@ -1,0 +1,4 @@
+// Country of a player flag; only ToString() of a cast number is used (Common.GetFlagSprite).
+public enum CountryCode
+{
+}

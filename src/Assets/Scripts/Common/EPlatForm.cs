@@ -1,0 +1,5 @@
+// Platform name (Common).
+public enum EPlatForm
+{
+    android,
+}

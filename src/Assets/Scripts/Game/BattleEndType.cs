@@ -1,0 +1,5 @@
+// Why a battle ended (StatSystem).
+public enum BattleEndType
+{
+    Normal,
+}

@@ -1,0 +1,6 @@
+// PvP chest slot status (player.Treasurebox.status).
+public enum TreasureboxStatus
+{
+    Lock,
+    Wait,
+}

@@ -1,0 +1,26 @@
+// Task condition kind, compared with TaskDefine.Type (TaskSystem).
+public enum TaskType
+{
+    CountInvade,
+    CountInvadeBoss,
+    CountInvadeExplore,
+    PassBigLevel,
+    GetPveStar,
+    GetPveCup,
+    GetPveBranch,
+    LevelUpTower,
+    LevelUpWeapon,
+    CountTower,
+    CountWeapon,
+    LevelUpHero,
+    CountHero,
+    Arena,
+    LevelUpItem,
+    CountItem,
+    WinPvp,
+    WinInvadeNormal,
+    WinInvadeBoss,
+    JoinFB,
+    BindFB,
+    BindGP,
+}

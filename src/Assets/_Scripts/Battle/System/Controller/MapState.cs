@@ -1,0 +1,6 @@
+// Battle map state flags (cast to int).
+public enum MapState
+{
+    FrozenTime,
+    Warning,
+}

@@ -1,0 +1,7 @@
+// Pokedex page kind (PokedexDefine.Type).
+public enum EnumPokedex
+{
+    Enemy,
+    Terrain,
+    Tower,
+}

@@ -1,0 +1,5 @@
+// Hook ids of GuideManager.InvokeAction/SetAction.
+public enum GuideAction
+{
+    OnBattleEnd,
+}

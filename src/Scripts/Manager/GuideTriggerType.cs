@@ -1,0 +1,8 @@
+// How a tutorial starts (GuideModel.trigger).
+public enum GuideTriggerType
+{
+    Auto,
+    Depend,
+    Button,
+    PlayerLevel,
+}

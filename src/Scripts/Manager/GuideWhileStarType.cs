@@ -1,0 +1,7 @@
+// Loop conditions of a tutorial StartWhile step.
+public enum GuideWhileStarType
+{
+    TowerAttackNum,
+    ForbidBuild,
+    PassPveByStar,
+}

@@ -1,0 +1,8 @@
+// Tutorial loop state (GuideManager).
+public enum WhileStatus
+{
+    None,
+    RecordStep,
+    Listener,
+    Whiling,
+}

@@ -1,0 +1,8 @@
+// Login flow state (AccountSystem).
+public enum LoginStatus
+{
+    Login,
+    Create,
+    LoadPlayer,
+    Finish,
+}

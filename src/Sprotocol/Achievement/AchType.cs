@@ -1,0 +1,6 @@
+// Achievement id (player.Ach.ach_id from the server).
+public enum AchType
+{
+    PassPve,
+    CollectCrystal,
+}

@@ -1,0 +1,7 @@
+// Invite-friend reward category (rewardType sent by the server).
+public enum EnumRewardType
+{
+    PlayerNumber,
+    PlayerLevel,
+    HeroNumber,
+}

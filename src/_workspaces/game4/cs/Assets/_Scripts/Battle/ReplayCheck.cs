@@ -1,0 +1,11 @@
+// Result of a replay check (code of the server's check notify).
+public enum ReplayCheck
+{
+    Pass,
+    UnPass,
+    RunError,
+    VersionError,
+    IncompleteLog,
+    Timeout,
+    NoPass,
+}
