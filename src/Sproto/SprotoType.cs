@@ -807,6 +807,7 @@ namespace SprotoType
 	//CancelPvpMatch
 	public class CancelPvpMatch
 	{
+		public const int tag = (int)MessageId.CancelPvpMatch;
 
 		public class request : Sproto.SprotoTypeBase
 		{

@@ -6,6 +6,7 @@ namespace SprotoType
 
     public class PvpBattleResult
     {
+        public const int tag = (int)MessageId.PvpBattleResult;
         public class request : SprotoTypeBase
         {
             private static int max_field_count = 3;

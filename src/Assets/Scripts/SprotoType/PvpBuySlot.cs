@@ -6,6 +6,7 @@ namespace SprotoType
 
     public class PvpBuySlot
     {
+        public const int tag = (int)MessageId.PvpBuySlot;
         public class request : SprotoTypeBase
         {
             private static int max_field_count = 3;

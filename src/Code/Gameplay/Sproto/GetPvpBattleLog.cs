@@ -3,6 +3,7 @@ using Sproto;
 namespace SprotoType
 {
 	public class GetPvpBattleLog{	
+		public const int tag = (int)MessageId.GetPvpBattleLog;
 		public GetPvpBattleLog(){
 		}
 

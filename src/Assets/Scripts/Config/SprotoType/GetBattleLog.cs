@@ -1,6 +1,7 @@
 using Sproto;
 namespace SprotoType{
 public class GetBattleLog {
+	public const int tag = (int)MessageId.GetBattleLog;
 	public GetBattleLog(){
 
 	}

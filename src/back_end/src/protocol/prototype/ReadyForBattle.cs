@@ -5,6 +5,7 @@ namespace SprotoType
 {
 	public class ReadyForBattle
 	{
+		public const int tag = (int)MessageId.ReadyForBattle;
 		public class request : SprotoTypeBase {
 			static int max_field_count = 6;
 			public request () : base(max_field_count) {}

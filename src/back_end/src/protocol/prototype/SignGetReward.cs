@@ -5,6 +5,7 @@ namespace SprotoType
 {
 	public class SignGetReward
 	{
+		public const int tag = (int)MessageId.SignGetReward;
 		public class request : SprotoTypeBase {
 			static int max_field_count = 2;
 			public request () : base(max_field_count) {}

@@ -4,6 +4,7 @@ namespace SprotoType
 {
 	public class SignGetTimestamp
 	{
+		public const int tag = (int)MessageId.SignGetTimestamp;
 		public class request : SprotoTypeBase {
 			static int max_field_count = 2;
 			public request () : base(max_field_count) {}

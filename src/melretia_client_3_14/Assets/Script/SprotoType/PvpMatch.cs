@@ -4,6 +4,7 @@ namespace SprotoType
 {
 	public class PvpMatch
 	{
+		public const int tag = (int)MessageId.PvpMatch;
 		public class request : SprotoTypeBase
 		{
 			static int max_field_count = 3;

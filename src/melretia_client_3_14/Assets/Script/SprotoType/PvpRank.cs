@@ -5,6 +5,7 @@ namespace SprotoType
 {
 	public class PvpRank
 	{
+		public const int tag = (int)MessageId.PvpRank;
 		public class request : SprotoTypeBase
 		{
 			static int max_field_count = 2;

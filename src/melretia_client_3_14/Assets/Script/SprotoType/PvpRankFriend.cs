@@ -5,6 +5,7 @@ namespace SprotoType
 {
 	public class PvpRankFriend
 	{
+		public const int tag = (int)MessageId.PvpRankFriend;
 		public class request : SprotoTypeBase
 		{
 			static int max_field_count = 3;

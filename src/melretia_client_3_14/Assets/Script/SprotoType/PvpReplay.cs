@@ -5,6 +5,7 @@ namespace SprotoType
 {
 	public class PvpReplay
 	{
+		public const int tag = (int)MessageId.PvpReplay;
 		public class request : SprotoTypeBase
 		{
 			static int max_field_count = 2;

@@ -5,6 +5,7 @@ namespace SprotoType
 {
 	public class PvpResetTreasurebox
 	{
+		public const int tag = (int)MessageId.PvpResetTreasurebox;
 		public class request : SprotoTypeBase
 		{
 			static int max_field_count = 2;

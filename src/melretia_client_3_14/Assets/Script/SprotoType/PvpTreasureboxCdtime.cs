@@ -4,6 +4,7 @@ namespace SprotoType
 {
 	public class PvpTreasureboxCdtime
 	{
+		public const int tag = (int)MessageId.PvpTreasureboxCdtime;
 		public class request : SprotoTypeBase
 		{
 			static int max_field_count = 2;

@@ -33,13 +33,13 @@ public class MainRecPanel : MonoBehaviour
             {
                 GetPvpBattleLog.request send = new GetPvpBattleLog.request();
                 send.log_id = har_id;
-                NetManager.Instance.SendToServer<GetPvpBattleLog.request>(send, 212);
+                NetManager.Instance.SendToServer(send, 212);
             }
             else
             {
                 GetBattleLog.request send = new GetBattleLog.request();
                 send.log_id = har_id;
-                NetManager.Instance.SendToServer<GetBattleLog.request>(send, 119);
+                NetManager.Instance.SendToServer(send, 119);
             }
         }
     }

@@ -292,13 +292,13 @@ public class PlayerSystem : MonoBehaviour
     {
         GetPokedex.request req = new GetPokedex.request();
         req.uid = AccountSystem.Instance.m_user_id;
-        NetManager.Instance.SendToServer<GetPokedex.request>(req, 122);
+        NetManager.Instance.SendToServer(req, 122);
     }
     public void CSUnlockPokedex(int pokedexid)
     {
         UnlockPokedex.request req = new UnlockPokedex.request();
         req.pokedexId = pokedexid;
-        NetManager.Instance.SendToServer<UnlockPokedex.request>(req, 123);
+        NetManager.Instance.SendToServer(req, 123);
     }
     public Dictionary<int, int> PokedexDic = new Dictionary<int, int>();
     public void SCGetPokedex(SprotoTypeBase body)

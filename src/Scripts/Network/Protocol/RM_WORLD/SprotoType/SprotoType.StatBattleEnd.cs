@@ -5,6 +5,7 @@ namespace SprotoType {
 #region Protocol StatBattleEnd
 	// StatBattleEnd
     public class StatBattleEnd {
+        public const int tag = (int)MessageId.StatBattleEnd;
         public StatBattleEnd(){}
 
 
