@@ -1,11 +1,11 @@
 // Attribute shown in battle info panels.
 public enum BattleAttribute
 {
-    None,
-    Attack,
     AttackPhysics,
     AttackMagic,
     AttackReal,
+    None,
+    Attack,
     AttackSpeed,
     MoveSpeed,
 }

@@ -1,7 +1,7 @@
 // What a rewarded-ad button speeds up.
 public enum EnumAdsCdDownType
 {
-    none,
     tech,
     prop,
+    none,
 }

@@ -1,7 +1,7 @@
 // Sort order of the tech and prop lists.
 public enum SortType
 {
-    Default,
     TowerLevel,
     TowerType,
+    Default,
 }
