@@ -564,7 +564,7 @@ public class Map
             UIManager.Instance.StartCoroutine(ShowItems(itemModels));
 
             gameobj.SetActive(false);
-            AudioManager.Instance.PlaySound(ResManager.Config.ConfigInfos.AudioLinkerDic[10820].AudioName);
+            AudioManager.Instance.PlaySound("10820"); // audio linker 10820: this version has no audio-linker table, the clip is named by its id
             AddItem(itemModels);
         };
         treasureList.Add(pos);

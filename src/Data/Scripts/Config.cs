@@ -3709,13 +3709,13 @@ namespace table
 					return useinfo;
 				}
 				
-				public string GetActiveSkillDesc(int skillID, int level)
+				public string GetActiveSkillDesc(int skillID, int level = 1)
 				{
 					ActiveSkillDefine skill = GetActiveSkillByid(skillID);
 					return GetRefDesc(skill, skill.Desc, skill.DescP1, skill.DescP2, skill.DescP3, skill.DescP4, level);
 				}
 				
-				public string GetPassiveSkillDesc(int skillID, int level)
+				public string GetPassiveSkillDesc(int skillID, int level = 1)
 				{
 					PassiveSkillDefine skill = GetPassiveSkillByid(skillID);
 					return GetRefDesc(skill, skill.Desc, skill.DescP1, skill.DescP2, skill.DescP3, null, level);

@@ -336,7 +336,7 @@ public class GMSystem : MonoBehaviour
 
     public void Pve(int pve_id)
     {
-        BattleSystem.Instance.StartBattlePve((int)ResManager.Config._check_point_levels[pve_id][1]);
+        BattleSystem.Instance.StartBattlePve(ResManager.Config.GetBaseCheckPointDefine(pve_id));
     }
 
     public void Test(int heroID, string mapName)

@@ -106,7 +106,7 @@ public class AchievementSystem : MonoBehaviour
         AchReceive.request request = new AchReceive.request();
         request.ach_id = ach.ach_id;
         request.get_level = ach.get_level;
-        NetManager.Instance.SendToServer(request, 120);
+        NetManager.Instance.SendToServer(request, (int)MessageId.AchReceive);
     }
 
 }

@@ -211,7 +211,7 @@ public class PvpSystem : MonoBehaviour
         if (BattleSystem.Instance.m_stage == BattleSystem.BattleStage.Battling)
         {
             Debug.LogError("Battling.........");
-            yield return null;
+            yield break;
         }
 
         SprotoType.PvpBattleFieldNotify.request response = (SprotoType.PvpBattleFieldNotify.request)body;
@@ -231,7 +231,7 @@ public class PvpSystem : MonoBehaviour
             
             UIManager.CloseAllButMain();
             UIManager.Open(UIPanel.PvpPrepare);
-            yield return null;
+            yield break;
         }
 
         BattleSystem.Instance.m_battle_type = BattleType.Pvp;

@@ -19,7 +19,7 @@ public class SignSystem : MonoBehaviour
     public void Update()
     {
         if (SignSystem.Instance.SignSymbol)
-            NextUpdateTime -= BattleDefine.FrameLen;
+            NextUpdateTime -= (Fix64)Time.deltaTime;
     }
 
     public void CS_SignGet()

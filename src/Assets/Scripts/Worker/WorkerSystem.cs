@@ -20,7 +20,7 @@ public class WorkerSysten : MonoBehaviour
     {
         if (LoadingController.m_current_stage == LoadingStage.Finished)
         {
-            if (BattleSystem.Instance.m_stage == BattleStage.PreparePhase)
+            if (BattleSystem.Instance.m_stage == BattleSystem.BattleStage.UnBattle)
             {
                 UpdateWorker();
 

@@ -18,5 +18,7 @@ namespace table
 		all_hero = 12,
 		Boss = 13,
 		type_fly = 14,
+		Invincible = 30,
+		Critical = 31,
 	}
 }

@@ -25,6 +25,7 @@ namespace table
 			PieceProp = 4,
 			Chest = 5,
 			ChestRandom = 6,
+			ExpIteam = 11,
 		}
 
 		// Contents of a fixed chest: param_int_list holds item id and count pairs.

@@ -37,7 +37,7 @@ public class DataAnalytics : MonoBehaviour
 #if UNITY_EDITOR
             return "UNITY";
 #endif
-            return Setting.ChannelType == Setting.CHANNEL.DUODUO ? "自营" : Setting.ChannelType.ToString();
+            return Setting.ChannelType == ChannelType.DUODUO ? "自营" : Setting.ChannelType.ToString();
         }
     }
 

@@ -43,7 +43,7 @@ public class XFile
     public static string StreamingAssetsPath {
         get {
             string path = string.Empty;
-            path = "jar:file://" + Application.dataPath + "!/assets/";
+            path = Application.streamingAssetsPath + "/";
             return path;
         }
     }

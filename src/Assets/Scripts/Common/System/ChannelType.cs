@@ -2,4 +2,5 @@
 public enum ChannelType
 {
     android,
+    DUODUO,
 }

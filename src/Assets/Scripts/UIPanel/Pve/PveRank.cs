@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SprotoType.pvp;
+using static SprotoType.pvp;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SprotoType.pvp;
+using static SprotoType.pvp;
 using UnityEngine;
 using UnityEngine.UI;
 

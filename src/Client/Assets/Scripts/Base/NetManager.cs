@@ -125,7 +125,7 @@ public class NetManager : MonoBehaviour
     {
         while (true)
         {
-            if (!mNetClient.IsConnected())
+            if (!Setting.OffLine && !mNetClient.IsConnected())
             {
                 UIManager.Open(UIPanel.BadNet);
             }

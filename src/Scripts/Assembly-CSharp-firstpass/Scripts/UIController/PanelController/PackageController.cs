@@ -136,7 +136,7 @@ public class PackageController :UIController
         chestHelper.OpenChest(true);
 
         package.buyed = true;
-        PlayerSystem.Instance.on_package_change();
+        PlayerSystem.Instance.on_package_change.Invoke();
         InitOneGift(package);
     }
 
@@ -160,7 +160,7 @@ public class PackageController :UIController
         }
         else
         {
-            TimeLeftText.text = Zalsatra.Common.TimeShow(leftTime);
+            TimeLeftText.text = Common.TimeShow(leftTime);
             UIManager.GrayBack(BuyButton.GetComponent<Image>());
         }
         

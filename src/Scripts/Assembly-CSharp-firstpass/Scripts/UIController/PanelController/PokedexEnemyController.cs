@@ -71,9 +71,9 @@ public class PokedexEnemyController : UIController
         Text_Name.text = UILocalize.Get(data.Name);
         Text_Info.text = UILocalize.Get(data.Desc);
         Text_Hp.text = UILocalize.Get(data.HPLevel.ToString());
-        Text_Speed.text = UILocalize.Get(Zalsatra.Common.GetMoveSpeedTextKey(data.MoveSpeed));
-        Text_Level.text = UILocalize.Get(Zalsatra.Common.GetMonsterTypeKey(data.MonsterType));
-        Text_MoveType.text = Zalsatra.UILocalize.Get(Zalsatra.Common.GetMonsterAirKey(data.Tag.Contains((int)table.Tag.type_fly) ? 1 : 0));
+        Text_Speed.text = UILocalize.Get(Common.GetMoveSpeedTextKey(data.MoveSpeed));
+        Text_Level.text = UILocalize.Get(Common.GetMonsterTypeKey(data.MonsterType));
+        Text_MoveType.text = Zalsatra.UILocalize.Get(Common.GetMonsterAirKey(data.Tag.Contains((int)table.Tag.type_fly) ? 1 : 0));
         Text_Damage.text = data.Damage.ToString();
 
         Obj_Magic.SetActive(false);

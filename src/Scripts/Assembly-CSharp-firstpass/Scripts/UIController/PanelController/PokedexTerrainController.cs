@@ -84,7 +84,7 @@ public class PokedexTerrainController : UIController
                     GameObject InsObj = obj;
 
                     //为所有子物体上的粒子播放
-                    foreach (Transform child in Zalsatra.XUtility.FindAllChildren(InsObj.transform))
+                    foreach (Transform child in XUtility.FindAllChildren(InsObj.transform))
                     {
                         if (child.GetComponent<ParticleSystem>()!=null)
                         {
