@@ -1,4 +1,5 @@
 using UnityEngine;
+using table;
 using UnityEngine.UI;
 /// <summary>
 /// 擂台里面的道具列表

@@ -381,7 +381,7 @@ public static class XUtility
 	/// <returns>The layer recursively.</returns>
 	/// <param name="root">Root.</param>
 	/// <param name="layer">Layer.</param>
-	public static void SetLayerRecursively(GameObject root, string layerName)
+	public static void SetLayerRecursively(this GameObject root, string layerName)
 	{
 		TraverseGameObject(root, delegate(GameObjectTraverseParam param) {
 			param.CurrentGameObject.layer = LayerMask.NameToLayer(layerName);
@@ -474,7 +474,7 @@ public static class XUtility
 	/// </summary>
 	/// <returns>The game object in child.</returns>
 	/// <param name="root">Root.</param>
-	public static GameObject FindGameObjectInChildrenRecursively(GameObject root, string name)
+	public static GameObject FindGameObjectInChildrenRecursively(this GameObject root, string name)
 	{
 		if(root == null)
 			return null;
@@ -565,7 +565,7 @@ public static class XUtility
 	/// </summary>
 	/// <returns>The list of children. Include self.</returns>
 	/// <param name="root">Root.</param>
-	public static List<Transform> FindAllChildren(Transform root)
+	public static List<Transform> FindAllChildren(this Transform root)
 	{
 		List<Transform> ans = new List<Transform>();
 		if(root == null)
@@ -769,6 +769,12 @@ public static class XUtility
 			t = go.AddComponent<T>();
 
 		return t;
+	}
+
+	// the RectTransform of a UI object (FlyObj)
+	public static RectTransform rectTransform(this Transform tr)
+	{
+		return tr as RectTransform;
 	}
 
 	/// <summary>

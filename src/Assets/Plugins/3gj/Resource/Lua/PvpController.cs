@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 
 using table;
+using Zalsatra;
 using SprotoType;
 
 public class PvpController : UIController
