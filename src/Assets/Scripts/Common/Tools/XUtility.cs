@@ -812,7 +812,7 @@ public static class XUtility
 		return go;
 	}
 
-	public static System.Collections.IEnumerator Play(Animation animation, string clipName, bool useTimeScale, Action onComplete)
+	public static System.Collections.IEnumerator Play(this Animation animation, string clipName, bool useTimeScale, Action onComplete = null)
 	{
 		if(!useTimeScale)
 		{
