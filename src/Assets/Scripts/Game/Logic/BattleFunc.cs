@@ -33,7 +33,7 @@ public static class BattleFunc
         }
     }
 
-    public static BattleGrid GoTo(this BattleGrid from, Dir dir)
+    public static BattleGrid GoTo(BattleGrid from, Dir dir)
     {
         BattleGrid ret = new BattleGrid(from.x, from.y);
         switch (dir)
