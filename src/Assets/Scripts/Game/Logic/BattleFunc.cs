@@ -1,4 +1,3 @@
-using battle;
 using cn.sharesdk.unity3d;
 using DG.Tweening;
 using DG.Tweening.Core;
