@@ -1,3 +1,4 @@
+using battle;
 using cn.sharesdk.unity3d;
 using DG.Tweening;
 using DG.Tweening.Core;
