@@ -1,0 +1,158 @@
+// The mends of issue 12 that change what the game does, through the game's own code: a grid step in each
+// direction, the item-type codes under their three names sorting a chest reward, the two achievement messages
+// under their own ids, the PvP start that stops while a battle runs, the sign-in countdown on elapsed time, and the
+// data_version file read through XFile.StreamingAssetsPath.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class MendTests : IDisposable
+    {
+        public MendTests()
+        {
+            EngineLoop.Reset();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+        }
+
+        static string RepoStreamingAssets()
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "StreamingAssets", ResManager.ConfigFileName)))
+            {
+                dir = dir.Parent;
+            }
+            Assert.True(dir != null, "StreamingAssets not found above " + AppContext.BaseDirectory);
+            return Path.Combine(dir.FullName, "StreamingAssets");
+        }
+
+        static void LoadShippedTables()
+        {
+            Application.streamingAssetsPath = RepoStreamingAssets();
+            new GameObject("GameApp").AddComponent<ResManager>().LoadConfig(() => { });
+            Assert.NotNull(ResManager.Config);
+        }
+
+        [Fact]
+        public void BattleGrid_GoTo_steps_one_cell_each_way_and_GetDir_names_that_step()
+        {
+            BattleGrid start = new BattleGrid(3, 4);
+            Assert.Equal(new BattleGrid(3, 5), start.GoTo(Dir.Up));
+            Assert.Equal(new BattleGrid(3, 3), start.GoTo(Dir.Down));
+            Assert.Equal(new BattleGrid(2, 4), start.GoTo(Dir.Left));
+            Assert.Equal(new BattleGrid(4, 4), start.GoTo(Dir.Right));
+            Assert.Equal(start, start.GoTo(Dir.Invalid));
+            foreach (Dir dir in new Dir[] { Dir.Up, Dir.Down, Dir.Left, Dir.Right })
+            {
+                Assert.Equal(dir, BattleFunc.GetDir(start, start.GoTo(dir)));
+                Assert.Equal(start, start.GoTo(dir).GoTo(BattleFunc.InverseDir(dir)));
+            }
+        }
+
+        // ItemType.ChestFixed/ChestRandomServer are table.ItemDefine.type's Chest (5) and ChestRandom (6): a hero
+        // piece (type 3, once taken for a chest) and an exp book stay out of the chests.
+        [Fact]
+        public void ChestHelper_sorts_a_reward_by_the_item_table_codes()
+        {
+            LoadShippedTables();
+            ChestHelper helper = new GameObject("chest").AddComponent<ChestHelper>();
+
+            helper.SetItems(new List<ItemModel> { new ItemModel(6001, 1), new ItemModel(6101, 1), new ItemModel(1001, 5), new ItemModel(3001, 1) });
+
+            Assert.True(helper.HasChest);
+            List<ItemModel> content = helper.GetFirstChestContent();
+            Assert.Equal(new int[] { 1, 2 }, content.ConvertAll(i => i.m_id).ToArray());
+            Assert.Equal(new int[] { 100, 10 }, content.ConvertAll(i => i.m_count).ToArray());
+            Assert.True(helper.HasNotInChestItem);
+            Assert.Equal(ItemType.ExpIteam, ResManager.Config.GetItemByid(3001).item_type);
+            Assert.Equal(ITEM_TYPE.GIFTBOX, ResManager.Config.GetItemByid(6001).item_type);
+        }
+
+        // the packets the client queued (the socket is never connected here)
+        static Queue<byte[]> OfflineSendQueue()
+        {
+            NetManager net = new NetManager();
+            net.mNetClient = new NetClientImpl();
+            net.mNetClient.Initialize("127.0.0.1", 9320);
+            NetManager.Instance = net;
+            object connection = typeof(NetClientImpl).GetField("mConnection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net.mNetClient);
+            Queue<byte[]> queue = (Queue<byte[]>)typeof(NetConnection).GetField("mSendMessageQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(connection);
+            queue.Clear();
+            return queue;
+        }
+
+        [Fact]
+        public void Achievement_update_and_receive_go_under_their_own_ids()
+        {
+            Queue<byte[]> queue = OfflineSendQueue();
+            PlayerSystem.Instance = new PlayerSystem();
+            PlayerSystem.Instance.m_player = new PlayerModel();
+            AchievementSystem achievements = new AchievementSystem();
+
+            achievements.CSAchUpdate(AchType.PassPve);
+            achievements.CSAchReceive(AchType.PassPve, 1);
+
+            NetMessage update = SprotoMessagePacker.GenNetMessage(queue.Dequeue());
+            NetMessage receive = SprotoMessagePacker.GenNetMessage(queue.Dequeue());
+            Assert.Equal((int)MessageId.AchUpdate, update.id);
+            Assert.IsType<SprotoType.AchUpdate.request>(update.data);
+            Assert.Equal((int)MessageId.AchReceive, receive.id);
+            Assert.IsType<SprotoType.AchReceive.request>(receive.data);
+        }
+
+        // A battlefield notice while a battle runs is dropped (it went on into a second PvP battle the next frame).
+        [Fact]
+        public void PvP_battlefield_notice_while_battling_starts_nothing()
+        {
+            GameObject app = new GameObject("GameApp");
+            BattleSystem battleSystem = app.AddComponent<BattleSystem>();
+            PvpSystem pvp = app.AddComponent<PvpSystem>();
+            battleSystem.SetBattleStage(BattleSystem.BattleStage.Battling);
+            SprotoType.PvpBattleFieldNotify.request notice = new SprotoType.PvpBattleFieldNotify.request();
+            notice.battlefield = new SprotoType.pvp.BattleField();
+            notice.battlefield.user_info = new Dictionary<long, SprotoType.pvp.PvpUserInfo>();
+
+            pvp.SCPvpBattleFieldNotify(notice);
+            EngineLoop.Step(0.1f);
+            EngineLoop.Step(0.1f);
+
+            Assert.Equal(BattleType.Pve, battleSystem.m_battle_type);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // the next sign-in countdown goes down by the time that passed, whatever the frame rate
+        [Fact]
+        public void Sign_countdown_follows_elapsed_time()
+        {
+            SignSystem sign = new GameObject("GameApp").AddComponent<SignSystem>();
+            sign.SignSymbol = true;
+            sign.NextUpdateTime = (Fix64)10;
+
+            EngineLoop.Step(0.5f);
+            EngineLoop.Step(0.5f);
+
+            Assert.InRange((float)sign.NextUpdateTime, 8.99f, 9.01f);
+        }
+
+        // LoginManager reads data_version.lua at Path.Combine(XFile.StreamingAssetsPath, name) through WWW
+        [Fact]
+        public void Data_version_is_read_from_the_streaming_assets()
+        {
+            Application.streamingAssetsPath = RepoStreamingAssets();
+
+            WWW www = new WWW(Path.Combine(XFile.StreamingAssetsPath, "data_version.lua"));
+
+            Assert.Null(www.error);
+            Assert.Equal(File.ReadAllText(Path.Combine(RepoStreamingAssets(), "data_version.lua")), www.text);
+        }
+    }
+}
