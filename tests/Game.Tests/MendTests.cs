@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using FixMath.NET;
 using UnityEngine;
 using Xunit;
 
