@@ -78,6 +78,34 @@ namespace Game.Tests
             Assert.Equal(ITEM_TYPE.GIFTBOX, ResManager.Config.GetItemByid(6001).item_type);
         }
 
+        // GM "pve <level>" starts that level's checkpoint (difficulty 1, or 0 where the level has only that one)
+        [Fact]
+        public void GM_pve_starts_the_checkpoint_of_that_level()
+        {
+            LoadShippedTables();
+            OfflineSendQueue();
+            GameObject app = new GameObject("GameApp");
+            app.AddComponent<UIManager>();
+            app.AddComponent<PlayerSystem>();
+            app.AddComponent<CardSetSystem>();
+            app.AddComponent<HeroSystem>();
+            app.AddComponent<TechSystem>();
+            app.AddComponent<PveSystem>();
+            app.AddComponent<DataAnalytics>();
+            BattleSystem battleSystem = app.AddComponent<BattleSystem>();
+            GMSystem gm = app.AddComponent<GMSystem>();
+            PlayerSystem.Instance.TestLoad();
+
+            gm.Pve(102);
+            Assert.Equal(ResManager.Config._check_point_levels[102][1], battleSystem.m_check_point_battle);
+            Assert.Equal(102, battleSystem.BattleInfo.PveID / 10);
+            Assert.Equal(BattleSystem.BattleStage.Battling, battleSystem.m_stage);
+
+            gm.Pve(106);
+            Assert.Equal(0, battleSystem.m_check_point_battle.Difficult);
+            Assert.Equal(106, battleSystem.m_check_point_battle.Level);
+        }
+
         // the packets the client queued (the socket is never connected here)
         static Queue<byte[]> OfflineSendQueue()
         {
