@@ -89,7 +89,6 @@ namespace Game.Tests
             app.AddComponent<PlayerSystem>();
             app.AddComponent<CardSetSystem>();
             app.AddComponent<HeroSystem>();
-            app.AddComponent<TechSystem>();
             app.AddComponent<PveSystem>();
             app.AddComponent<DataAnalytics>();
             BattleSystem battleSystem = app.AddComponent<BattleSystem>();
