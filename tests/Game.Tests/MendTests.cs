@@ -86,6 +86,7 @@ namespace Game.Tests
             OfflineSendQueue();
             GameObject app = new GameObject("GameApp");
             app.AddComponent<UIManager>();
+            app.AddComponent<AccountSystem>();
             app.AddComponent<PlayerSystem>();
             app.AddComponent<CardSetSystem>();
             app.AddComponent<HeroSystem>();
