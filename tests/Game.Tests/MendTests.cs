@@ -59,6 +59,22 @@ namespace Game.Tests
             }
         }
 
+        // Map's brushes add a buff as (source, id, duration): level 1 and no extra rate, on a dummy unit spawned
+        // without a duration (one that stays)
+        [Fact]
+        public void Buff_added_with_the_defaults_is_level_1_without_extra_rate()
+        {
+            LoadShippedTables();
+            Battle battle = new Battle(new BattleInfo());
+            Unit dummy = battle.Actions.SpawnDummyUnit(new FixVector2(Fix64.One, Fix64.One));
+
+            Buff buff = dummy.BuffManager.AddBuff(null, 2, Fix64.Zero);
+
+            Assert.NotNull(buff);
+            Assert.Equal((Fix64)10, dummy.Prop.AttackRateBuff);   // buff 2's AttackRate at level 1: "10,20,30"
+            Assert.False(dummy.IsDead);
+        }
+
         // ItemType.ChestFixed/ChestRandomServer are table.ItemDefine.type's Chest (5) and ChestRandom (6): a hero
         // piece (type 3, once taken for a chest) and an exp book stay out of the chests.
         [Fact]
