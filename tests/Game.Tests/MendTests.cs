@@ -43,6 +43,24 @@ namespace Game.Tests
             Assert.NotNull(ResManager.Config);
         }
 
+        // the systems a battle start reaches, with the offline player (PlayerSystem.TestLoad); no server, no panels
+        static BattleSystem OfflinePlayer()
+        {
+            LoadShippedTables();
+            OfflineSendQueue();
+            GameObject app = new GameObject("GameApp");
+            app.AddComponent<UIManager>();
+            app.AddComponent<AccountSystem>();
+            app.AddComponent<PlayerSystem>();
+            app.AddComponent<CardSetSystem>();
+            app.AddComponent<HeroSystem>();
+            app.AddComponent<PveSystem>();
+            app.AddComponent<DataAnalytics>();
+            BattleSystem battleSystem = app.AddComponent<BattleSystem>();
+            PlayerSystem.Instance.TestLoad();
+            return battleSystem;
+        }
+
         [Fact]
         public void BattleGrid_GoTo_steps_one_cell_each_way_and_GetDir_names_that_step()
         {
@@ -64,8 +82,9 @@ namespace Game.Tests
         [Fact]
         public void Buff_added_with_the_defaults_is_level_1_without_extra_rate()
         {
-            LoadShippedTables();
-            Battle battle = new Battle(new BattleInfo());
+            BattleInfo info = OfflinePlayer().GetPlayerBattleInfo();
+            info.MapID = "map_a1_1.Text";
+            Battle battle = new Battle(info);
             Unit dummy = battle.Actions.SpawnDummyUnit(new FixVector2(Fix64.One, Fix64.One));
 
             Buff buff = dummy.BuffManager.AddBuff(null, 2, Fix64.Zero);
@@ -98,19 +117,8 @@ namespace Game.Tests
         [Fact]
         public void GM_pve_starts_the_checkpoint_of_that_level()
         {
-            LoadShippedTables();
-            OfflineSendQueue();
-            GameObject app = new GameObject("GameApp");
-            app.AddComponent<UIManager>();
-            app.AddComponent<AccountSystem>();
-            app.AddComponent<PlayerSystem>();
-            app.AddComponent<CardSetSystem>();
-            app.AddComponent<HeroSystem>();
-            app.AddComponent<PveSystem>();
-            app.AddComponent<DataAnalytics>();
-            BattleSystem battleSystem = app.AddComponent<BattleSystem>();
-            GMSystem gm = app.AddComponent<GMSystem>();
-            PlayerSystem.Instance.TestLoad();
+            BattleSystem battleSystem = OfflinePlayer();
+            GMSystem gm = battleSystem.gameObject.AddComponent<GMSystem>();
 
             gm.Pve(102);
             Assert.Equal(ResManager.Config._check_point_levels[102][1], battleSystem.m_check_point_battle);
