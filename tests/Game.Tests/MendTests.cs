@@ -85,7 +85,8 @@ namespace Game.Tests
             BattleInfo info = OfflinePlayer().GetPlayerBattleInfo();
             info.MapID = "map_a1_1.Text";
             Battle battle = new Battle(info);
-            battle.DummyGo = new GameObject("Dummy");   // as BattleLoadController gives it
+            battle.DummyGo = new GameObject("Dummy");   // as BattleLoadController gives it, with the effect pool
+            PathologicalGames.PoolManager.Pools.Create("Effect");
             Unit dummy = battle.Actions.SpawnDummyUnit(new FixVector2(Fix64.One, Fix64.One));
 
             Buff buff = dummy.BuffManager.AddBuff(null, 2, Fix64.Zero);
