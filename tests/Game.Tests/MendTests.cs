@@ -85,8 +85,10 @@ namespace Game.Tests
             BattleInfo info = OfflinePlayer().GetPlayerBattleInfo();
             info.MapID = "map_a1_1.Text";
             Battle battle = new Battle(info);
-            battle.DummyGo = new GameObject("Dummy");   // as BattleLoadController gives it, with the effect pool
-            PathologicalGames.PoolManager.Pools.Create("Effect");
+            // as BattleLoadController gives them: the dummies' root, and the effect pool with the buff's effect
+            battle.DummyGo = new GameObject("Dummy");
+            PathologicalGames.SpawnPool effects = PathologicalGames.PoolManager.Pools.Create("Effect");
+            effects.CreatePrefabPool(new PathologicalGames.PrefabPool(ResManager.Instance.LoadPrefab("fx_powerup").transform));
             Unit dummy = battle.Actions.SpawnDummyUnit(new FixVector2(Fix64.One, Fix64.One));
 
             Buff buff = dummy.BuffManager.AddBuff(null, 2, Fix64.Zero);
