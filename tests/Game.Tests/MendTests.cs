@@ -94,7 +94,7 @@ namespace Game.Tests
             Buff buff = dummy.BuffManager.AddBuff(null, 2, Fix64.Zero);
 
             Assert.NotNull(buff);
-            Assert.Equal((Fix64)10, dummy.Prop.AttackRateBuff);   // buff 2's AttackRate at level 1: "10,20,30"
+            Assert.Equal(ResManager.Config.GetBuffByid(2).BuffArgs.GetAttackRateByLevel(1), dummy.Prop.AttackRateBuff);
             Assert.False(dummy.IsDead);
         }
 
