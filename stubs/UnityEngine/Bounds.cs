@@ -1,0 +1,81 @@
+// Stand-in for UnityEngine.Bounds (axis-aligned box: centre and extents).
+using System;
+
+namespace UnityEngine
+{
+    public struct Bounds : IEquatable<Bounds>
+    {
+        Vector3 m_Center;
+        Vector3 m_Extents;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            m_Center = center;
+            m_Extents = size * 0.5f;
+        }
+
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
+        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
+        public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
+        public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
+
+        public void SetMinMax(Vector3 min, Vector3 max)
+        {
+            m_Extents = (max - min) * 0.5f;
+            m_Center = min + m_Extents;
+        }
+
+        public void Encapsulate(Vector3 point)
+        {
+            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+        }
+
+        public void Encapsulate(Bounds bounds)
+        {
+            Encapsulate(bounds.center - bounds.extents);
+            Encapsulate(bounds.center + bounds.extents);
+        }
+
+        public void Expand(float amount)
+        {
+            amount *= 0.5f;
+            m_Extents += new Vector3(amount, amount, amount);
+        }
+
+        public bool Contains(Vector3 point)
+        {
+            Vector3 mn = min, mx = max;
+            return point.x >= mn.x && point.x <= mx.x && point.y >= mn.y && point.y <= mx.y && point.z >= mn.z && point.z <= mx.z;
+        }
+
+        public bool Intersects(Bounds bounds)
+        {
+            Vector3 mn = min, mx = max, bmn = bounds.min, bmx = bounds.max;
+            return mn.x <= bmx.x && mx.x >= bmn.x && mn.y <= bmx.y && mx.y >= bmn.y && mn.z <= bmx.z && mx.z >= bmn.z;
+        }
+
+        public Vector3 ClosestPoint(Vector3 point)
+        {
+            return Vector3.Max(min, Vector3.Min(max, point));
+        }
+
+        public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
+        public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
+
+        public override bool Equals(object other)
+        {
+            if (!(other is Bounds)) return false;
+            return Equals((Bounds)other);
+        }
+
+        public bool Equals(Bounds other) { return m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents); }
+
+        public override int GetHashCode() { return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2); }
+
+        public override string ToString()
+        {
+            return "Center: " + m_Center + ", Extents: " + m_Extents;
+        }
+    }
+}
