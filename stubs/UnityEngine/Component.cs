@@ -1,0 +1,68 @@
+// Stand-in for UnityEngine.Component: the parts of a GameObject; its lookups forward to the GameObject.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+
+        public GameObject gameObject { get { return m_GameObject; } }
+        public Transform transform { get { return m_GameObject == null ? null : m_GameObject.m_Transform; } }
+        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+        public bool CompareTag(string t) { return m_GameObject.CompareTag(t); }
+
+        internal override string GetName() { return m_GameObject == null ? base.GetName() : m_GameObject.name; }
+        internal override void SetName(string value) { if (m_GameObject == null) base.SetName(value); else m_GameObject.name = value; }
+
+        public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
+        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
+        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
+        public void GetComponents<T>(List<T> results) { m_GameObject.GetComponents<T>(results); }
+        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
+        public Component GetComponentInChildren(Type type) { return m_GameObject.GetComponentInChildren(type); }
+        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
+        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+        public Component GetComponentInParent(Type type) { return m_GameObject.GetComponentInParent(type); }
+        public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(); }
+        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
+
+        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
+        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
+        public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
+        public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
+
+        internal override void DestroyNow()
+        {
+            if (m_Destroyed) return;
+            if (this is Transform && m_GameObject != null) { m_GameObject.DestroyNow(); return; }
+            Lifecycle.DestroyComponent(this);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                Lifecycle.EnabledChanged(this);
+            }
+        }
+        public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
+    }
+}
