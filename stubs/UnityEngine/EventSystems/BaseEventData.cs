@@ -1,0 +1,30 @@
+// Stand-in for UnityEngine.EventSystems.AbstractEventData and BaseEventData (event payload with "used" flag).
+namespace UnityEngine.EventSystems
+{
+    public abstract class AbstractEventData
+    {
+        protected bool m_Used;
+
+        public virtual void Reset() { m_Used = false; }
+        public virtual void Use() { m_Used = true; }
+        public virtual bool used { get { return m_Used; } }
+    }
+
+    public class BaseEventData : AbstractEventData
+    {
+        readonly EventSystem m_EventSystem;
+
+        public BaseEventData(EventSystem eventSystem)
+        {
+            m_EventSystem = eventSystem;
+        }
+
+        public EventSystem eventSystem { get { return m_EventSystem; } }
+
+        public GameObject selectedObject
+        {
+            get { return m_EventSystem == null ? null : m_EventSystem.currentSelectedGameObject; }
+            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
+        }
+    }
+}
