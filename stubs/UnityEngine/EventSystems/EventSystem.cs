@@ -12,7 +12,11 @@ namespace UnityEngine.EventSystems
 
         public static EventSystem current
         {
-            get { return m_EventSystems.Count > 0 ? m_EventSystems[0] : null; }
+            get
+            {
+                m_EventSystems.RemoveAll(e => e == null);
+                return m_EventSystems.Count > 0 ? m_EventSystems[0] : null;
+            }
             set
             {
                 int index = m_EventSystems.IndexOf(value);

@@ -71,7 +71,7 @@ namespace UnityEngine.UI
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
-            if (m_Group != null && IsActive())
+            if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
             {
                 if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
                 {
