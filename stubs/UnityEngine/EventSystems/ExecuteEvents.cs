@@ -87,8 +87,8 @@ namespace UnityEngine.EventSystems
                 }
                 catch (Exception e)
                 {
-                    // Unity logs a handler's exception and goes on with the next handler.
-                    Debug.LogException(e);
+                    // Unity logs a handler's exception and goes on with the next handler (kept for the Player and tests too).
+                    EngineLoop.ReportException(e);
                 }
             }
             return handlers.Count > 0;
