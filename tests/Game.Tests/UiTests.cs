@@ -1,5 +1,7 @@
-// UI through the game's own code: the account-id launch screen (LaunchIdController), whose Start wires its buttons.
+// UI through the game's own code: the launch screens, J01 (LaunchController: server dropdown, version input, toggles,
+// Start button) and J02 (LaunchIdController, whose Start wires its buttons), clicked as a pointer does.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -47,13 +49,86 @@ namespace Game.Tests
             return controller;
         }
 
-        // A click as the pointer gives it: down (selects the button), up, click.
-        static void Click(Button button)
+        // A click as the pointer gives it: down (selects the control), up, click.
+        static void Click(Selectable control)
         {
             PointerEventData data = new PointerEventData(EventSystem.current);
-            ExecuteEvents.Execute(button.gameObject, data, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.Execute(button.gameObject, data, ExecuteEvents.pointerUpHandler);
-            ExecuteEvents.Execute(button.gameObject, data, ExecuteEvents.pointerClickHandler);
+            ExecuteEvents.Execute(control.gameObject, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(control.gameObject, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.Execute(control.gameObject, data, ExecuteEvents.pointerClickHandler);
+        }
+
+        // The launch scene as the Player would build it, with the server list of the dropdown (filled in the editor in
+        // the real scene); the other fields are filled by the engine stand-in. One frame runs Awake and Start.
+        LaunchController OpenLaunch()
+        {
+            LaunchController controller = null;
+            SceneManager.RegisterScene("launch", () =>
+            {
+                new GameObject("EventSystem").AddComponent<EventSystem>();
+                GameObject go = new GameObject("Launch");
+                controller = go.AddComponent<LaunchController>();
+                Dropdown servers = new GameObject("IPInput").AddComponent<Dropdown>();
+                servers.transform.SetParent(go.transform, false);
+                servers.AddOptions(new List<string> { "203.0.113.10 Official", "127.0.0.1 This machine" });
+                controller.IPInput = servers;
+            });
+            SceneManager.LoadScene("launch");
+            EngineLoop.Step(0.02f);
+            Assert.NotNull(controller);
+            return controller;
+        }
+
+        [Fact]
+        public void LaunchStartTakesTheChosenServerVersionAndTogglesThenLoadsMain()
+        {
+            string serverId = Setting.ServerId, clientVersion = Setting.ClientVersion;
+            bool offLine = Setting.OffLine, noCheck = Setting.NoCheckVersion, closeGuide = Setting.CloseGuide;
+            try
+            {
+                PlayerPrefs.SetInt("ip", 1);
+                LaunchController c = OpenLaunch();
+                Assert.Equal(1, c.IPInput.value);
+                Assert.Equal(Setting.ClientVersion, c.VersionInput.text);
+
+                c.VersionInput.text = "9.9.9.9";
+                Click(c.OfflineToggle);
+                Click(c.LocalConfigToggle);
+                Click(c.StartButton);
+
+                Assert.Equal("127.0.0.1", Setting.ServerId);
+                Assert.Equal("9.9.9.9", Setting.ClientVersion);
+                Assert.True(Setting.OffLine);
+                Assert.True(Setting.NoCheckVersion);
+                Assert.True(Setting.CloseGuide);
+                Assert.Equal(1, PlayerPrefs.GetInt("ip", 0));
+                Assert.Equal("9.9.9.9", PlayerPrefs.GetString("version", ""));
+                Assert.False(c.StartButton.gameObject.activeSelf);
+                EngineLoop.Step(0.02f);
+                EngineLoop.Step(0.02f);
+                EngineLoop.Step(0.02f);
+                Assert.True(m_MainLoaded);
+                Assert.False(SceneManager.GetSceneByName("launch").isLoaded);
+                Assert.Empty(EngineLoop.exceptions);
+            }
+            finally
+            {
+                Setting.ServerId = serverId;
+                Setting.ClientVersion = clientVersion;
+                Setting.OffLine = offLine;
+                Setting.NoCheckVersion = noCheck;
+                Setting.CloseGuide = closeGuide;
+            }
+        }
+
+        [Fact]
+        public void LaunchKeepsASavedVersionOnlyWhenItIsNotOlderThanTheClient()
+        {
+            PlayerPrefs.SetString("version", "0.0.0.1");
+            Assert.Equal(Setting.ClientVersion, OpenLaunch().VersionInput.text);
+            EngineLoop.Reset();
+            PlayerPrefs.SetString("version", "99.0.0.0");
+            Assert.Equal("99.0.0.0", OpenLaunch().VersionInput.text);
         }
 
         string AccountFile { get { return Path.Combine(m_Dir, "AccountInfo.data"); } }
