@@ -1,0 +1,137 @@
+// The engine stand-in through the game's own code: time passing for mail expiry, a serialized prefab cloned and
+// destroyed at the end of the frame, overlays switched with their OnEnable/OnDisable, and animation events by message.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class EngineTests : IDisposable
+    {
+        readonly string m_Dir;
+        readonly List<string> m_Log = new List<string>();
+
+        public EngineTests()
+        {
+            EngineLoop.Reset();
+            m_Dir = Path.Combine(Path.GetTempPath(), "engine-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_Dir);
+            Application.persistentDataPath = m_Dir;
+            Debug.logged += OnLogged;
+        }
+
+        public void Dispose()
+        {
+            Debug.logged -= OnLogged;
+            EngineLoop.Reset();
+            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+        }
+
+        void OnLogged(string text, LogType type) { m_Log.Add(text); }
+
+        // J-mail: a mail expires when the game clock (server time + real time since start) reaches its expiry.
+        [Fact]
+        public void MailExpiresWhenItsTimeHasPassed()
+        {
+            EngineLoop.Run(1f, 0.05f);
+            GameTime.GameSystemTime = 1700000000;
+            MailSave mail = new MailSave();
+            mail.expirets = 1700000005;
+
+            EngineLoop.Run(3.5f, 0.05f);
+            Assert.False(mail.IsExpire());
+
+            Time.timeScale = 0f;   // a paused game does not stop real time
+            EngineLoop.Run(3f, 0.05f);
+            Assert.True(mail.IsExpire());
+        }
+
+        // The level-up item is a serialized template (filled with placeholders as a scene would be) that the player-exp
+        // panel clones: the clone's fields point into the clone, and OnPlayEnd removes it at the end of the frame.
+        [Fact]
+        public void ClonedLevelUpItemShowsItsOwnLevelAndGoesAtTheEndOfTheFrame()
+        {
+            GameObject prefab = Resources.Load<GameObject>("UI/ShowPlayerExp/LevelUp");
+            ShowPlayerExpLevelUp template = prefab.GetComponent<ShowPlayerExpLevelUp>();
+            Assert.NotNull(template.m_text_level);
+            GameObject panel = new GameObject("ShowPlayerExp");
+
+            ShowPlayerExpLevelUp item = UnityEngine.Object.Instantiate(template, panel.transform);
+            item.Init(7, false);
+
+            Assert.Same(item.transform, item.m_text_level.transform.parent);
+            Assert.Equal("7", item.m_text_level.text);
+            Assert.NotEqual("7", template.m_text_level.text);
+            Assert.False(item.m_obj_add_worker.activeSelf);
+            Assert.True(template.m_obj_add_worker.activeSelf);
+            Assert.Equal(1, panel.transform.childCount);
+
+            item.OnPlayEnd();
+            Assert.True(item != null);
+            EngineLoop.Step(0.02f);
+
+            Assert.True(item == null);
+            Assert.True(item.m_text_level == null);
+            Assert.Equal(0, panel.transform.childCount);
+            Assert.True(template != null);
+        }
+
+        // Overlays are shown by the last letter of their names whatever their order; hidden ones get OnDisable.
+        [Fact]
+        public void OverlayShownByNameOrderAndOthersDisabled()
+        {
+            GameObject root = new GameObject("Overlays");
+            foreach (string n in new string[] { "overlay_2", "overlay_0", "overlay_1" })
+            {
+                GameObject child = new GameObject(n);
+                child.transform.SetParent(root.transform);
+                child.AddComponent<CheckEnable>();
+            }
+            Assert.Contains("overlay_0 enable!!", m_Log);
+            SortNodeByName sorter = root.AddComponent<SortNodeByName>();
+            m_Log.Clear();
+
+            sorter.SetOverlay(1);
+
+            Assert.True(root.transform.Find("overlay_1").gameObject.activeInHierarchy);
+            Assert.Null(GameObject.Find("Overlays/overlay_0"));
+            Assert.NotNull(GameObject.Find("Overlays/overlay_1"));
+            Assert.Null(GameObject.Find("overlay_2"));
+            Assert.Equal(new string[] { "overlay_0 disable!!", "overlay_2 disable!!" }, m_Log.ToArray());
+
+            m_Log.Clear();
+            sorter.SetOverlay(0);
+            Assert.Equal(new string[] { "overlay_0 enable!!", "overlay_1 disable!!" }, m_Log.ToArray());
+        }
+
+        // The scene-switch curtain (a scene object, so its Animator is a blank placeholder) waits for the animation's
+        // events, which come as messages; the Out event hides it and calls back once.
+        [Fact]
+        public void SwitchSceneCurtainCallsBackOnItsAnimationEvents()
+        {
+            GameObject curtain = new GameObject("SwitchScene");
+            Placeholders.Mark(curtain);
+            curtain.SetActive(false);
+            SwitchSceneController ctrl = curtain.AddComponent<SwitchSceneController>();
+            int ins = 0, outs = 0;
+
+            ctrl.PlayIn(() => ins++);
+            Animator animator = curtain.GetComponent<Animator>();
+            Assert.True(curtain.activeSelf);
+            Assert.Contains("In", animator.m_Triggers);
+            Assert.Equal(0, ins);
+            curtain.SendMessage("OnFinishIn");
+            curtain.SendMessage("OnFinishIn");
+            Assert.Equal(1, ins);
+
+            ctrl.PlayOut(() => outs++);
+            curtain.BroadcastMessage("OnFinishOut");
+            Assert.False(curtain.activeSelf);
+            Assert.Equal(1, outs);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+    }
+}
