@@ -71,6 +71,7 @@ namespace UnityEngine
             exceptions.Clear();
             Time.Reset();
             Input.Reset();
+            Resources.Reset();
             SceneManagement.SceneManager.Reset();
         }
 
@@ -85,6 +86,8 @@ namespace UnityEngine
         {
             s_Objects.Add(go);
             go.m_Scene = SceneManagement.SceneManager.SceneForNewObject();
+            // an object a scene builder makes stands for a scene object that is not here
+            if (SceneManagement.SceneManager.s_Building != null) go.m_Placeholder = true;
         }
         internal static void Unregister(GameObject go) { s_Objects.Remove(go); }
         internal static List<GameObject> AllGameObjects()

@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public static bool IsPlaceholder(GameObject go) { return go != null && go.m_Placeholder; }
 
-        // Marks an object (e.g. a scene object that the Player builds) as a placeholder, at depth 0.
+        // Marks an object as a placeholder, at depth 0 (objects made inside a scene builder are marked already).
         public static void Mark(GameObject go)
         {
             go.m_Placeholder = true;

@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         static Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
+        internal static void Reset() { s_Loaded.Clear(); }
+
         static string LastPart(string path)
         {
             int slash = path.LastIndexOf('/');

@@ -59,7 +59,7 @@ namespace UnityEngine.SceneManagement
         static List<Pending> s_Pending = new List<Pending>();
         static SceneData s_Active;
         static SceneData s_DontDestroy;
-        static SceneData s_Building;
+        internal static SceneData s_Building;
         static int s_NextHandle = 1;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
