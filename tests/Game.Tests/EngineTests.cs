@@ -1,9 +1,10 @@
 // The engine stand-in through the game's own code: time passing for mail expiry, a serialized prefab cloned and
-// destroyed at the end of the frame, overlays switched with their OnEnable/OnDisable, and animation events by message.
+// destroyed at the end of the frame, a guide highlight copied over a scene's hidden button, overlays switched with their OnEnable/OnDisable, and animation events by message.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -77,6 +78,62 @@ namespace Game.Tests
             Assert.True(item.m_text_level == null);
             Assert.Equal(0, panel.transform.childCount);
             Assert.True(template != null);
+        }
+
+        // The guide's highlight in a scene built as the Player would: the light is a serialized field that the scene
+        // leaves to a placeholder, hidden in Awake; the target is found by path even while hidden, copied over with a
+        // copy of the light at its place and size, and the copies go when the highlight is turned off.
+        [Fact]
+        public void GuideHighLightCopiesAHiddenTargetUnderALightAndRemovesThem()
+        {
+            GameObject button = null;
+            SceneManager.RegisterScene("guide", () =>
+            {
+                GameObject root = new GameObject("UIRoot");
+                root.AddComponent<RectTransform>();
+                GameObject main = new GameObject("Main");
+                main.AddComponent<RectTransform>();
+                main.transform.SetParent(root.transform, false);
+                main.transform.localPosition = new Vector3(100f, 0f, 0f);
+                button = new GameObject("StartButton");
+                RectTransform rt = button.AddComponent<RectTransform>();
+                rt.SetParent(main.transform, false);
+                rt.localPosition = new Vector3(30f, -40f, 0f);
+                rt.sizeDelta = new Vector2(120f, 50f);
+                main.SetActive(false);
+                GameObject guide = new GameObject("GuideHighLight");
+                guide.AddComponent<RectTransform>();
+                guide.transform.SetParent(root.transform, false);
+                guide.AddComponent<GuideHighLight>();
+            });
+            SceneManager.LoadScene("guide", LoadSceneMode.Additive);
+            EngineLoop.Step(0.02f);
+            GuideHighLight guideLight = GuideHighLight.Ins;
+            Assert.NotNull(guideLight);
+            Assert.Equal("m_obj_light", guideLight.m_obj_light.name);
+            Assert.False(guideLight.m_obj_light.activeSelf);
+
+            guideLight.HighLightOn(new string[] { "UIRoot/Main/StartButton", "" });
+
+            Assert.Equal(2, guideLight.transform.childCount);
+            Transform copy = guideLight.transform.GetChild(1);
+            Assert.Equal("m_obj_light(Clone)", copy.name);
+            Assert.True(copy.gameObject.activeInHierarchy);
+            Assert.Equal(new Vector2(120f, 50f), ((RectTransform)copy).sizeDelta);
+            Assert.Equal(new Vector3(130f, -40f, 0f), copy.position);
+            Transform target = copy.GetChild(0);
+            Assert.Equal("StartButton(Clone)", target.name);
+            Assert.Equal(button.transform.position, target.position);
+            Assert.False(button.activeInHierarchy);
+
+            guideLight.HighLightOff();
+            EngineLoop.Step(0.02f);
+
+            Assert.False(guideLight.gameObject.activeSelf);
+            Assert.True(copy == null);
+            Assert.Equal(1, guideLight.transform.childCount);
+            Assert.True(button != null);
+            Assert.Empty(EngineLoop.exceptions);
         }
 
         // Overlays are shown by the last letter of their names whatever their order; hidden ones get OnDisable.
