@@ -48,7 +48,7 @@ namespace UnityEngine
             get
             {
                 List<Camera> r = new List<Camera>();
-                foreach (Object o in FindObjectsOfType(typeof(Camera))) r.Add((Camera)o);
+                foreach (Object o in FindObjectsOfType(typeof(Camera))) if (((Camera)o).enabled) r.Add((Camera)o);
                 return r.ToArray();
             }
         }

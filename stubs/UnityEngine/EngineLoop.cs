@@ -22,6 +22,9 @@ namespace UnityEngine
 
         enum Phase { Update, EndOfFrame }
 
+        // float steps add up unevenly (0.02 * 5 < 0.1): a timer due within this much counts as due
+        const float Slack = 1e-4f;
+
         // One frame of dt seconds (unscaled).
         public static void Step(float dt)
         {
@@ -121,7 +124,7 @@ namespace UnityEngine
         {
             foreach (DestroyRequest r in s_Destroys.ToArray())
             {
-                if (r.time > Time.time) continue;
+                if (r.time > Time.time + Slack) continue;
                 s_Destroys.Remove(r);
                 if (!r.target.m_Destroyed) r.target.DestroyNow();
             }
@@ -187,7 +190,7 @@ namespace UnityEngine
             object w = co.m_Wait;
             if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
             if (phase != Phase.Update) return false;
-            if (w is WaitForSeconds) return co.m_WaitFrame < Time.frameCount && Time.time >= co.m_WaitUntil;
+            if (w is WaitForSeconds) return co.m_WaitFrame < Time.frameCount && Time.time + Slack >= co.m_WaitUntil;
             Coroutine other = w as Coroutine;
             if (other != null) return other.m_Done;
             AsyncOperation op = w as AsyncOperation;
@@ -250,7 +253,7 @@ namespace UnityEngine
         {
             foreach (InvokeRequest r in s_Invokes.ToArray())
             {
-                if (!s_Invokes.Contains(r) || r.time > Time.time) continue;
+                if (!s_Invokes.Contains(r) || r.time > Time.time + Slack) continue;
                 if (r.owner.m_Destroyed) { s_Invokes.Remove(r); continue; }
                 if (r.repeat > 0f) r.time += r.repeat;
                 else s_Invokes.Remove(r);

@@ -105,7 +105,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
-        // ---- find ----
+        // ---- find: objects and components on active GameObjects of the loaded scenes ----
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type)
         {
@@ -127,12 +127,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type.IsAssignableFrom(typeof(GameObject))) { r.Add(go); continue; }
                 foreach (Component c in go.m_Components)
-                {
-                    if (c.m_Destroyed || !type.IsInstanceOfType(c)) continue;
-                    Behaviour b = c as Behaviour;
-                    if (b != null && !b.enabled) continue;
-                    r.Add(c);
-                }
+                    if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
             }
             return r.ToArray();
         }

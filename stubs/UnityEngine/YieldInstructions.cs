@@ -54,7 +54,7 @@ namespace UnityEngine
             waitTime = time;
             m_Until = Time.realtimeSinceStartup + time;
         }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } }
+        public override bool keepWaiting { get { return Time.realtimeSinceStartup + 1e-4f < m_Until; } }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
