@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's GUI/GUILayout (immediate-mode UI: nothing is drawn), RectTransformUtility (plain geometry)
-// and AndroidJavaObject/AndroidJavaClass (no Java here: calls do nothing and return default values).
+// and AndroidJavaObject/AndroidJavaClass (no Java here: calls do nothing and return default values or blank Java objects).
 using System;
 
 namespace UnityEngine
@@ -60,13 +60,22 @@ namespace UnityEngine
 
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
+        public string className;
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+        // a Java object asked for is a blank one (whose calls do nothing too); other values are default
+        static T Blank<T>(string name)
+        {
+            if (typeof(AndroidJavaObject).IsAssignableFrom(typeof(T))) return (T)(object)new AndroidJavaObject(name);
+            return default(T);
+        }
+
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public T Call<T>(string methodName, params object[] args) { return Blank<T>(methodName); }
         public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public T Get<T>(string fieldName) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(methodName); }
+        public T Get<T>(string fieldName) { return Blank<T>(fieldName); }
+        public T GetStatic<T>(string fieldName) { return Blank<T>(fieldName); }
         public void Set<T>(string fieldName, T val) { }
         public void SetStatic<T>(string fieldName, T val) { }
         public void Dispose() { }

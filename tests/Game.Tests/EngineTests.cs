@@ -190,5 +190,13 @@ namespace Game.Tests
             Assert.Equal(1, outs);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // The invite code's copy button goes through Android's clipboard plug-in; with no Java here it does nothing
+        // rather than fail.
+        [Fact]
+        public void CopyingTextWithoutAndroidDoesNothing()
+        {
+            XCopyStr.CopyText("INV-1234");
+        }
     }
 }
