@@ -95,6 +95,7 @@ namespace UnityEngine
         public void Render() { }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode;
