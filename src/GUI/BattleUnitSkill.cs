@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using table;
+
+// The skill bar of one side: the towers to drag onto the map (BattleTowerIcon + BattleDrag), their costs shown
+// against the side's gold, and the toggles of the unit being dragged, cleared when a drag ends.
+public class BattleUnitSkill : MonoBehaviour
+{
+    public List<BattleTowerIcon> TowerIcons = new List<BattleTowerIcon>();
+    public List<Toggle> UnitToggles = new List<Toggle>();
+
+    BattleController battleController;
+    Battle battle;
+
+    public void Init(BattleController battleController, Battle battle)
+    {
+        this.battleController = battleController;
+        this.battle = battle;
+        ClearUnitToggle();
+        if (battle != null)
+        {
+            OnGoldChanged(battle.Gold);
+        }
+    }
+
+    // a tower the side cannot pay for shows its cost in red
+    public void OnGoldChanged(Fix64 gold)
+    {
+        if (battle == null)
+        {
+            return;
+        }
+        foreach (BattleTowerIcon icon in TowerIcons)
+        {
+            if (icon == null || icon.TowerDefine == null)
+            {
+                continue;
+            }
+            Fix64 cost = battle.BattleProperty.GetBuildCost(icon.TowerDefine);
+            icon.SetCost((long)cost, gold >= cost);
+        }
+    }
+
+    public void ClearUnitToggle()
+    {
+        foreach (Toggle toggle in UnitToggles)
+        {
+            if (toggle != null)
+            {
+                toggle.isOn = false;
+            }
+        }
+    }
+}
