@@ -30,7 +30,7 @@ public class PveMapUITouch : MonoBehaviour, IDragHandler
         float size = Mathf.Max(x, y);
         Vector3 target = m_obj_lookat.transform.position;
         m_camera.transform.position = target + new Vector3(0, size * m_camera_height, -size * m_camera_distance);
-        m_camera.transform.LookAt(target);
+        m_camera.transform.LookAt(m_obj_lookat.transform);
     }
 
     public void OnDrag(PointerEventData eventData)

@@ -1,0 +1,143 @@
+// Managers through the game's own code: ResManager's files (persistent copy first, text and map loading, no
+// network), the localisation table through UILocalize, and a pause through the battle HUD (BattleController's
+// option button, BattlePause's resume) as the battle's frames see it.
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // the engine stand-in is static: tests that step it run one at a time
+    [Collection("Engine")]
+    public class ManagerTests : IDisposable
+    {
+        readonly string m_Dir;
+
+        public ManagerTests()
+        {
+            EngineLoop.Reset();
+            m_Dir = Path.Combine(Path.GetTempPath(), "manager-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_Dir);
+            Application.persistentDataPath = m_Dir;
+            Application.streamingAssetsPath = RepoStreamingAssets();
+            Time.timeScale = 1;
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            Time.timeScale = 1;
+            Zalsatra.UILocalize.SetLanguage(Zalsatra.Localize_language.English);
+            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+        }
+
+        static string RepoStreamingAssets()
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "StreamingAssets", Zalsatra.UILocalize.FileName)))
+            {
+                dir = dir.Parent;
+            }
+            Assert.True(dir != null, "StreamingAssets not found above " + AppContext.BaseDirectory);
+            return Path.Combine(dir.FullName, "StreamingAssets");
+        }
+
+        static ResManager NewResManager()
+        {
+            return new GameObject("GameApp").AddComponent<ResManager>();
+        }
+
+        [Fact]
+        public void GetFilePathPrefersThePersistentCopy()
+        {
+            ResManager res = NewResManager();
+            string shipped = Path.Combine(Application.streamingAssetsPath, "ClientConfig.lua");
+            Assert.Equal(shipped, res.GetFilePath("ClientConfig.lua"));
+
+            // a hot update put a newer copy in the persistent folder
+            string updated = Path.Combine(m_Dir, "ClientConfig.lua");
+            File.WriteAllText(updated, "return {}");
+            Assert.Equal(updated, res.GetFilePath("ClientConfig.lua"));
+
+            string text = null;
+            res.LoadTextUrl(res.GetFilePath("ClientConfig.lua"), t => text = t);
+            EngineLoop.Step(0.02f);
+            Assert.Equal("return {}", text);
+        }
+
+        [Fact]
+        public void MapFilesAreReadDecompressedAndUrlsFailThroughTheErrorCallback()
+        {
+            ResManager res = NewResManager();
+            File.WriteAllBytes(Path.Combine(m_Dir, "m.Text"), CLZF2.Compress(Encoding.UTF8.GetBytes("map 1,2,3")));
+            string map = null;
+            res.LoadTextUri(res.GetFilePath("m.Text"), t => map = t);
+
+            string text = null;
+            int code = 0;
+            res.LoadTextUrl("http://127.0.0.1:8080/notice.txt", t => text = t, (c, e) => code = c);
+            int missing = 0;
+            res.LoadTextUrl("file://" + Path.Combine(m_Dir, "none.txt"), t => text = t, (c, e) => missing = c);
+            EngineLoop.Step(0.02f);
+
+            Assert.Equal("map 1,2,3", map);
+            Assert.Null(text);
+            Assert.Equal(-1, code);
+            Assert.Equal(404, missing);
+        }
+
+        [Fact]
+        public void UILocalizeFormatsAKeyAndSwitchesLanguage()
+        {
+            Zalsatra.UILocalize.SetLanguage(Zalsatra.Localize_language.English);
+            Assert.Equal(Zalsatra.LoadStat.LoadFinish, Zalsatra.UILocalize.load);
+            Assert.Equal("Day 3", Zalsatra.UILocalize.Get("Activity_Day_Tip", 3));
+
+            // the language of the settings (LanguageType) is cast to the table's
+            Zalsatra.UILocalize.SetLanguage((Zalsatra.Localize_language)LanguageType.Chinese);
+            Assert.Equal("第3天", Zalsatra.UILocalize.Get("Activity_Day_Tip", 3));
+
+            // a key the table lacks gives itself back
+            Assert.Equal("No_Such_Key", Zalsatra.UILocalize.Get("No_Such_Key"));
+        }
+
+        // The battle HUD over a PvE battle driven by BattleUpdate, as BattleController.Open sets them up:
+        // the option button pauses the battle, the pause panel's resume lets it go on.
+        [Fact]
+        public void APauseThroughTheBattleHudStopsTheBattlesFramesAndResumeStartsThem()
+        {
+            GameObject app = new GameObject("GameApp");
+            app.AddComponent<ResManager>().LoadConfig(null);
+            app.AddComponent<SaveManager>();
+            app.AddComponent<AudioManager>();
+
+            Battle battle = new Battle(new BattleInfo());
+            GameObject root = new GameObject("BattleRoot");
+            BattleUpdate update = root.AddComponent<BattleUpdate>();
+            update.Init(battle, null);
+
+            // the panel as the uipanel scene holds it: its widgets are placeholders the engine stand-in fills
+            GameObject panel = new GameObject("Battle");
+            Placeholders.Mark(panel);
+            BattleController controller = panel.AddComponent<BattleController>();
+            controller.battle = battle;
+            controller.BattlePause.Init(controller);
+            controller.BattleCommonUI.Reset();
+            EngineLoop.Run(0.5f, 0.02f);
+            int running = battle.Frame;
+            Assert.True(running > 0);
+
+            controller.OptionButton.onClick.Invoke();
+            Assert.True(controller.BattlePause.gameObject.activeSelf);
+            EngineLoop.Run(0.5f, 0.02f);
+            Assert.Equal(running, battle.Frame);
+
+            controller.BattlePause.ResumeButton.onClick.Invoke();
+            Assert.False(controller.BattlePause.gameObject.activeSelf);
+            EngineLoop.Run(0.5f, 0.02f);
+            Assert.True(battle.Frame > running);
+        }
+    }
+}
