@@ -53,16 +53,17 @@ namespace Game.Tests
         public void GetFilePathPrefersThePersistentCopy()
         {
             ResManager res = NewResManager();
-            string shipped = Path.Combine(Application.streamingAssetsPath, "ClientConfig.lua");
-            Assert.Equal(shipped, res.GetFilePath("ClientConfig.lua"));
+            // a file of this test's own (the persistent folder is shared with the other tests)
+            const string name = "manager-tests-probe.lua";
+            Assert.Equal(Path.Combine(Application.streamingAssetsPath, name), res.GetFilePath(name));
 
             // a hot update put a newer copy in the persistent folder
-            string updated = Path.Combine(m_Dir, "ClientConfig.lua");
+            string updated = Path.Combine(m_Dir, name);
             File.WriteAllText(updated, "return {}");
-            Assert.Equal(updated, res.GetFilePath("ClientConfig.lua"));
+            Assert.Equal(updated, res.GetFilePath(name));
 
             string text = null;
-            res.LoadTextUrl(res.GetFilePath("ClientConfig.lua"), t => text = t);
+            res.LoadTextUrl(res.GetFilePath(name), t => text = t);
             EngineLoop.Step(0.02f);
             Assert.Equal("return {}", text);
         }
