@@ -89,6 +89,72 @@ namespace Game.Tests
             Assert.Equal(404, missing);
         }
 
+        // The hot update downloads what the update list names and the persistent copy lacks, checked by MD5.
+        [Fact]
+        public void UpdateResourcesDownloadsTheListedFilesWhoseCopyDiffers()
+        {
+            string server = Path.Combine(m_Dir, "server");
+            Directory.CreateDirectory(server);
+            byte[] map = Encoding.UTF8.GetBytes("new map");
+            File.WriteAllBytes(Path.Combine(server, "map_a1_1.Text"), map);
+            File.WriteAllBytes(Path.Combine(server, "broken.Text"), Encoding.UTF8.GetBytes("not what the list says"));
+            File.WriteAllText(Path.Combine(m_Dir, "same.lua"), "return 1");
+
+            GameObject app = new GameObject("GameApp");
+            ResManager res = app.AddComponent<ResManager>();
+            LoginManager login = app.AddComponent<LoginManager>();
+            login.DataList = new DataUpdateList();
+            login.DataList.root_url = "file://" + server + "/";
+            login.DataList.data["map_a1_1.Text"] = XFile.GetFileMD5(map);
+            login.DataList.data["broken.Text"] = XFile.GetFileMD5(map);
+            login.DataList.data["same.lua"] = XFile.GetFileMD5(Encoding.UTF8.GetBytes("return 1"));
+
+            bool done = false;
+            res.UpdateResources(() => done = true);
+            EngineLoop.Run(0.2f, 0.02f);
+
+            Assert.True(done);
+            Assert.Equal(2, res.update_number_total);
+            Assert.Equal(2f, res.update_number);
+            Assert.Equal(Path.Combine(m_Dir, "map_a1_1.Text"), res.GetFilePath("map_a1_1.Text"));
+            Assert.Equal(map, File.ReadAllBytes(Path.Combine(m_Dir, "map_a1_1.Text")));
+            // a download that does not match its MD5 is not kept
+            Assert.False(File.Exists(Path.Combine(m_Dir, "broken.Text")));
+        }
+
+        // Offline hot-keys: ctrl+q hides the UI canvas, ctrl+w stops the clock; both toggle back.
+        [Fact]
+        public void TheOfflineHotKeysHideTheUIAndPauseTheGame()
+        {
+            Canvas canvas = new GameObject("UIRoot").AddComponent<Canvas>();
+            TestSimulation sim = new GameObject("GameApp").AddComponent<TestSimulation>();
+            EngineLoop.Step(0.02f);
+
+            Input.SetKey(KeyCode.LeftControl, true);
+            Input.PressKey(KeyCode.Q);
+            EngineLoop.Run(0.06f, 0.02f);
+            Assert.False(canvas.enabled);
+
+            Input.PressKey(KeyCode.W);
+            EngineLoop.Run(0.06f, 0.02f);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(sim.m_paused);
+
+            // the GM console disables it: keys typed there do nothing
+            sim.enabled = false;
+            Input.PressKey(KeyCode.W);
+            EngineLoop.Run(0.06f, 0.02f);
+            Assert.Equal(0f, Time.timeScale);
+
+            sim.enabled = true;
+            Input.PressKey(KeyCode.W);
+            Input.PressKey(KeyCode.Q);
+            EngineLoop.Run(0.1f, 0.02f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(canvas.enabled);
+            Input.SetKey(KeyCode.LeftControl, false);
+        }
+
         [Fact]
         public void UILocalizeFormatsAKeyAndSwitchesLanguage()
         {

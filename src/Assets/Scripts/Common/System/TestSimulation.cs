@@ -20,11 +20,11 @@ public class TestSimulation : MonoBehaviour
         {
             ToggleUI();
         }
-        else if (ctrl && Input.GetKeyDown(m_key_pause))
+        if (ctrl && Input.GetKeyDown(m_key_pause))
         {
             TogglePause();
         }
-        else if (Input.GetKeyDown(m_key_gm))
+        if (Input.GetKeyDown(m_key_gm))
         {
             UIManager.Open(UIPanel.Gm);
         }
