@@ -52,9 +52,19 @@ namespace Zalsatra
             return key;
         }
 
+        // a text whose placeholders do not fit the arguments is logged and shown unformatted
         public static string Get(string key, params object[] args)
         {
-            return string.Format(Get(key), args);
+            string text = Get(key);
+            try
+            {
+                return string.Format(text, args);
+            }
+            catch (System.FormatException)
+            {
+                Debug.LogError("UILocalize: " + key + " does not fit its arguments: " + text);
+                return text;
+            }
         }
     }
 }

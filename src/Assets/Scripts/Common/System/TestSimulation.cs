@@ -24,7 +24,7 @@ public class TestSimulation : MonoBehaviour
         {
             TogglePause();
         }
-        if (Input.GetKeyDown(m_key_gm))
+        if (Input.GetKeyDown(m_key_gm) && UIManager.Instance != null)
         {
             UIManager.Open(UIPanel.Gm);
         }
