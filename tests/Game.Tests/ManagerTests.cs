@@ -155,6 +155,29 @@ namespace Game.Tests
             Input.SetKey(KeyCode.LeftControl, false);
         }
 
+        // Bundles hold blank prefabs named after AssetBundles.txt; a cleaning keeps the common one and tells the holders.
+        [Fact]
+        public void BundlesGiveTheListedPrefabsAndACleaningKeepsTheCommonOne()
+        {
+            ResManager res = NewResManager();
+            res.LoadAssetBundleMainfest();
+            GameObject[] pieces = null;
+            res.LoadAllPrefabAsync("Mountain", gos => pieces = gos);
+            Assert.Null(pieces);
+            EngineLoop.Step(0.02f);
+            Assert.Contains(pieces, go => go.name == "stage1^stage1_47");
+            GameObject rain = res.LoadPrefab("grasscommon^rain1");
+            Assert.Contains(rain, res.LoadAllPrefab("common"));
+            Assert.Empty(res.LoadAllPrefab("no_such_bundle"));
+
+            int cleaned = 0;
+            res.CleanedAllBundle += () => cleaned++;
+            res.UnLoadAllAssetBundleWithoutMainfestAndCommonMap(true);
+            Assert.Equal(1, cleaned);
+            Assert.Same(rain, res.LoadPrefab("grasscommon^rain1"));
+            Assert.NotEmpty(res.LoadAllPrefab("mountain"));
+        }
+
         [Fact]
         public void UILocalizeFormatsAKeyAndSwitchesLanguage()
         {
