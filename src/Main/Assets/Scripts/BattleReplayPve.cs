@@ -35,6 +35,5 @@ public class BattleReplayPve : MonoBehaviour
         ui.GoldText = GoldText;
         ui.MovePointText = MovePointText;
         ui.LifeText = LifeText;
-
     }
 }
