@@ -564,7 +564,7 @@ public class Map
             UIManager.Instance.StartCoroutine(ShowItems(itemModels));
 
             gameobj.SetActive(false);
-            AudioManager.Instance.PlaySound("10820"); // audio linker 10820: this version has no audio-linker table, the clip is named by its id
+            AudioManager.Instance.PlaySound("Fight_Gold"); // the tables have no AudioLinker (its sound 10820)
             AddItem(itemModels);
         };
         treasureList.Add(pos);
