@@ -1,9 +1,5 @@
 using DG.Tweening;
-using Level;
 using Zalsatra;
-using Localization;
-using MiniJSON;
-using Platform;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Level;
 using Zalsatra;
 using System.Collections.Generic;
 using UnityEngine;

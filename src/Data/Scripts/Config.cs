@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Framework;
 using System;
 using Zalsatra;
 using System.Reflection;

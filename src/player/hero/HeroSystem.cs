@@ -1,4 +1,3 @@
-using cfg;
 using System;
 using Zalsatra;
 using System.Collections.Generic;

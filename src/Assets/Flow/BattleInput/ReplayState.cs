@@ -2,12 +2,6 @@ using UnityEngine;
 
 using DG.Tweening;
 using HedgehogTeam.EasyTouch;
-using Cross;
-using Cross.Utility;
-using Cross.Data;
-using NBattle;
-using Cross.UI;
-using Timeline;
 
 /// 回放状态，主要处理玩家回放过程中的交互
 public class ReplayState : BaseInputState {

@@ -1,4 +1,3 @@
-using Config;
 using SprotoType;
 using UnityEngine;
 using UnityEngine.UI;

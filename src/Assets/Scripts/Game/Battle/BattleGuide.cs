@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using table;
 using DG.Tweening;
-using Tangzx.ABSystem;
 using PathologicalGames;
 
 

@@ -1,9 +1,6 @@
 using battle;
-using cn.sharesdk.unity3d;
 using DG.Tweening;
 using DG.Tweening.Core;
-using Proto;
-using Proto.FightingPlayback;
 using SprotoType;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Zalsatra;
-using Framework;
 
 public class MainController : UIController {
 	public MainBranchTopIcon m_branch_icon;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Framework;
 
 public class MatchingController : UIController
 {

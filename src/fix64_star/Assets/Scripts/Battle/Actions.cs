@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using PathologicalGames;
 
 using table;
-using SampleBattle;
 
 using XLua;
 

@@ -2,7 +2,6 @@ using table;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using DragonBones;
 using SprotoType;
 using Zalsatra;
 using Sproto;

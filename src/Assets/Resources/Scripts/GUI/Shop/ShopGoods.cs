@@ -5,8 +5,6 @@ using SprotoType;
 using table;
 using UnityEngine;
 using UnityEngine.UI;
-using View;
-using SuperScrollView;
 public class ShopGoods : MonoBehaviour
 {
     public Text NameText;

@@ -4,8 +4,6 @@ using SprotoType;
 using table;
 using UnityEngine;
 using UnityEngine.UI;
-using View;
-using SuperScrollView;
 
 public class ShopGoodsInfo : MonoBehaviour
 {

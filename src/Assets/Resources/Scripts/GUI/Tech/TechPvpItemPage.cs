@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using table;
 using UnityEngine.UI;
-using View;
 
 public class TechPvpItemPage : MonoBehaviour
 {

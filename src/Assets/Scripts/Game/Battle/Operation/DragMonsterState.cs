@@ -1,4 +1,3 @@
-using Tangzx.ABSystem;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using table;

@@ -1,4 +1,3 @@
-using Tangzx.ABSystem;
 using System.Collections.Generic;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Linq;
 using Zalsatra;
-using PureMVC.Interfaces;
 using SprotoType;
 using table;
 using UnityEngine;

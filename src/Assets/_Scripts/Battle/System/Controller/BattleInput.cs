@@ -5,12 +5,10 @@ using System;
 using DG.Tweening;
 using DG.Tweening.Core;
 using Zalsatra;
-using Zalsatra.Sound;
 using PathologicalGames;
 using HedgehogTeam.EasyTouch;
 using System.Linq;
 using table;
-using Assets.Scripts;
 
 public class BattleInput : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using table;
 using UnityEngine;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using System;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
