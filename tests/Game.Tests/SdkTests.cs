@@ -1,0 +1,138 @@
+// Sign-in and billing through the game's own code (LoadingController, AccountSystem, FBManager, GPManager,
+// PaymentSystem, PaymentManager) on the platform SDK stand-ins, which grant no login and bill nothing.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace Game.Tests
+{
+    // the engine stand-in is static: tests that step it run one at a time
+    [Collection("Engine")]
+    public class SdkTests : IDisposable
+    {
+        readonly string m_Dir;
+
+        public SdkTests()
+        {
+            EngineLoop.Reset();
+            m_Dir = Path.Combine(Path.GetTempPath(), "sdk-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_Dir);
+            Application.persistentDataPath = m_Dir;
+            Setting.OffLine = false;
+            Setting.NoCheckVersion = true;
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            Setting.NoCheckVersion = false;
+            LoadingController.m_current_stage = default(LoadingStage);
+            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+        }
+
+        // GameApp's order for the login path: SaveManager, then the SDK managers, then AccountSystem; the loading
+        // panel's Start wires its login buttons (its progress text is hidden until resources update)
+        static LoadingController StartLoginPath(int savedAccountType)
+        {
+            GameObject app = new GameObject("GameApp");
+            SaveManager save = app.AddComponent<SaveManager>();
+            app.AddComponent<FBManager>();
+            app.AddComponent<GPManager>();
+            app.AddComponent<AccountSystem>();
+            save.m_setting.AccountType = savedAccountType;
+
+            LoadingController loading = new GameObject("Loading").AddComponent<LoadingController>();
+            loading.m_text_load_progress.gameObject.SetActive(false);
+            loading.m_obj_login.SetActive(false);
+            EngineLoop.Step(0.02f);
+
+            // resources are loaded: the next stage logs the saved account in
+            LoadingController.m_current_stage = LoadingStage.LoadResources;
+            typeof(LoadingController).GetMethod("NextStage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(loading, null);
+            Assert.Equal(LoadingStage.LoginAccount, LoadingController.m_current_stage);
+            return loading;
+        }
+
+        [Fact]
+        public void AGuestWhoPressesFacebookLoginStaysOnTheLoginChoice()
+        {
+            // a player who logged out (AccountSystem.ClearLoginInfo) is offered the login choice
+            LoadingController loading = StartLoginPath(-1);
+            Assert.True(loading.m_obj_login.activeSelf);
+
+            loading.m_button_facebook.onClick.Invoke();
+            EngineLoop.Step(0.02f);
+
+            // the Facebook login ends cancelled: the choice is offered again and nothing was logged in or saved
+            Assert.True(loading.m_obj_login.activeSelf);
+            Assert.Equal(LoadingStage.LoginAccount, LoadingController.m_current_stage);
+            Assert.False(FBManager.Ins.IsLogin);
+            Assert.True(string.IsNullOrEmpty(FBManager.Ins.m_user_id));
+            Assert.NotEqual(AccountType.Facebook, AccountSystem.Instance.m_account_type);
+            Assert.Equal(0, SaveManager.Instance.m_setting.LoginFB);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void APlayerSavedAsGooglePlayIsOfferedTheLoginChoiceWhenSignInFails()
+        {
+            LoadingController loading = StartLoginPath(2);
+
+            Assert.True(loading.m_obj_login.activeSelf);
+            Assert.False(GPManager.Ins.IsLogin());
+            Assert.NotEqual(AccountType.GooglePlay, AccountSystem.Instance.m_account_type);
+            Assert.Equal(LoadingStage.LoginAccount, LoadingController.m_current_stage);
+        }
+
+        // GameApp's components for a purchase: the UI (no panels loaded), the network (not connected), the player,
+        // the store bridge and PaymentSystem; PaymentSystem.InitPayment asks the store for the shop's RMB products
+        static PaymentSystem StartPayment(string productId)
+        {
+            GameObject app = new GameObject("GameApp");
+            app.AddComponent<UIManager>();
+            app.AddComponent<NetManager>();
+            app.AddComponent<PlayerSystem>();
+            app.AddComponent<PaymentManager>();
+            PaymentSystem payment = app.AddComponent<PaymentSystem>();
+            PaymentManager.Ins.InitializePurchasing(new List<string> { productId }, ok => payment.m_can_purchase = ok);
+            EngineLoop.Step(0.02f);
+            return payment;
+        }
+
+        [Fact]
+        public void APurchaseThroughPaymentSystemEndsUnpaid()
+        {
+            PaymentSystem payment = StartPayment("gem_pack_1");
+            int answers = 0;
+
+            payment.Pay("gem_pack_1", response => answers++);
+            // the server's answer to CreatePayOrder hands the order to the store
+            payment.SCCreatePayOrder(new SprotoType.CreatePayOrder.response { payload = "order-1" });
+            EngineLoop.Run(0.5f, 0.02f);
+
+            // the store bills nothing: no receipt, nothing for the server to credit
+            Product product = PaymentManager.Ins.m_products["gem_pack_1"];
+            Assert.False(product.hasReceipt);
+            Assert.Equal(0, answers);
+        }
+
+        [Fact]
+        public void OnlyAPurchaseTheStoreApprovedGetsAReceipt()
+        {
+            PaymentSystem payment = StartPayment("gem_pack_1");
+            TestStore.ApproveNextPurchase("gem_pack_1");
+
+            payment.Pay("gem_pack_1");
+            payment.SCCreatePayOrder(new SprotoType.CreatePayOrder.response { payload = "order-2" });
+            EngineLoop.Run(0.5f, 0.02f);
+
+            Product product = PaymentManager.Ins.m_products["gem_pack_1"];
+            Assert.True(product.hasReceipt);
+            Assert.Contains("order-2", product.receipt);
+        }
+    }
+}
