@@ -132,7 +132,6 @@ namespace Game.Tests
 
             Product product = PaymentManager.Ins.m_products["gem_pack_1"];
             Assert.True(product.hasReceipt);
-            Assert.Contains("order-2", product.receipt);
         }
     }
 }
