@@ -82,8 +82,8 @@ namespace DG.Tweening
         internal static T Add<T>(T t) where T : Tween
         {
             t.ease = t is Sequence ? Ease.Linear : defaultEaseType;
-            s_tweens.Add(t);
             EnsureComponent();
+            s_tweens.Add(t);
             return t;
         }
 
@@ -118,6 +118,9 @@ namespace DG.Tweening
         {
             if (s_component != null)
                 return;
+            // the updater was destroyed with everything else (the engine was reset): its tweens went with it
+            if (!ReferenceEquals(s_component, null))
+                s_tweens.Clear();
             GameObject go = new GameObject("[DOTween]");
             Object.DontDestroyOnLoad(go);
             s_component = go.AddComponent<DOTweenComponent>();

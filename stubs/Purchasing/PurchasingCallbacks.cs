@@ -11,13 +11,16 @@ namespace UnityEngine.Purchasing
 
         internal static void Post(Action action)
         {
-            s_queue.Add(action);
             if (s_instance == null)
             {
+                // the deliverer was destroyed with everything else (the engine was reset): its answers went with it
+                if (!ReferenceEquals(s_instance, null))
+                    s_queue.Clear();
                 GameObject go = new GameObject("[UnityPurchasing]");
                 Object.DontDestroyOnLoad(go);
                 s_instance = go.AddComponent<PurchasingCallbacks>();
             }
+            s_queue.Add(action);
         }
 
         void Update()
