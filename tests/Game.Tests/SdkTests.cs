@@ -6,6 +6,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -34,21 +35,27 @@ namespace Game.Tests
             try { Directory.Delete(m_Dir, true); } catch (IOException) { }
         }
 
-        // GameApp's order for the login path: SaveManager, then the SDK managers, then AccountSystem; the loading
-        // panel's Start wires its login buttons (its progress text is hidden until resources update)
+        // the main scene as far as the login path goes: GameApp's components in its order (ResManager, SaveManager, the SDK
+        // managers, AccountSystem) and the loading panel, whose serialized fields the engine stand-in fills as a scene's
         static LoadingController StartLoginPath(int savedAccountType)
         {
-            GameObject app = new GameObject("GameApp");
-            SaveManager save = app.AddComponent<SaveManager>();
-            app.AddComponent<FBManager>();
-            app.AddComponent<GPManager>();
-            app.AddComponent<AccountSystem>();
-            save.m_setting.AccountType = savedAccountType;
-
-            LoadingController loading = new GameObject("Loading").AddComponent<LoadingController>();
-            loading.m_text_load_progress.gameObject.SetActive(false);
-            loading.m_obj_login.SetActive(false);
+            LoadingController loading = null;
+            SceneManager.RegisterScene("main", () =>
+            {
+                GameObject app = new GameObject("GameApp");
+                app.AddComponent<ResManager>();
+                app.AddComponent<SaveManager>();
+                app.AddComponent<FBManager>();
+                app.AddComponent<GPManager>();
+                app.AddComponent<AccountSystem>();
+                loading = new GameObject("Loading").AddComponent<LoadingController>();
+            });
+            SceneManager.LoadScene("main");
+            // Awake, then Start wires the login buttons
             EngineLoop.Step(0.02f);
+            Assert.NotNull(loading);
+            SaveManager.Instance.m_setting.AccountType = savedAccountType;
+            loading.m_obj_login.SetActive(false);
 
             // resources are loaded: the next stage logs the saved account in
             LoadingController.m_current_stage = LoadingStage.LoadResources;
@@ -88,18 +95,26 @@ namespace Game.Tests
             Assert.Equal(LoadingStage.LoginAccount, LoadingController.m_current_stage);
         }
 
-        // GameApp's components for a purchase: the UI (no panels loaded), the network (not connected), the player,
+        // the main scene as far as a purchase goes: the UI (no panels loaded), the network (not connected), the player,
         // the store bridge and PaymentSystem; PaymentSystem.InitPayment asks the store for the shop's RMB products
         static PaymentSystem StartPayment(string productId)
         {
-            GameObject app = new GameObject("GameApp");
-            app.AddComponent<UIManager>();
-            app.AddComponent<NetManager>();
-            app.AddComponent<PlayerSystem>();
-            app.AddComponent<PaymentManager>();
-            PaymentSystem payment = app.AddComponent<PaymentSystem>();
+            PaymentSystem payment = null;
+            SceneManager.RegisterScene("main", () =>
+            {
+                GameObject app = new GameObject("GameApp");
+                app.AddComponent<UIManager>();
+                app.AddComponent<NetManager>();
+                app.AddComponent<PlayerSystem>();
+                app.AddComponent<PaymentManager>();
+                payment = app.AddComponent<PaymentSystem>();
+            });
+            SceneManager.LoadScene("main");
+            EngineLoop.Step(0.02f);
+            Assert.NotNull(payment);
             PaymentManager.Ins.InitializePurchasing(new List<string> { productId }, ok => payment.m_can_purchase = ok);
             EngineLoop.Step(0.02f);
+            Assert.True(payment.m_can_purchase);
             return payment;
         }
 
