@@ -132,7 +132,7 @@ public class StateMachine : IDisposable
         }
     }
 
-    public void Configure(UpdateRate[] updateRates)
+    public void Configure(params UpdateRate[] updateRates)
     {
         if (updateRateMap == null)
         {

@@ -39,6 +39,11 @@ public struct BattleGrid
     }
 
 
+    public BattleGrid GoTo(Dir dir)
+    {
+        return BattleFunc.GoTo(this, dir);
+    }
+
     public static Fix64 Distance(BattleGrid a, BattleGrid b)
     {
         var dist = (Fix64)Math.Sqrt((int)(long)(System.Math.Abs(a.x - b.x) * System.Math.Abs(a.x - b.x) + System.Math.Abs(a.y - b.y) * System.Math.Abs(a.y - b.y)));

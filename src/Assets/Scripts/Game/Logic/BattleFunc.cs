@@ -108,7 +108,7 @@ public static class BattleFunc
     }
 
     public static List<Unit> FindTarget(Battle battle, Unit source, table.TargetArgs targetArgs, int level,
-                                        List<Unit> optionTargets, bool addRangeBuff, FixVector2 firePos)
+                                        List<Unit> optionTargets = null, bool addRangeBuff = false, FixVector2 firePos = default(FixVector2))
     {
         List<Unit> targets = new List<Unit>();
         //target

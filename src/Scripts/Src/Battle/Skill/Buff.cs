@@ -699,7 +699,7 @@ public class BuffManager
 		this.battle = battle;
 		this.unit = unit;
 	}
-	public Buff AddBuff(Unit source, int buffID, Fix64 duration, int level, Fix64 rate)
+	public Buff AddBuff(Unit source, int buffID, Fix64 duration, int level = 1, Fix64 rate = default(Fix64))
 	{
 		if (duration <= Fix64.Zero)
 		{

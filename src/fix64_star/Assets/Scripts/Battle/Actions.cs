@@ -676,7 +676,7 @@ public class Actions
         boxCollider.center = new Vector3(0, (float)modelDef.Center, 0);
     }
 
-    public Tower SpawnTower(int towerID, FixVector2 towerPos, Fix64 duration, bool needGold = true)
+    public Tower SpawnTower(int towerID, FixVector2 towerPos, Fix64 duration = default(Fix64), bool needGold = true)
     {
         table.TowerDefine def = config.GetTowerByid(towerID);
         BattleGrid gridPos = new BattleGrid((int)towerPos.x, (int)towerPos.y);
@@ -866,7 +866,7 @@ public class Actions
         return tower;
     }
 
-    public void DespawnMonster(Monster monster, bool addGold)
+    public void DespawnMonster(Monster monster, bool addGold = false)
     {
         battle.BattleLog.LogFile("despawnMonster " + monster.Prop.ID);
         monster.IsDead = true;
@@ -974,7 +974,7 @@ public class Actions
         }
     }
 
-    public Unit SpawnDummyUnit(FixVector2 pos, Fix64 duration)
+    public Unit SpawnDummyUnit(FixVector2 pos, Fix64 duration = default(Fix64))
     {
         Unit dummyUnit = new Unit(battle);
         dummyUnit.Prop = new UnitProperty(battle, dummyUnit, 1, string.Empty);

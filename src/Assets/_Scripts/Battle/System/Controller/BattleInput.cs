@@ -377,7 +377,7 @@ public class BattleInput : MonoBehaviour
     bool CheckSkillReady(ActiveSkill activeSkill)
     {
         //battle根据hero的fsm状态来判断英雄是不是在行走中，英雄的fsm状态改变是同帧的
-        if (battle.Hero.Fsm.CurrentState == (int)HeroState.Walk)
+        if (battle.Hero.Fsm.CurrentState == (int)HeroState.HeroRun)
         {
             UIManager.Instance.Tips.TipsRed(Zalsatra.UILocalize.Get("Battle_Walk_Hero"));
             return false;

@@ -137,12 +137,12 @@ public class DefenseAI
         HeroMoveDelay--;
         FirstClickStartDelay--;
 
-        if (battle.Hero.Fsm.CurrentState == HeroState.IDLE)
+        if (battle.Hero.Fsm.CurrentState == (int)HeroState.Stand)
         {
             TowerAIUpdate();
         }
 
-        if (GetCanWalkStep() > 0 && battle.Hero.Fsm.CurrentState == HeroState.IDLE)
+        if (GetCanWalkStep() > 0 && battle.Hero.Fsm.CurrentState == (int)HeroState.Stand)
         {
             HeroWalk(GetCanWalkStep());
         }
@@ -777,7 +777,7 @@ public class DefenseAI
     /// </summary>
     private bool CheckSkillReady(ActiveSkill activeSkill)
     {
-        if (battle.Hero.Fsm.CurrentState == HeroState.ATTACK || battle.Hero.Fsm.CurrentState == HeroState.MOVE)
+        if (battle.Hero.Fsm.CurrentState == (int)HeroState.Skill || battle.Hero.Fsm.CurrentState == (int)HeroState.HeroRun)
         {
             return false;
         }
