@@ -1,4 +1,5 @@
 using System;
+using table;
 
 public class Monster : Unit
 {

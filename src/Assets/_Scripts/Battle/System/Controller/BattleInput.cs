@@ -229,7 +229,7 @@ public class BattleInput : MonoBehaviour
     /// <param name="tower">当前被遮罩的塔</param>
     void ShowBeBlessed(Tower tower)
     {
-        foreach (var t in battle.Towers)
+        foreach (Tower t in battle.Towers)
         {
             if (t == tower) continue;   //不显示它给自己的赐福
             foreach (PassiveSkill p in t.PassiveSkills)
