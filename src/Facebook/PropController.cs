@@ -285,12 +285,8 @@ public class PropController
     public void CreatPropImmediately(int propId)
     {
         stopped = false;
-        PropItemData target = CurCDItem;
-        if (target == null && PropItemList.Count > 0)
-        {
-            target = PropItemList[0];
-        }
-        if (target == null)
+        int index = CurCDItem != null ? PropItemList.IndexOf(CurCDItem) : 0;
+        if (index < 0 || index >= PropItemList.Count)
         {
             return;
         }
@@ -305,12 +301,11 @@ public class PropController
                 }
             }
         }
-        target.SetProp(propId, level);
-        target.CD = Fix64.Zero;
-        if (CurCDItem == target)
-        {
-            CurCDItem = null;
-        }
+        var item = new PropItemData(battle, ++itemID, propId, level);
+        item.TotalCd = TotalCd;
+        item.CD = Fix64.Zero;
+        PropItemList[index] = item;
+        CurCDItem = null;
     }
 
     /// <summary> 新手引导：停止充能 </summary>

@@ -264,7 +264,7 @@ public class UnitView : MonoBehaviour {
 		AnimState animState = AnimState.none;
         if (Unit.Fsm != null && Unit.Fsm.CurrentClassState != null)
         {
-			if(Unit is Monster && Unit.Fsm.CurrentState == (int)MonsterState.MonsterRun)
+			if(Unit is Monster && Unit.Fsm.CurrentState == (int)FsmState.Move)
 			{
 				animState = AnimState.run;
 			}
