@@ -907,7 +907,7 @@ public class Battle
         {
             return;
         }
-        if (monster.Tags.HasTag((int)Tag.Boss))
+        if (monster.Tags.HasTag((int)table.Tag.Boss))
         {
             playingBossBgm = true;
             AudioManager.Instance.PlayMusic(ResManager.Config.GetMusicByID("boss").Music, true);
@@ -923,10 +923,10 @@ public class Battle
         {
             return;
         }
-        int bossCount = Monsters.Where(m => m.Tags.HasTag((int)Tag.Boss)).Count();
+        int bossCount = Monsters.Where(m => m.Tags.HasTag((int)table.Tag.Boss)).Count();
         if (BattleInfo.IsPvp)
         {
-            bossCount += BattleInfo.OpponentBattle.Monsters.Where(m => m.Tags.HasTag((int)Tag.Boss)).Count();
+            bossCount += BattleInfo.OpponentBattle.Monsters.Where(m => m.Tags.HasTag((int)table.Tag.Boss)).Count();
         }
         if (bossCount == 0)
         {

@@ -92,7 +92,7 @@ public class BattleRange : MonoBehaviour
 				Transform tran = p.Key;
 				ActiveSkill skill = p.Value;
 				float r1 = skill.TargetArgs.GetR1ByLevel (skill.Level);
-				r1 = (float)(r1 * (tower.Prop.RangeBuff/100+1f));
+				r1 = (float)(r1 * ((float)tower.Prop.RangeBuff/100+1f));
 				tran.transform.localScale = new Vector3 (r1, r1, 100f);
 			}
 		}

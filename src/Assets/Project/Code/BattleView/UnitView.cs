@@ -335,7 +335,7 @@ public class UnitView : MonoBehaviour {
 				g = new GameObject();
 				g.transform.parent = tr;
 				g.name = "_centerPoint";
-				g.transform.localPosition = new Vector3(0, Unit.Prop.Center, 0);
+				g.transform.localPosition = new Vector3(0, (float)Unit.Prop.Center, 0);
 			}
 			centerPoint = g.transform;
 			return centerPoint;
@@ -350,7 +350,7 @@ public class UnitView : MonoBehaviour {
 				g = new GameObject();
 				g.transform.parent = tr;
 				g.name = "_footPoint";
-				g.transform.localPosition = new Vector3(0, Unit.Prop.Foot, 0);
+				g.transform.localPosition = new Vector3(0, (float)Unit.Prop.Foot, 0);
 			}
 			footPoint = g.transform;
 			return footPoint;
@@ -365,7 +365,7 @@ public class UnitView : MonoBehaviour {
 				g = new GameObject();
 				g.name = "_headPoint";
 				g.transform.parent = tr;
-				g.transform.localPosition = new Vector3(0, Unit.Prop.Head, 0);
+				g.transform.localPosition = new Vector3(0, (float)Unit.Prop.Head, 0);
 			}
 			headPoint = g.transform;
 			return headPoint;

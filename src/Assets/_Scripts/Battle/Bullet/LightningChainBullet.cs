@@ -109,7 +109,7 @@ public class LightningChainBullet : Bullet
             var buff = host.BuffManager.GetBuff(12404201);
             if (buff != null && !buff.IsDead)
             {
-                var count = buff.OverlayCount.Clamp(1, 4);
+                var count = BattleFunc.Clamp(buff.OverlayCount, 1, 4);
                 textfx1 = textfx2 = "laser" + count;
             }
         }

@@ -1935,7 +1935,7 @@ public class DefenseAI
                     for (int k = 0; k < battle.BattleInfo.OpponentBattle.Towers.Count; k++)
                     {
                         Tower t2 = (Tower)battle.BattleInfo.OpponentBattle.Towers[k];
-                        int distaece = BattleGrid.Distance(BattleFunc.GetGridPos(BattleFunc.ToFixVector2(t1.Prop.Pos)), BattleFunc.GetGridPos(BattleFunc.ToFixVector2(t2.Prop.Pos)));
+                        int distaece = (int)BattleGrid.Distance(BattleFunc.GetGridPos(BattleFunc.ToFixVector2(t1.Prop.Pos)), BattleFunc.GetGridPos(BattleFunc.ToFixVector2(t2.Prop.Pos)));
                         if (distaece <= r)
                         {
                             count1++;
@@ -1964,7 +1964,7 @@ public class DefenseAI
                     for (int k = 0; k < battle.BattleInfo.OpponentBattle.Monsters.Count; k++)
                     {
                         Unit t2 = battle.BattleInfo.OpponentBattle.Monsters[k];
-                        int distaece = BattleGrid.Distance(new BattleGrid((int)t1.Prop.Pos.x, (int)t1.Prop.Pos.z), new BattleGrid((int)t2.Prop.Pos.x, (int)t2.Prop.Pos.z));
+                        int distaece = (int)BattleGrid.Distance(new BattleGrid((int)t1.Prop.Pos.x, (int)t1.Prop.Pos.z), new BattleGrid((int)t2.Prop.Pos.x, (int)t2.Prop.Pos.z));
                         if (distaece <= r)
                         {
                             count1++;
