@@ -190,18 +190,78 @@ public class Unit
         return true;
     }
 
-    /// <summary> 待机时朝向普攻的目标（只影响表现） </summary>
+    /// <summary>
+    /// 盯住的目标：普攻（没有普攻则第一个主动技能）范围内、符合其标签条件、最接近终点的敌方单位。
+    /// Skills whose TargetArgs.Target is Target act on it (BattleFunc.FindTarget filters the given option targets).
+    /// </summary>
+    public Unit WatchedTarget;
+
+    /// <summary> 更新盯住的目标，并转向它 </summary>
     public void WatchTarget()
     {
-        if (View == null || NormalAttack == null || NormalAttack.Targets == null || NormalAttack.Targets.Count == 0)
+        var skill = NormalAttack != null ? (ActiveSkill)NormalAttack : (ActiveSkills.Count > 0 ? ActiveSkills[0] : null);
+        if (skill == null)
         {
+            WatchedTarget = null;
             return;
         }
-        var target = NormalAttack.Targets[0];
-        if (target != null && target != this && !target.IsDead)
+        if (WatchedTarget != null && (WatchedTarget.IsDead || !CanWatch(WatchedTarget, skill)))
         {
-            View.FaceToUnit(target);
+            WatchedTarget = null;
         }
+        if (WatchedTarget == null)
+        {
+            WatchedTarget = FindWatchTarget(skill);
+        }
+        if (WatchedTarget != null && View != null && WatchedTarget != this)
+        {
+            View.FaceToUnit(WatchedTarget);
+        }
+    }
+
+    private bool CanWatch(Unit target, ActiveSkill skill)
+    {
+        if (!target.IsMatchTags(skill.TargetArgs, this))
+        {
+            return false;
+        }
+        Fix64 rangeBuff = Prop.RangeBuff / 100 + 1;
+        return BattleFunc.IsInRange(battle.Map, Prop.Pos.ToFixVector2(), target, skill.TargetArgs, skill.Level, rangeBuff);
+    }
+
+    private Unit FindWatchTarget(ActiveSkill skill)
+    {
+        var candidates = new List<Unit>();
+        if (this is Monster)
+        {
+            candidates.AddRange(battle.Towers);
+            if (battle.Hero != null)
+            {
+                candidates.Add(battle.Hero);
+            }
+        }
+        else
+        {
+            candidates.AddRange(battle.Monsters);
+        }
+        Unit best = null;
+        int bestIndex = int.MinValue;
+        for (int i = 0; i < candidates.Count; i++)
+        {
+            var u = candidates[i];
+            if (u == this || u.IsDead || !CanWatch(u, skill))
+            {
+                continue;
+            }
+            // 最接近终点（路径序号最大）的优先，同样时先出生的优先
+            int index = battle.Map.InPathIndex(u);
+            if (best == null || index > bestIndex || (index == bestIndex && u.Prop.ID < best.Prop.ID))
+            {
+                best = u;
+                bestIndex = index;
+            }
+        }
+        return best;
     }
 
     /// <summary> 当前移动速度（格子/秒） </summary>

@@ -44,6 +44,13 @@ public class ActiveSkill
         battle = unit.battle;
         Level = level;
         ActiveSkillDefine = ResManager.Config.GetActiveSkillByid(skillID);
+        if (ActiveSkillDefine == null)
+        {
+            // 配置里没有的技能：保留一个空壳，永远不会施放
+            global::BattleLog.LogError("active skill not in config: " + skillID);
+            ActiveSkillDefine = new ActiveSkillDefine { id = skillID };
+            Islocked = true;
+        }
         TargetArgs = ActiveSkillDefine.TargetArgs;
         SkillTriggerProp = ActiveSkillAction_GetProb(ActiveSkillDefine.TriggerProbability, level);
         SkillTriggerType = SkillTriggerProp < (Fix64)100 ? SkillTriggerType.CDRandom : SkillTriggerType.CD;
@@ -71,6 +78,11 @@ public class ActiveSkill
 
     public void AddSkillAction(int actionID, int level)
     {
+        if (ResManager.Config.GetActiveSkillActionByid(actionID) == null)
+        {
+            global::BattleLog.LogError("active skill action not in config: " + actionID);
+            return;
+        }
         var action = new ActiveSkillAction(this, actionID, level);
         activeSkillActions.Add(action);
         battle.BattleEvent.DispatchSkillActonInited(action);
@@ -182,6 +194,10 @@ public class ActiveSkill
             return false;
         }
         var pos = unit.Prop.Pos.ToFixVector2();
+        if (TargetArgs.Target == TargetType.Target)
+        {
+            unit.WatchTarget();
+        }
         var targets = FindTarget(pos);
         if (TargetArgs.Target != TargetType.Caster)
         {
@@ -208,9 +224,19 @@ public class ActiveSkill
     public List<Unit> FindTarget(FixVector2 firePos)
     {
         FirePos = firePos;
-        var option = Targets != null ? new List<Unit>(Targets) : new List<Unit>();
-        if (TargetArgs.Target == TargetType.Target && TargetArgs.Center != TargetType.Caster)
+        List<Unit> option;
+        if (TargetArgs.Target == TargetType.Target)
         {
+            // 作用于单位盯住的目标（Unit.WatchTarget 按射程选出）
+            option = new List<Unit>();
+            if (unit.WatchedTarget != null && !unit.WatchedTarget.IsDead)
+            {
+                option.Add(unit.WatchedTarget);
+            }
+        }
+        else
+        {
+            option = Targets != null ? new List<Unit>(Targets) : new List<Unit>();
             option.RemoveAll(u => u.IsDead);
         }
         Targets = BattleFunc.FindTarget(battle, unit, TargetArgs, Level, option, true, firePos);

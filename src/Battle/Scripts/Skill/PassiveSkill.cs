@@ -23,6 +23,12 @@ public class PassiveSkill
         battle = unit.battle;
         Level = level;
         passiveSkillDefine = ResManager.Config.GetPassiveSkillByid(skillID);
+        if (passiveSkillDefine == null)
+        {
+            // 配置里没有的被动：没有动作
+            global::BattleLog.LogError("passive skill not in config: " + skillID);
+            passiveSkillDefine = new PassiveSkillDefine { id = skillID };
+        }
     }
 
     private bool IsSample
@@ -70,6 +76,11 @@ public class PassiveSkill
 
     public void AddSkillAction(int actionID, int level)
     {
+        if (ResManager.Config.GetPassiveSkillActionByid(actionID) == null)
+        {
+            global::BattleLog.LogError("passive skill action not in config: " + actionID);
+            return;
+        }
         var action = CreateAction(actionID, level);
         PassiveSkillActions.Add(action);
         if (started && !IsDead && !IsSample)
