@@ -474,7 +474,7 @@ public static class XUtility
 	/// </summary>
 	/// <returns>The game object in child.</returns>
 	/// <param name="root">Root.</param>
-	public static GameObject FindGameObjectInChildrenRecursively(GameObject root, string name)
+	public static GameObject FindGameObjectInChildrenRecursively(this GameObject root, string name)
 	{
 		if(root == null)
 			return null;
