@@ -74,6 +74,10 @@ public class HeroProperty : UnitProperty
                 return Fix64.Zero;
             }
             var define = ResManager.Config.GetActiveSkillByid(HeroDefine.NormalAttack);
+            if (define == null)
+            {
+                return Fix64.Zero;
+            }
             return (Fix64)define.TargetArgs.GetR1ByLevel(Level) / 200 * (RangeBuff / 100 + 1);
         }
     }

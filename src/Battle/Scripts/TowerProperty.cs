@@ -48,6 +48,10 @@ public class TowerProperty : UnitProperty
                 return Fix64.Zero;
             }
             var define = ResManager.Config.GetActiveSkillByid(TowerDefine.NormalAttack);
+            if (define == null)
+            {
+                return Fix64.Zero;
+            }
             return (Fix64)define.TargetArgs.GetR1ByLevel(Level) / 200 * (RangeBuff / 100 + 1);
         }
     }

@@ -1,0 +1,210 @@
+// The battle simulation through the game's own code: a PvE battle built from the shipped tables and map,
+// run frame by frame with recorded inputs, its replay, and a building rule.
+// BATTLE_TESTS: Battle.cs sits in one compile cycle with BattleInput, BattleController and its HUD widgets,
+// UIManager and PlayerSystem; until all of them are in the build these tests are compiled out.
+// Define BATTLE_TESTS (e.g. <DefineConstants>$(DefineConstants);BATTLE_TESTS</DefineConstants>) once they are.
+#if BATTLE_TESTS
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Config tables")]
+    public class BattleTests
+    {
+        const int Seed = 4242;
+        const int TowerID = 1011;          // tower type 101, level 1, cost 50
+        const string MapName = "map_a1_1.Text";
+
+        static string RepoStreamingAssets()
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "StreamingAssets", ResManager.ConfigFileName)))
+            {
+                dir = dir.Parent;
+            }
+            Assert.True(dir != null, "StreamingAssets not found above " + AppContext.BaseDirectory);
+            return Path.Combine(dir.FullName, "StreamingAssets");
+        }
+
+        // what the battle reaches outside itself: tables, pools, audio, the Battle panel, BattleSystem
+        static void World()
+        {
+            Application.streamingAssetsPath = RepoStreamingAssets();
+            if (ResManager.Config == null)
+            {
+                new GameObject("GameApp").AddComponent<ResManager>().LoadConfig(() => { });
+            }
+            foreach (var pool in new[] { "Unit", "Effect", "UI", "Audio", "Path" })
+            {
+                if (!PathologicalGames.PoolManager.Pools.ContainsKey(pool))
+                {
+                    PathologicalGames.PoolManager.Pools.Create(pool);
+                }
+            }
+            if (AudioManager.Instance == null)
+            {
+                new GameObject("Audio").AddComponent<AudioManager>();
+            }
+            if (BattleSystem.Instance == null)
+            {
+                new GameObject("BattleSystem").AddComponent<BattleSystem>();
+            }
+            if (PlayerSystem.Instance == null)
+            {
+                new GameObject("PlayerSystem").AddComponent<PlayerSystem>();
+            }
+        }
+
+        // a campaign battle as BattleSystem.GetPlayerBattleInfo makes it: hero 1, one tower card, no techs or props
+        static BattleInfo NewInfo()
+        {
+            var info = new BattleInfo();
+            info.Playerinfo = new BattleInfo.PlayerInfo { uid = 7, name = "tester" };
+            info.hero = new BattleInfo.Hero { ID = 1, Level = 1, Star = 0, heroFeatures = new Dictionary<int, int>() };
+            info.towerList = new List<BattleInfo.Tower> { new BattleInfo.Tower { ID = TowerID, Type = 101, Level = 1 } };
+            info.techs = new List<BattleInfo.Tech>();
+            info.PropList = new List<BattleInfo.Prop>();
+            info.MapID = MapName;
+            info.PveID = 1011;
+            info.RandomSeed = Seed;
+            return info;
+        }
+
+        // what BattleLoadController does for one side, without the art
+        static Battle Load(BattleInfo info)
+        {
+            World();
+            var battle = new Battle(info);
+            battle.RootGo = new GameObject("battle");
+            battle.GameCamera = new GameObject("Camera").AddComponent<Camera>();
+            battle.BattleGo = new GameObject("Self");
+            battle.BattleGo.transform.parent = battle.RootGo.transform;
+            battle.DummyGo = new GameObject("Dummy");
+            battle.DummyGo.transform.parent = battle.RootGo.transform;
+            battle.Map.View = battle.BattleGo.AddComponent<MapView>();
+
+            byte[] packed = File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, info.MapID));
+            byte[] data = CLZF2.Decompress(packed);
+            battle.Map.mapInfo = new MapInfoLoad().StringToData(Encoding.UTF8.GetString(data, 0, data.Length), info.Side);
+            battle.Init();
+            battle.RootGo.AddComponent<BattleUpdate>().Init(battle, null);
+            return battle;
+        }
+
+        // runs logic frames until the battle ends; inputs[frame] is recorded just before that frame
+        static void Run(Battle battle, Dictionary<int, Action<BattleRecord>> inputs, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !battle.IsOver; i++)
+            {
+                Action<BattleRecord> input;
+                if (inputs != null && inputs.TryGetValue(battle.Frame, out input))
+                {
+                    input(battle.BattleInfo.BattleRecord);
+                }
+                battle.Update();
+            }
+        }
+
+        static Dictionary<int, Action<BattleRecord>> Play()
+        {
+            return new Dictionary<int, Action<BattleRecord>>
+            {
+                { 2, r => r.Record(InputType.SpawnWave) },
+                { 5, r => r.Record(InputType.BuildingTower, TowerID, 3, 3) },
+            };
+        }
+
+        [Fact]
+        public void PveBattleEndsWithAResultAndItsReplayGivesTheSameResult()
+        {
+            var info = NewInfo();
+            var battle = Load(info);
+            Assert.True(battle.Inited);
+            Assert.NotNull(battle.Hero);
+
+            Run(battle, Play(), 15 * 60 * 10);
+
+            Assert.True(battle.IsOver, "the battle did not end in 10 minutes of battle time");
+            Assert.True(info.GameState == GameState.Win || info.GameState == GameState.Lose);
+            Assert.StartsWith("uid:7,path:", info.Result);
+            Assert.True(info.BattleRecord.Inputs.Count >= 2);
+
+            // the replay: same seed and cards, the recorded inputs, the stored result to check against
+            var replay = NewInfo();
+            replay.IsReplay = true;
+            replay.Result = info.Result;
+            foreach (var kv in info.BattleRecord.Inputs)
+            {
+                replay.BattleRecord.Inputs.Add(kv.Key, kv.Value);
+            }
+            var again = Load(replay);
+            Run(again, null, 15 * 60 * 10);
+
+            Assert.True(again.IsOver);
+            Assert.Equal(ReplayCheck.Pass, replay.ReplayCheck);
+            Assert.Equal(info.GameState, replay.GameState);
+        }
+
+        [Fact]
+        public void ReplayWithAnotherInputDoesNotPass()
+        {
+            var info = NewInfo();
+            Run(Load(info), Play(), 15 * 60 * 10);
+
+            var replay = NewInfo();
+            replay.IsReplay = true;
+            replay.Result = info.Result;
+            foreach (var kv in info.BattleRecord.Inputs)
+            {
+                replay.BattleRecord.Inputs.Add(kv.Key, kv.Value);
+            }
+            // a tower the original never built changes gold and fights
+            replay.BattleRecord.Inputs.Add(40, new List<BattleRecord.Input>
+            {
+                new BattleRecord.Input { type = InputType.BuildingTower, args = new List<int> { TowerID, 3, 2 } },
+            });
+            Run(Load(replay), null, 15 * 60 * 10);
+
+            Assert.Equal(ReplayCheck.NoPass, replay.ReplayCheck);
+        }
+
+        [Fact]
+        public void TowersAreBuiltOnlyOnBuildableGroundAndWithEnoughGold()
+        {
+            var battle = Load(NewInfo());
+            Fix64 gold = battle.Gold;
+            int cost = (int)battle.BattleProperty.GetBuildCost(ResManager.Config.GetTowerByid(TowerID));
+            Assert.True(gold >= cost);
+
+            // (2,1) is road: refused, nothing paid
+            battle.BattleInfo.BattleRecord.Record(InputType.BuildingTower, TowerID, 2, 1);
+            battle.Update();
+            Assert.Empty(battle.Towers);
+            Assert.Equal(gold, battle.Gold);
+
+            // grass but not enough gold: refused
+            battle.Gold = (Fix64)(cost - 1);
+            battle.BattleInfo.BattleRecord.Record(InputType.BuildingTower, TowerID, 3, 3);
+            battle.Update();
+            Assert.Empty(battle.Towers);
+            Assert.Equal((Fix64)(cost - 1), battle.Gold);
+
+            // grass and enough gold: built and paid; the same grid again is taken
+            battle.Gold = (Fix64)(cost * 2);
+            battle.BattleInfo.BattleRecord.Record(InputType.BuildingTower, TowerID, 3, 3);
+            battle.Update();
+            Assert.Single(battle.Towers);
+            Assert.Equal((Fix64)cost, battle.Gold);
+            battle.BattleInfo.BattleRecord.Record(InputType.BuildingTower, TowerID, 3, 3);
+            battle.Update();
+            Assert.Single(battle.Towers);
+            Assert.Equal((Fix64)cost, battle.Gold);
+        }
+    }
+}
+#endif
