@@ -5,15 +5,15 @@ using table;
 /// <summary>
 /// 被动技能的一个动作。PassiveSkill 按动作配置的 SkillAction 名字找同名子类（AlertSkill、CoolBloodSkill、
 /// DamageSlowSkill、LifeProtect、TowerBuffSkill），没有就用本类，由 Actions.DoSkillAction 执行通用动作。
-/// PassiveTriggerTime (tabtoy enum, read by number): 0 = once when created, 1 = every UpdateInterval,
-/// 2 = when the unit's normal attack lands, 3 = when the unit is attacked, 4 = when the unit dies.
+/// PassiveTriggerTime (tabtoy enum, read by number): 0 = when the unit's normal attack lands (on the unit hit),
+/// 1 = every UpdateInterval, 2 = once when created, 3 = when the unit is attacked, 4 = when the unit dies.
 /// A positive UpdateInterval also runs OnUpdateAction on that interval.
 /// </summary>
 public class PassiveSkillAction : BaseSkillAction
 {
-    public const int TriggerOnCreate = 0;
+    public const int TriggerOnNormalAttackLand = 0;
     public const int TriggerOnInterval = 1;
-    public const int TriggerOnNormalAttackLand = 2;
+    public const int TriggerOnCreate = 2;
     public const int TriggerOnAttacked = 3;
     public const int TriggerOnDead = 4;
 
