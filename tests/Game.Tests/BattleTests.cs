@@ -1,9 +1,7 @@
 // The battle simulation through the game's own code: a PvE battle built from the shipped tables and map,
 // run frame by frame with recorded inputs, its replay, and a building rule.
-// BATTLE_TESTS: Battle.cs sits in one compile cycle with BattleInput, BattleController and its HUD widgets,
-// UIManager and PlayerSystem; until all of them are in the build these tests are compiled out.
-// Define BATTLE_TESTS (e.g. <DefineConstants>$(DefineConstants);BATTLE_TESTS</DefineConstants>) once they are.
-#if BATTLE_TESTS
+// Battle.cs sits in one compile cycle with BattleInput, BattleController and its HUD widgets, UIManager and
+// PlayerSystem: these tests can only build once all of them are in the build.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -207,4 +205,3 @@ namespace Game.Tests
         }
     }
 }
-#endif
