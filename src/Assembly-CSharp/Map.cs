@@ -564,7 +564,7 @@ public class Map
             UIManager.Instance.StartCoroutine(ShowItems(itemModels));
 
             gameobj.SetActive(false);
-            AudioManager.Instance.PlaySound(ResManager.Config.ConfigInfos.AudioLinkerDic[10820].AudioName);
+            AudioManager.Instance.PlaySound("Fight_Gold"); // the tables have no AudioLinker (its sound 10820)
             AddItem(itemModels);
         };
         treasureList.Add(pos);

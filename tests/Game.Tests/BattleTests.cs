@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using FixMath.NET;
 using UnityEngine;
 using Xunit;
 
@@ -41,12 +42,33 @@ namespace Game.Tests
             {
                 if (!PathologicalGames.PoolManager.Pools.ContainsKey(pool))
                 {
-                    PathologicalGames.PoolManager.Pools.Create(pool);
+                    PathologicalGamesPools(pool);
                 }
             }
             if (AudioManager.Instance == null)
             {
-                new GameObject("Audio").AddComponent<AudioManager>();
+                GameObject app = new GameObject("Managers");
+                app.AddComponent<SaveManager>();
+                app.AddComponent<AudioManager>();
+            }
+            if (UIManager.Instance == null)
+            {
+                // the uipanel scene: the Battle panel with its HUD (placeholder widgets), the other panels blank
+                GameObject root = new GameObject("UIRoot");
+                root.AddComponent<Canvas>();
+                foreach (var node in new[] { "UIpanel", "Guide", "SortedPanel" })
+                {
+                    GameObject go = new GameObject(node);
+                    go.transform.SetParent(root.transform);
+                    Placeholders.Mark(go);
+                }
+                Placeholders.Mark(new GameObject("TowerBGUIRoot"));
+                Placeholders.Mark(new GameObject("MapPVEUIRoot"));
+                GameObject hud = new GameObject("Battle");
+                hud.transform.SetParent(root.transform.Find("UIpanel"));
+                Placeholders.Mark(hud);
+                hud.GetComponent<BattleController>();
+                new GameObject("UIManager").AddComponent<UIManager>().LoadPanel();
             }
             if (BattleSystem.Instance == null)
             {
@@ -55,6 +77,45 @@ namespace Game.Tests
             if (PlayerSystem.Instance == null)
             {
                 new GameObject("PlayerSystem").AddComponent<PlayerSystem>();
+            }
+        }
+
+        // the pools as BattleLoadController fills them (models, effects, bullets, HUD parts), plus the effects
+        // the battle prefab's pools carry (road sign, ranges, hits)
+        static void PathologicalGamesPools(string name)
+        {
+            var pool = PathologicalGames.PoolManager.Pools.Create(name);
+            var config = ResManager.Config;
+            var names = new List<string>();
+            if (name == "Unit")
+            {
+                config.Hero.ForEach(d => names.Add(d.Model));
+                config.Tower.ForEach(d => names.Add(d.Model));
+                config.Monster.ForEach(d => names.AddRange(d.Model));
+            }
+            else if (name == "Effect")
+            {
+                names.AddRange(config.GetCommon().Effect);
+                config.Hero.ForEach(d => names.AddRange(d.Effect));
+                config.Tower.ForEach(d => names.AddRange(d.Effect));
+                config.Monster.ForEach(d => names.AddRange(d.Effect));
+                config.Effect.ForEach(d => names.AddRange(d.EffectName));
+                config.Bullet.ForEach(d => { names.AddRange(d.BulletModel); names.Add(d.BulletBoomEffect); });
+                names.AddRange(new[] { "signpost", "range", "born", "godhurt", "miss", "crit", "crithit", "aegisdie",
+                    "arrange", "blessing", "prohibited", "poisongas" });
+            }
+            else if (name == "UI")
+            {
+                names.AddRange(new[] { "Battle/BuildingBar", "Battle/BloodBar", "Battle/TipsAddItem", "Battle/BigTipsAddItem" });
+            }
+            var added = new HashSet<string>();
+            foreach (var path in names)
+            {
+                if (string.IsNullOrEmpty(path) || !added.Add(path))
+                {
+                    continue;
+                }
+                pool.CreatePrefabPool(new PathologicalGames.PrefabPool(ResManager.Instance.LoadPrefab(path).transform));
             }
         }
 
@@ -79,7 +140,10 @@ namespace Game.Tests
             World();
             var battle = new Battle(info);
             battle.RootGo = new GameObject("battle");
-            battle.GameCamera = new GameObject("Camera").AddComponent<Camera>();
+            // the camera of the Battle/battle prefab (RtsCamera, Highlight... are placeholders)
+            GameObject camera = new GameObject("Camera");
+            Placeholders.Mark(camera);
+            battle.GameCamera = camera.GetComponent<Camera>();
             battle.BattleGo = new GameObject("Self");
             battle.BattleGo.transform.parent = battle.RootGo.transform;
             battle.DummyGo = new GameObject("Dummy");
@@ -113,7 +177,7 @@ namespace Game.Tests
             return new Dictionary<int, Action<BattleRecord>>
             {
                 { 2, r => r.Record(InputType.SpawnWave) },
-                { 5, r => r.Record(InputType.BuildingTower, TowerID, 3, 3) },
+                { 5, r => r.Record(InputType.BuildingTower, TowerID, 4, 2) },
             };
         }
 
@@ -130,6 +194,7 @@ namespace Game.Tests
             Assert.True(battle.IsOver, "the battle did not end in 10 minutes of battle time");
             Assert.True(info.GameState == GameState.Win || info.GameState == GameState.Lose);
             Assert.StartsWith("uid:7,path:", info.Result);
+            Assert.Single(battle.Towers);
             Assert.True(info.BattleRecord.Inputs.Count >= 2);
 
             // the replay: same seed and cards, the recorded inputs, the stored result to check against
