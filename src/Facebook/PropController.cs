@@ -6,7 +6,7 @@ using table;
 /// PvP 道具栏：道具格一格一格地充能（每格充满后出现一个随机道具），可以花金币加格子、缩短充能时间；
 /// 对方的“禁用道具”会让道具一段时间不能用。Everything here runs inside the lock-step battle
 /// (Update per logic frame, purchases through recorded inputs), so both sides compute the same.
-/// Costs and times come from the player's arena grade (ArenaDefine: CD, ReduceCDEach, CostSlot, CostCD).
+/// Costs and times come from the player's arena grade (ArenaDefine: CD and ReduceCDEach in 1/100 s, CostSlot, CostCD).
 /// </summary>
 public class PropController
 {
@@ -49,7 +49,8 @@ public class PropController
         {
             if (grade.CD > 0)
             {
-                cdTime = (Fix64)grade.CD;
+                // 表里的时间以 1/100 秒计（与地图波次时间一样经 BattleFunc.FromConfig 换算）
+                cdTime = BattleFunc.FromConfig(grade.CD);
             }
             MaxSlot = InitSlot + (grade.CostSlot != null ? grade.CostSlot.Count : 0);
         }
@@ -106,7 +107,7 @@ public class PropController
             Fix64 cd = cdTime;
             if (grade != null)
             {
-                cd -= (Fix64)(TotalBuyCount * grade.ReduceCDEach);
+                cd -= BattleFunc.FromConfig(TotalBuyCount * grade.ReduceCDEach);
             }
             return cd < Fix64.One ? Fix64.One : cd;
         }

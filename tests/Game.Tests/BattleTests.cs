@@ -158,6 +158,44 @@ namespace Game.Tests
             return battle;
         }
 
+        // an offline PvP battle as the GM's robot PvP makes it: both sides on one map file, each run by the defence AI
+        static Battle[] LoadPvp()
+        {
+            World();
+            var infos = new[] { NewInfo(), NewInfo() };
+            infos[1].Side = 1;
+            infos[1].Playerinfo.uid = 8;
+            foreach (var info in infos)
+            {
+                info.MapID = "mappvp_a1_1.Text";
+                info.PveID = 0;
+                info.IsPvp = true;
+                info.IsOffline = true;
+                info.UseDefenseAI = true;
+                info.PropList = new List<BattleInfo.Prop> { new BattleInfo.Prop { ID = 2000100, Level = 1 } };
+            }
+            var battles = new[] { new Battle(infos[0]), new Battle(infos[1]) };
+            infos[0].OpponentBattle = battles[1];
+            infos[1].OpponentBattle = battles[0];
+            foreach (var battle in battles)
+            {
+                battle.RootGo = new GameObject("battle");
+                GameObject camera = new GameObject("Camera");
+                Placeholders.Mark(camera);
+                battle.GameCamera = camera.GetComponent<Camera>();
+                battle.BattleGo = new GameObject(battle.BattleInfo.Side == 0 ? "Self" : "Opponent");
+                battle.DummyGo = new GameObject("Dummy");
+                battle.Map.View = battle.BattleGo.AddComponent<MapView>();
+                byte[] data = CLZF2.Decompress(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, battle.BattleInfo.MapID)));
+                battle.Map.mapInfo = new MapInfoLoad().StringToData(Encoding.UTF8.GetString(data, 0, data.Length), battle.BattleInfo.Side);
+            }
+            battles[0].Init();
+            battles[1].Init();
+            battles[0].RootGo.AddComponent<BattleUpdate>().Init(battles[0], battles[1]);
+            battles[1].RootGo.AddComponent<BattleUpdate>();
+            return battles;
+        }
+
         // runs logic frames until the battle ends; inputs[frame] is recorded just before that frame
         static void Run(Battle battle, Dictionary<int, Action<BattleRecord>> inputs, int maxFrames)
         {
@@ -234,6 +272,31 @@ namespace Game.Tests
             Run(Load(replay), null, 15 * 60 * 10);
 
             Assert.Equal(ReplayCheck.NoPass, replay.ReplayCheck);
+        }
+
+        [Fact]
+        public void OfflinePvpOfTwoAisEndsWithOneResultForBothSides()
+        {
+            var battles = LoadPvp();
+            var driver = battles[0].RootGo.GetComponent<BattleUpdate>();
+            Assert.Equal(2, driver.battleList.Count);
+            Assert.NotNull(battles[0].PropController);
+            Assert.Single(battles[0].PropController.PropItemList);
+
+            for (int i = 0; i < 15 * 60 * 10 && !battles[0].IsOver; i++)
+            {
+                driver.StepOnce();
+            }
+
+            Assert.True(battles[0].IsOver);
+            var self = battles[0].BattleInfo;
+            var other = battles[1].BattleInfo;
+            Assert.NotEqual(GameState.None, self.GameState);
+            Assert.True(self.GameState == GameState.Draw ? other.GameState == GameState.Draw : other.GameState != self.GameState);
+            // both sides sorted by uid, joined by '_'
+            Assert.Equal(self.Result, other.Result);
+            Assert.StartsWith("uid:7,", self.Result);
+            Assert.Contains("_uid:8,", self.Result);
         }
 
         [Fact]
