@@ -706,6 +706,10 @@ public class BuffManager
 			duration = (Fix64)3600;
 		}
 		table.BuffDefine buffByid = ResManager.Config.GetBuffByid(buffID, null);
+		if (buffByid == null)
+		{
+			return null;
+		}
 		if (buffByid.IsGood)
 		{
 			duration *= 1 + unit.Prop.BuffTimeRate / 100;
