@@ -274,6 +274,25 @@ namespace Game.Tests
             Assert.Equal(ReplayCheck.NoPass, replay.ReplayCheck);
         }
 
+        // BattleUpdate on the battle root steps Battle.Update on the fixed logic frame (FrameLen, 1/15 s) as the
+        // engine's clock runs, and a paused battle stands still
+        [Fact]
+        public void BattleUpdateStepsTheBattleOnTheFixedFrameAndNotWhilePaused()
+        {
+            var battle = Load(NewInfo());
+            EngineLoop.Run(1f, 0.02f);
+            int frames = battle.Frame;
+            Assert.InRange(frames, 14, 16);
+
+            battle.Pause = true;
+            EngineLoop.Run(0.5f, 0.02f);
+            Assert.Equal(frames, battle.Frame);
+
+            battle.Pause = false;
+            EngineLoop.Run(0.5f, 0.02f);
+            Assert.InRange(battle.Frame, frames + 6, frames + 8);
+        }
+
         [Fact]
         public void OfflinePvpOfTwoAisEndsWithOneResultForBothSides()
         {
