@@ -52,12 +52,12 @@ public class ActiveSkill
             Islocked = true;
         }
         TargetArgs = ActiveSkillDefine.TargetArgs;
-        SkillTriggerProp = ActiveSkillAction_GetProb(ActiveSkillDefine.TriggerProbability, level);
+        SkillTriggerProp = GetTriggerProb(ActiveSkillDefine.TriggerProbability, level);
         SkillTriggerType = SkillTriggerProp < (Fix64)100 ? SkillTriggerType.CDRandom : SkillTriggerType.CD;
         CD = ActiveSkillDefine.delayCD;
     }
 
-    private static Fix64 ActiveSkillAction_GetProb(List<Fix64> probs, int level)
+    private static Fix64 GetTriggerProb(List<Fix64> probs, int level)
     {
         if (probs == null || probs.Count == 0)
         {
