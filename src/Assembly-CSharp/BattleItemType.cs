@@ -1,7 +1,9 @@
-// Battle pickup kind: the item id of a battle drop (Map.cs casts ItemModel.m_id).
+/// <summary>
+/// 战斗内拾取物（宝箱）的种类：值就是物品 id（ItemModel.m_id），200002 为金币
+/// </summary>
 public enum BattleItemType
 {
-    Gold,
-    Life,
-    MovePoint,
+    Gold = 200002,
+    Life = 200003,
+    MovePoint = 200004,
 }

@@ -699,13 +699,17 @@ public class BuffManager
 		this.battle = battle;
 		this.unit = unit;
 	}
-	public Buff AddBuff(Unit source, int buffID, Fix64 duration, int level, Fix64 rate)
+	public Buff AddBuff(Unit source, int buffID, Fix64 duration, int level = 1, Fix64 rate = default(Fix64))
 	{
 		if (duration <= Fix64.Zero)
 		{
 			duration = (Fix64)3600;
 		}
 		table.BuffDefine buffByid = ResManager.Config.GetBuffByid(buffID, null);
+		if (buffByid == null)
+		{
+			return null;
+		}
 		if (buffByid.IsGood)
 		{
 			duration *= 1 + unit.Prop.BuffTimeRate / 100;
