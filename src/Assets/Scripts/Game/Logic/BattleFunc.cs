@@ -1,4 +1,3 @@
-using battle;
 using DG.Tweening;
 using DG.Tweening.Core;
 using SprotoType;
