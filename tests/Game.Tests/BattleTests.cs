@@ -13,27 +13,15 @@ using Xunit;
 namespace Game.Tests
 {
     [Collection("Config tables")]
-    public class BattleTests
+    public class BattleTests : EngineTest
     {
         const int Seed = 4242;
         const int TowerID = 1011;          // tower type 101, level 1, cost 50
         const string MapName = "map_a1_1.Text";
 
-        static string RepoStreamingAssets()
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "StreamingAssets", ResManager.ConfigFileName)))
-            {
-                dir = dir.Parent;
-            }
-            Assert.True(dir != null, "StreamingAssets not found above " + AppContext.BaseDirectory);
-            return Path.Combine(dir.FullName, "StreamingAssets");
-        }
-
         // what the battle reaches outside itself: tables, pools, audio, the Battle panel, BattleSystem
         static void World()
         {
-            Application.streamingAssetsPath = RepoStreamingAssets();
             if (ResManager.Config == null)
             {
                 new GameObject("GameApp").AddComponent<ResManager>().LoadConfig(() => { });

@@ -15,23 +15,11 @@ namespace Game.Tests
     // The design tables as the game loads them: StreamingAssets/Config.txt through ResManager.LoadConfig
     // (tabtoy.DataReader, Config.Deserialize, Config.PreSet).
     [Collection("Config tables")]
-    public class ConfigTests
+    public class ConfigTests : EngineTest
     {
-        static string RepoStreamingAssets()
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "StreamingAssets", ResManager.ConfigFileName)))
-            {
-                dir = dir.Parent;
-            }
-            Assert.True(dir != null, "StreamingAssets/" + ResManager.ConfigFileName + " not found above " + AppContext.BaseDirectory);
-            return Path.Combine(dir.FullName, "StreamingAssets");
-        }
-
         // Loads the shipped tables the way the LoadResources stage does; returns whether it called back.
         static bool LoadShipped()
         {
-            Application.streamingAssetsPath = RepoStreamingAssets();
             ResManager res = new GameObject("GameApp").AddComponent<ResManager>();
             Assert.Same(res, ResManager.Instance);
             bool called = false;

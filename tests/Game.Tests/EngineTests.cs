@@ -10,25 +10,19 @@ using Xunit;
 namespace Game.Tests
 {
     [Collection("Engine")]
-    public class EngineTests : IDisposable
+    public class EngineTests : EngineTest
     {
-        readonly string m_Dir;
         readonly List<string> m_Log = new List<string>();
 
         public EngineTests()
         {
-            EngineLoop.Reset();
-            m_Dir = Path.Combine(Path.GetTempPath(), "engine-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_Dir);
-            Application.persistentDataPath = m_Dir;
             Debug.logged += OnLogged;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Debug.logged -= OnLogged;
-            EngineLoop.Reset();
-            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+            base.Dispose();
         }
 
         void OnLogged(string text, LogType type) { m_Log.Add(text); }

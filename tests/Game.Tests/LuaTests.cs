@@ -1,9 +1,7 @@
 // The client's Lua: ClientConfig.lua read through CLZF2 and run by XLua, its ConfigCall functions,
 // the account file read as a Lua table, and GM console commands; all through the game's own code.
 using System;
-using System.Collections;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using XLua;
@@ -12,52 +10,16 @@ using Xunit;
 namespace Game.Tests
 {
 	[Collection("Game")]
-	public class LuaTests
+	public class LuaTests : EngineTest
 	{
-		// LuaManager as GameApp adds it (after ResManager), with its LoadConfig coroutine run to the end
+		// LuaManager as GameApp adds it (after ResManager): its Awake starts LoadConfig, which reads the file in a frame
 		internal static LuaManager LoadLuaManager()
 		{
-			if (LuaManager.Instance != null && LuaManager.Instance.ConfigLuaTable != null)
-			{
-				return LuaManager.Instance;
-			}
 			GameObject app = new GameObject("GameApp");
-			if (ResManager.Instance == null)
-			{
-				app.AddComponent<ResManager>();
-			}
+			app.AddComponent<ResManager>();
 			LuaManager lua = app.AddComponent<LuaManager>();
-			MethodInfo load = typeof(LuaManager).GetMethod("LoadConfig", BindingFlags.Instance | BindingFlags.NonPublic);
-			RunToEnd((IEnumerator)load.Invoke(lua, null));
+			EngineLoop.Step(0.02f);
 			return lua;
-		}
-
-		// walks a game coroutine, waiting on what it yields (a WWW: until it is done; a nested IEnumerator: to its end)
-		private static void RunToEnd(IEnumerator routine)
-		{
-			while (routine.MoveNext())
-			{
-				object current = routine.Current;
-				IEnumerator nested = current as IEnumerator;
-				if (nested != null)
-				{
-					RunToEnd(nested);
-					continue;
-				}
-				if (current == null)
-				{
-					continue;
-				}
-				PropertyInfo keepWaiting = current.GetType().GetProperty("keepWaiting");
-				PropertyInfo isDone = current.GetType().GetProperty("isDone");
-				DateTime giveUp = DateTime.UtcNow.AddSeconds(10);
-				while (DateTime.UtcNow < giveUp
-					&& ((keepWaiting != null && (bool)keepWaiting.GetValue(current))
-						|| (keepWaiting == null && isDone != null && !(bool)isDone.GetValue(current))))
-				{
-					System.Threading.Thread.Sleep(5);
-				}
-			}
 		}
 
 		[Fact]

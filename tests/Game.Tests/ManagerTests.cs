@@ -11,37 +11,18 @@ namespace Game.Tests
 {
     // the engine stand-in is static: tests that step it run one at a time
     [Collection("Engine")]
-    public class ManagerTests : IDisposable
+    public class ManagerTests : EngineTest
     {
-        readonly string m_Dir;
-
         public ManagerTests()
         {
-            EngineLoop.Reset();
-            m_Dir = Path.Combine(Path.GetTempPath(), "manager-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_Dir);
-            Application.persistentDataPath = m_Dir;
-            Application.streamingAssetsPath = RepoStreamingAssets();
             Time.timeScale = 1;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            EngineLoop.Reset();
             Time.timeScale = 1;
             Zalsatra.UILocalize.SetLanguage(Zalsatra.Localize_language.English);
-            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
-        }
-
-        static string RepoStreamingAssets()
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "StreamingAssets", Zalsatra.UILocalize.FileName)))
-            {
-                dir = dir.Parent;
-            }
-            Assert.True(dir != null, "StreamingAssets not found above " + AppContext.BaseDirectory);
-            return Path.Combine(dir.FullName, "StreamingAssets");
+            base.Dispose();
         }
 
         static ResManager NewResManager()
@@ -251,29 +232,6 @@ namespace Game.Tests
             Assert.False(controller.BattlePause.gameObject.activeSelf);
             Assert.False(battle.Pause);
             Assert.Equal(2f, Time.timeScale);
-        }
-
-        // Waits for a battle that runs: a shipped map and Battle.Init through BattleLoadController (a battle without
-        // them has no hero, and its first frame fails in RecordLastPos).
-        [Fact(Skip = "waits for a runnable battle: a map in StreamingAssets and Battle.Init (battle branch)")]
-        public void APauseThroughTheBattleHudStopsTheBattlesFramesAndResumeStartsThem()
-        {
-            Battle battle = NewBattle();
-            BattlePauseSpeed speed;
-            BattleController controller = OpenHud(battle, out speed);
-            BattleUpdate update = new GameObject("BattleRoot").AddComponent<BattleUpdate>();
-            update.Init(battle, null);
-            EngineLoop.Run(0.5f, 0.02f);
-            int running = battle.Frame;
-            Assert.True(running > 0);
-
-            controller.OptionButton.onClick.Invoke();
-            EngineLoop.Run(0.5f, 0.02f);
-            Assert.Equal(running, battle.Frame);
-
-            controller.BattlePause.ResumeButton.onClick.Invoke();
-            EngineLoop.Run(0.5f, 0.02f);
-            Assert.True(battle.Frame > running);
         }
     }
 }

@@ -13,32 +13,10 @@ using Xunit;
 namespace Game.Tests
 {
     [Collection("Engine")]
-    public class MendTests : IDisposable
+    public class MendTests : EngineTest
     {
-        public MendTests()
-        {
-            EngineLoop.Reset();
-        }
-
-        public void Dispose()
-        {
-            EngineLoop.Reset();
-        }
-
-        static string RepoStreamingAssets()
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "StreamingAssets", ResManager.ConfigFileName)))
-            {
-                dir = dir.Parent;
-            }
-            Assert.True(dir != null, "StreamingAssets not found above " + AppContext.BaseDirectory);
-            return Path.Combine(dir.FullName, "StreamingAssets");
-        }
-
         static void LoadShippedTables()
         {
-            Application.streamingAssetsPath = RepoStreamingAssets();
             new GameObject("GameApp").AddComponent<ResManager>().LoadConfig(() => { });
             Assert.NotNull(ResManager.Config);
         }
@@ -137,10 +115,9 @@ namespace Game.Tests
         // the packets the client queued (the socket is never connected here)
         static Queue<byte[]> OfflineSendQueue()
         {
-            NetManager net = new NetManager();
-            net.mNetClient = new NetClientImpl();
-            net.mNetClient.Initialize("127.0.0.1", 9320);
-            NetManager.Instance = net;
+            Setting.OffLine = true;
+            Setting.ServerId = "127.0.0.1";
+            NetManager net = new GameObject("GameApp").AddComponent<NetManager>();
             object connection = typeof(NetClientImpl).GetField("mConnection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net.mNetClient);
             Queue<byte[]> queue = (Queue<byte[]>)typeof(NetConnection).GetField("mSendMessageQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(connection);
             queue.Clear();
@@ -151,9 +128,8 @@ namespace Game.Tests
         public void Achievement_update_and_receive_go_under_their_own_ids()
         {
             Queue<byte[]> queue = OfflineSendQueue();
-            PlayerSystem.Instance = new PlayerSystem();
-            PlayerSystem.Instance.m_player = new PlayerModel();
-            AchievementSystem achievements = new AchievementSystem();
+            new GameObject("PlayerSystem").AddComponent<PlayerSystem>().m_player = new PlayerModel();
+            AchievementSystem achievements = new GameObject("AchievementSystem").AddComponent<AchievementSystem>();
 
             achievements.CSAchUpdate(AchType.PassPve);
             achievements.CSAchReceive(AchType.PassPve, 1);
@@ -204,8 +180,6 @@ namespace Game.Tests
         [Fact]
         public void Data_version_is_read_from_the_streaming_assets()
         {
-            Application.streamingAssetsPath = RepoStreamingAssets();
-
             WWW www = new WWW(Path.Combine(XFile.StreamingAssetsPath, "data_version.lua"));
 
             Assert.Null(www.error);

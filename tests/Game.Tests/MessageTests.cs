@@ -7,17 +7,15 @@ using Xunit;
 namespace Game.Tests
 {
     // Message ids, the Protocol table and the save files, through the game's own systems and packer.
-    // The systems are made with `new` rather than AddComponent: NetManager.Awake would start the bad-net watcher,
-    // which opens a panel; the senders used here need no Awake.
-    public class MessageTests
+    [Collection("Engine")]
+    public class MessageTests : EngineTest
     {
+        // NetManager as GameApp adds it, offline (no bad-net watcher) and pointed at this machine; it never connects
         private static NetClientImpl UseOfflineNetManager()
         {
-            NetManager net = new NetManager();
-            net.mNetClient = new NetClientImpl();
-            net.mNetClient.Initialize("127.0.0.1", 9320);
-            NetManager.Instance = net;
-            return net.mNetClient;
+            Setting.OffLine = true;
+            Setting.ServerId = "127.0.0.1";
+            return new UnityEngine.GameObject("GameApp").AddComponent<NetManager>().mNetClient;
         }
 
         // the packets the client queued for sending (the socket is never connected here)
@@ -43,7 +41,7 @@ namespace Game.Tests
             Queue<byte[]> queue = SendQueue(client);
             queue.Clear();
 
-            new PlayerSystem().CSUnlockPokedex(3005);
+            new UnityEngine.GameObject("PlayerSystem").AddComponent<PlayerSystem>().CSUnlockPokedex(3005);
 
             Assert.Single(queue);
             byte[] packet = queue.Dequeue();
@@ -63,11 +61,11 @@ namespace Game.Tests
             NetClientImpl client = UseOfflineNetManager();
             Queue<byte[]> queue = SendQueue(client);
             queue.Clear();
-            PlayerSystem.Instance = new PlayerSystem();
+            new UnityEngine.GameObject("PlayerSystem").AddComponent<PlayerSystem>();
             PlayerSystem.Instance.m_player = new PlayerModel();
             PlayerSystem.Instance.m_player.m_player_id = 42;
 
-            new PvpSystem().CSGetPvpRank();
+            new UnityEngine.GameObject("PvpSystem").AddComponent<PvpSystem>().CSGetPvpRank();
 
             byte[] packet = queue.Dequeue();
             SprotoType.package header = Header(packet);
@@ -131,17 +129,16 @@ namespace Game.Tests
         [Fact]
         public void Endless_card_set_round_trips_through_its_save_file()
         {
-            File.Delete(Path.Combine(UnityEngine.Application.persistentDataPath, "CardSet.data"));
-            SaveManager first = new SaveManager();
+            SaveManager first = new UnityEngine.GameObject("GameApp").AddComponent<SaveManager>();
             Assert.Null(first.GetEndlessCardSet(7));   // creates the file for this version
             first.SetEndlessCardSet(7, new CardSetModel(1, 3, new List<int> { 101, 201, 305 }));
 
-            CardSetModel loaded = new SaveManager().GetEndlessCardSet(7);
+            CardSetModel loaded = new UnityEngine.GameObject("GameApp").AddComponent<SaveManager>().GetEndlessCardSet(7);
 
             Assert.NotNull(loaded);
             Assert.Equal(3, loaded.m_hero);
             Assert.Equal(new List<int> { 101, 201, 305 }, loaded.m_towers);
-            Assert.Null(new SaveManager().GetEndlessCardSet(8));
+            Assert.Null(SaveManager.Instance.GetEndlessCardSet(8));
         }
 
         [Fact]

@@ -9,18 +9,8 @@ namespace Game.Tests
 {
     // the engine stand-in is static: tests that step it run one at a time
     [Collection("Engine")]
-    public class PluginTests : IDisposable
+    public class PluginTests : EngineTest
     {
-        public PluginTests()
-        {
-            EngineLoop.Reset();
-        }
-
-        public void Dispose()
-        {
-            EngineLoop.Reset();
-        }
-
         // BattleLoadController.Load and PoolEffect: the "Effect" pool under the battle's Pool object, one prefab pool per effect path
         static SpawnPool CreateEffectPool(params GameObject[] prefabs)
         {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
 	[Collection("Game")]
-	public class SaveTests
+	public class SaveTests : EngineTest
 	{
 		private static SaveManager StartSaveManager()
 		{

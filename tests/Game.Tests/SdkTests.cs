@@ -13,26 +13,19 @@ namespace Game.Tests
 {
     // the engine stand-in is static: tests that step it run one at a time
     [Collection("Engine")]
-    public class SdkTests : IDisposable
+    public class SdkTests : EngineTest
     {
-        readonly string m_Dir;
-
         public SdkTests()
         {
-            EngineLoop.Reset();
-            m_Dir = Path.Combine(Path.GetTempPath(), "sdk-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_Dir);
-            Application.persistentDataPath = m_Dir;
             Setting.OffLine = false;
             Setting.NoCheckVersion = true;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            EngineLoop.Reset();
             Setting.NoCheckVersion = false;
             LoadingController.m_current_stage = default(LoadingStage);
-            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+            base.Dispose();
         }
 
         // the main scene as far as the login path goes: GameApp's components in its order (ResManager, SaveManager, the SDK

@@ -13,24 +13,13 @@ namespace Game.Tests
 {
     // the engine stand-in is static: tests that step it run one at a time
     [Collection("Engine")]
-    public class UiTests : IDisposable
+    public class UiTests : EngineTest
     {
-        readonly string m_Dir;
         bool m_MainLoaded;
 
         public UiTests()
         {
-            EngineLoop.Reset();
-            m_Dir = Path.Combine(Path.GetTempPath(), "ui-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_Dir);
-            Application.persistentDataPath = m_Dir;
             SceneManager.RegisterScene("main", () => { m_MainLoaded = true; });
-        }
-
-        public void Dispose()
-        {
-            EngineLoop.Reset();
-            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
         }
 
         // The launch_id scene as the Player would build it: an EventSystem and the controller, whose serialized
