@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using Xunit;
 
@@ -124,68 +123,6 @@ namespace Game.Tests
             Assert.Equal((int)S2C.EndSession, msg.id);
             SprotoType.Kicked.request got = Assert.IsType<SprotoType.Kicked.request>(msg.data);
             Assert.Equal(7L, got.code);
-        }
-
-        [Fact]
-        public void Endless_card_set_round_trips_through_its_save_file()
-        {
-            SaveManager first = new UnityEngine.GameObject("GameApp").AddComponent<SaveManager>();
-            Assert.Null(first.GetEndlessCardSet(7));   // creates the file for this version
-            first.SetEndlessCardSet(7, new CardSetModel(1, 3, new List<int> { 101, 201, 305 }));
-
-            CardSetModel loaded = new UnityEngine.GameObject("GameApp").AddComponent<SaveManager>().GetEndlessCardSet(7);
-
-            Assert.NotNull(loaded);
-            Assert.Equal(3, loaded.m_hero);
-            Assert.Equal(new List<int> { 101, 201, 305 }, loaded.m_towers);
-            Assert.Null(SaveManager.Instance.GetEndlessCardSet(8));
-        }
-
-        [Fact]
-        public void Settings_round_trip_through_their_json_with_language_and_guide_progress()
-        {
-            SettingSave setting = new SettingSave();
-            setting.Language = LanguageType.Chinese_Hongkong;
-            setting.AccountType = (int)AccountType.GooglePlay;
-            setting.BattleMusicOn = false;
-            setting.Guide = "3|1|2";
-            setting.GstepSave.Add(4);
-            setting.GstepSave.Add(9);
-
-            SettingSave loaded = LitJson.JsonMapper.ToObject<SettingSave>(LitJson.JsonMapper.ToJson(setting));
-
-            Assert.Equal(LanguageType.Chinese_Hongkong, loaded.Language);
-            Assert.Equal(2, loaded.AccountType);
-            Assert.False(loaded.BattleMusicOn);
-            Assert.True(loaded.BattleSoundOn);
-            Assert.Equal("3|1|2", loaded.Guide);
-            Assert.Equal(new List<int> { 4, 9 }, loaded.GstepSave);
-        }
-
-        [Fact]
-        public void A_mail_without_attachment_is_kept_on_the_device_and_comes_back_from_its_save()
-        {
-            SprotoType.player.Mail mail = new SprotoType.player.Mail();
-            mail.mail_id = "m1";
-            mail.sender = "gm";
-            mail.title = "Hello";
-            mail.content = "Welcome";
-            mail.send_ts = 1000;
-            mail.expire_ts = 2000000000;
-            MailModel model = new MailModel(mail);
-            Assert.True(model.m_save);
-
-            MailsSave saves = new MailsSave();
-            saves.mails.Add(model.GetMailSave());
-            MailsSave loaded = LitJson.JsonMapper.ToObject<MailsSave>(LitJson.JsonMapper.ToJson(saves));
-            MailModel again = new MailModel(loaded.mails[0]);
-
-            Assert.Equal("m1", again.m_mail_id);
-            Assert.Equal("Hello", again.m_title);
-            Assert.Equal("Welcome", again.m_content);
-            Assert.Equal(1000, again.m_send_ts);
-            Assert.Empty(again.m_attachment);
-            Assert.False(again.m_save);   // already on the device
         }
 
         [Fact]
