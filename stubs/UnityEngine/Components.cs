@@ -436,7 +436,17 @@ namespace UnityEngine
             else m_ParamValues[i] = v;
         }
 
-        public void SetTrigger(string n) { if (!m_Triggers.Contains(n)) m_Triggers.Add(n); }
+        // for the host: the animation event that the clip a trigger starts ends with (the clips are not here); it is
+        // raised on the object's behaviours at the next frame
+        public static Dictionary<string, string> triggerEvents = new Dictionary<string, string>();
+
+        public void SetTrigger(string n)
+        {
+            if (!m_Triggers.Contains(n)) m_Triggers.Add(n);
+            string e;
+            if (triggerEvents.TryGetValue(n, out e))
+                foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) EngineLoop.AddInvoke(mb, e, 0f, 0f);
+        }
         public void ResetTrigger(string n) { m_Triggers.Remove(n); }
         public void SetBool(string n, bool v) { Set(n, v ? 1f : 0f); }
         public bool GetBool(string n) { return Get(n) != 0f; }

@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class Placeholders
     {
         // how deep serialized fields are filled below a scene object or a placeholder
-        public static int maxDepth = 2;
+        public static int maxDepth = 3;
 
         public static bool IsPlaceholder(GameObject go) { return go != null && go.m_Placeholder; }
 
@@ -49,7 +49,11 @@ namespace UnityEngine
             if (type == typeof(Transform)) return go.m_Transform;
             if (type == typeof(RectTransform)) return Transform.MakeRect(go);
             if (type.IsAbstract) return null;
-            return Lifecycle.AddComponent(go, type, true);
+            Component c = Lifecycle.AddComponent(go, type, true);
+            // a scene's renderer has its material
+            Renderer r = c as Renderer;
+            if (r != null) r.sharedMaterial = new Material((Shader)null);
+            return c;
         }
 
         // Serialized fields of a game component: public or [SerializeField], not [NonSerialized], declared in the game's classes.
@@ -102,7 +106,8 @@ namespace UnityEngine
                 }
                 else if (typeof(Object).IsAssignableFrom(ft))
                 {
-                    if ((Object)v != null || go.m_Depth >= maxDepth) continue;
+                    // at the last depth only leaves are made: a GameObject or an engine component (neither is filled further)
+                    if ((Object)v != null || go.m_Depth > maxDepth || (go.m_Depth == maxDepth && !IsStandIn(ft))) continue;
                     if (ft == typeof(GameObject))
                         f.SetValue(c, NewObject(f.Name, go.transform));
                     else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)

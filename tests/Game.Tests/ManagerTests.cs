@@ -33,7 +33,7 @@ namespace Game.Tests
             try { Directory.Delete(m_Dir, true); } catch (IOException) { }
         }
 
-        static string RepoStreamingAssets()
+        internal static string RepoStreamingAssets()
         {
             DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (dir != null && !File.Exists(Path.Combine(dir.FullName, "StreamingAssets", Zalsatra.UILocalize.FileName)))

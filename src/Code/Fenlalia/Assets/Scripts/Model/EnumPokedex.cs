@@ -1,7 +1,7 @@
-// Pokedex page kind (PokedexDefine.Type).
+// Pokedex page kind (PokedexDefine.Type): 1 a creature, 2 a terrain, as PokedexIcon reads it.
 public enum EnumPokedex
 {
-    Enemy,
+    Enemy = 1,
     Terrain,
     Tower,
 }

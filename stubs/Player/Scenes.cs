@@ -1,0 +1,102 @@
+// Stands in for the Unity player's built scenes: what each scene the game loads by name holds (engine scenes are not
+// here). Only what the code names is built; the serialized fields nothing sets are filled by the engine stand-in.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Scenes
+    {
+        public static void Register()
+        {
+            SceneManager.RegisterScene("launch", BuildLaunch);
+            SceneManager.RegisterScene("launch_id", BuildLaunchId);
+            SceneManager.RegisterScene("main", BuildMain);
+            SceneManager.RegisterScene("uipanel", BuildUIPanel);
+            SceneManager.RegisterScene("pve_map", () => { new GameObject("PveMap"); });
+            // the UI clips' closing events: a panel's "out" (UIManager.Close), the scene switch's "In" and "Out"
+            Animator.triggerEvents["out"] = "UI_Close";
+            Animator.triggerEvents["In"] = "OnFinishIn";
+            Animator.triggerEvents["Out"] = "OnFinishOut";
+            SceneManager.RegisterScene("prologue", () => { NewChild("Prologue", new GameObject("PrologueCanvas").transform).AddComponent<GuidePrologue>(); });
+        }
+
+        // one frame at the rate the game asks for (GameApp sets 30), 30 fps before it does
+        public static float FrameTime()
+        {
+            return Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : 1f / 30;
+        }
+
+        // The launch screen's start: Offline (offline only) and Local config ticked, then Start, as typed clicks.
+        public static void PressStart(Commands commands, bool offline)
+        {
+            if (offline) commands.Run("click Launch/OfflineToggle");
+            commands.Run("click Launch/LocalConfigToggle");
+            commands.Run("click Launch/StartButton");
+        }
+
+        // After PressStart, typed commands wait until the game's loading has finished and its panel closed (or 30 s have passed).
+        public static bool Starting(string start)
+        {
+            return start != null && Time.realtimeSinceStartup < 30f
+                && (LoadingController.m_current_stage != LoadingStage.Finished || GameObject.Find("UIRoot/UIpanel/Loading") != null);
+        }
+
+        static GameObject NewChild(string name, Transform parent)
+        {
+            GameObject go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        static void BuildLaunch()
+        {
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            GameObject launch = new GameObject("Launch", typeof(RectTransform));
+            Dropdown servers = NewChild("IPInput", launch.transform).AddComponent<Dropdown>();
+            servers.AddOptions(new List<string> { "127.0.0.1 local" });
+            launch.AddComponent<LaunchController>().IPInput = servers;
+        }
+
+        static void BuildLaunchId()
+        {
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("LaunchId", typeof(RectTransform)).AddComponent<LaunchIdController>();
+        }
+
+        static void BuildMain()
+        {
+            new GameObject("UIRoot", typeof(RectTransform)).AddComponent<Canvas>();
+            new GameObject("TowerBGUIRoot").AddComponent<MapUILoader>();
+            new GameObject("MapPVEUIRoot").AddComponent<MapPveUILoader>();
+            new GameObject("GameApp").AddComponent<GameApp>();
+        }
+
+        // Its roots go under UIRoot (GameApp.LoadUIScene); one panel per UIPanel value with its <Name>Controller, or the
+        // plain UIController where the game has no such class; only Loading is open at first.
+        static void BuildUIPanel()
+        {
+            Transform panels = new GameObject("UIpanel", typeof(RectTransform)).transform;
+            new GameObject("Guide", typeof(RectTransform));
+            Transform sorted = new GameObject("SortedPanel", typeof(RectTransform)).transform;
+            NewChild("Tips", sorted).AddComponent<TipsController>();
+            NewChild("Waiting", sorted).SetActive(false);
+            NewChild("Masks", sorted).SetActive(false);
+            NewChild("SwitchScene", sorted).AddComponent<SwitchSceneController>().gameObject.SetActive(false);
+            foreach (string name in Enum.GetNames(typeof(UIPanel)))
+            {
+                GameObject panel = NewChild(name, panels);
+                panel.AddComponent(typeof(UIController).Assembly.GetType(name + "Controller", false, true) ?? typeof(UIController));
+                panel.SetActive(name == "Loading");
+            }
+            // the Event panel's tabs, which Main opens by index (0 to 3)
+            EventController events = panels.Find("Event").GetComponent<EventController>();
+            events.Toggles = new List<Toggle>();
+            for (int i = 0; i < 4; i++) events.Toggles.Add(NewChild("Toggle" + i, events.transform).AddComponent<Toggle>());
+        }
+    }
+}

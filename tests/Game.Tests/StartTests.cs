@@ -1,0 +1,57 @@
+// The start as the Player runs it (J01, J03, J04, J70): its scenes, the launch screen's Offline and Local-config toggles
+// and Start clicked, frames stepped until the game's loading has finished; then Main's buttons, clicked as typed.
+using System;
+using System.IO;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class StartTests : IDisposable
+    {
+        readonly string m_Dir;
+        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
+
+        public StartTests()
+        {
+            EngineLoop.Reset();
+            m_Dir = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
+            Application.persistentDataPath = m_Dir;
+            Application.streamingAssetsPath = ManagerTests.RepoStreamingAssets();
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            Setting.OffLine = m_OffLine;
+            Setting.NoCheckVersion = m_NoCheck;
+            Setting.CloseGuide = m_CloseGuide;
+            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+        }
+
+        [Fact]
+        public void TheOfflineStartReachesTheMainScreenWhoseButtonsOpenTheirPanels()
+        {
+            StringWriter output = new StringWriter();
+            Commands commands = new Commands(output);
+            Scenes.Register();
+            SceneManager.LoadScene("launch");
+            EngineLoop.Step(Scenes.FrameTime());
+            Scenes.PressStart(commands, true);
+            for (int i = 0; i < 300 && Scenes.Starting("offline"); i++) EngineLoop.Step(Scenes.FrameTime());
+
+            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
+            Assert.False(UIManager.GetUI(UIPanel.Loading).gameObject.activeSelf);
+
+            commands.Run("click UIRoot/UIpanel/Main/m_button_setting");
+            Assert.True(UIManager.GetUI(UIPanel.Setting).gameObject.activeSelf);
+            commands.Run("show");
+            Assert.Contains("UIRoot/UIpanel/Main\n  text   m_text_name: " + PlayerSystem.Instance.m_player.m_name, output.ToString().Replace("\r", ""));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+    }
+}
