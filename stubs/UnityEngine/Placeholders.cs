@@ -53,6 +53,9 @@ namespace UnityEngine
             // a scene's renderer has its material
             Renderer r = c as Renderer;
             if (r != null) r.sharedMaterial = new Material((Shader)null);
+            // a prefab's camera renders into its texture asset
+            Camera cam = c as Camera;
+            if (cam != null) cam.targetTexture = new RenderTexture(Screen.width, Screen.height, 24);
             return c;
         }
 

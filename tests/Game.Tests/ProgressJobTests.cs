@@ -1,0 +1,208 @@
+// Progression, shop, settings and audio jobs (J43-J65) run through the game's own code after the offline start.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class ProgressJobTests : EngineTest
+    {
+        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
+        string m_ServerId = Setting.ServerId;
+
+        public override void Dispose()
+        {
+            Debug.logged -= OnLogged;
+            LoadingController.m_current_stage = LoadingStage.Begin;
+            Setting.OffLine = m_OffLine; Setting.NoCheckVersion = m_NoCheck; Setting.CloseGuide = m_CloseGuide; Setting.ServerId = m_ServerId;
+            base.Dispose();
+        }
+
+        // The offline start as the Player runs it, until the loading has finished with the Main panel open.
+        static void StartOffline()
+        {
+            LoadingController.m_current_stage = LoadingStage.Begin;
+            Player.Scenes.Register();
+            SceneManager.LoadScene("launch");
+            EngineLoop.Step(0.02f);
+            Player.Scenes.PressStart(new Player.Commands(TextWriter.Null), true);
+            for (int i = 0; i < 3000 && LoadingController.m_current_stage != LoadingStage.Finished; i++)
+                EngineLoop.Step(Player.Scenes.FrameTime());
+            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
+        }
+
+        static T Panel<T>(UIPanel name) where T : UIController { return UIManager.GetUI<T>(name); }
+
+        static void Step(int frames = 2) { for (int i = 0; i < frames; i++) EngineLoop.Step(Player.Scenes.FrameTime()); }
+
+        readonly List<string> m_Sent = new List<string>();
+
+        public ProgressJobTests()
+        {
+            Debug.logged += OnLogged;
+        }
+
+        void OnLogged(string text, LogType type)
+        {
+            // NetManager.SendToServer logs each request's type
+            if (text.StartsWith("<color=green>Send : ")) m_Sent.Add(text.Substring(20, text.IndexOf("</color>") - 20));
+        }
+
+        static void Click(Button button) { button.onClick.Invoke(); Step(); }
+
+        static PlayerModel Me { get { return PlayerSystem.Instance.m_player; } }
+
+        // Main's Civilization opens the tech tree; an upgrade (the tower page's InfoTower button) spends the cards, takes a
+        // worker and tells the server; when the worker's time is up the tech gains its level and the player the exp.
+        [Fact]
+        public void CivilizationUpgradesATechWhenItsWorkerIsDone()
+        {
+            StartOffline();
+            Me.m_techs[210110].m_tech_level = 1;
+            ItemSystem.Instance.AddItem(210110, 15);
+            Click(Panel<MainController>(UIPanel.Main).m_button_civilization);
+            TechController tech = Panel<TechController>(UIPanel.Tech);
+            Assert.True(tech.gameObject.activeSelf);
+            Assert.Equal("3/3", tech.m_text_worker.text);
+
+            Assert.True(TechSystem.Instance.UpgradeTech(210110));
+            Step();
+            Assert.Equal(5, ItemSystem.Instance.GetItemCount(210110));
+            Assert.Equal("2/3", tech.m_text_worker.text);
+            Assert.Contains("SprotoType.UpgradeTech+request", m_Sent);
+            int exp = Me.m_exp;
+
+            EngineLoop.Run(61, 1);
+            Assert.Equal(2, Me.m_techs[210110].m_tech_level);
+            Assert.Equal("3/3", tech.m_text_worker.text);
+            Assert.Equal(exp + 5, Me.m_exp);
+            Assert.Contains("SprotoType.UpgradeTechFinish+request", m_Sent);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main's Workers lists the running jobs; Finish now pays a crystal a minute left and the job ends on the next
+        // frame; Hire goes to the shop's worker tab.
+        [Fact]
+        public void WorkerListFinishesAJobNowForCrystalsAndHireOpensTheWorkerShop()
+        {
+            StartOffline();
+            Me.m_techs[210110].m_tech_level = 1;
+            ItemSystem.Instance.AddItem(210110, 10);
+            Assert.True(TechSystem.Instance.UpgradeTech(210110));
+            Click(Panel<MainController>(UIPanel.Main).m_button_workers);
+            WorkerListController list = Panel<WorkerListController>(UIPanel.WorkerList);
+            Assert.True(list.gameObject.activeSelf);
+            WorkerListIcon job = Array.Find(list.WokerModel.transform.parent.GetComponentsInChildren<WorkerListIcon>(), i => i != list.WokerModel);
+            Assert.Equal("1", job.m_text_finish_now_cost.text);
+
+            Click(job.m_button_finish_now);
+            Assert.Equal(4999, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(2, Me.m_techs[210110].m_tech_level);
+            Assert.Empty(Me.m_wokers);
+            Assert.Contains("SprotoType.UpgradeTechNow+request", m_Sent);
+            Assert.True(job == null);
+
+            ShopController shop = ShopWithTabs();
+            Click(list.m_button_hire);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.WorkerList));
+            Assert.True(shop.gameObject.activeSelf);
+            Assert.True(shop.Toggles[1].isOn);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // The Shop prefab's four tabs (0 goods, 1 workers, 2 stardust, 3 crystals), which the stand-in's panel lacks.
+        static ShopController ShopWithTabs()
+        {
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
+            for (int i = 0; i < 4; i++)
+            {
+                Toggle tab = new GameObject("Toggle" + i).AddComponent<Toggle>();
+                tab.transform.SetParent(shop.ToggleGroup.transform, false);
+                tab.group = shop.ToggleGroup;
+                shop.Toggles.Add(tab);
+            }
+            return shop;
+        }
+
+        // Main's Shop: a worker's Buy asks to confirm at the Lua price, the confirm sends BuyGoods; the server's yes
+        // charges the crystals, counts the purchase, hires the worker and raises the next price.
+        [Fact]
+        public void ShopSellsAWorkerForCrystalsOnTheServersYes()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            ShopController shop = ShopWithTabs();
+            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
+            Assert.True(shop.gameObject.activeSelf);
+            Assert.True(shop.Toggles[0].isOn);
+            Assert.Equal("200", shop.WorkerGoods.CostValueAfter.text);
+
+            Click(shop.WorkerGoods.BuyButton);
+            Assert.True(shop.GoodsInfo.gameObject.activeSelf);
+            Assert.Equal("200", shop.GoodsInfo.GoodsInfoPriceValue.text);
+            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
+            Assert.Contains("SprotoType.BuyGoods+request", m_Sent);
+            Assert.False(shop.GoodsInfo.gameObject.activeSelf);
+
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 0, goods_id = 1 });
+            Step();
+            Assert.Equal(4800, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(4, Me.m_worker_list.Count);
+            Assert.Equal("4", shop.WorkerNum.text);
+            Assert.Equal(1, PlayerSystem.Instance.GetPurchasedCount(1));
+            Assert.Equal("400", shop.WorkerGoods.CostValueAfter.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // A reward of crystals, a fixed chest and a chest the server opens: the crystals are added at once, the random
+        // chest is asked of the server, then the Chest panel opens each chest (a click plays it, OK takes its items).
+        [Fact]
+        public void RewardChestsOpenInTheChestPanelAndOkTakesTheirItems()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            ChestController panel = Panel<ChestController>(UIPanel.Chest);
+            foreach (string model in new string[] { "cans1", "cans2" })
+            {
+                GameObject go = new GameObject(model, typeof(Animation));
+                go.transform.SetParent(panel.chestModelRoot, false);
+                panel.ChestModels.Add(go);
+            }
+            ChestHelper reward = new GameObject("Reward").AddComponent<ChestHelper>();
+            reward.SetItems(new List<ItemModel> { new ItemModel(6001, 1), new ItemModel(6101, 1), new ItemModel(1, 50) });
+            reward.UseNotInChestItems();
+            reward.UseChest();
+            reward.OpenChest();
+            Step();
+            Assert.Equal(5050, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Contains("SprotoType.UseItemChestRandom+request", m_Sent);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Chest));
+
+            SprotoType.UseItemChestRandom.response opened = new SprotoType.UseItemChestRandom.response { item_id = 6101 };
+            opened.items = new List<SprotoType.player.Item> { new SprotoType.player.Item { id = 9001, count = 7 } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.UseItemChestRandom, opened);
+            EngineLoop.Run(0.5f, 0.1f);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Chest));
+            Assert.Equal(107, ItemSystem.Instance.GetItemCount(9001));
+            Assert.True(panel.ChestModels[0].activeSelf);
+
+            Click(panel.ClickButton);
+            EngineLoop.Run(1, 0.1f);
+            Assert.True(panel.OKButton.gameObject.activeSelf);
+            Click(panel.OKButton);
+            Assert.Equal(5150, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(510, ItemSystem.Instance.GetItemCount(2));
+            Assert.True(panel.ChestModels[1].activeSelf);
+            Click(panel.ClickButton);
+            EngineLoop.Run(1, 0.1f);
+            Click(panel.OKButton);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Chest));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+    }
+}
