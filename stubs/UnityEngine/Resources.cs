@@ -46,7 +46,8 @@ namespace UnityEngine
             return o;
         }
 
-        public static Object Load(string path) { return Blank(path, typeof(Object)); }
+        // an untyped load gives a prefab, but the game's sound folders hold audio clips
+        public static Object Load(string path) { return Blank(path, path.StartsWith("Audio/") || path.StartsWith("UI/Sound/") ? typeof(AudioClip) : typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance) { return Blank(path, systemTypeInstance); }
         public static T Load<T>(string path) where T : Object { return (T)Blank(path, typeof(T)); }
 

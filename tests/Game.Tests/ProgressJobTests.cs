@@ -19,6 +19,7 @@ namespace Game.Tests
         {
             Debug.logged -= OnLogged;
             LoadingController.m_current_stage = LoadingStage.Begin;
+            Zalsatra.UILocalize.SetLanguage(Zalsatra.Localize_language.English);
             Setting.OffLine = m_OffLine; Setting.NoCheckVersion = m_NoCheck; Setting.CloseGuide = m_CloseGuide; Setting.ServerId = m_ServerId;
             base.Dispose();
         }
@@ -202,6 +203,72 @@ namespace Game.Tests
             EngineLoop.Run(1, 0.1f);
             Click(panel.OKButton);
             Assert.False(UIManager.Instance.IsOpened(UIPanel.Chest));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        string Saved { get { return File.ReadAllText(Path.Combine(m_Dir, "Saved.data")); } }
+
+        // Main's Settings: music and sound switch off (volume 0) and are saved, Low quality is saved, and a language
+        // button saves the language and restarts the game in it.
+        [Fact]
+        public void SettingsSaveMusicSoundQualityAndTheLanguageTheGameRestartsIn()
+        {
+            StartOffline();
+            Click(Panel<MainController>(UIPanel.Main).m_button_setting);
+            SettingController setting = Panel<SettingController>(UIPanel.Setting);
+            Assert.True(setting.m_obj_music_on.activeSelf);
+            Assert.Equal(PlayerSystem.Instance.m_player.m_player_id.ToString(), setting.m_text_player_id.text);
+
+            Click(setting.m_button_music);
+            Click(setting.m_button_sound);
+            Assert.True(setting.m_obj_music_off.activeSelf);
+            Assert.True(setting.m_obj_sound_off.activeSelf);
+            Assert.Equal(0, AudioManager.Instance.m_music.volume);
+            Assert.Equal(0, AudioManager.Instance.m_sound.volume);
+            Assert.Contains("\"BattleMusicOn\":false,\"BattleSoundOn\":false", Saved);
+
+            Click(setting.m_button_quality);
+            Assert.True(setting.m_window_Quality.activeSelf);
+            // Low picked in the toggle group
+            setting.m_toggle_qualityHigh.isOn = setting.m_toggle_qualityMedium.isOn = false;
+            setting.m_toggle_qualityLow.isOn = true;
+            Click(setting.m_button_qualityOk);
+            Assert.False(setting.m_window_Quality.activeSelf);
+            Assert.Contains("\"QualityLevel\":1", Saved);
+
+            // one of the language list's buttons (prefab content the stand-in's panel lacks)
+            Click(setting.m_button_language);
+            GameObject chinese = new GameObject("Chinese", typeof(Button));
+            chinese.transform.SetParent(setting.m_obj_language.transform, false);
+            chinese.AddComponent<SetLanguage>().m_type = LanguageType.Chinese;
+            Step();
+            Click(chinese.GetComponent<Button>());
+            Assert.Contains("\"Language\":0", Saved);
+            for (int i = 0; i < 300 && LoadingController.m_current_stage != LoadingStage.Finished; i++) Step(1);
+            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
+            Assert.Equal(Zalsatra.Localize_language.Chinese, Zalsatra.UILocalize.language);
+            Assert.Equal("画质", Zalsatra.UILocalize.Get("UI_Setting_Graphics"));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main plays the UI music (a looped clip from Resources/Audio/Music) at full volume; a game whose saved
+        // settings have the music off starts it muted.
+        [Fact]
+        public void MainPlaysTheUiMusicMutedWhenTheSettingsSaySo()
+        {
+            StartOffline();
+            AudioSource music = AudioManager.Instance.m_music;
+            Assert.True(music.isPlaying);
+            Assert.Equal("music_ui", music.clip.name);
+            Assert.True(music.loop);
+            Assert.Equal(1, music.volume);
+            AudioManager.Instance.m_battle_music_on = false;
+
+            GameApp.ReloadLevel();
+            for (int i = 0; i < 300 && LoadingController.m_current_stage != LoadingStage.Finished; i++) Step(1);
+            music = AudioManager.Instance.m_music;
+            Assert.True(music.isPlaying);
+            Assert.Equal(0, music.volume);
             Assert.Empty(EngineLoop.exceptions);
         }
     }
