@@ -36,6 +36,7 @@ namespace Game.Tests
             if (AudioManager.Instance == null)
             {
                 GameObject app = new GameObject("Managers");
+                Placeholders.Mark(app); // the scene's managers object, with its Music and Sound sources
                 app.AddComponent<SaveManager>();
                 app.AddComponent<AudioManager>();
             }
