@@ -72,12 +72,12 @@ public class ShowHeroUpController : UIController
         {
             rt = Resources.Load<RenderTexture>("UI/NewHero-low");
         }
-        Camera camWith2Dmodel = GameObject.Find("UIRoot/UIpanel/ShowHeroWake/Mod/getfx/camera").GetComponent<Camera>();
+        Camera camWith2Dmodel = GameObject.Find("UIRoot/UIpanel/ShowHeroUp/Mod/getfx/camera").GetComponent<Camera>();
         // release old rendertexture and set a new one
         camWith2Dmodel.targetTexture.Release();
         camWith2Dmodel.targetTexture = rt;
         // RawImage for displaying new renderTexture
-        GameObject.Find("UIRoot/UIpanel/ShowHeroWake/Window/RawImage").GetComponent<RawImage>().texture = rt;
+        GameObject.Find("UIRoot/UIpanel/ShowHeroUp/Window/RawImage").GetComponent<RawImage>().texture = rt;
 
     }
 

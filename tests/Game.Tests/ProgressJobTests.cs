@@ -271,5 +271,71 @@ namespace Game.Tests
             Assert.Equal(0, music.volume);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // n blank widgets of a prefab's list (content the stand-in's panel lacks), under parent
+        static void Fill<T>(List<T> list, Transform parent, int n) where T : Component
+        {
+            for (int i = 0; i < n; i++)
+            {
+                GameObject go = new GameObject(typeof(T).Name + i);
+                go.transform.SetParent(parent, false);
+                Placeholders.Mark(go);
+                list.Add(go.GetComponent<T>());
+            }
+        }
+
+        // widgets that sit in frames of their own in the prefab, which the panels show and hide
+        static void InFrames(params Component[] widgets)
+        {
+            foreach (Component w in widgets)
+            {
+                GameObject frame = new GameObject(w.name + "Frame");
+                frame.transform.SetParent(w.transform.parent, false);
+                w.transform.SetParent(frame.transform, false);
+            }
+        }
+
+        // Main's Heroes flies the camera to the heroes (its clip's end event) and lists them; a hero opens InfoHero,
+        // whose exp book raises the hero a level (ShowHeroUp) and tells the server.
+        [Fact]
+        public void HeroListOpensAHeroWhoseExpBookRaisesItsLevel()
+        {
+            StartOffline();
+            HeroModel hero = HeroSystem.Instance.GetHero(2);
+            hero.m_level = 1;
+            ItemSystem.Instance.AddItem(3001, 1);
+            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
+            Fill(info.m_star_icons, info.transform, 3);
+            Fill(info.m_wake_icons, info.transform, 3);
+            Fill(info.m_icon_skills, info.transform, 3);
+            Fill(info.m_skills_tips, info.transform, 3);
+            for (int i = 0; i < 3; i++) info.m_obj_skills_lock.Add(new GameObject("Lock" + i));
+            InFrames(info.m_text_exp_tips, info.m_button_restore);
+            ShowHeroUpController up = Panel<ShowHeroUpController>(UIPanel.ShowHeroUp);
+            for (int i = 0; i < 3; i++) up.m_list_star.Add(new GameObject("Star" + i));
+            InFrames(up.m_text_reload, up.m_text_range, up.m_text_target, up.m_text_power, up.m_text_recovery, up.m_image_feature);
+
+            Click(Panel<MainController>(UIPanel.Main).m_button_hero_list);
+            PveSystem.Instance.m_map_touch.SendMessage("OnReceiverPlayEnd");
+            Step();
+            HeroListController list = Panel<HeroListController>(UIPanel.HeroList);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.HeroList));
+            Click(list.m_icon_hero.transform.parent.Find("Hero2").GetComponent<HeroListHeroIcon>().m_button_icon);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoHero));
+            Assert.Equal(Zalsatra.UILocalize.Get("Tech_U_level", 1), info.m_text_level.text);
+            Assert.Equal("0/50", info.m_text_exp.text);
+
+            Click(info.m_button_exp_book);
+            Assert.True(info.m_obj_exp.activeSelf);
+            HeroListBookIcon book = Array.Find(info.m_book_icon.transform.parent.GetComponentsInChildren<HeroListBookIcon>(), b => b.m_text_exp.text == "100");
+            Click(book.m_button_use);
+            Assert.Equal(2, hero.m_level);
+            Assert.Equal(50, hero.m_exp);
+            Assert.Equal(0, ItemSystem.Instance.GetItemCount(3001));
+            Assert.Equal("50/100", info.m_text_exp.text);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowHeroUp));
+            Assert.Contains("SprotoType.UseItemExpBook+request", m_Sent);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
