@@ -337,5 +337,34 @@ namespace Game.Tests
             Assert.Contains("SprotoType.UseItemExpBook+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // A finished tech's exp takes a level-2 player over the line: level 3, the level's reward, and the exp panel,
+        // whose animation (its clip's event) counts the exp up and shows the new level.
+        [Fact]
+        public void TechExpRaisesThePlayerALevelWithItsRewardAndTheExpPanel()
+        {
+            StartOffline();
+            Me.m_level = 2;
+            Me.m_exp = 398;
+            Me.m_techs[210110].m_tech_level = 1;
+            ItemSystem.Instance.AddItem(210110, 10);
+            Assert.True(TechSystem.Instance.UpgradeTech(210110));
+            EngineLoop.Run(61, 1);
+            Assert.Equal(3, Me.m_level);
+            Assert.Equal(3, Me.m_exp);
+            Assert.Equal(520, ItemSystem.Instance.GetItemCount(2));
+            ShowPlayerExpController panel = Panel<ShowPlayerExpController>(UIPanel.ShowPlayerExp);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowPlayerExp));
+            Assert.Equal("5", panel.m_text_add_value.text);
+            Assert.Equal("398/400", panel.m_text_player_exp.text);
+
+            panel.SendMessage("OnPlayAdd");
+            EngineLoop.Run(2, 0.1f);
+            Assert.Equal("3", panel.m_text_player_level.text);
+            Assert.Equal("3/900", panel.m_text_player_exp.text);
+            ShowPlayerExpLevelUp up = Array.Find(panel.m_level_up.transform.parent.GetComponentsInChildren<ShowPlayerExpLevelUp>(), u => u != panel.m_level_up);
+            Assert.Equal("3", up.m_text_level.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
