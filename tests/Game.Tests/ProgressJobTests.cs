@@ -366,5 +366,41 @@ namespace Game.Tests
             Assert.Equal("3", up.m_text_level.text);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // Main's player icon shows the own profile; a rename (the Rename panel's) takes the name on the server's yes;
+        // a visit (a rank entry's photo) shows the other player's profile from GetPlayerInfo, without Rename.
+        [Fact]
+        public void ProfileShowsMeTakesANewNameAndShowsAVisitedPlayer()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            Click(Panel<MainController>(UIPanel.Main).m_button_player_icon);
+            InfoPlayerController info = Panel<InfoPlayerController>(UIPanel.InfoPlayer);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoPlayer));
+            Assert.Equal("帮凶", info.m_text_name.text);
+            Assert.Equal("92432", info.m_text_player_id.text);
+            Assert.True(info.m_button_rename.gameObject.activeSelf);
+
+            int code = -1;
+            PlayerSystem.Instance.ReName("Ada", c => code = c);
+            Assert.Contains("SprotoType.UseItemRename+request", m_Sent);
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.ReName, new SprotoType.UseItemRename.response { code = 0 });
+            Assert.Equal(0, code);
+            Assert.Equal("Ada", Me.m_name);
+
+            PlayerSystem.Instance.VisitPlayer(77, p => { });
+            Assert.Contains("SprotoType.GetPlayerInfo+request", m_Sent);
+            SprotoType.player.VisiPlayer other = new SprotoType.player.VisiPlayer { uid = 77, name = "Bo", level = 9, medal = 0, medal_max = 10 };
+            other.check_points = new Dictionary<long, SprotoType.player.CheckPoint>();
+            other.card_sets = new SprotoType.player.CardSet { hero = 3, towers = new List<long> { 101, 201 } };
+            SprotoType.GetPlayerInfo.response found = new SprotoType.GetPlayerInfo.response();
+            found.players = new Dictionary<long, SprotoType.player.VisiPlayer> { { 77, other } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.PlayerInfo, found);
+            Step();
+            Assert.Equal("Bo", info.m_text_name.text);
+            Assert.Equal(Zalsatra.UILocalize.Get("Tech_U_level", 9), info.m_text_level.text);
+            Assert.False(info.m_button_rename.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
