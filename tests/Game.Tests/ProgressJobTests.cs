@@ -402,5 +402,35 @@ namespace Game.Tests
             Assert.False(info.m_button_rename.gameObject.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // The shop's monthly card: Buy starts a real-money order (J51), which buys nothing by itself; a card holder's
+        // Receive asks the server, whose answer adds the day's crystals and marks the card received.
+        [Fact]
+        public void MonthlyCardBuyOnlyOrdersItAndItsHolderReceivesTheDaysCrystals()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            ShopController shop = ShopWithTabs();
+            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
+            MonthlyCard card = shop.MonthlyCard;
+            Assert.True(card.BeforePurch.activeSelf);
+            Click(card.BuyButton);
+            Assert.Contains("SprotoType.CreatePayOrder+request", m_Sent);
+            Assert.False(Me.purched_monthly_card);
+
+            Me.InitMonthlyCard(new SprotoType.player.MonthlyCard { state = 1, left_count = 30, get_ts = 0 });
+            Assert.True(card.BeforeReceive.activeSelf);
+            Click(card.ReceiveButton);
+            Assert.Contains("SprotoType.ReceiveMonthlyCard+request", m_Sent);
+            SprotoType.ReceiveMonthlyCard.response got = new SprotoType.ReceiveMonthlyCard.response { code = 0 };
+            got.monthly_card_info = new SprotoType.player.MonthlyCard { state = 2, left_count = 29, get_ts = GameTime.GameSystemTime + 3600 };
+            got.items = new List<SprotoType.player.Item> { new SprotoType.player.Item { id = 1, count = 300 } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.ReceiveMonthlyCard, got);
+            Step();
+            Assert.Equal(5300, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.True(card.AfterReceive.activeSelf);
+            Assert.Equal(Common.TimeShow(3600), card.ReceiveLeftTimeText.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
