@@ -432,5 +432,27 @@ namespace Game.Tests
             Assert.Equal(Common.TimeShow(3600), card.ReceiveLeftTimeText.text);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // Main's Pokedex lists the enemies, locked until met (the login's pokedex); a met enemy opens its page, an
+        // unmet one only tells it is locked.
+        [Fact]
+        public void PokedexOpensTheMetEnemysPageAndKeepsTheOthersLocked()
+        {
+            StartOffline();
+            PlayerSystem.Instance.InitAllPokedex();
+            PlayerSystem.Instance.PokedexDic[1] = 1;
+            Click(Panel<MainController>(UIPanel.Main).m_button_pokedex);
+            PokedexController pokedex = Panel<PokedexController>(UIPanel.Pokedex);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Pokedex));
+            PokedexIcon met = pokedex.MonsterPokedexDic[101], unmet = pokedex.MonsterPokedexDic[102];
+            Assert.False(met.Image_LockIcon.gameObject.activeSelf);
+            Assert.True(unmet.Image_LockIcon.gameObject.activeSelf);
+
+            Click(unmet.Button_Introduce);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.PokedexEnemy));
+            Click(met.Button_Introduce);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.PokedexEnemy));
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
