@@ -454,5 +454,58 @@ namespace Game.Tests
             Assert.True(UIManager.Instance.IsOpened(UIPanel.PokedexEnemy));
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // the red tips shown so far
+        static List<string> RedTips()
+        {
+            List<string> texts = new List<string>();
+            foreach (TipsInfo tip in UIManager.Instance.Tips.GetComponentsInChildren<TipsInfo>())
+                if (tip.m_text_red.gameObject.activeSelf) texts.Add(tip.m_text_red.text);
+            return texts;
+        }
+
+        // With its one worker busy, a second upgrade keeps its cards and opens the worker list; the job's ad button
+        // stays hidden and does nothing (the ad stand-in never has an ad ready); Finish now without the crystals
+        // offers the shop and leaves the job running.
+        [Fact]
+        public void WorkerRulesNoFreeWorkerNoAdReadyNoCrystalsLeaveTheJobRunning()
+        {
+            StartOffline();
+            Me.m_worker_list.RemoveRange(1, 2);
+            Me.m_techs[210110].m_tech_level = Me.m_techs[210210].m_tech_level = 1;
+            ItemSystem.Instance.AddItem(210110, 10);
+            ItemSystem.Instance.AddItem(210210, 10);
+            Assert.True(TechSystem.Instance.UpgradeTech(210110));
+            Assert.False(TechSystem.Instance.UpgradeTech(210210));
+            Step();
+            Assert.Equal(10, ItemSystem.Instance.GetItemCount(210210));
+            Assert.Contains(Zalsatra.UILocalize.Get("Tech_Not_Enough_Worker"), RedTips());
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WorkerList));
+
+            // an ad button by the running job, as the tower's info page holds one
+            GameObject holder = new GameObject("AdsButton");
+            Placeholders.Mark(holder);
+            AdsButton ads = holder.GetComponent<AdsButton>();
+            // its [HideInInspector] button and text, which the prefab holds but the stand-in leaves empty
+            ads.Button_AdsPlay = holder.transform.Find("Button").GetComponent<Button>();
+            ads.TextTime = holder.transform.Find("TextTime").GetComponent<Text>();
+            ads.AdsCdDownType = EnumAdsCdDownType.tech;
+            ads.InitButtonData(210110);
+            EngineLoop.Run(1.2f, 0.1f);
+            Assert.False(ads.Obj_Button.activeSelf);
+            Click(ads.Button_AdsPlay);
+            Assert.Equal(60, WorkerSysten.Instance.GetWorkingTech(210110).m_upgrade_time);
+            Assert.DoesNotContain("SprotoType.AdsReduceTime+request", m_Sent);
+
+            ItemSystem.Instance.UseItem(ItemId.Crystal, 5000);
+            WorkerListController list = Panel<WorkerListController>(UIPanel.WorkerList);
+            WorkerListIcon job = Array.Find(list.WokerModel.transform.parent.GetComponentsInChildren<WorkerListIcon>(), i => i != list.WokerModel);
+            Click(job.m_button_finish_now);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinTwoButton));
+            Assert.Equal(Zalsatra.UILocalize.Get("Common_Need_Crystal"), Panel<WinTwoButtonController>(UIPanel.WinTwoButton).Info1.text);
+            Assert.Single(Me.m_wokers);
+            Assert.Equal(1, Me.m_techs[210110].m_tech_level);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }

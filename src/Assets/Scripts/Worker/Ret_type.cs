@@ -1,7 +1,7 @@
-// Result of hiring a worker (WorkerSystem returns it as an int).
+// Result of finishing a job now (WorkerSystem returns it as an int; WorkerListIcon reads 2 as not enough crystals).
 public enum Ret_type
 {
     ok,
-    not_enough,
     occupy,
+    not_enough,
 }
