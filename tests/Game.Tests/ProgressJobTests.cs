@@ -507,5 +507,33 @@ namespace Game.Tests
             Assert.Equal(1, Me.m_techs[210110].m_tech_level);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // A worker the crystals do not cover offers the crystal shop and asks nothing of the server; a purchase the
+        // server refuses shows its code's tip and charges and grants nothing.
+        [Fact]
+        public void ShopRefusesWithoutTheCrystalsOrOnTheServersNo()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            ShopController shop = ShopWithTabs();
+            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
+            ItemSystem.Instance.UseItem(ItemId.Crystal, 4900);
+            Click(shop.WorkerGoods.BuyButton);
+            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinTwoButton));
+            Assert.DoesNotContain("SprotoType.BuyGoods+request", m_Sent);
+
+            ItemSystem.Instance.AddItem(1, 900);
+            Click(shop.WorkerGoods.BuyButton);
+            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
+            Assert.Contains("SprotoType.BuyGoods+request", m_Sent);
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 3, goods_id = 1 });
+            Step();
+            Assert.Contains(Zalsatra.UILocalize.Get("Shop_Goods3"), RedTips());
+            Assert.Equal(1000, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(3, Me.m_worker_list.Count);
+            Assert.Equal(0, PlayerSystem.Instance.GetPurchasedCount(1));
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
