@@ -295,6 +295,19 @@ namespace Game.Tests
             }
         }
 
+        // InfoHero with its prefab's lists of three (stars, wake steps, skills) and its framed widgets
+        static InfoHeroController InfoHeroWithLists()
+        {
+            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
+            Fill(info.m_star_icons, info.transform, 3);
+            Fill(info.m_wake_icons, info.transform, 3);
+            Fill(info.m_icon_skills, info.transform, 3);
+            Fill(info.m_skills_tips, info.transform, 3);
+            for (int i = 0; i < 3; i++) info.m_obj_skills_lock.Add(new GameObject("Lock" + i));
+            InFrames(info.m_text_exp_tips, info.m_button_restore);
+            return info;
+        }
+
         // Main's Heroes flies the camera to the heroes (its clip's end event) and lists them; a hero opens InfoHero,
         // whose exp book raises the hero a level (ShowHeroUp) and tells the server.
         [Fact]
@@ -304,13 +317,7 @@ namespace Game.Tests
             HeroModel hero = HeroSystem.Instance.GetHero(2);
             hero.m_level = 1;
             ItemSystem.Instance.AddItem(3001, 1);
-            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
-            Fill(info.m_star_icons, info.transform, 3);
-            Fill(info.m_wake_icons, info.transform, 3);
-            Fill(info.m_icon_skills, info.transform, 3);
-            Fill(info.m_skills_tips, info.transform, 3);
-            for (int i = 0; i < 3; i++) info.m_obj_skills_lock.Add(new GameObject("Lock" + i));
-            InFrames(info.m_text_exp_tips, info.m_button_restore);
+            InfoHeroController info = InfoHeroWithLists();
             ShowHeroUpController up = Panel<ShowHeroUpController>(UIPanel.ShowHeroUp);
             for (int i = 0; i < 3; i++) up.m_list_star.Add(new GameObject("Star" + i));
             InFrames(up.m_text_reload, up.m_text_range, up.m_text_target, up.m_text_power, up.m_text_recovery, up.m_image_feature);
@@ -533,6 +540,35 @@ namespace Game.Tests
             Assert.Equal(1000, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
             Assert.Equal(3, Me.m_worker_list.Count);
             Assert.Equal(0, PlayerSystem.Instance.GetPurchasedCount(1));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // A talent point added on InfoHero's talent page is kept only on Save (HeroSaveFeature); Reset asks to pay
+        // the Lua price, and its OK charges it, clears the points and tells the server.
+        [Fact]
+        public void HeroTalentsAreSavedAndResetForCrystals()
+        {
+            StartOffline();
+            InfoHeroController info = InfoHeroWithLists();
+            HeroModel hero = HeroSystem.Instance.GetHero(1);
+            UIManager.Open(UIPanel.InfoHero, 1);
+            Step();
+            info.m_toggle_feature.isOn = true;
+            HeroListFeatureIcon talent = Array.Find(info.m_feature_stage.transform.parent.GetComponentsInChildren<HeroListFeatureIcon>(), i => i.m_define != null && i.m_define.id == 101);
+            Click(talent.m_button_icon);
+            Click(info.m_button_point_add);
+            Assert.False(hero.m_features.ContainsKey(101));
+            Click(info.m_button_save);
+            Assert.Equal(1, hero.m_features[101].m_point);
+            Assert.Contains("SprotoType.HeroSaveFeature+request", m_Sent);
+
+            Click(info.m_button_reset);
+            WinTwoButtonController ask = Panel<WinTwoButtonController>(UIPanel.WinTwoButton);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinTwoButton));
+            Click(ask.ButtonOK);
+            Assert.False(hero.m_features.ContainsKey(101));
+            Assert.Equal(4900, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Contains("SprotoType.HeroResetFeature+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
         }
     }
