@@ -571,5 +571,29 @@ namespace Game.Tests
             Assert.Contains("SprotoType.HeroResetFeature+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // Shards of a hero the player lacks bring the hero (ShowNewHero) and, past a wake step's cost, a star
+        // (ShowHeroWake), the popups one after the other.
+        [Fact]
+        public void HeroShardsBringTheHeroAndAWakeStar()
+        {
+            StartOffline();
+            Me.m_heroes.Remove(5);
+            ShowHeroWakeController wake = Panel<ShowHeroWakeController>(UIPanel.ShowHeroWake);
+            for (int i = 0; i < 3; i++) wake.m_list_star.Add(new GameObject("Star" + i));
+            InFrames(wake.m_text_reload, wake.m_text_range, wake.m_text_target, wake.m_text_power, wake.m_text_recovery, wake.m_image_feature);
+
+            ItemSystem.Instance.AddItem(1005, 12);
+            HeroModel hero = HeroSystem.Instance.GetHero(5);
+            Assert.Equal(1, hero.m_star);
+            Assert.Equal(2, ItemSystem.Instance.GetItemCount(1005));
+            EngineLoop.Run(0.5f, 0.1f);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowNewHero));
+            Click(Panel<ShowNewHeroController>(UIPanel.ShowNewHero).m_button_get);
+            EngineLoop.Run(0.5f, 0.1f);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowHeroWake));
+            Assert.Equal(Zalsatra.UILocalize.Get(ResManager.Config.GetHeroByid(5).Name), wake.m_text_name.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }

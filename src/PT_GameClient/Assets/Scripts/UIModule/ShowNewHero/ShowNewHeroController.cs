@@ -56,10 +56,10 @@ public class ShowNewHeroController : UIController
         {
             render_texture = Resources.Load<RenderTexture>("UI/NewHero-low");
         }
-        Camera target_camera = GameObject.Find("UIRoot/UIpanel/ShowHeroWake/Mod/getfx/camera").GetComponent<Camera>();
+        Camera target_camera = GameObject.Find("UIRoot/UIpanel/ShowNewHero/Mod/getfx/camera").GetComponent<Camera>();
         target_camera.targetTexture.Release();
         target_camera.targetTexture = render_texture;
-        GameObject.Find("UIRoot/UIpanel/ShowHeroWake/Window/RawImage").GetComponent<RawImage>().texture = render_texture;
+        GameObject.Find("UIRoot/UIpanel/ShowNewHero/Window/RawImage").GetComponent<RawImage>().texture = render_texture;
     }
 
     public override void Close()
