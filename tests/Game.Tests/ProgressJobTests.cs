@@ -595,5 +595,20 @@ namespace Game.Tests
             Assert.Equal(Zalsatra.UILocalize.Get(ResManager.Config.GetHeroByid(5).Name), wake.m_text_name.text);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // Cards beyond what a tech still needs up to its top level turn into stardust (Lua GetStardust, per piece).
+        [Fact]
+        public void SurplusTechCardsTurnIntoStardust()
+        {
+            StartOffline();
+            ItemSystem.Instance.AddItem(10100, 5);
+            Assert.Equal(0, ItemSystem.Instance.GetItemCount(10100));
+            Assert.Equal(505, ItemSystem.Instance.GetItemCount(ItemId.Stardust));
+
+            Me.m_techs[210110].m_tech_level = 3;
+            ItemSystem.Instance.AddItem(210110, 100);
+            Assert.Equal(70, ItemSystem.Instance.GetItemCount(210110));
+            Assert.Equal(535, ItemSystem.Instance.GetItemCount(ItemId.Stardust));
+        }
     }
 }
