@@ -1,4 +1,7 @@
-// Progression, shop, settings and audio jobs (J43-J65) run through the game's own code after the offline start.
+// Progression, shop, settings and audio jobs run through the game's own code after the Player's offline start: J43
+// tech tree, J44 workers, J46 heroes, J47 items and chests, J48 player level, J49 profile, J50 shop, J52 monthly card,
+// J59 pokedex, J62 settings, J65 audio; then the rules they rest on. Prefab content the stand-in's panels lack (lists
+// of widgets, framed widgets) is added as the prefab holds it; server replies go through the client's own dispatch.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,8 +15,20 @@ namespace Game.Tests
     [Collection("Engine")]
     public class ProgressJobTests : EngineTest
     {
+        // the requests the game sent (NetManager.SendToServer logs each request's type)
+        readonly List<string> m_Sent = new List<string>();
         bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
         string m_ServerId = Setting.ServerId;
+
+        public ProgressJobTests()
+        {
+            Debug.logged += OnLogged;
+        }
+
+        void OnLogged(string text, LogType type)
+        {
+            if (text.StartsWith("<color=green>Send : ")) m_Sent.Add(text.Substring(20, text.IndexOf("</color>") - 20));
+        }
 
         public override void Dispose()
         {
@@ -32,8 +47,12 @@ namespace Game.Tests
             SceneManager.LoadScene("launch");
             EngineLoop.Step(0.02f);
             Player.Scenes.PressStart(new Player.Commands(TextWriter.Null), true);
-            for (int i = 0; i < 3000 && LoadingController.m_current_stage != LoadingStage.Finished; i++)
-                EngineLoop.Step(Player.Scenes.FrameTime());
+            UntilLoaded();
+        }
+
+        static void UntilLoaded()
+        {
+            for (int i = 0; i < 3000 && LoadingController.m_current_stage != LoadingStage.Finished; i++) Step(1);
             Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
         }
 
@@ -41,24 +60,72 @@ namespace Game.Tests
 
         static void Step(int frames = 2) { for (int i = 0; i < frames; i++) EngineLoop.Step(Player.Scenes.FrameTime()); }
 
-        readonly List<string> m_Sent = new List<string>();
-
-        public ProgressJobTests()
-        {
-            Debug.logged += OnLogged;
-        }
-
-        void OnLogged(string text, LogType type)
-        {
-            // NetManager.SendToServer logs each request's type
-            if (text.StartsWith("<color=green>Send : ")) m_Sent.Add(text.Substring(20, text.IndexOf("</color>") - 20));
-        }
-
         static void Click(Button button) { button.onClick.Invoke(); Step(); }
 
         static PlayerModel Me { get { return PlayerSystem.Instance.m_player; } }
 
-        // Main's Civilization opens the tech tree; an upgrade (the tower page's InfoTower button) spends the cards, takes a
+        // The Shop prefab's four tabs (0 goods, 1 workers, 2 stardust, 3 crystals), which the stand-in's panel lacks.
+        static ShopController ShopWithTabs()
+        {
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
+            for (int i = 0; i < 4; i++)
+            {
+                Toggle tab = new GameObject("Toggle" + i).AddComponent<Toggle>();
+                tab.transform.SetParent(shop.ToggleGroup.transform, false);
+                tab.group = shop.ToggleGroup;
+                shop.Toggles.Add(tab);
+            }
+            return shop;
+        }
+
+        string Saved { get { return File.ReadAllText(Path.Combine(m_Dir, "Saved.data")); } }
+
+        // n blank widgets of a prefab's list (content the stand-in's panel lacks), under parent
+        static void Fill<T>(List<T> list, Transform parent, int n) where T : Component
+        {
+            for (int i = 0; i < n; i++)
+            {
+                GameObject go = new GameObject(typeof(T).Name + i);
+                go.transform.SetParent(parent, false);
+                Placeholders.Mark(go);
+                list.Add(go.GetComponent<T>());
+            }
+        }
+
+        // widgets that sit in frames of their own in the prefab, which the panels show and hide
+        static void InFrames(params Component[] widgets)
+        {
+            foreach (Component w in widgets)
+            {
+                GameObject frame = new GameObject(w.name + "Frame");
+                frame.transform.SetParent(w.transform.parent, false);
+                w.transform.SetParent(frame.transform, false);
+            }
+        }
+
+        // InfoHero with its prefab's lists of three (stars, wake steps, skills) and its framed widgets
+        static InfoHeroController InfoHeroWithLists()
+        {
+            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
+            Fill(info.m_star_icons, info.transform, 3);
+            Fill(info.m_wake_icons, info.transform, 3);
+            Fill(info.m_icon_skills, info.transform, 3);
+            Fill(info.m_skills_tips, info.transform, 3);
+            for (int i = 0; i < 3; i++) info.m_obj_skills_lock.Add(new GameObject("Lock" + i));
+            InFrames(info.m_text_exp_tips, info.m_button_restore);
+            return info;
+        }
+
+        // the red tips shown so far
+        static List<string> RedTips()
+        {
+            List<string> texts = new List<string>();
+            foreach (TipsInfo tip in UIManager.Instance.Tips.GetComponentsInChildren<TipsInfo>())
+                if (tip.m_text_red.gameObject.activeSelf) texts.Add(tip.m_text_red.text);
+            return texts;
+        }
+
+        // Main's Civilization opens the tech tree; an upgrade (what the missing InfoTower page's button calls) spends the cards, takes a
         // worker and tells the server; when the worker's time is up the tech gains its level and the player the exp.
         [Fact]
         public void CivilizationUpgradesATechWhenItsWorkerIsDone()
@@ -116,47 +183,40 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // The Shop prefab's four tabs (0 goods, 1 workers, 2 stardust, 3 crystals), which the stand-in's panel lacks.
-        static ShopController ShopWithTabs()
-        {
-            ShopController shop = Panel<ShopController>(UIPanel.Shop);
-            for (int i = 0; i < 4; i++)
-            {
-                Toggle tab = new GameObject("Toggle" + i).AddComponent<Toggle>();
-                tab.transform.SetParent(shop.ToggleGroup.transform, false);
-                tab.group = shop.ToggleGroup;
-                shop.Toggles.Add(tab);
-            }
-            return shop;
-        }
-
-        // Main's Shop: a worker's Buy asks to confirm at the Lua price, the confirm sends BuyGoods; the server's yes
-        // charges the crystals, counts the purchase, hires the worker and raises the next price.
+        // Main's Heroes flies the camera to the heroes (its clip's end event) and lists them; a hero opens InfoHero,
+        // whose exp book raises the hero a level (ShowHeroUp) and tells the server.
         [Fact]
-        public void ShopSellsAWorkerForCrystalsOnTheServersYes()
+        public void HeroListOpensAHeroWhoseExpBookRaisesItsLevel()
         {
             StartOffline();
-            NetManager.Instance.InitMsgHandler();
-            ShopController shop = ShopWithTabs();
-            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
-            Assert.True(shop.gameObject.activeSelf);
-            Assert.True(shop.Toggles[0].isOn);
-            Assert.Equal("200", shop.WorkerGoods.CostValueAfter.text);
+            HeroModel hero = HeroSystem.Instance.GetHero(2);
+            hero.m_level = 1;
+            ItemSystem.Instance.AddItem(3001, 1);
+            InfoHeroController info = InfoHeroWithLists();
+            ShowHeroUpController up = Panel<ShowHeroUpController>(UIPanel.ShowHeroUp);
+            for (int i = 0; i < 3; i++) up.m_list_star.Add(new GameObject("Star" + i));
+            InFrames(up.m_text_reload, up.m_text_range, up.m_text_target, up.m_text_power, up.m_text_recovery, up.m_image_feature);
 
-            Click(shop.WorkerGoods.BuyButton);
-            Assert.True(shop.GoodsInfo.gameObject.activeSelf);
-            Assert.Equal("200", shop.GoodsInfo.GoodsInfoPriceValue.text);
-            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
-            Assert.Contains("SprotoType.BuyGoods+request", m_Sent);
-            Assert.False(shop.GoodsInfo.gameObject.activeSelf);
-
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 0, goods_id = 1 });
+            Click(Panel<MainController>(UIPanel.Main).m_button_hero_list);
+            PveSystem.Instance.m_map_touch.SendMessage("OnReceiverPlayEnd");
             Step();
-            Assert.Equal(4800, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
-            Assert.Equal(4, Me.m_worker_list.Count);
-            Assert.Equal("4", shop.WorkerNum.text);
-            Assert.Equal(1, PlayerSystem.Instance.GetPurchasedCount(1));
-            Assert.Equal("400", shop.WorkerGoods.CostValueAfter.text);
+            HeroListController list = Panel<HeroListController>(UIPanel.HeroList);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.HeroList));
+            Click(list.m_icon_hero.transform.parent.Find("Hero2").GetComponent<HeroListHeroIcon>().m_button_icon);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoHero));
+            Assert.Equal(Zalsatra.UILocalize.Get("Tech_U_level", 1), info.m_text_level.text);
+            Assert.Equal("0/50", info.m_text_exp.text);
+
+            Click(info.m_button_exp_book);
+            Assert.True(info.m_obj_exp.activeSelf);
+            HeroListBookIcon book = Array.Find(info.m_book_icon.transform.parent.GetComponentsInChildren<HeroListBookIcon>(), b => b.m_text_exp.text == "100");
+            Click(book.m_button_use);
+            Assert.Equal(2, hero.m_level);
+            Assert.Equal(50, hero.m_exp);
+            Assert.Equal(0, ItemSystem.Instance.GetItemCount(3001));
+            Assert.Equal("50/100", info.m_text_exp.text);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowHeroUp));
+            Assert.Contains("SprotoType.UseItemExpBook+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -203,145 +263,6 @@ namespace Game.Tests
             EngineLoop.Run(1, 0.1f);
             Click(panel.OKButton);
             Assert.False(UIManager.Instance.IsOpened(UIPanel.Chest));
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
-        string Saved { get { return File.ReadAllText(Path.Combine(m_Dir, "Saved.data")); } }
-
-        // Main's Settings: music and sound switch off (volume 0) and are saved, Low quality is saved, and a language
-        // button saves the language and restarts the game in it.
-        [Fact]
-        public void SettingsSaveMusicSoundQualityAndTheLanguageTheGameRestartsIn()
-        {
-            StartOffline();
-            Click(Panel<MainController>(UIPanel.Main).m_button_setting);
-            SettingController setting = Panel<SettingController>(UIPanel.Setting);
-            Assert.True(setting.m_obj_music_on.activeSelf);
-            Assert.Equal(PlayerSystem.Instance.m_player.m_player_id.ToString(), setting.m_text_player_id.text);
-
-            Click(setting.m_button_music);
-            Click(setting.m_button_sound);
-            Assert.True(setting.m_obj_music_off.activeSelf);
-            Assert.True(setting.m_obj_sound_off.activeSelf);
-            Assert.Equal(0, AudioManager.Instance.m_music.volume);
-            Assert.Equal(0, AudioManager.Instance.m_sound.volume);
-            Assert.Contains("\"BattleMusicOn\":false,\"BattleSoundOn\":false", Saved);
-
-            Click(setting.m_button_quality);
-            Assert.True(setting.m_window_Quality.activeSelf);
-            // Low picked in the toggle group
-            setting.m_toggle_qualityHigh.isOn = setting.m_toggle_qualityMedium.isOn = false;
-            setting.m_toggle_qualityLow.isOn = true;
-            Click(setting.m_button_qualityOk);
-            Assert.False(setting.m_window_Quality.activeSelf);
-            Assert.Contains("\"QualityLevel\":1", Saved);
-
-            // one of the language list's buttons (prefab content the stand-in's panel lacks)
-            Click(setting.m_button_language);
-            GameObject chinese = new GameObject("Chinese", typeof(Button));
-            chinese.transform.SetParent(setting.m_obj_language.transform, false);
-            chinese.AddComponent<SetLanguage>().m_type = LanguageType.Chinese;
-            Step();
-            Click(chinese.GetComponent<Button>());
-            Assert.Contains("\"Language\":0", Saved);
-            for (int i = 0; i < 300 && LoadingController.m_current_stage != LoadingStage.Finished; i++) Step(1);
-            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
-            Assert.Equal(Zalsatra.Localize_language.Chinese, Zalsatra.UILocalize.language);
-            Assert.Equal("画质", Zalsatra.UILocalize.Get("UI_Setting_Graphics"));
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
-        // Main plays the UI music (a looped clip from Resources/Audio/Music) at full volume; a game whose saved
-        // settings have the music off starts it muted.
-        [Fact]
-        public void MainPlaysTheUiMusicMutedWhenTheSettingsSaySo()
-        {
-            StartOffline();
-            AudioSource music = AudioManager.Instance.m_music;
-            Assert.True(music.isPlaying);
-            Assert.Equal("music_ui", music.clip.name);
-            Assert.True(music.loop);
-            Assert.Equal(1, music.volume);
-            AudioManager.Instance.m_battle_music_on = false;
-
-            GameApp.ReloadLevel();
-            for (int i = 0; i < 300 && LoadingController.m_current_stage != LoadingStage.Finished; i++) Step(1);
-            music = AudioManager.Instance.m_music;
-            Assert.True(music.isPlaying);
-            Assert.Equal(0, music.volume);
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
-        // n blank widgets of a prefab's list (content the stand-in's panel lacks), under parent
-        static void Fill<T>(List<T> list, Transform parent, int n) where T : Component
-        {
-            for (int i = 0; i < n; i++)
-            {
-                GameObject go = new GameObject(typeof(T).Name + i);
-                go.transform.SetParent(parent, false);
-                Placeholders.Mark(go);
-                list.Add(go.GetComponent<T>());
-            }
-        }
-
-        // widgets that sit in frames of their own in the prefab, which the panels show and hide
-        static void InFrames(params Component[] widgets)
-        {
-            foreach (Component w in widgets)
-            {
-                GameObject frame = new GameObject(w.name + "Frame");
-                frame.transform.SetParent(w.transform.parent, false);
-                w.transform.SetParent(frame.transform, false);
-            }
-        }
-
-        // InfoHero with its prefab's lists of three (stars, wake steps, skills) and its framed widgets
-        static InfoHeroController InfoHeroWithLists()
-        {
-            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
-            Fill(info.m_star_icons, info.transform, 3);
-            Fill(info.m_wake_icons, info.transform, 3);
-            Fill(info.m_icon_skills, info.transform, 3);
-            Fill(info.m_skills_tips, info.transform, 3);
-            for (int i = 0; i < 3; i++) info.m_obj_skills_lock.Add(new GameObject("Lock" + i));
-            InFrames(info.m_text_exp_tips, info.m_button_restore);
-            return info;
-        }
-
-        // Main's Heroes flies the camera to the heroes (its clip's end event) and lists them; a hero opens InfoHero,
-        // whose exp book raises the hero a level (ShowHeroUp) and tells the server.
-        [Fact]
-        public void HeroListOpensAHeroWhoseExpBookRaisesItsLevel()
-        {
-            StartOffline();
-            HeroModel hero = HeroSystem.Instance.GetHero(2);
-            hero.m_level = 1;
-            ItemSystem.Instance.AddItem(3001, 1);
-            InfoHeroController info = InfoHeroWithLists();
-            ShowHeroUpController up = Panel<ShowHeroUpController>(UIPanel.ShowHeroUp);
-            for (int i = 0; i < 3; i++) up.m_list_star.Add(new GameObject("Star" + i));
-            InFrames(up.m_text_reload, up.m_text_range, up.m_text_target, up.m_text_power, up.m_text_recovery, up.m_image_feature);
-
-            Click(Panel<MainController>(UIPanel.Main).m_button_hero_list);
-            PveSystem.Instance.m_map_touch.SendMessage("OnReceiverPlayEnd");
-            Step();
-            HeroListController list = Panel<HeroListController>(UIPanel.HeroList);
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.HeroList));
-            Click(list.m_icon_hero.transform.parent.Find("Hero2").GetComponent<HeroListHeroIcon>().m_button_icon);
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoHero));
-            Assert.Equal(Zalsatra.UILocalize.Get("Tech_U_level", 1), info.m_text_level.text);
-            Assert.Equal("0/50", info.m_text_exp.text);
-
-            Click(info.m_button_exp_book);
-            Assert.True(info.m_obj_exp.activeSelf);
-            HeroListBookIcon book = Array.Find(info.m_book_icon.transform.parent.GetComponentsInChildren<HeroListBookIcon>(), b => b.m_text_exp.text == "100");
-            Click(book.m_button_use);
-            Assert.Equal(2, hero.m_level);
-            Assert.Equal(50, hero.m_exp);
-            Assert.Equal(0, ItemSystem.Instance.GetItemCount(3001));
-            Assert.Equal("50/100", info.m_text_exp.text);
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowHeroUp));
-            Assert.Contains("SprotoType.UseItemExpBook+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -410,6 +331,36 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // Main's Shop: a worker's Buy asks to confirm at the Lua price, the confirm sends BuyGoods; the server's yes
+        // charges the crystals, counts the purchase, hires the worker and raises the next price.
+        [Fact]
+        public void ShopSellsAWorkerForCrystalsOnTheServersYes()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            ShopController shop = ShopWithTabs();
+            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
+            Assert.True(shop.gameObject.activeSelf);
+            Assert.True(shop.Toggles[0].isOn);
+            Assert.Equal("200", shop.WorkerGoods.CostValueAfter.text);
+
+            Click(shop.WorkerGoods.BuyButton);
+            Assert.True(shop.GoodsInfo.gameObject.activeSelf);
+            Assert.Equal("200", shop.GoodsInfo.GoodsInfoPriceValue.text);
+            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
+            Assert.Contains("SprotoType.BuyGoods+request", m_Sent);
+            Assert.False(shop.GoodsInfo.gameObject.activeSelf);
+
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 0, goods_id = 1 });
+            Step();
+            Assert.Equal(4800, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(4, Me.m_worker_list.Count);
+            Assert.Equal("4", shop.WorkerNum.text);
+            Assert.Equal(1, PlayerSystem.Instance.GetPurchasedCount(1));
+            Assert.Equal("400", shop.WorkerGoods.CostValueAfter.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         // The shop's monthly card: Buy starts a real-money order (J51), which buys nothing by itself; a card holder's
         // Receive asks the server, whose answer adds the day's crystals and marks the card received.
         [Fact]
@@ -462,13 +413,67 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // the red tips shown so far
-        static List<string> RedTips()
+        // Main's Settings: music and sound switch off (volume 0) and are saved, Low quality is saved, and a language
+        // button saves the language and restarts the game in it.
+        [Fact]
+        public void SettingsSaveMusicSoundQualityAndTheLanguageTheGameRestartsIn()
         {
-            List<string> texts = new List<string>();
-            foreach (TipsInfo tip in UIManager.Instance.Tips.GetComponentsInChildren<TipsInfo>())
-                if (tip.m_text_red.gameObject.activeSelf) texts.Add(tip.m_text_red.text);
-            return texts;
+            StartOffline();
+            Click(Panel<MainController>(UIPanel.Main).m_button_setting);
+            SettingController setting = Panel<SettingController>(UIPanel.Setting);
+            Assert.True(setting.m_obj_music_on.activeSelf);
+            Assert.Equal(PlayerSystem.Instance.m_player.m_player_id.ToString(), setting.m_text_player_id.text);
+
+            Click(setting.m_button_music);
+            Click(setting.m_button_sound);
+            Assert.True(setting.m_obj_music_off.activeSelf);
+            Assert.True(setting.m_obj_sound_off.activeSelf);
+            Assert.Equal(0, AudioManager.Instance.m_music.volume);
+            Assert.Equal(0, AudioManager.Instance.m_sound.volume);
+            Assert.Contains("\"BattleMusicOn\":false,\"BattleSoundOn\":false", Saved);
+
+            Click(setting.m_button_quality);
+            Assert.True(setting.m_window_Quality.activeSelf);
+            // Low picked in the toggle group
+            setting.m_toggle_qualityHigh.isOn = setting.m_toggle_qualityMedium.isOn = false;
+            setting.m_toggle_qualityLow.isOn = true;
+            Click(setting.m_button_qualityOk);
+            Assert.False(setting.m_window_Quality.activeSelf);
+            Assert.Contains("\"QualityLevel\":1", Saved);
+
+            // one of the language list's buttons (prefab content the stand-in's panel lacks)
+            Click(setting.m_button_language);
+            GameObject chinese = new GameObject("Chinese", typeof(Button));
+            chinese.transform.SetParent(setting.m_obj_language.transform, false);
+            chinese.AddComponent<SetLanguage>().m_type = LanguageType.Chinese;
+            Step();
+            Click(chinese.GetComponent<Button>());
+            Assert.Contains("\"Language\":0", Saved);
+            UntilLoaded();
+            Assert.Equal(Zalsatra.Localize_language.Chinese, Zalsatra.UILocalize.language);
+            Assert.Equal("画质", Zalsatra.UILocalize.Get("UI_Setting_Graphics"));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main plays the UI music (a looped clip from Resources/Audio/Music) at full volume; a game whose saved
+        // settings have the music off starts it muted.
+        [Fact]
+        public void MainPlaysTheUiMusicMutedWhenTheSettingsSaySo()
+        {
+            StartOffline();
+            AudioSource music = AudioManager.Instance.m_music;
+            Assert.True(music.isPlaying);
+            Assert.Equal("music_ui", music.clip.name);
+            Assert.True(music.loop);
+            Assert.Equal(1, music.volume);
+            AudioManager.Instance.m_battle_music_on = false;
+
+            GameApp.ReloadLevel();
+            UntilLoaded();
+            music = AudioManager.Instance.m_music;
+            Assert.True(music.isPlaying);
+            Assert.Equal(0, music.volume);
+            Assert.Empty(EngineLoop.exceptions);
         }
 
         // With its one worker busy, a second upgrade keeps its cards and opens the worker list; the job's ad button
@@ -512,34 +517,6 @@ namespace Game.Tests
             Assert.Equal(Zalsatra.UILocalize.Get("Common_Need_Crystal"), Panel<WinTwoButtonController>(UIPanel.WinTwoButton).Info1.text);
             Assert.Single(Me.m_wokers);
             Assert.Equal(1, Me.m_techs[210110].m_tech_level);
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
-        // A worker the crystals do not cover offers the crystal shop and asks nothing of the server; a purchase the
-        // server refuses shows its code's tip and charges and grants nothing.
-        [Fact]
-        public void ShopRefusesWithoutTheCrystalsOrOnTheServersNo()
-        {
-            StartOffline();
-            NetManager.Instance.InitMsgHandler();
-            ShopController shop = ShopWithTabs();
-            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
-            ItemSystem.Instance.UseItem(ItemId.Crystal, 4900);
-            Click(shop.WorkerGoods.BuyButton);
-            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinTwoButton));
-            Assert.DoesNotContain("SprotoType.BuyGoods+request", m_Sent);
-
-            ItemSystem.Instance.AddItem(1, 900);
-            Click(shop.WorkerGoods.BuyButton);
-            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
-            Assert.Contains("SprotoType.BuyGoods+request", m_Sent);
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 3, goods_id = 1 });
-            Step();
-            Assert.Contains(Zalsatra.UILocalize.Get("Shop_Goods3"), RedTips());
-            Assert.Equal(1000, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
-            Assert.Equal(3, Me.m_worker_list.Count);
-            Assert.Equal(0, PlayerSystem.Instance.GetPurchasedCount(1));
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -609,6 +586,34 @@ namespace Game.Tests
             ItemSystem.Instance.AddItem(210110, 100);
             Assert.Equal(70, ItemSystem.Instance.GetItemCount(210110));
             Assert.Equal(535, ItemSystem.Instance.GetItemCount(ItemId.Stardust));
+        }
+
+        // A worker the crystals do not cover offers the crystal shop and asks nothing of the server; a purchase the
+        // server refuses shows its code's tip and charges and grants nothing.
+        [Fact]
+        public void ShopRefusesWithoutTheCrystalsOrOnTheServersNo()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            ShopController shop = ShopWithTabs();
+            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
+            ItemSystem.Instance.UseItem(ItemId.Crystal, 4900);
+            Click(shop.WorkerGoods.BuyButton);
+            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinTwoButton));
+            Assert.DoesNotContain("SprotoType.BuyGoods+request", m_Sent);
+
+            ItemSystem.Instance.AddItem(1, 900);
+            Click(shop.WorkerGoods.BuyButton);
+            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
+            Assert.Contains("SprotoType.BuyGoods+request", m_Sent);
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 3, goods_id = 1 });
+            Step();
+            Assert.Contains(Zalsatra.UILocalize.Get("Shop_Goods3"), RedTips());
+            Assert.Equal(1000, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(3, Me.m_worker_list.Count);
+            Assert.Equal(0, PlayerSystem.Instance.GetPurchasedCount(1));
+            Assert.Empty(EngineLoop.exceptions);
         }
     }
 }
