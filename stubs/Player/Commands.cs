@@ -43,7 +43,13 @@ namespace Player
                     if (m_Lines.Count == 0) return;
                     line = m_Lines.Dequeue();
                 }
-                Run(line);
+                // as the engine does with an exception in an input handler: logged, and the game goes on
+                try { Run(line); }
+                catch (Exception e)
+                {
+                    EngineLoop.exceptions.Add(e);
+                    Debug.LogException(e);
+                }
             }
         }
 
@@ -99,7 +105,7 @@ namespace Player
         }
 
         // An active object by its path from a root, without making placeholder children as Transform.Find would.
-        static GameObject Find(string path)
+        public static GameObject Find(string path)
         {
             GameObject at = null;
             List<GameObject> level = Roots();

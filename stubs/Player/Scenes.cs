@@ -18,11 +18,11 @@ namespace Player
             SceneManager.RegisterScene("main", BuildMain);
             SceneManager.RegisterScene("uipanel", BuildUIPanel);
             SceneManager.RegisterScene("pve_map", () => { new GameObject("PveMap"); });
+            SceneManager.RegisterScene("prologue", () => { NewChild("Prologue", new GameObject("PrologueCanvas").transform).AddComponent<GuidePrologue>(); });
             // the UI clips' closing events: a panel's "out" (UIManager.Close), the scene switch's "In" and "Out"
             Animator.triggerEvents["out"] = "UI_Close";
             Animator.triggerEvents["In"] = "OnFinishIn";
             Animator.triggerEvents["Out"] = "OnFinishOut";
-            SceneManager.RegisterScene("prologue", () => { NewChild("Prologue", new GameObject("PrologueCanvas").transform).AddComponent<GuidePrologue>(); });
         }
 
         // one frame at the rate the game asks for (GameApp sets 30), 30 fps before it does
@@ -43,7 +43,7 @@ namespace Player
         public static bool Starting(string start)
         {
             return start != null && Time.realtimeSinceStartup < 30f
-                && (LoadingController.m_current_stage != LoadingStage.Finished || GameObject.Find("UIRoot/UIpanel/Loading") != null);
+                && (LoadingController.m_current_stage != LoadingStage.Finished || Commands.Find("UIRoot/UIpanel/Loading") != null);
         }
 
         static GameObject NewChild(string name, Transform parent)
@@ -64,6 +64,8 @@ namespace Player
 
         static void BuildLaunchId()
         {
+            // it has no server list: the server is this machine, as on the launch screen
+            Setting.ServerId = "127.0.0.1";
             new GameObject("EventSystem").AddComponent<EventSystem>();
             new GameObject("LaunchId", typeof(RectTransform)).AddComponent<LaunchIdController>();
         }
@@ -93,10 +95,16 @@ namespace Player
                 panel.AddComponent(typeof(UIController).Assembly.GetType(name + "Controller", false, true) ?? typeof(UIController));
                 panel.SetActive(name == "Loading");
             }
-            // the Event panel's tabs, which Main opens by index (0 to 3)
-            EventController events = panels.Find("Event").GetComponent<EventController>();
-            events.Toggles = new List<Toggle>();
-            for (int i = 0; i < 4; i++) events.Toggles.Add(NewChild("Toggle" + i, events.transform).AddComponent<Toggle>());
+            // the Event and Shop panels' tabs, which Main opens by index (0 to 3)
+            panels.Find("Event").GetComponent<EventController>().Toggles = Tabs(panels.Find("Event"));
+            panels.Find("Shop").GetComponent<ShopController>().Toggles = Tabs(panels.Find("Shop"));
+        }
+
+        static List<Toggle> Tabs(Transform panel)
+        {
+            List<Toggle> tabs = new List<Toggle>();
+            for (int i = 0; i < 4; i++) tabs.Add(NewChild("Toggle" + i, panel).AddComponent<Toggle>());
+            return tabs;
         }
     }
 }
