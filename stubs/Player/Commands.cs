@@ -2,6 +2,7 @@
 // applied between frames: click <path>, type <path> <text>, key [ctrl+]<KeyCode>, wait <seconds>, show, quit.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -88,7 +89,9 @@ namespace Player
                     if (ctrl) Input.SetKey(KeyCode.LeftControl, false);
                     break;
                 case "wait":
-                    m_WaitUntil = Time.realtimeSinceStartup + float.Parse(arg);
+                    float seconds;
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) m_WaitUntil = Time.realtimeSinceStartup + seconds;
+                    else m_Out.WriteLine("wait <seconds>");
                     break;
                 case "show": Show(); break;
                 case "quit": m_Quit = true; break;

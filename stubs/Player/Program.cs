@@ -2,6 +2,7 @@
 // player loop in real time at the game's frame rate, applying the typed commands (Commands) between frames.
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -32,7 +33,7 @@ namespace Player
                     case "--offline": start = "offline"; break;
                     case "--online": start = "online"; break;
                     case "--frames": frames = long.Parse(args[++i]); break;
-                    case "--seconds": seconds = double.Parse(args[++i]); break;
+                    case "--seconds": seconds = double.Parse(args[++i], CultureInfo.InvariantCulture); break;
                     default:
                         Console.Error.WriteLine("usage: Player [--offline | --online | --launch-id] [--persistent <dir>] [--frames N] [--seconds N]");
                         Environment.Exit(2);
@@ -50,15 +51,17 @@ namespace Player
             double due = 0;
             for (long frame = 0; frame < frames && Time.realtimeSinceStartup < seconds && !commands.m_Quit && !Application.quitRequested; frame++)
             {
+                // the first frame has loaded the first scene
                 if (frame == 1 && start != null) Scenes.PressStart(commands, start == "offline");
-                else if (frame > 1 && !Scenes.Starting(start)) commands.Apply();
+                if (frame > 0 && !Scenes.Starting(start)) commands.Apply();
                 float dt = Scenes.FrameTime();
                 EngineLoop.Step(dt);
                 due += dt;
                 int ahead = (int)((due - clock.Elapsed.TotalSeconds) * 1000);
                 if (ahead > 0) Thread.Sleep(ahead);
             }
-            PlayerPrefs.Save();
+            // the player's exit: OnApplicationQuit and PlayerPrefs saved
+            if (!Application.quitRequested) Application.Quit();
         }
 
         // the repository: the first folder up from dir that holds StreamingAssets/ and Game.csproj

@@ -1,6 +1,7 @@
 // The start as the Player runs it (J01, J03, J04, J70): its scenes, the launch screen's Offline and Local-config toggles
 // and Start clicked, frames stepped until the game's loading has finished; then Main's buttons, clicked as typed.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Player;
 using UnityEngine;
@@ -13,6 +14,7 @@ namespace Game.Tests
     public class StartTests : IDisposable
     {
         readonly string m_Dir;
+        readonly List<string> m_Errors = new List<string>();
         bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
 
         public StartTests()
@@ -21,10 +23,17 @@ namespace Game.Tests
             m_Dir = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
             Application.persistentDataPath = m_Dir;
             Application.streamingAssetsPath = ManagerTests.RepoStreamingAssets();
+            Debug.logged += OnLog;
+        }
+
+        void OnLog(string text, LogType type)
+        {
+            if (type != LogType.Log && type != LogType.Warning) m_Errors.Add(text);
         }
 
         public void Dispose()
         {
+            Debug.logged -= OnLog;
             EngineLoop.Reset();
             Setting.OffLine = m_OffLine;
             Setting.NoCheckVersion = m_NoCheck;
@@ -52,6 +61,7 @@ namespace Game.Tests
             commands.Run("show");
             Assert.Contains("UIRoot/UIpanel/Main\n  text   m_text_name: " + PlayerSystem.Instance.m_player.m_name, output.ToString().Replace("\r", ""));
             Assert.Empty(EngineLoop.exceptions);
+            Assert.Empty(m_Errors);
         }
     }
 }
