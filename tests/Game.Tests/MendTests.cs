@@ -25,7 +25,7 @@ namespace Game.Tests
             EngineLoop.Reset();
         }
 
-        static string RepoStreamingAssets()
+        internal static string RepoStreamingAssets()
         {
             DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (dir != null && !File.Exists(Path.Combine(dir.FullName, "StreamingAssets", ResManager.ConfigFileName)))
@@ -36,7 +36,7 @@ namespace Game.Tests
             return Path.Combine(dir.FullName, "StreamingAssets");
         }
 
-        static void LoadShippedTables()
+        internal static void LoadShippedTables()
         {
             Application.streamingAssetsPath = RepoStreamingAssets();
             new GameObject("GameApp").AddComponent<ResManager>().LoadConfig(() => { });

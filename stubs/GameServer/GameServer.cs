@@ -1,0 +1,250 @@
+// The plain stand-in of the game's server (not the game's server rebuilt): on 127.0.0.1 only, it speaks the client's
+// transport (uint16 big-endian length framing, the goscon-style handshake, 0-packed sproto header `package` + body)
+// through the project's own Protocol table and SprotoType classes. It creates accounts (kept in memory for the run),
+// logs them in, loads a new player, and answers any other request that has a response type with that response,
+// empty, code 0. It sends no push of its own and logs each message it gets by name.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Sproto;
+using SprotoType;
+
+public class GameServer
+{
+    public int m_port;
+
+    private TcpListener m_listener;
+    private readonly Dictionary<long, string> m_accounts = new Dictionary<long, string>();
+    private readonly List<TcpClient> m_clients = new List<TcpClient>();
+    private long m_next_uid = 10000;
+    private int m_next_client_id;
+
+    public static void Main(string[] args)
+    {
+        GameServer server = new GameServer();
+        server.Start(args.Length > 0 ? int.Parse(args[0]) : Setting.ServerPort);
+        Console.WriteLine("GameServer stand-in listening on 127.0.0.1:" + server.m_port);
+        Thread.Sleep(Timeout.Infinite);
+    }
+
+    // port 0 takes a free one (m_port says which)
+    public void Start(int port)
+    {
+        m_listener = new TcpListener(IPAddress.Loopback, port);
+        m_listener.Start();
+        m_port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
+        Thread thread = new Thread(Accept);
+        thread.IsBackground = true;
+        thread.Start();
+    }
+
+    public void Stop()
+    {
+        m_listener.Stop();
+        lock (m_clients)
+        {
+            foreach (TcpClient client in m_clients) client.Close();
+        }
+    }
+
+    private void Accept()
+    {
+        try
+        {
+            while (true)
+            {
+                TcpClient client = m_listener.AcceptTcpClient();
+                lock (m_clients) m_clients.Add(client);
+                Thread thread = new Thread(() => Serve(client));
+                thread.IsBackground = true;
+                thread.Start();
+            }
+        }
+        catch (SocketException) { }
+        catch (ObjectDisposedException) { }
+    }
+
+    private void Serve(TcpClient client)
+    {
+        NetworkStream stream = client.GetStream();
+        try
+        {
+            byte[] handshake = ReadPacket(stream);
+            if (handshake == null) return;
+            string[] lines = Encoding.UTF8.GetString(handshake).Split('\n');
+            if (lines[0] != "0")
+            {
+                // a reconnect: nothing to resume here, the client restarts
+                Console.WriteLine("reconnect of client " + lines[0] + " refused (406)");
+                WritePacket(stream, Encoding.UTF8.GetBytes("0\n406\n"));
+                return;
+            }
+            ulong key = NetCrypt.DH_exchange(NetCrypt.RandomKey());
+            int id = Interlocked.Increment(ref m_next_client_id);
+            WritePacket(stream, Encoding.UTF8.GetBytes(id + "\n" + Convert.ToBase64String(BitConverter.GetBytes(key)) + "\n"));
+            Console.WriteLine("client " + id + " connected");
+            byte[] packet;
+            while ((packet = ReadPacket(stream)) != null) Answer(stream, packet);
+        }
+        catch (IOException) { }
+        catch (ObjectDisposedException) { }
+        catch (Exception e)
+        {
+            Console.WriteLine(e);
+        }
+        finally
+        {
+            client.Close();
+            lock (m_clients) m_clients.Remove(client);
+        }
+    }
+
+    private static byte[] ReadPacket(Stream stream)
+    {
+        byte[] head = ReadBytes(stream, SprotoMessageHeader.Size);
+        return head == null ? null : ReadBytes(stream, new SprotoMessageHeader(head).MessageLength);
+    }
+
+    private static byte[] ReadBytes(Stream stream, int count)
+    {
+        byte[] data = new byte[count];
+        for (int read = 0, n; read < count; read += n)
+        {
+            n = stream.Read(data, read, count - read);
+            if (n <= 0) return null;
+        }
+        return data;
+    }
+
+    private static void WritePacket(Stream stream, byte[] data)
+    {
+        stream.Write(new SprotoMessageHeader((ushort)data.Length).GetBytes(), 0, SprotoMessageHeader.Size);
+        stream.Write(data, 0, data.Length);
+    }
+
+    private void Answer(Stream stream, byte[] packet)
+    {
+        byte[] data = new SprotoPack().unpack(packet);
+        package head = new package();
+        int headLength = head.init(data);
+        int id = (int)head.type;
+        ProtocolFunctionDictionary.MetaInfo meta = Protocol.Instance.Protocol[id];
+        Console.WriteLine("got " + (MessageId)id + " (" + id + ")");
+        if (meta == null) return;
+
+        SprotoTypeBase request = null;
+        if (meta.Request.Value != null && data.Length > headLength)
+        {
+            byte[] body = new byte[data.Length - headLength];
+            Buffer.BlockCopy(data, headLength, body, 0, body.Length);
+            request = Protocol.Instance.Protocol.GenRequest(id, body);
+        }
+        if (!meta.Response.HasValue || !head.HasSession || head.session <= 0) return;
+
+        package reply = new package();
+        reply.type = id;
+        reply.session = head.session;
+        byte[] header = reply.encode();
+        SprotoTypeBase response = Respond(id, request, meta.Response.Value.Key);
+        byte[] content = response == null ? new byte[0] : response.encode();
+        byte[] message = new byte[header.Length + content.Length];
+        Buffer.BlockCopy(header, 0, message, 0, header.Length);
+        Buffer.BlockCopy(content, 0, message, header.Length, content.Length);
+        WritePacket(stream, new SprotoPack().pack(message));
+    }
+
+    private SprotoTypeBase Respond(int id, SprotoTypeBase request, Type type)
+    {
+        switch ((MessageId)id)
+        {
+            case MessageId.Create: return Create();
+            case MessageId.Login: return Login((Login.request)request);
+            case MessageId.LoadPlayer: return LoadPlayerResponse((LoadPlayer.request)request);
+            case MessageId.SyncTime:
+                SyncTime.response time = new SyncTime.response();
+                time.timestamp = Now;
+                return time;
+        }
+        if (type == null) return null;
+        SprotoTypeBase response = (SprotoTypeBase)Activator.CreateInstance(type);
+        foreach (string name in new string[] { "code", "errcode" })
+        {
+            PropertyInfo field = type.GetProperty(name);
+            if (field != null && field.PropertyType == typeof(long)) field.SetValue(response, 0L);
+        }
+        return response;
+    }
+
+    private static long Now
+    {
+        get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+    }
+
+    private Create.response Create()
+    {
+        Create.response response = new Create.response();
+        response.uid = Interlocked.Increment(ref m_next_uid);
+        response.token = Guid.NewGuid().ToString("N");
+        response.result = 0;
+        lock (m_accounts) m_accounts[response.uid] = response.token;
+        return response;
+    }
+
+    // a device account (account_type 0) made here; nothing else signs in
+    private Login.response Login(Login.request request)
+    {
+        long uid;
+        string token;
+        Login.response response = new Login.response();
+        bool known;
+        lock (m_accounts)
+        {
+            known = request.account_type == 0 && long.TryParse(request.account_id, out uid)
+                && m_accounts.TryGetValue(uid, out token) && token == request.token;
+        }
+        response.errcode = known ? 0 : 1;
+        response.timestamp = Now;
+        response.account_type = request.account_type;
+        if (known) response.uid = long.Parse(request.account_id);
+        return response;
+    }
+
+    // a new player: empty lists and maps, level 1, the first hero of the Hero table in the card set
+    private static LoadPlayer.response LoadPlayerResponse(LoadPlayer.request request)
+    {
+        player.Basic basic = new player.Basic();
+        basic.name = "";
+        basic.level = 1;
+        basic.items = new Dictionary<long, player.Item>();
+        basic.check_points = new Dictionary<long, player.CheckPoint>();
+        basic.pokedex = new Dictionary<long, player.PokedexInfo>();
+        basic.techs = new Dictionary<long, player.Tech>();
+        player.Hero hero = new player.Hero();
+        hero.hero_id = 1;
+        hero.level = 1;
+        hero.star = 1;
+        basic.heroes = new Dictionary<long, player.Hero>();
+        basic.heroes[hero.hero_id] = hero;
+        basic.card_sets = new player.CardSet();
+        basic.card_sets.number = 1;
+        basic.card_sets.hero = hero.hero_id;
+        basic.card_sets.towers = new List<long>();
+
+        player.Personal personal = new player.Personal();
+        personal.pvp_chest_groove = new List<player.PvpChestGroove>();
+        personal.purchased_records = new Dictionary<long, player.PurchasedRecord>();
+
+        LoadPlayer.response response = new LoadPlayer.response();
+        response.player = new player.Player();
+        response.player.uid = request.uid;
+        response.player.basic = basic;
+        response.player.personal = personal;
+        response.player.create_ts = Now;
+        return response;
+    }
+}

@@ -1,0 +1,138 @@
+// J08/J12/J14 against the server stand-in (stubs/GameServer), in process on a free loopback port, through the game's
+// own code: the managers and systems on a GameObject as GameApp adds them, NetManager's NetClientImpl pumped frame by
+// frame, the guest login and the player load as the loading screen runs them.
+using System;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class ServerTests : IDisposable
+    {
+        readonly string m_Dir;
+        readonly GameServer m_Server = new GameServer();
+
+        public ServerTests()
+        {
+            EngineLoop.Reset();
+            m_Dir = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_Dir);
+            Application.persistentDataPath = m_Dir;
+            m_Server.Start(0);
+            Setting.ServerId = "127.0.0.1";
+            Setting.ServerPort = m_Server.m_port;
+        }
+
+        public void Dispose()
+        {
+            if (NetManager.Instance != null && NetManager.Instance.mNetClient != null) NetManager.Instance.DisConnect();
+            m_Server.Stop();
+            EngineLoop.Reset();
+            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+        }
+
+        // the game's managers and systems, added as GameApp.LoadUIScene adds them, then connected as GameApp does online
+        static void StartGame()
+        {
+            MendTests.LoadShippedTables();
+            GameObject app = new GameObject("GameApp");
+            foreach (Type type in new Type[] { typeof(UIManager), typeof(LuaManager), typeof(NetManager), typeof(SaveManager),
+                typeof(LoginManager), typeof(AudioManager), typeof(GuideManager), typeof(FBManager), typeof(GPManager),
+                typeof(ShareManager), typeof(DataAnalytics), typeof(PlatformServiceManager), typeof(PaymentManager),
+                typeof(NotificationManager), typeof(AccountSystem), typeof(AchievementSystem), typeof(PlayerSystem),
+                typeof(PveSystem), typeof(PvpSystem), typeof(CardSetSystem), typeof(ItemSystem), typeof(TechSystem),
+                typeof(HeroSystem), typeof(TowerSystem), typeof(BattleSystem), typeof(OperationSystem), typeof(StatSystem),
+                typeof(GMSystem), typeof(MailSystem), typeof(FriendSystem), typeof(PropSystem), typeof(TaskSystem),
+                typeof(WorkerSysten), typeof(SignSystem), typeof(PaymentSystem) })
+            {
+                app.AddComponent(type);
+            }
+            NetManager.Instance.InitMsgHandler();
+            NetManager.Instance.Connect();
+        }
+
+        // steps frames (the client takes one packet a frame) until done, for at most a few seconds of wall time
+        static bool Pump(Func<bool> done)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < 10)
+            {
+                EngineLoop.Step(0.05f);
+                System.Threading.Thread.Sleep(2);
+            }
+            return done();
+        }
+
+        static int Login()
+        {
+            int code = -1;
+            Assert.True(Pump(() => NetManager.Instance.mNetClient.IsConnected()));
+            AccountSystem.Instance.LoginAccount(c => code = c);
+            Pump(() => code != -1);
+            return code;
+        }
+
+        [Fact]
+        public void Guest_is_created_logged_in_and_loaded_and_the_next_start_logs_in_as_the_same_uid()
+        {
+            StartGame();
+            Assert.Equal(0, Login());
+            bool loaded = false;
+            AccountSystem.Instance.LoadPlay(() => loaded = true);
+            Assert.True(Pump(() => loaded));
+
+            int uid = AccountSystem.Instance.m_user_id;
+            PlayerModel player = PlayerSystem.Instance.m_player;
+            Assert.True(uid > 0);
+            Assert.Equal(uid, player.m_player_id);
+            Assert.Empty(player.m_items);
+            Assert.Empty(player.m_check_points);
+            Assert.Equal(player.m_card_set.m_hero, Assert.Single(player.m_heroes).Key);
+            Assert.True(File.Exists(Path.Combine(m_Dir, "AccountInfo.data")));
+            Assert.True(GameTime.GameSystemTime > 1700000000);
+
+            NetManager.Instance.DisConnect();
+            EngineLoop.Reset();
+            StartGame();
+            Assert.True(AccountSystem.Instance.IsRegistered());
+            Assert.Equal(0, Login());
+            Assert.Equal(uid, AccountSystem.Instance.m_user_id);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void Saved_account_the_server_does_not_know_gets_the_login_buttons_code()
+        {
+            XTable account = new XTable();
+            account["UserId"] = 77L;
+            account["CheckString"] = "not-a-token";
+            XFile.CreatePersisitentFile("AccountInfo.data", account.ToString());
+            StartGame();
+
+            Assert.Equal(1, Login());
+        }
+
+        [Fact]
+        public void Closed_port_ends_in_the_clients_net_error()
+        {
+            m_Server.Stop();
+            StartGame();
+            bool error = false;
+            NetManager.Instance.mNetClient.AddNetErrorEventHandler(() => error = true);
+
+            // the client retries every 3 s of game time, 15 times, then drops the socket
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!error && clock.Elapsed.TotalSeconds < 20)
+            {
+                EngineLoop.Step(0.5f);
+                System.Threading.Thread.Sleep(2);
+            }
+            Assert.True(error);
+            Assert.True(NetManager.Instance.mNetClient.IsNetError());
+            Assert.False(NetManager.Instance.mNetClient.IsConnected());
+        }
+    }
+}
