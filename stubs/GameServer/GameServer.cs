@@ -169,6 +169,11 @@ public class GameServer
                 SyncTime.response time = new SyncTime.response();
                 time.timestamp = Now;
                 return time;
+            case MessageId.SignGetTimestamp:
+                // the next day of the daily sign-in starts at the next midnight (UTC) of the server's clock
+                SignGetTimestamp.response sign = new SignGetTimestamp.response();
+                sign.ts = (Now / 86400 + 1) * 86400;
+                return sign;
         }
         if (type == null) return null;
         SprotoTypeBase response = (SprotoTypeBase)Activator.CreateInstance(type);
