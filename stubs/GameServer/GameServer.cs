@@ -67,6 +67,7 @@ public class GameServer
         }
         catch (SocketException) { }
         catch (ObjectDisposedException) { }
+        catch (InvalidOperationException) { }   // stopped before it listened
     }
 
     private void Serve(TcpClient client)

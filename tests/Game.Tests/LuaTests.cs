@@ -21,6 +21,7 @@ namespace Game.Tests
 			{
 				return LuaManager.Instance;
 			}
+			Application.streamingAssetsPath = MendTests.RepoStreamingAssets();
 			GameObject app = new GameObject("GameApp");
 			if (ResManager.Instance == null)
 			{
