@@ -37,6 +37,7 @@ namespace Game.Tests
         // the game's managers and systems, added as GameApp.LoadUIScene adds them, then connected as GameApp does online
         static void StartGame()
         {
+            LoadingController.m_current_stage = LoadingStage.Begin;   // as GameApp.ReloadLevel sets it for a fresh start
             MendTests.LoadShippedTables();
             GameObject app = new GameObject("GameApp");
             foreach (Type type in new Type[] { typeof(UIManager), typeof(LuaManager), typeof(NetManager), typeof(SaveManager),
