@@ -64,20 +64,6 @@ namespace Game.Tests
 
         static PlayerModel Me { get { return PlayerSystem.Instance.m_player; } }
 
-        // The Shop prefab's four tabs (0 goods, 1 workers, 2 stardust, 3 crystals), which the stand-in's panel lacks.
-        static ShopController ShopWithTabs()
-        {
-            ShopController shop = Panel<ShopController>(UIPanel.Shop);
-            for (int i = 0; i < 4; i++)
-            {
-                Toggle tab = new GameObject("Toggle" + i).AddComponent<Toggle>();
-                tab.transform.SetParent(shop.ToggleGroup.transform, false);
-                tab.group = shop.ToggleGroup;
-                shop.Toggles.Add(tab);
-            }
-            return shop;
-        }
-
         string Saved { get { return File.ReadAllText(Path.Combine(m_Dir, "Saved.data")); } }
 
         // n blank widgets of a prefab's list (content the stand-in's panel lacks), under parent
@@ -175,7 +161,7 @@ namespace Game.Tests
             Assert.Contains("SprotoType.UpgradeTechNow+request", m_Sent);
             Assert.True(job == null);
 
-            ShopController shop = ShopWithTabs();
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
             Click(list.m_button_hire);
             Assert.False(UIManager.Instance.IsOpened(UIPanel.WorkerList));
             Assert.True(shop.gameObject.activeSelf);
@@ -338,7 +324,7 @@ namespace Game.Tests
         {
             StartOffline();
             NetManager.Instance.InitMsgHandler();
-            ShopController shop = ShopWithTabs();
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
             Click(Panel<MainController>(UIPanel.Main).m_button_shop);
             Assert.True(shop.gameObject.activeSelf);
             Assert.True(shop.Toggles[0].isOn);
@@ -368,7 +354,7 @@ namespace Game.Tests
         {
             StartOffline();
             NetManager.Instance.InitMsgHandler();
-            ShopController shop = ShopWithTabs();
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
             Click(Panel<MainController>(UIPanel.Main).m_button_shop);
             MonthlyCard card = shop.MonthlyCard;
             Assert.True(card.BeforePurch.activeSelf);
@@ -595,7 +581,7 @@ namespace Game.Tests
         {
             StartOffline();
             NetManager.Instance.InitMsgHandler();
-            ShopController shop = ShopWithTabs();
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
             Click(Panel<MainController>(UIPanel.Main).m_button_shop);
             ItemSystem.Instance.UseItem(ItemId.Crystal, 4900);
             Click(shop.WorkerGoods.BuyButton);

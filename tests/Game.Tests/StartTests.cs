@@ -1,6 +1,7 @@
 // The start as the Player runs it (J01, J03, J04, J70): its scenes, the launch screen's Offline and Local-config toggles
 // and Start clicked, frames stepped until the game's loading has finished; then Main's buttons, clicked as typed.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Player;
 using UnityEngine;
@@ -10,26 +11,28 @@ using Xunit;
 namespace Game.Tests
 {
     [Collection("Engine")]
-    public class StartTests : IDisposable
+    public class StartTests : EngineTest
     {
-        readonly string m_Dir;
+        readonly List<string> m_Errors = new List<string>();
         bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
 
         public StartTests()
         {
-            EngineLoop.Reset();
-            m_Dir = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
-            Application.persistentDataPath = m_Dir;
-            Application.streamingAssetsPath = EngineTest.RepoStreamingAssets();
+            Debug.logged += OnLog;
         }
 
-        public void Dispose()
+        void OnLog(string text, LogType type)
         {
-            EngineLoop.Reset();
+            if (type != LogType.Log && type != LogType.Warning) m_Errors.Add(text);
+        }
+
+        public override void Dispose()
+        {
+            Debug.logged -= OnLog;
             Setting.OffLine = m_OffLine;
             Setting.NoCheckVersion = m_NoCheck;
             Setting.CloseGuide = m_CloseGuide;
-            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+            base.Dispose();
         }
 
         [Fact]
@@ -52,6 +55,7 @@ namespace Game.Tests
             commands.Run("show");
             Assert.Contains("UIRoot/UIpanel/Main\n  text   m_text_name: " + PlayerSystem.Instance.m_player.m_name, output.ToString().Replace("\r", ""));
             Assert.Empty(EngineLoop.exceptions);
+            Assert.Empty(m_Errors);
         }
     }
 }
