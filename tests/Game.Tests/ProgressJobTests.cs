@@ -124,10 +124,15 @@ namespace Game.Tests
             Assert.True(tech.gameObject.activeSelf);
             Assert.Equal("3/3", tech.m_text_worker.text);
 
+            TechUnlockTowerIcon tower = tech.TowerPage.TowerUnlockModel.transform.parent.Find("TowerIcon101").GetComponent<TechUnlockTowerIcon>();
+            Assert.Equal("15/10", tower.m_text_weapon_count.text);
+            Assert.True(tower.m_obj_weapon_up.activeSelf);
+
             Assert.True(TechSystem.Instance.UpgradeTech(210110));
             Step();
             Assert.Equal(5, ItemSystem.Instance.GetItemCount(210110));
             Assert.Equal("2/3", tech.m_text_worker.text);
+            Assert.True(tower.m_slider_weapon_time.gameObject.activeSelf);
             Assert.Contains("SprotoType.UpgradeTech+request", m_Sent);
             int exp = Me.m_exp;
 
