@@ -18,11 +18,17 @@ namespace Player
             SceneManager.RegisterScene("main", BuildMain);
             SceneManager.RegisterScene("uipanel", BuildUIPanel);
             SceneManager.RegisterScene("pve_map", () => { new GameObject("PveMap"); });
-            SceneManager.RegisterScene("prologue", () => { NewChild("Prologue", new GameObject("PrologueCanvas").transform).AddComponent<GuidePrologue>(); });
+            SceneManager.RegisterScene("prologue", BuildPrologue);
             // the UI clips' closing events: a panel's "out" (UIManager.Close), the scene switch's "In" and "Out"
             Animator.triggerEvents["out"] = "UI_Close";
             Animator.triggerEvents["In"] = "OnFinishIn";
             Animator.triggerEvents["Out"] = "OnFinishOut";
+            // the legacy clips' events: the world map's camera flights, the prologue, the player's exp panel
+            Animation.clipEvents["gotoheaven"] = "OnPlayEnd";
+            Animation.clipEvents["backtoworld"] = "OnPlayEnd";
+            Animation.clipEvents["PrologueIn"] = "OnPlayEnd";
+            Animation.clipEvents["ShowPlayerExp"] = "OnPlayAdd";
+            Animation.clipEvents["ShowPlayerExp2"] = "OnPlayEnd";
         }
 
         // one frame at the rate the game asks for (GameApp sets 30), 30 fps before it does
@@ -51,6 +57,15 @@ namespace Player
             GameObject go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent, false);
             return go;
+        }
+
+        // the opening film: its clip and the receiver of the clip's end event
+        static void BuildPrologue()
+        {
+            GameObject prologue = NewChild("Prologue", new GameObject("PrologueCanvas").transform);
+            prologue.AddComponent<Animation>().AddClip(new AnimationClip(), "PrologueIn");
+            prologue.AddComponent<AnimationEventReceiver>();
+            prologue.AddComponent<GuidePrologue>();
         }
 
         static void BuildLaunch()

@@ -382,10 +382,18 @@ namespace UnityEngine
         public bool Play() { return clip != null ? Play(clip.name) : false; }
         public bool Play(string n) { return Play(n, PlayMode.StopSameLayer); }
         public bool Play(PlayMode mode) { return Play(); }
+        // for the host: the animation event that a clip raises (the clips are not here); it is raised on the object's
+        // behaviours at the next frame. A placeholder's Animation holds whatever clip it is asked to play.
+        public static Dictionary<string, string> clipEvents = new Dictionary<string, string>();
+
         public bool Play(string n, PlayMode mode)
         {
+            if (this[n] == null && Placeholders.IsPlaceholder(gameObject)) AddClip(new AnimationClip(), n);
             AnimationState target = this[n];
             if (target == null) return false;
+            string e;
+            if (clipEvents.TryGetValue(n, out e))
+                foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) EngineLoop.AddInvoke(mb, e, 0f, 0f);
             foreach (AnimationState s in m_States) { s.enabled = false; }
             target.enabled = true;
             target.time = 0f;
