@@ -85,14 +85,14 @@ namespace UnityEngine
 
         // Stands in for the engine's deserialising of a scene or prefab component: unset strings become "", unset lists and
         // arrays empty, unset [Serializable] objects new, and unset component and GameObject fields blank placeholders
-        // (a child named after the field) while the depth allows. [HideInInspector] fields are left as they are.
+        // (a child named after the field) while the depth allows. [HideInInspector] only hides a field in the editor: it is
+        // serialized all the same.
         public static void FillSerializedFields(Component c)
         {
             if (c == null || IsStandIn(c.GetType())) return;
             GameObject go = c.gameObject;
             foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
-                if (f.IsDefined(typeof(HideInInspector), true)) continue;
                 Type ft = f.FieldType;
                 object v = f.GetValue(c);
                 if (ft == typeof(string))
