@@ -25,6 +25,7 @@ namespace Game.Tests
         // the offline start to the Main screen as the Player runs it, then the message handlers GameApp adds online
         static void StartGame()
         {
+            LoadingController.m_current_stage = default(LoadingStage);   // as a fresh process has it
             Scenes.Register();
             SceneManager.LoadScene("launch");
             EngineLoop.Step(Scenes.FrameTime());
@@ -54,14 +55,34 @@ namespace Game.Tests
             return new pvp.PvpCountryRank { rank = rank, player = new player.BasicPlayer { uid = uid, name = "p" + uid, medal = medal } };
         }
 
+        // the arena as Main's PvP button opens it
+        static PvpController OpenPvp()
+        {
+            Panel<MainController>(UIPanel.Main).m_button_openPvp.onClick.Invoke();
+            Steps(2);
+            return Panel<PvpController>(UIPanel.Pvp);
+        }
+
+        const int Opponent = 555;
+
+        // a battlefield as the server makes it: the player (left, side 0) against a player on the right (side 1)
+        static pvp.BattleField Field(int ready, int frame)
+        {
+            pvp.BattleField field = new pvp.BattleField { bf_id = "77", map_id = "mappvp_a1_1.Text", frame_id = frame,
+                battle_basic = new pvp.BattleBasic { version = Setting.RepVersion }, user_info = new Dictionary<long, pvp.PvpUserInfo>() };
+            foreach (int uid in new[] { PlayerSystem.Instance.m_player.m_player_id, Opponent })
+            {
+                field.user_info.Add(uid, new pvp.PvpUserInfo { uid = uid, name = "p" + uid, ready = ready, random_seed = 4242,
+                    map_left = uid == Opponent ? 1 : 0, towers = new List<long> { 101 }, hero = new rep.Hero { id = 1, level = 1 } });
+            }
+            return field;
+        }
+
         [Fact]
         public void PvpButtonOpensTheArenaWithOwnMedalAndTheRankReplyFillsTheRanking()
         {
             StartGame();
-            Panel<MainController>(UIPanel.Main).m_button_openPvp.onClick.Invoke();
-            Steps(2);
-
-            PvpController pvp = Panel<PvpController>(UIPanel.Pvp);
+            PvpController pvp = OpenPvp();
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Pvp));
             Assert.Equal(PlayerSystem.Instance.m_player.m_medal.ToString(), pvp.MedalNumber.text);
 
@@ -75,6 +96,46 @@ namespace Game.Tests
             Assert.Equal("7", pvp.Text_SelfRank.text);
             Assert.True(pvp.Rank1.gameObject.activeSelf);
             Assert.Equal(3600, PvpSystem.Instance.SeasonTimeLeft);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+    
+        [Fact]
+        public void PairOpensMatchingAndTheMatchReplyOpensThePrepareScreen()
+        {
+            StartGame();
+            OpenPvp().Button_Pair.onClick.Invoke();
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Matching));
+
+            pvp.BattleField field = Field(0, 1);
+            Reply(S2C.PvpMatch, new PvpMatch.response { code = 0, battlefield = field });
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.PvpPrepare));
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Pvp));
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Matching));
+            Assert.Same(field, PvpSystem.Instance.m_battle_field);
+        }
+
+        // no match: a notice whose OK closes Matching; Cancel closes Matching, the cancel reply is taken quietly
+        [Fact]
+        public void AFailedMatchShowsTheNoticeAndCancelLeavesMatching()
+        {
+            StartGame();
+            PvpController pvp = OpenPvp();
+            pvp.Button_Pair.onClick.Invoke();
+            Reply(S2C.PvpMatch, new PvpMatch.response { code = 1 });
+            Steps(1);
+            WinOneButtonController notice = Panel<WinOneButtonController>(UIPanel.WinOneButton);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinOneButton));
+            Assert.Equal(Zalsatra.UILocalize.Get("Pvp_MatchFailure"), notice.m_text_content.text);
+            notice.m_button_ok.onClick.Invoke();
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Matching));
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Pvp));
+
+            pvp.Button_Pair.onClick.Invoke();
+            Steps(1);
+            Panel<MatchingController>(UIPanel.Matching).m_button_match_cancel.onClick.Invoke();
+            Reply(S2C.CancelPvpMatch, new CancelPvpMatch.response { code = 0 });
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Matching));
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Pvp));
             Assert.Empty(EngineLoop.exceptions);
         }
     }
