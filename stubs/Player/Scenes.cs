@@ -23,6 +23,9 @@ namespace Player
             Animator.triggerEvents["In"] = "OnFinishIn";
             Animator.triggerEvents["Out"] = "OnFinishOut";
             SceneManager.RegisterScene("prologue", () => { NewChild("Prologue", new GameObject("PrologueCanvas").transform).AddComponent<GuidePrologue>(); });
+            // the battle prefab's parts that BattleLoadController finds by name under it (its art is not here)
+            Transform battle = Resources.Load<GameObject>("Battle/battle").transform;
+            foreach (string part in new[] { "ShadowProjector", "ShadowReceiver" }) Placeholders.NewObject(part, battle);
         }
 
         // one frame at the rate the game asks for (GameApp sets 30), 30 fps before it does
@@ -92,6 +95,7 @@ namespace Player
                 GameObject panel = NewChild(name, panels);
                 panel.AddComponent(typeof(UIController).Assembly.GetType(name + "Controller", false, true) ?? typeof(UIController));
                 panel.SetActive(name == "Loading");
+                if (name == "Battle") NewChild("Bar", panel.transform);   // the HUD bars' root BattleLoadController finds
             }
             // the Event panel's tabs, which Main opens by index (0 to 3)
             EventController events = panels.Find("Event").GetComponent<EventController>();

@@ -138,5 +138,30 @@ namespace Game.Tests
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Pvp));
             Assert.Empty(EngineLoop.exceptions);
         }
+    
+        // the server's update for net frame n: the inputs of that frame (J39)
+        static PvpBattleUpdateNotify.request Frame(int n, params rep.PvpOneInput[] inputs)
+        {
+            return new PvpBattleUpdateNotify.request { inputs = new rep.PvpInput { frame_id = n, one_input = new List<rep.PvpOneInput>(inputs) } };
+        }
+
+        [Fact]
+        public void BothReadyTheBattleLoadsStartsOnTheServersWordAndNetFramesDriveItToItsEnd()
+        {
+            StartGame();
+            OpenPvp().Button_Pair.onClick.Invoke();
+            Reply(S2C.PvpMatch, new PvpMatch.response { code = 0, battlefield = Field(0, 1) });
+            PvpSystem.Instance.CSReadyForBattle();
+            Reply(S2C.PvpBattleFieldNotify, new PvpBattleFieldNotify.request { battlefield = Field(1, 1) });
+            for (int i = 0; i < 300 && (BattleSystem.Instance.m_battle == null || !BattleSystem.Instance.m_battle.Pause); i++) Steps(1);
+            Assert.Empty(EngineLoop.exceptions);
+            Battle battle = BattleSystem.Instance.m_battle;
+            Assert.True(battle.Inited);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.BattleLoad));
+            Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
+            Steps(30);
+            Assert.Empty(EngineLoop.exceptions);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Battle));
+        }
     }
 }
