@@ -26,6 +26,8 @@ namespace Player
             // the battle prefab's parts that BattleLoadController finds by name under it (its art is not here)
             Transform battle = Resources.Load<GameObject>("Battle/battle").transform;
             foreach (string part in new[] { "ShadowProjector", "ShadowReceiver" }) Placeholders.NewObject(part, battle);
+            // the battle HUD's pooled prefabs are UI objects (RectTransforms)
+            foreach (string ui in new[] { "BuildingBar", "BloodBar", "TipsAddItem", "BigTipsAddItem", "DamagePanel" }) Resources.Load<RectTransform>("Battle/" + ui);
         }
 
         // one frame at the rate the game asks for (GameApp sets 30), 30 fps before it does

@@ -146,22 +146,65 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BothReadyTheBattleLoadsStartsOnTheServersWordAndNetFramesDriveItToItsEnd()
+        public void AnOnlinePvpBattleStartsWhenBothAreReadyRunsOnTheServersFramesAndEndsWithTheMedalReply()
         {
             StartGame();
             OpenPvp().Button_Pair.onClick.Invoke();
             Reply(S2C.PvpMatch, new PvpMatch.response { code = 0, battlefield = Field(0, 1) });
             PvpSystem.Instance.CSReadyForBattle();
+            Reply(S2C.PvpReadyNotify, new PvpReadyNotify.request());
             Reply(S2C.PvpBattleFieldNotify, new PvpBattleFieldNotify.request { battlefield = Field(1, 1) });
+            // J38: both sides load on one field, then wait paused for the server's start
             for (int i = 0; i < 300 && (BattleSystem.Instance.m_battle == null || !BattleSystem.Instance.m_battle.Pause); i++) Steps(1);
-            Assert.Empty(EngineLoop.exceptions);
             Battle battle = BattleSystem.Instance.m_battle;
-            Assert.True(battle.Inited);
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.BattleLoad));
+            Battle opponent = battle.BattleInfo.OpponentBattle;
+            Assert.True(battle.Inited && opponent.Inited);
+            Assert.Equal(Opponent, opponent.BattleInfo.Playerinfo.uid);
+            Assert.Equal(1, opponent.BattleInfo.Side);
             Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
             Steps(30);
-            Assert.Empty(EngineLoop.exceptions);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Battle));
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.BattleLoad));
+
+            // J39: the battle stops at its first key frame until the server's frame; the player's build is sent, not
+            // applied, and comes back in that frame; the opponent's quit comes in a later frame and ends the battle
+            int frame = battle.Frame;
+            Steps(10);
+            Assert.Equal(frame, battle.Frame);
+            int self = PlayerSystem.Instance.m_player.m_player_id;
+            battle.BattleInfo.BattleRecord.Record(InputType.BuildingTower, 1011, 4, 2);
+            Steps(10);
+            Assert.Empty(battle.Towers);
+            Reply(S2C.PvpBattleUpdateNotify, Frame(1, Build(self, 0, 4, 2)));
+            Steps(10);
+            Assert.Single(battle.Towers);
+            for (int n = 2; n <= 10; n++)
+            {
+                Reply(S2C.PvpBattleUpdateNotify, Frame(n));
+                Steps(6);
+            }
+            Assert.False(battle.IsOver);
+            Reply(S2C.PvpBattleUpdateNotify, Frame(11, new rep.PvpOneInput { uid = Opponent, type = (int)InputType.Quit }));
+            Steps(60);
+            Assert.True(battle.IsOver);
+            Assert.Equal(GameState.Win, battle.BattleInfo.GameState);
+
+            // J40: the result goes up (after the loser's fall); the reply adds the medals and opens the PvP result
+            Steps(120);
+            int medal = PlayerSystem.Instance.m_player.m_medal;
+            Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25, hero_exp = 10, daily_victory_count = 1 });
+            Steps(2);
+            Assert.Equal(medal + 25, PlayerSystem.Instance.m_player.m_medal);
+            BattleEndController end = Panel<BattleEndController>(UIPanel.BattleEnd);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.BattleEnd));
+            Assert.True(end.WinGo.activeSelf);
+            Assert.Equal("+25", end.PvpMedalText.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        static rep.PvpOneInput Build(int uid, int index, int x, int y)
+        {
+            return new rep.PvpOneInput { uid = uid, index = index, type = (int)InputType.BuildingTower, args = new List<long> { 1011, x, y } };
         }
     }
 }
