@@ -145,18 +145,26 @@ namespace Game.Tests
             return new PvpBattleUpdateNotify.request { inputs = new rep.PvpInput { frame_id = n, one_input = new List<rep.PvpOneInput>(inputs) } };
         }
 
-        [Fact]
-        public void AnOnlinePvpBattleStartsWhenBothAreReadyRunsOnTheServersFramesAndEndsWithTheMedalReply()
+        // J38 as the server runs it: matched, ready, the field with both ready; both sides load on one field and wait,
+        // paused, for the server's start
+        static Battle LoadOnlineBattle(params long[] moreTowers)
         {
             StartGame();
+            pvp.BattleField field = Field(1, 1);
+            field.user_info[PlayerSystem.Instance.m_player.m_player_id].towers.AddRange(moreTowers);
             OpenPvp().Button_Pair.onClick.Invoke();
             Reply(S2C.PvpMatch, new PvpMatch.response { code = 0, battlefield = Field(0, 1) });
             PvpSystem.Instance.CSReadyForBattle();
             Reply(S2C.PvpReadyNotify, new PvpReadyNotify.request());
-            Reply(S2C.PvpBattleFieldNotify, new PvpBattleFieldNotify.request { battlefield = Field(1, 1) });
-            // J38: both sides load on one field, then wait paused for the server's start
+            Reply(S2C.PvpBattleFieldNotify, new PvpBattleFieldNotify.request { battlefield = field });
             for (int i = 0; i < 300 && (BattleSystem.Instance.m_battle == null || !BattleSystem.Instance.m_battle.Pause); i++) Steps(1);
-            Battle battle = BattleSystem.Instance.m_battle;
+            return BattleSystem.Instance.m_battle;
+        }
+
+        [Fact]
+        public void AnOnlinePvpBattleStartsWhenBothAreReadyRunsOnTheServersFramesAndEndsWithTheMedalReply()
+        {
+            Battle battle = LoadOnlineBattle();
             Battle opponent = battle.BattleInfo.OpponentBattle;
             Assert.True(battle.Inited && opponent.Inited);
             Assert.Equal(Opponent, opponent.BattleInfo.Playerinfo.uid);
@@ -205,6 +213,23 @@ namespace Game.Tests
         static rep.PvpOneInput Build(int uid, int index, int x, int y)
         {
             return new rep.PvpOneInput { uid = uid, index = index, type = (int)InputType.BuildingTower, args = new List<long> { 1011, x, y } };
+        }
+    
+        // the inputs of one net frame apply in their index order, as the replay of that battle applies them
+        // (BattleFunc.FillWithPvpInputs): two builds on one grid, the first in index order stands
+        [Fact]
+        public void InputsOfOneNetFrameApplyInTheirIndexOrderAsInTheReplay()
+        {
+            Battle battle = LoadOnlineBattle(201);
+            Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
+            Steps(30);
+            int self = PlayerSystem.Instance.m_player.m_player_id;
+            rep.PvpOneInput second = Build(self, 1, 4, 2);
+            second.args[0] = 2011;
+            Reply(S2C.PvpBattleUpdateNotify, Frame(1, second, Build(self, 0, 4, 2)));
+            Steps(10);
+            Assert.Single(battle.Towers);
+            Assert.Equal(1011, ((Tower)battle.Towers[0]).Prop.TowerDefine.id);
         }
     }
 }

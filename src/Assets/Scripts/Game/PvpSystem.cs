@@ -317,7 +317,7 @@ public class PvpSystem : MonoBehaviour
 
         inputs.one_input.Sort((SprotoType.rep.PvpOneInput a, SprotoType.rep.PvpOneInput b) =>
         {
-             return b.index.CompareTo(a.index);
+             return a.index.CompareTo(b.index);
         });
 
         List<BattleRecord.Input> self_inputs = new List<BattleRecord.Input>();
