@@ -231,5 +231,36 @@ namespace Game.Tests
             Assert.Single(battle.Towers);
             Assert.Equal(1011, ((Tower)battle.Towers[0]).Prop.TowerDefine.id);
         }
+    
+        [Fact]
+        public void AReplayIdTypedOnMainIsFetchedAndThePvpBattleReplaysToItsEnd()
+        {
+            StartGame();
+            MainController main = Panel<MainController>(UIPanel.Main);
+            main.m_button_rec.onClick.Invoke();
+            Steps(1);
+            main.m_win_rec.m_input_rid.text = "p77";
+            main.m_win_rec.m_button_watch.onClick.Invoke();
+
+            // the server's log: both players, the player's build in net frame 1, the opponent's quit in frame 11
+            pvp.BattleField log = Field(1, 12);
+            int self = PlayerSystem.Instance.m_player.m_player_id;
+            log.inputs = new Dictionary<long, rep.PvpInput>
+            {
+                { 1, Frame(1, Build(self, 0, 4, 2)).inputs },
+                { 11, Frame(11, new rep.PvpOneInput { uid = Opponent, type = (int)InputType.Quit }).inputs },
+            };
+            Reply(S2C.PvpBattleLog, new GetPvpBattleLog.response { battlefield = log });
+            for (int i = 0; i < 600 && !UIManager.Instance.IsOpened(UIPanel.BattleEndPvPReplay); i++) Steps(1);
+
+            Battle battle = BattleSystem.Instance.m_battle;
+            Assert.True(battle.BattleInfo.IsReplay);
+            Assert.True(battle.IsOver);
+            Assert.Single(battle.Towers);
+            Assert.Equal(GameState.Win, battle.BattleInfo.GameState);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.BattleEndPvPReplay));
+            Assert.Equal("77", Panel<BattleEndPvpReplayController>(UIPanel.BattleEndPvPReplay).m_text_rid.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
