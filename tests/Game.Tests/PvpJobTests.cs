@@ -262,5 +262,30 @@ namespace Game.Tests
             Assert.Equal("77", Panel<BattleEndPvpReplayController>(UIPanel.BattleEndPvPReplay).m_text_rid.text);
             Assert.Empty(EngineLoop.exceptions);
         }
+    
+        // J34 on the PvP result: Share (once) and Report, a prefilled e-mail naming the opponent and the battle
+        [Fact]
+        public void ThePvpResultSharesTheReplayOnceAndReportsTheOpponentByEmail()
+        {
+            Battle battle = LoadOnlineBattle();
+            Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
+            Steps(30);
+            Reply(S2C.PvpBattleUpdateNotify, Frame(1, new rep.PvpOneInput { uid = Opponent, type = (int)InputType.Quit }));
+            Steps(150);
+            Assert.True(battle.IsOver);
+            Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25 });
+            Steps(2);
+
+            BattleEndController end = Panel<BattleEndController>(UIPanel.BattleEnd);
+            Assert.True(end.ShareButton.gameObject.activeSelf);
+            end.ShareButton.onClick.Invoke();
+            Assert.False(end.ShareButton.gameObject.activeSelf);
+            end.ReportButton.onClick.Invoke();
+            string mail = System.Uri.UnescapeDataString(Application.lastOpenedURL);
+            Assert.StartsWith("mailto:", mail);
+            Assert.Contains("p" + Opponent + "(" + Opponent + ") is reported by", mail);
+            Assert.Contains("on pvp through video 77", mail);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
