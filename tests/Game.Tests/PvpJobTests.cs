@@ -287,5 +287,29 @@ namespace Game.Tests
             Assert.Contains("on pvp through video 77", mail);
             Assert.Empty(EngineLoop.exceptions);
         }
+    
+        // J35: the server's check of a battle log is only logged: 1 (pass) as a plain line, any other code as an error
+        [Fact]
+        public void TheServersReplayCheckIsLoggedAPassPlainlyACheatAsAnError()
+        {
+            StartGame();
+            List<string> lines = new List<string>();
+            System.Action<string, LogType> log = (text, type) => { if (text.Contains("id:77")) lines.Add(type + " " + text); };
+            Debug.logged += log;
+            try
+            {
+                Reply(S2C.CheckBattleLogNotify, new CheckBattleLogNotify.request { log_id = "77", code = 1 });
+                Reply(S2C.CheckBattleLogNotify, new CheckBattleLogNotify.request { log_id = "77", code = 2 });
+            }
+            finally
+            {
+                Debug.logged -= log;
+            }
+            Assert.Equal(2, lines.Count);
+            Assert.StartsWith("Log ", lines[0]);
+            Assert.EndsWith("正确", lines[0]);
+            Assert.StartsWith("Error ", lines[1]);
+            Assert.EndsWith("作弊", lines[1]);
+        }
     }
 }

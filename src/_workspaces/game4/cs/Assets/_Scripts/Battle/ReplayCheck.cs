@@ -1,7 +1,7 @@
 // Result of a replay check (code of the server's check notify).
 public enum ReplayCheck
 {
-    Pass,
+    Pass = 1,
     UnPass,
     RunError,
     VersionError,
