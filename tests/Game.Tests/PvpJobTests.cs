@@ -311,5 +311,52 @@ namespace Game.Tests
             Assert.StartsWith("Error ", lines[1]);
             Assert.EndsWith("作弊", lines[1]);
         }
+    
+        static PvpBuySlot.response Slots(params int[] status)
+        {
+            PvpBuySlot.response slots = new PvpBuySlot.response { pvp_chest_groove = new List<player.PvpChestGroove>() };
+            for (int i = 0; i < status.Length; i++) slots.pvp_chest_groove.Add(new player.PvpChestGroove { idx = i + 1, status = status[i] });
+            return slots;
+        }
+
+        // J42: opening the arena asks the chest cd; a slot is bought for Lua's crystal price and the server's slots are
+        // shown; Refresh is refused at the daily limit, else paid at Lua's price and the server's slots come back
+        [Fact]
+        public void ChestSlotsAreBoughtAndRefreshedForCrystalsAndShownAsTheServerSends()
+        {
+            StartGame();
+            PvpController pvp = OpenPvp();
+            Reply(S2C.TreasureboxCdTime, new PvpTreasureboxCdtime.response { service_cdtime = 1700000000 });
+            Assert.Equal(1700000000, PvpSystem.Instance.TreasureBoxCdTime);
+
+            int crystal = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
+            pvp.Button_AddSlot.onClick.Invoke();
+            Steps(1);
+            Assert.True(pvp.DailyBuyView.gameObject.activeSelf);
+            Assert.Equal("50", pvp.DailyBuyView.Text_Number.text);
+            pvp.DailyBuyView.Button_Ok.onClick.Invoke();
+            Assert.Equal(crystal - 50, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Reply(S2C.PvpBuySlot, Slots(1, 0, 2));
+            TreasureBoxStatus[] shown = System.Array.FindAll(pvp.ModelBoxStatus.transform.parent.GetComponentsInChildren<TreasureBoxStatus>(), b => b.gameObject.activeSelf);
+            Assert.Equal(2, shown.Length);
+            Assert.Contains(shown, b => b.Index == 1 && b.Obj_AlreadyGet.activeSelf);
+            Assert.Contains(shown, b => b.Index == 2 && b.Obj_Empty.activeSelf);
+            Assert.False(pvp.Button_Refresh.gameObject.activeSelf);   // an empty slot left: nothing to refresh
+
+            Reply(S2C.PvpBuySlot, Slots(1, 1, 2));
+            Assert.True(pvp.Button_Refresh.gameObject.activeSelf);
+            PlayerSystem.Instance.m_player.m_refresh_count = 0;
+            pvp.Button_Refresh.onClick.Invoke();
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.WinTwoButton));
+            PlayerSystem.Instance.m_player.m_refresh_count = 2;   // as the player's load gives it (reset_treasurebox_remain)
+            crystal = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
+            pvp.Button_Refresh.onClick.Invoke();
+            Steps(1);
+            Panel<WinTwoButtonController>(UIPanel.WinTwoButton).ButtonOK.onClick.Invoke();
+            Assert.Equal(crystal - 20, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Reply(S2C.PvpResetTreasurebox, new PvpResetTreasurebox.response { pvp_chest_groove = Slots(0, 0, 2).pvp_chest_groove });
+            Assert.Equal(0, PvpSystem.Instance.TreasureBoxDic[1].status);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
