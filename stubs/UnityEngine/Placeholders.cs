@@ -53,6 +53,9 @@ namespace UnityEngine
             // a scene's renderer has its material
             Renderer r = c as Renderer;
             if (r != null) r.sharedMaterial = new Material((Shader)null);
+            // a prefab's camera renders into its texture asset
+            Camera cam = c as Camera;
+            if (cam != null) cam.targetTexture = new RenderTexture(Screen.width, Screen.height, 24);
             return c;
         }
 
@@ -82,14 +85,15 @@ namespace UnityEngine
 
         // Stands in for the engine's deserialising of a scene or prefab component: unset strings become "", unset lists and
         // arrays empty, unset [Serializable] objects new, and unset component and GameObject fields blank placeholders
-        // (a child named after the field) while the depth allows. [HideInInspector] fields are left as they are.
+        // (a child named after the field) while the depth allows (hidden ones too: the engine serializes them). Other
+        // [HideInInspector] fields are left as they are.
         public static void FillSerializedFields(Component c)
         {
             if (c == null || IsStandIn(c.GetType())) return;
             GameObject go = c.gameObject;
             foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
-                if (f.IsDefined(typeof(HideInInspector), true)) continue;
+                if (f.IsDefined(typeof(HideInInspector), true) && !typeof(Object).IsAssignableFrom(f.FieldType)) continue;
                 Type ft = f.FieldType;
                 object v = f.GetValue(c);
                 if (ft == typeof(string))

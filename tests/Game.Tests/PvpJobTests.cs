@@ -358,5 +358,47 @@ namespace Game.Tests
             Assert.Equal(0, PvpSystem.Instance.TreasureBoxDic[1].status);
             Assert.Empty(EngineLoop.exceptions);
         }
+    
+        // J45: Civilization, the PvP items page, an item's info: Upgrade spends its pieces and a worker; when the work is
+        // done the item is a level up; Finish now pays crystals and the next level comes at once
+        [Fact]
+        public void APvpItemUpgradesByItsWorkerOrAtOnceForCrystals()
+        {
+            StartGame();
+            const int Prop = 2000100, Pieces = 2000101;
+            ItemSystem.Instance.AddItem(Pieces, 5 + 10);
+            Panel<MainController>(UIPanel.Main).m_button_civilization.onClick.Invoke();
+            Steps(2);
+            TechController tech = Panel<TechController>(UIPanel.Tech);
+            tech.m_toggle_tower.isOn = false;
+            tech.m_toggle_pvp_item.isOn = true;
+            Steps(2);
+            PropUnlockIcon icon = System.Array.Find(tech.ItemPage.GetComponentsInChildren<PropUnlockIcon>(), i => i.PropId == Prop);
+            icon.Button_DetailInfo.onClick.Invoke();
+            Steps(2);
+            InfoPvpItemController info = Panel<InfoPvpItemController>(UIPanel.InfoPvpItem);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoPvpItem));
+
+            int exp = PlayerSystem.Instance.m_player.m_exp;
+            info.Button_Upgrade.onClick.Invoke();
+            Assert.Equal(10, ItemSystem.Instance.GetItemCount(Pieces));
+            Assert.NotNull(WorkerSysten.Instance.GetWorkingProp(Prop));
+            Assert.True(info.Button_FinishNow.gameObject.activeSelf);
+            EngineLoop.Run(61, 1);
+            Assert.Equal(2, PropSystem.Instance.GetPropById(Prop).Level);
+            Assert.Null(WorkerSysten.Instance.GetWorkingProp(Prop));
+            Assert.True(PlayerSystem.Instance.m_player.m_exp > exp);
+
+            int crystal = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
+            info.Button_Upgrade.onClick.Invoke();
+            Assert.Equal(0, ItemSystem.Instance.GetItemCount(Pieces));
+            info.Button_FinishNow.onClick.Invoke();
+            Steps(1);
+            Panel<WinTwoButtonController>(UIPanel.WinTwoButton).ButtonOK.onClick.Invoke();
+            Steps(2);
+            Assert.Equal(crystal - Common.TimeToCrystal(120), ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(3, PropSystem.Instance.GetPropById(Prop).Level);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
