@@ -15,8 +15,23 @@ namespace Game.Tests
     {
         bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion;
 
+        // the requests the client sent, by type name ("PvpMatch+request"), as NetManager.SendToServer logs them
+        readonly List<string> m_Sent = new List<string>();
+
+        public PvpJobTests()
+        {
+            Debug.logged += OnLogged;
+        }
+
+        void OnLogged(string text, LogType type)
+        {
+            const string Send = "<color=green>Send : SprotoType.";
+            if (text.StartsWith(Send)) m_Sent.Add(text.Substring(Send.Length, text.IndexOf("</color>") - Send.Length));
+        }
+
         public override void Dispose()
         {
+            Debug.logged -= OnLogged;
             Setting.OffLine = m_OffLine;
             Setting.NoCheckVersion = m_NoCheck;
             base.Dispose();
@@ -84,6 +99,8 @@ namespace Game.Tests
             StartGame();
             PvpController pvp = OpenPvp();
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Pvp));
+            Assert.Contains("PvpRank+request", m_Sent);
+            Assert.Contains("PvpTreasureboxCdtime+request", m_Sent);
             Assert.Equal(PlayerSystem.Instance.m_player.m_medal.ToString(), pvp.MedalNumber.text);
 
             Reply(S2C.PvpRank, new PvpRank.response
@@ -105,6 +122,7 @@ namespace Game.Tests
             StartGame();
             OpenPvp().Button_Pair.onClick.Invoke();
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Matching));
+            Assert.Equal("PvpMatch+request", m_Sent[m_Sent.Count - 1]);
 
             pvp.BattleField field = Field(0, 1);
             Reply(S2C.PvpMatch, new PvpMatch.response { code = 0, battlefield = field });
@@ -133,6 +151,7 @@ namespace Game.Tests
             pvp.Button_Pair.onClick.Invoke();
             Steps(1);
             Panel<MatchingController>(UIPanel.Matching).m_button_match_cancel.onClick.Invoke();
+            Assert.Equal("CancelPvpMatch+request", m_Sent[m_Sent.Count - 1]);
             Reply(S2C.CancelPvpMatch, new CancelPvpMatch.response { code = 0 });
             Assert.False(UIManager.Instance.IsOpened(UIPanel.Matching));
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Pvp));
@@ -169,6 +188,8 @@ namespace Game.Tests
             Assert.True(battle.Inited && opponent.Inited);
             Assert.Equal(Opponent, opponent.BattleInfo.Playerinfo.uid);
             Assert.Equal(1, opponent.BattleInfo.Side);
+            Assert.Contains("ReadyForBattle+request", m_Sent);
+            Assert.Contains("PvpLoadUpdate+request", m_Sent);
             Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
             Steps(30);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Battle));
@@ -183,6 +204,7 @@ namespace Game.Tests
             battle.BattleInfo.BattleRecord.Record(InputType.BuildingTower, 1011, 4, 2);
             Steps(10);
             Assert.Empty(battle.Towers);
+            Assert.Equal("PvpBattleUpdate+request", m_Sent[m_Sent.Count - 1]);
             Reply(S2C.PvpBattleUpdateNotify, Frame(1, Build(self, 0, 4, 2)));
             Steps(10);
             Assert.Single(battle.Towers);
@@ -199,6 +221,7 @@ namespace Game.Tests
 
             // J40: the result goes up (after the loser's fall); the reply adds the medals and opens the PvP result
             Steps(120);
+            Assert.Contains("PvpBattleResult+request", m_Sent);
             int medal = PlayerSystem.Instance.m_player.m_medal;
             Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25, hero_exp = 10, daily_victory_count = 1 });
             Steps(2);
@@ -241,6 +264,7 @@ namespace Game.Tests
             Steps(1);
             main.m_win_rec.m_input_rid.text = "p77";
             main.m_win_rec.m_button_watch.onClick.Invoke();
+            Assert.Equal("GetPvpBattleLog+request", m_Sent[m_Sent.Count - 1]);
 
             // the server's log: both players, the player's build in net frame 1, the opponent's quit in frame 11
             pvp.BattleField log = Field(1, 12);
@@ -280,6 +304,7 @@ namespace Game.Tests
             Assert.True(end.ShareButton.gameObject.activeSelf);
             end.ShareButton.onClick.Invoke();
             Assert.False(end.ShareButton.gameObject.activeSelf);
+            Assert.Equal("ShareReplay+request", m_Sent[m_Sent.Count - 1]);
             end.ReportButton.onClick.Invoke();
             string mail = System.Uri.UnescapeDataString(Application.lastOpenedURL);
             Assert.StartsWith("mailto:", mail);
@@ -336,6 +361,7 @@ namespace Game.Tests
             Assert.Equal("50", pvp.DailyBuyView.Text_Number.text);
             pvp.DailyBuyView.Button_Ok.onClick.Invoke();
             Assert.Equal(crystal - 50, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal("PvpBuySlot+request", m_Sent[m_Sent.Count - 1]);
             Reply(S2C.PvpBuySlot, Slots(1, 0, 2));
             TreasureBoxStatus[] shown = System.Array.FindAll(pvp.ModelBoxStatus.transform.parent.GetComponentsInChildren<TreasureBoxStatus>(), b => b.gameObject.activeSelf);
             Assert.Equal(2, shown.Length);
@@ -354,6 +380,7 @@ namespace Game.Tests
             Steps(1);
             Panel<WinTwoButtonController>(UIPanel.WinTwoButton).ButtonOK.onClick.Invoke();
             Assert.Equal(crystal - 20, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal("PvpResetTreasurebox+request", m_Sent[m_Sent.Count - 1]);
             Reply(S2C.PvpResetTreasurebox, new PvpResetTreasurebox.response { pvp_chest_groove = Slots(0, 0, 2).pvp_chest_groove });
             Assert.Equal(0, PvpSystem.Instance.TreasureBoxDic[1].status);
             Assert.Empty(EngineLoop.exceptions);
@@ -383,11 +410,13 @@ namespace Game.Tests
             info.Button_Upgrade.onClick.Invoke();
             Assert.Equal(10, ItemSystem.Instance.GetItemCount(Pieces));
             Assert.NotNull(WorkerSysten.Instance.GetWorkingProp(Prop));
+            Assert.Equal("PvpPropUpgrade+request", m_Sent[m_Sent.Count - 1]);
             Assert.True(info.Button_FinishNow.gameObject.activeSelf);
             EngineLoop.Run(61, 1);
             Assert.Equal(2, PropSystem.Instance.GetPropById(Prop).Level);
             Assert.Null(WorkerSysten.Instance.GetWorkingProp(Prop));
             Assert.True(PlayerSystem.Instance.m_player.m_exp > exp);
+            Assert.Contains("PvpPropFinish+request", m_Sent);
 
             int crystal = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
             info.Button_Upgrade.onClick.Invoke();
@@ -398,6 +427,7 @@ namespace Game.Tests
             Steps(2);
             Assert.Equal(crystal - Common.TimeToCrystal(120), ItemSystem.Instance.GetItemCount(ItemId.Crystal));
             Assert.Equal(3, PropSystem.Instance.GetPropById(Prop).Level);
+            Assert.Contains("PvpPropFinishNow+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
         }
     }
