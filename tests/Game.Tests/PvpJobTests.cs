@@ -13,7 +13,8 @@ namespace Game.Tests
     [Collection("Engine")]
     public class PvpJobTests : EngineTest
     {
-        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion;
+        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
+        string m_ServerId = Setting.ServerId, m_Version = Setting.ClientVersion;
 
         // the requests the client sent, by type name ("PvpMatch+request"), as NetManager.SendToServer logs them
         readonly List<string> m_Sent = new List<string>();
@@ -32,8 +33,12 @@ namespace Game.Tests
         public override void Dispose()
         {
             Debug.logged -= OnLogged;
+            LoadingController.m_current_stage = default(LoadingStage);
             Setting.OffLine = m_OffLine;
             Setting.NoCheckVersion = m_NoCheck;
+            Setting.CloseGuide = m_CloseGuide;
+            Setting.ServerId = m_ServerId;
+            Setting.ClientVersion = m_Version;
             base.Dispose();
         }
 
@@ -115,7 +120,7 @@ namespace Game.Tests
             Assert.Equal(3600, PvpSystem.Instance.SeasonTimeLeft);
             Assert.Empty(EngineLoop.exceptions);
         }
-    
+
         [Fact]
         public void PairOpensMatchingAndTheMatchReplyOpensThePrepareScreen()
         {
@@ -157,7 +162,7 @@ namespace Game.Tests
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Pvp));
             Assert.Empty(EngineLoop.exceptions);
         }
-    
+
         // the server's update for net frame n: the inputs of that frame (J39)
         static PvpBattleUpdateNotify.request Frame(int n, params rep.PvpOneInput[] inputs)
         {
@@ -184,6 +189,7 @@ namespace Game.Tests
         public void AnOnlinePvpBattleStartsWhenBothAreReadyRunsOnTheServersFramesAndEndsWithTheMedalReply()
         {
             Battle battle = LoadOnlineBattle();
+            Reply(S2C.PvpBuySlot, Slots(1, 0, 0));
             Battle opponent = battle.BattleInfo.OpponentBattle;
             Assert.True(battle.Inited && opponent.Inited);
             Assert.Equal(Opponent, opponent.BattleInfo.Playerinfo.uid);
@@ -219,17 +225,22 @@ namespace Game.Tests
             Assert.True(battle.IsOver);
             Assert.Equal(GameState.Win, battle.BattleInfo.GameState);
 
-            // J40: the result goes up (after the loser's fall); the reply adds the medals and opens the PvP result
+            // J40: the result goes up (after the loser's fall), a won chest waits in the first empty slot; the reply adds
+            // the medals, opens the PvP result and then the promotion
             Steps(120);
             Assert.Contains("PvpBattleResult+request", m_Sent);
+            Assert.Equal((int)TreasureboxStatus.Wait, PvpSystem.Instance.TreasureBoxDic[2].status);
+            Assert.Equal((int)TreasureboxStatus.Lock, PvpSystem.Instance.TreasureBoxDic[3].status);
             int medal = PlayerSystem.Instance.m_player.m_medal;
-            Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25, hero_exp = 10, daily_victory_count = 1 });
+            Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25, hero_exp = 10, daily_victory_count = 1, grade_level_up = 1 });
             Steps(2);
             Assert.Equal(medal + 25, PlayerSystem.Instance.m_player.m_medal);
             BattleEndController end = Panel<BattleEndController>(UIPanel.BattleEnd);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.BattleEnd));
             Assert.True(end.WinGo.activeSelf);
             Assert.Equal("+25", end.PvpMedalText.text);
+            Steps(90);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.PvpGradeUp));
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -237,7 +248,7 @@ namespace Game.Tests
         {
             return new rep.PvpOneInput { uid = uid, index = index, type = (int)InputType.BuildingTower, args = new List<long> { 1011, x, y } };
         }
-    
+
         // the inputs of one net frame apply in their index order, as the replay of that battle applies them
         // (BattleFunc.FillWithPvpInputs): two builds on one grid, the first in index order stands
         [Fact]
@@ -254,7 +265,7 @@ namespace Game.Tests
             Assert.Single(battle.Towers);
             Assert.Equal(1011, ((Tower)battle.Towers[0]).Prop.TowerDefine.id);
         }
-    
+
         [Fact]
         public void AReplayIdTypedOnMainIsFetchedAndThePvpBattleReplaysToItsEnd()
         {
@@ -286,7 +297,7 @@ namespace Game.Tests
             Assert.Equal("77", Panel<BattleEndPvpReplayController>(UIPanel.BattleEndPvPReplay).m_text_rid.text);
             Assert.Empty(EngineLoop.exceptions);
         }
-    
+
         // J34 on the PvP result: Share (once) and Report, a prefilled e-mail naming the opponent and the battle
         [Fact]
         public void ThePvpResultSharesTheReplayOnceAndReportsTheOpponentByEmail()
@@ -312,7 +323,7 @@ namespace Game.Tests
             Assert.Contains("on pvp through video 77", mail);
             Assert.Empty(EngineLoop.exceptions);
         }
-    
+
         // J35: the server's check of a battle log is only logged: 1 (pass) as a plain line, any other code as an error
         [Fact]
         public void TheServersReplayCheckIsLoggedAPassPlainlyACheatAsAnError()
@@ -336,7 +347,7 @@ namespace Game.Tests
             Assert.StartsWith("Error ", lines[1]);
             Assert.EndsWith("作弊", lines[1]);
         }
-    
+
         static PvpBuySlot.response Slots(params int[] status)
         {
             PvpBuySlot.response slots = new PvpBuySlot.response { pvp_chest_groove = new List<player.PvpChestGroove>() };
@@ -385,7 +396,7 @@ namespace Game.Tests
             Assert.Equal(0, PvpSystem.Instance.TreasureBoxDic[1].status);
             Assert.Empty(EngineLoop.exceptions);
         }
-    
+
         // J45: Civilization, the PvP items page, an item's info: Upgrade spends its pieces and a worker; when the work is
         // done the item is a level up; Finish now pays crystals and the next level comes at once
         [Fact]
