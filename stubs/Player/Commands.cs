@@ -2,6 +2,7 @@
 // applied between frames: click <path>, type <path> <text>, key [ctrl+]<KeyCode>, wait <seconds>, show, quit.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -43,7 +44,13 @@ namespace Player
                     if (m_Lines.Count == 0) return;
                     line = m_Lines.Dequeue();
                 }
-                Run(line);
+                // as the engine does with an exception in an input handler: logged, and the game goes on
+                try { Run(line); }
+                catch (Exception e)
+                {
+                    EngineLoop.exceptions.Add(e);
+                    Debug.LogException(e);
+                }
             }
         }
 
@@ -82,7 +89,9 @@ namespace Player
                     if (ctrl) Input.SetKey(KeyCode.LeftControl, false);
                     break;
                 case "wait":
-                    m_WaitUntil = Time.realtimeSinceStartup + float.Parse(arg);
+                    float seconds;
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) m_WaitUntil = Time.realtimeSinceStartup + seconds;
+                    else m_Out.WriteLine("wait <seconds>");
                     break;
                 case "show": Show(); break;
                 case "quit": m_Quit = true; break;
@@ -99,7 +108,7 @@ namespace Player
         }
 
         // An active object by its path from a root, without making placeholder children as Transform.Find would.
-        static GameObject Find(string path)
+        public static GameObject Find(string path)
         {
             GameObject at = null;
             List<GameObject> level = Roots();
