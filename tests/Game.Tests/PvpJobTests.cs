@@ -298,6 +298,39 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // J33 for a campaign log ("e" id): one of another replay version is refused with a notice, one of this version
+        // replays (the player's quit at frame 30) to its result screen
+        [Fact]
+        public void ACampaignReplayOfAnotherVersionIsRefusedAndOfThisVersionReplaysToItsEnd()
+        {
+            StartGame();
+            MainController main = Panel<MainController>(UIPanel.Main);
+            main.m_button_rec.onClick.Invoke();
+            Steps(1);
+            main.m_win_rec.m_input_rid.text = "e5";
+            main.m_win_rec.m_button_watch.onClick.Invoke();
+            Assert.Equal("GetBattleLog+request", m_Sent[m_Sent.Count - 1]);
+
+            battle.BattleLog log = new battle.BattleLog { log_id = "5", map_id = "map_a1_1.Text", mode = 1011, random_seed = 4242,
+                version = "old", towers = new List<long> { 1011 }, hero = new rep.Hero { id = 1, level = 1 },
+                player = new player.BasicPlayer { uid = 7, name = "p7" },
+                inputs = new Dictionary<long, rep.Input> { { 30, new rep.Input { frame_id = 30, one_input = new List<rep.OneInput> { new rep.OneInput { type = (int)InputType.Quit } } } } } };
+            Reply(S2C.BattleLog, new GetBattleLog.response { battle_log = log });
+            Steps(2);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.BattleLoad));
+            Assert.Contains(UIManager.Instance.Tips.GetComponentsInChildren<TipsInfo>(), t => t.m_text_red.text == Zalsatra.UILocalize.Get("Battle_Error_Version_Video"));
+
+            log.version = Setting.RepVersion;
+            Reply(S2C.BattleLog, new GetBattleLog.response { battle_log = log });
+            for (int i = 0; i < 600 && !UIManager.Instance.IsOpened(UIPanel.BattleEnd); i++) Steps(1);
+            Battle replay = BattleSystem.Instance.m_battle;
+            Assert.True(replay.BattleInfo.IsReplay);
+            Assert.Equal(30, replay.Frame);
+            Assert.Equal(GameState.Lose, replay.BattleInfo.GameState);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.BattleEnd));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         // J34 on the PvP result: Share (once) and Report, a prefilled e-mail naming the opponent and the battle
         [Fact]
         public void ThePvpResultSharesTheReplayOnceAndReportsTheOpponentByEmail()
