@@ -118,6 +118,24 @@ namespace Game.Tests
             Assert.Equal("7", pvp.Text_SelfRank.text);
             Assert.True(pvp.Rank1.gameObject.activeSelf);
             Assert.Equal(3600, PvpSystem.Instance.SeasonTimeLeft);
+
+            // the arenas, one icon per row of the table; the player's last battles, each with its replay (J33)
+            pvp.Button_Chapter.onClick.Invoke();
+            Assert.True(pvp.ArenaView.activeSelf);
+            Assert.Equal(ResManager.Config.Arena.Count, pvp.ArenaInfoList.Count);
+            pvp.Button_Replay.onClick.Invoke();
+            Assert.Equal("PvpReplay+request", m_Sent[m_Sent.Count - 1]);
+            pvp.BattleField last = Field(1, 0);
+            last.battle_basic.winner = PlayerSystem.Instance.m_player.m_player_id;
+            Reply(S2C.PvpReplay, new PvpReplay.response { replayinfo = new List<pvp.BattleField> { last } });
+            Steps(1);
+            Assert.True(pvp.ReplayView.activeSelf);
+            Assert.False(pvp.NoneReplayInfoTip.activeSelf);
+            PvpBattleLog entry = System.Array.Find(pvp.PvpReplayModel.transform.parent.GetComponentsInChildren<PvpBattleLog>(), l => l != pvp.PvpReplayModel);
+            Assert.True(entry.Obj_Win.activeSelf);
+            entry.Button_Replay.onClick.Invoke();
+            Assert.Equal("GetPvpBattleLog+request", m_Sent[m_Sent.Count - 1]);
+            Assert.False(pvp.ReplayView.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
 
