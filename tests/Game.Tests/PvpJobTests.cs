@@ -203,6 +203,24 @@ namespace Game.Tests
             return BattleSystem.Instance.m_battle;
         }
 
+        // J38: a field where one side is not ready yet brings the prepare screen back and starts nothing
+        [Fact]
+        public void AFieldWithASideNotReadyReopensThePrepareScreenAndStartsNoBattle()
+        {
+            StartGame();
+            OpenPvp();
+            pvp.BattleField field = Field(1, 1);
+            field.user_info[Opponent].ready = 0;
+            Reply(S2C.PvpBattleFieldNotify, new PvpBattleFieldNotify.request { battlefield = field });
+            Steps(30);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.PvpPrepare));
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Pvp));
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.BattleLoad));
+            Assert.Null(BattleSystem.Instance.m_battle);
+            Assert.Same(field, PvpSystem.Instance.m_battle_field);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         [Fact]
         public void AnOnlinePvpBattleStartsWhenBothAreReadyRunsOnTheServersFramesAndEndsWithTheMedalReply()
         {
