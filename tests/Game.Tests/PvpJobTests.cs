@@ -302,6 +302,20 @@ namespace Game.Tests
             Assert.Equal(1011, ((Tower)battle.Towers[0]).Prop.TowerDefine.id);
         }
 
+        // J39: frames that arrive together (the client fell behind) are caught up within the next step, both sides alike
+        [Fact]
+        public void ABattleBehindTheServerCatchesUpItsFramesAtOnce()
+        {
+            Battle battle = LoadOnlineBattle();
+            Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
+            Steps(30);
+            for (int n = 1; n <= 20; n++) Reply(S2C.PvpBattleUpdateNotify, Frame(n));
+            Steps(1);
+            Assert.InRange(battle.Frame, 20 * BattleDefine.NetFrame, 20 * BattleDefine.NetFrame + 2);
+            Assert.Equal(battle.Frame, battle.BattleInfo.OpponentBattle.Frame);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         [Fact]
         public void AReplayIdTypedOnMainIsFetchedAndThePvpBattleReplaysToItsEnd()
         {
