@@ -480,12 +480,19 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J45: Civilization, the PvP items page, an item's info: Upgrade spends its pieces and a worker; when the work is
+        // J45: a piece unlocks an item; Civilization, the PvP items page, an item's info: Upgrade spends its pieces and a worker; when the work is
         // done the item is a level up; Finish now pays crystals and the next level comes at once
         [Fact]
-        public void APvpItemUpgradesByItsWorkerOrAtOnceForCrystals()
+        public void APvpItemIsUnlockedByAPieceAndUpgradedByItsWorkerOrAtOnceForCrystals()
         {
             StartGame();
+            // unlock: the first piece of an item the player lacks brings the item at level 1 and its "new item" window
+            PlayerSystem.Instance.m_player.m_prop_info.Remove(2000300);
+            ItemSystem.Instance.AddItem(2000301, 1);
+            Steps(2);
+            Assert.Equal(1, PropSystem.Instance.GetPropById(2000300).Level);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowNewPvpItem));
+
             const int Prop = 2000100, Pieces = 2000101;
             ItemSystem.Instance.AddItem(Pieces, 5 + 10);
             Panel<MainController>(UIPanel.Main).m_button_civilization.onClick.Invoke();
