@@ -531,5 +531,42 @@ namespace Game.Tests
             Assert.Contains("PvpPropFinishNow+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // J33 from the PvP result's Replay: the server's log of that battle (its net frames, the sides' result) replays
+        // to the same result, which the replay finds verified
+        [Fact]
+        public void ThePvpResultsReplayRunsTheBattlesLogToTheSameVerifiedResult()
+        {
+            Battle battle = LoadOnlineBattle();
+            Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
+            Steps(30);
+            int self = PlayerSystem.Instance.m_player.m_player_id;
+            pvp.BattleField log = Field(1, 12);
+            log.inputs = new Dictionary<long, rep.PvpInput>();
+            for (int n = 1; n <= 11; n++)
+            {
+                PvpBattleUpdateNotify.request frame = n == 1 ? Frame(1, Build(self, 0, 4, 2))
+                    : n == 11 ? Frame(11, new rep.PvpOneInput { uid = Opponent, type = (int)InputType.Quit }) : Frame(n);
+                log.inputs[n] = frame.inputs;
+                Reply(S2C.PvpBattleUpdateNotify, frame);
+                Steps(6);
+            }
+            Steps(150);
+            Assert.True(battle.IsOver);
+            foreach (pvp.PvpUserInfo user in log.user_info.Values) user.result = battle.BattleInfo.Result;
+            Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25 });
+            Steps(2);
+
+            Panel<BattleEndController>(UIPanel.BattleEnd).ReplayButton.onClick.Invoke();
+            Assert.Equal("GetPvpBattleLog+request", m_Sent[m_Sent.Count - 1]);
+            Reply(S2C.PvpBattleLog, new GetPvpBattleLog.response { battlefield = log });
+            for (int i = 0; i < 600 && !UIManager.Instance.IsOpened(UIPanel.BattleEndPvPReplay); i++) Steps(1);
+            Battle replay = BattleSystem.Instance.m_battle;
+            Assert.NotSame(battle, replay);
+            Assert.True(replay.IsOver);
+            Assert.Equal(battle.BattleInfo.Result, replay.BattleInfo.Result);
+            Assert.Equal(ReplayCheck.Pass, replay.BattleInfo.ReplayCheck);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
