@@ -1,0 +1,610 @@
+// Progression, shop, settings and audio jobs run through the game's own code after the Player's offline start: J43
+// tech tree, J44 workers, J46 heroes, J47 items and chests, J48 player level, J49 profile, J50 shop, J52 monthly card,
+// J59 pokedex, J62 settings, J65 audio; then the rules they rest on. Prefab content the stand-in's panels lack (lists
+// of widgets, framed widgets) is added as the prefab holds it; server replies go through the client's own dispatch.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class ProgressJobTests : EngineTest
+    {
+        // the requests the game sent (NetManager.SendToServer logs each request's type)
+        readonly List<string> m_Sent = new List<string>();
+        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
+        string m_ServerId = Setting.ServerId;
+
+        public ProgressJobTests()
+        {
+            Debug.logged += OnLogged;
+        }
+
+        void OnLogged(string text, LogType type)
+        {
+            if (text.StartsWith("<color=green>Send : ")) m_Sent.Add(text.Substring(20, text.IndexOf("</color>") - 20));
+        }
+
+        public override void Dispose()
+        {
+            Debug.logged -= OnLogged;
+            LoadingController.m_current_stage = LoadingStage.Begin;
+            Zalsatra.UILocalize.SetLanguage(Zalsatra.Localize_language.English);
+            Setting.OffLine = m_OffLine; Setting.NoCheckVersion = m_NoCheck; Setting.CloseGuide = m_CloseGuide; Setting.ServerId = m_ServerId;
+            base.Dispose();
+        }
+
+        // The offline start as the Player runs it, until the loading has finished with the Main panel open.
+        static void StartOffline()
+        {
+            LoadingController.m_current_stage = LoadingStage.Begin;
+            Player.Scenes.Register();
+            SceneManager.LoadScene("launch");
+            EngineLoop.Step(0.02f);
+            Player.Scenes.PressStart(new Player.Commands(TextWriter.Null), true);
+            UntilLoaded();
+        }
+
+        static void UntilLoaded()
+        {
+            for (int i = 0; i < 3000 && LoadingController.m_current_stage != LoadingStage.Finished; i++) Step(1);
+            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
+        }
+
+        static T Panel<T>(UIPanel name) where T : UIController { return UIManager.GetUI<T>(name); }
+
+        static void Step(int frames = 2) { for (int i = 0; i < frames; i++) EngineLoop.Step(Player.Scenes.FrameTime()); }
+
+        static void Click(Button button) { button.onClick.Invoke(); Step(); }
+
+        static PlayerModel Me { get { return PlayerSystem.Instance.m_player; } }
+
+        string Saved { get { return File.ReadAllText(Path.Combine(m_Dir, "Saved.data")); } }
+
+        // n blank widgets of a prefab's list (content the stand-in's panel lacks), under parent
+        static void Fill<T>(List<T> list, Transform parent, int n) where T : Component
+        {
+            for (int i = 0; i < n; i++)
+            {
+                GameObject go = new GameObject(typeof(T).Name + i);
+                go.transform.SetParent(parent, false);
+                Placeholders.Mark(go);
+                list.Add(go.GetComponent<T>());
+            }
+        }
+
+        // widgets that sit in frames of their own in the prefab, which the panels show and hide
+        static void InFrames(params Component[] widgets)
+        {
+            foreach (Component w in widgets)
+            {
+                GameObject frame = new GameObject(w.name + "Frame");
+                frame.transform.SetParent(w.transform.parent, false);
+                w.transform.SetParent(frame.transform, false);
+            }
+        }
+
+        // InfoHero with its prefab's lists of three (stars, wake steps, skills) and its framed widgets
+        static InfoHeroController InfoHeroWithLists()
+        {
+            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
+            Fill(info.m_star_icons, info.transform, 3);
+            Fill(info.m_wake_icons, info.transform, 3);
+            Fill(info.m_icon_skills, info.transform, 3);
+            Fill(info.m_skills_tips, info.transform, 3);
+            for (int i = 0; i < 3; i++) info.m_obj_skills_lock.Add(new GameObject("Lock" + i));
+            InFrames(info.m_text_exp_tips, info.m_button_restore);
+            return info;
+        }
+
+        // the red tips shown so far
+        static List<string> RedTips()
+        {
+            List<string> texts = new List<string>();
+            foreach (TipsInfo tip in UIManager.Instance.Tips.GetComponentsInChildren<TipsInfo>())
+                if (tip.m_text_red.gameObject.activeSelf) texts.Add(tip.m_text_red.text);
+            return texts;
+        }
+
+        // Main's Civilization opens the tech tree; an upgrade (what the missing InfoTower page's button calls) spends the cards, takes a
+        // worker and tells the server; when the worker's time is up the tech gains its level and the player the exp.
+        [Fact]
+        public void CivilizationUpgradesATechWhenItsWorkerIsDone()
+        {
+            StartOffline();
+            Me.m_techs[210110].m_tech_level = 1;
+            ItemSystem.Instance.AddItem(210110, 15);
+            Click(Panel<MainController>(UIPanel.Main).m_button_civilization);
+            TechController tech = Panel<TechController>(UIPanel.Tech);
+            Assert.True(tech.gameObject.activeSelf);
+            Assert.Equal("3/3", tech.m_text_worker.text);
+
+            TechUnlockTowerIcon tower = tech.TowerPage.TowerUnlockModel.transform.parent.Find("TowerIcon101").GetComponent<TechUnlockTowerIcon>();
+            Assert.Equal("15/10", tower.m_text_weapon_count.text);
+            Assert.True(tower.m_obj_weapon_up.activeSelf);
+
+            Assert.True(TechSystem.Instance.UpgradeTech(210110));
+            Step();
+            Assert.Equal(5, ItemSystem.Instance.GetItemCount(210110));
+            Assert.Equal("2/3", tech.m_text_worker.text);
+            Assert.True(tower.m_slider_weapon_time.gameObject.activeSelf);
+            Assert.Contains("SprotoType.UpgradeTech+request", m_Sent);
+            int exp = Me.m_exp;
+
+            EngineLoop.Run(61, 1);
+            Assert.Equal(2, Me.m_techs[210110].m_tech_level);
+            Assert.Equal("3/3", tech.m_text_worker.text);
+            Assert.Equal(exp + 5, Me.m_exp);
+            Assert.Contains("SprotoType.UpgradeTechFinish+request", m_Sent);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main's Workers lists the running jobs; Finish now pays a crystal a minute left and the job ends on the next
+        // frame; Hire goes to the shop's worker tab.
+        [Fact]
+        public void WorkerListFinishesAJobNowForCrystalsAndHireOpensTheWorkerShop()
+        {
+            StartOffline();
+            Me.m_techs[210110].m_tech_level = 1;
+            ItemSystem.Instance.AddItem(210110, 10);
+            Assert.True(TechSystem.Instance.UpgradeTech(210110));
+            Click(Panel<MainController>(UIPanel.Main).m_button_workers);
+            WorkerListController list = Panel<WorkerListController>(UIPanel.WorkerList);
+            Assert.True(list.gameObject.activeSelf);
+            WorkerListIcon job = Array.Find(list.WokerModel.transform.parent.GetComponentsInChildren<WorkerListIcon>(), i => i != list.WokerModel);
+            Assert.Equal("1", job.m_text_finish_now_cost.text);
+
+            Click(job.m_button_finish_now);
+            Assert.Equal(4999, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(2, Me.m_techs[210110].m_tech_level);
+            Assert.Empty(Me.m_wokers);
+            Assert.Contains("SprotoType.UpgradeTechNow+request", m_Sent);
+            Assert.True(job == null);
+
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
+            Click(list.m_button_hire);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.WorkerList));
+            Assert.True(shop.gameObject.activeSelf);
+            Assert.True(shop.Toggles[1].isOn);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main's Heroes flies the camera to the heroes (its clip's end event) and lists them; a hero opens InfoHero,
+        // whose exp book raises the hero a level (ShowHeroUp) and tells the server.
+        [Fact]
+        public void HeroListOpensAHeroWhoseExpBookRaisesItsLevel()
+        {
+            StartOffline();
+            HeroModel hero = HeroSystem.Instance.GetHero(2);
+            hero.m_level = 1;
+            ItemSystem.Instance.AddItem(3001, 1);
+            InfoHeroController info = InfoHeroWithLists();
+            ShowHeroUpController up = Panel<ShowHeroUpController>(UIPanel.ShowHeroUp);
+            for (int i = 0; i < 3; i++) up.m_list_star.Add(new GameObject("Star" + i));
+            InFrames(up.m_text_reload, up.m_text_range, up.m_text_target, up.m_text_power, up.m_text_recovery, up.m_image_feature);
+
+            Click(Panel<MainController>(UIPanel.Main).m_button_hero_list);
+            PveSystem.Instance.m_map_touch.SendMessage("OnReceiverPlayEnd");
+            Step();
+            HeroListController list = Panel<HeroListController>(UIPanel.HeroList);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.HeroList));
+            Click(list.m_icon_hero.transform.parent.Find("Hero2").GetComponent<HeroListHeroIcon>().m_button_icon);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoHero));
+            Assert.Equal(Zalsatra.UILocalize.Get("Tech_U_level", 1), info.m_text_level.text);
+            Assert.Equal("0/50", info.m_text_exp.text);
+
+            Click(info.m_button_exp_book);
+            Assert.True(info.m_obj_exp.activeSelf);
+            HeroListBookIcon book = Array.Find(info.m_book_icon.transform.parent.GetComponentsInChildren<HeroListBookIcon>(), b => b.m_text_exp.text == "100");
+            Click(book.m_button_use);
+            Assert.Equal(2, hero.m_level);
+            Assert.Equal(50, hero.m_exp);
+            Assert.Equal(0, ItemSystem.Instance.GetItemCount(3001));
+            Assert.Equal("50/100", info.m_text_exp.text);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowHeroUp));
+            Assert.Contains("SprotoType.UseItemExpBook+request", m_Sent);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // A reward of crystals, a fixed chest and a chest the server opens: the crystals are added at once, the random
+        // chest is asked of the server, then the Chest panel opens each chest (a click plays it, OK takes its items).
+        [Fact]
+        public void RewardChestsOpenInTheChestPanelAndOkTakesTheirItems()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            ChestController panel = Panel<ChestController>(UIPanel.Chest);
+            foreach (string model in new string[] { "cans1", "cans2" })
+            {
+                GameObject go = new GameObject(model, typeof(Animation));
+                go.transform.SetParent(panel.chestModelRoot, false);
+                panel.ChestModels.Add(go);
+            }
+            ChestHelper reward = new GameObject("Reward").AddComponent<ChestHelper>();
+            reward.SetItems(new List<ItemModel> { new ItemModel(6001, 1), new ItemModel(6101, 1), new ItemModel(1, 50) });
+            reward.UseNotInChestItems();
+            reward.UseChest();
+            reward.OpenChest();
+            Step();
+            Assert.Equal(5050, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Contains("SprotoType.UseItemChestRandom+request", m_Sent);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Chest));
+
+            SprotoType.UseItemChestRandom.response opened = new SprotoType.UseItemChestRandom.response { item_id = 6101 };
+            opened.items = new List<SprotoType.player.Item> { new SprotoType.player.Item { id = 9001, count = 7 } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.UseItemChestRandom, opened);
+            EngineLoop.Run(0.5f, 0.1f);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Chest));
+            Assert.Equal(107, ItemSystem.Instance.GetItemCount(9001));
+            Assert.True(panel.ChestModels[0].activeSelf);
+
+            Click(panel.ClickButton);
+            EngineLoop.Run(1, 0.1f);
+            Assert.True(panel.OKButton.gameObject.activeSelf);
+            Click(panel.OKButton);
+            Assert.Equal(5150, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(510, ItemSystem.Instance.GetItemCount(2));
+            Assert.True(panel.ChestModels[1].activeSelf);
+            Click(panel.ClickButton);
+            EngineLoop.Run(1, 0.1f);
+            Click(panel.OKButton);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Chest));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // A finished tech's exp takes a level-2 player over the line: level 3, the level's reward, and the exp panel,
+        // whose animation (its clip's event) counts the exp up and shows the new level.
+        [Fact]
+        public void TechExpRaisesThePlayerALevelWithItsRewardAndTheExpPanel()
+        {
+            StartOffline();
+            Me.m_level = 2;
+            Me.m_exp = 398;
+            Me.m_techs[210110].m_tech_level = 1;
+            ItemSystem.Instance.AddItem(210110, 10);
+            Assert.True(TechSystem.Instance.UpgradeTech(210110));
+            EngineLoop.Run(61, 1);
+            Assert.Equal(3, Me.m_level);
+            Assert.Equal(3, Me.m_exp);
+            Assert.Equal(520, ItemSystem.Instance.GetItemCount(2));
+            ShowPlayerExpController panel = Panel<ShowPlayerExpController>(UIPanel.ShowPlayerExp);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowPlayerExp));
+            Assert.Equal("5", panel.m_text_add_value.text);
+            Assert.Equal("398/400", panel.m_text_player_exp.text);
+
+            panel.SendMessage("OnPlayAdd");
+            EngineLoop.Run(2, 0.1f);
+            Assert.Equal("3", panel.m_text_player_level.text);
+            Assert.Equal("3/900", panel.m_text_player_exp.text);
+            ShowPlayerExpLevelUp up = Array.Find(panel.m_level_up.transform.parent.GetComponentsInChildren<ShowPlayerExpLevelUp>(), u => u != panel.m_level_up);
+            Assert.Equal("3", up.m_text_level.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main's player icon shows the own profile; a rename (the Rename panel's) takes the name on the server's yes;
+        // a visit (a rank entry's photo) shows the other player's profile from GetPlayerInfo, without Rename.
+        [Fact]
+        public void ProfileShowsMeTakesANewNameAndShowsAVisitedPlayer()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            Click(Panel<MainController>(UIPanel.Main).m_button_player_icon);
+            InfoPlayerController info = Panel<InfoPlayerController>(UIPanel.InfoPlayer);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoPlayer));
+            Assert.Equal("帮凶", info.m_text_name.text);
+            Assert.Equal("92432", info.m_text_player_id.text);
+            Assert.True(info.m_button_rename.gameObject.activeSelf);
+
+            int code = -1;
+            PlayerSystem.Instance.ReName("Ada", c => code = c);
+            Assert.Contains("SprotoType.UseItemRename+request", m_Sent);
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.ReName, new SprotoType.UseItemRename.response { code = 0 });
+            Assert.Equal(0, code);
+            Assert.Equal("Ada", Me.m_name);
+
+            PlayerSystem.Instance.VisitPlayer(77, p => { });
+            Assert.Contains("SprotoType.GetPlayerInfo+request", m_Sent);
+            SprotoType.player.VisiPlayer other = new SprotoType.player.VisiPlayer { uid = 77, name = "Bo", level = 9, medal = 0, medal_max = 10 };
+            other.check_points = new Dictionary<long, SprotoType.player.CheckPoint>();
+            other.card_sets = new SprotoType.player.CardSet { hero = 3, towers = new List<long> { 101, 201 } };
+            SprotoType.GetPlayerInfo.response found = new SprotoType.GetPlayerInfo.response();
+            found.players = new Dictionary<long, SprotoType.player.VisiPlayer> { { 77, other } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.PlayerInfo, found);
+            Step();
+            Assert.Equal("Bo", info.m_text_name.text);
+            Assert.Equal(Zalsatra.UILocalize.Get("Tech_U_level", 9), info.m_text_level.text);
+            Assert.False(info.m_button_rename.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main's Shop: a worker's Buy asks to confirm at the Lua price, the confirm sends BuyGoods; the server's yes
+        // charges the crystals, counts the purchase, hires the worker and raises the next price.
+        [Fact]
+        public void ShopSellsAWorkerForCrystalsOnTheServersYes()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
+            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
+            Assert.True(shop.gameObject.activeSelf);
+            Assert.True(shop.Toggles[0].isOn);
+            Assert.Equal("200", shop.WorkerGoods.CostValueAfter.text);
+
+            Click(shop.WorkerGoods.BuyButton);
+            Assert.True(shop.GoodsInfo.gameObject.activeSelf);
+            Assert.Equal("200", shop.GoodsInfo.GoodsInfoPriceValue.text);
+            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
+            Assert.Contains("SprotoType.BuyGoods+request", m_Sent);
+            Assert.False(shop.GoodsInfo.gameObject.activeSelf);
+
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 0, goods_id = 1 });
+            Step();
+            Assert.Equal(4800, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(4, Me.m_worker_list.Count);
+            Assert.Equal("4", shop.WorkerNum.text);
+            Assert.Equal(1, PlayerSystem.Instance.GetPurchasedCount(1));
+            Assert.Equal("400", shop.WorkerGoods.CostValueAfter.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // The shop's monthly card: Buy starts a real-money order (J51), which buys nothing by itself; a card holder's
+        // Receive asks the server, whose answer adds the day's crystals and marks the card received.
+        [Fact]
+        public void MonthlyCardBuyOnlyOrdersItAndItsHolderReceivesTheDaysCrystals()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
+            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
+            MonthlyCard card = shop.MonthlyCard;
+            Assert.True(card.BeforePurch.activeSelf);
+            Click(card.BuyButton);
+            Assert.Contains("SprotoType.CreatePayOrder+request", m_Sent);
+            Assert.False(Me.purched_monthly_card);
+
+            Me.InitMonthlyCard(new SprotoType.player.MonthlyCard { state = 1, left_count = 30, get_ts = 0 });
+            Assert.True(card.BeforeReceive.activeSelf);
+            Click(card.ReceiveButton);
+            Assert.Contains("SprotoType.ReceiveMonthlyCard+request", m_Sent);
+            SprotoType.ReceiveMonthlyCard.response got = new SprotoType.ReceiveMonthlyCard.response { code = 0 };
+            got.monthly_card_info = new SprotoType.player.MonthlyCard { state = 2, left_count = 29, get_ts = GameTime.GameSystemTime + 3600 };
+            got.items = new List<SprotoType.player.Item> { new SprotoType.player.Item { id = 1, count = 300 } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.ReceiveMonthlyCard, got);
+            Step();
+            Assert.Equal(5300, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.True(card.AfterReceive.activeSelf);
+            Assert.Equal(Common.TimeShow(3600), card.ReceiveLeftTimeText.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main's Pokedex lists the enemies, locked until met (the login's pokedex); a met enemy opens its page, an
+        // unmet one only tells it is locked.
+        [Fact]
+        public void PokedexOpensTheMetEnemysPageAndKeepsTheOthersLocked()
+        {
+            StartOffline();
+            PlayerSystem.Instance.InitAllPokedex();
+            PlayerSystem.Instance.PokedexDic[1] = 1;
+            Click(Panel<MainController>(UIPanel.Main).m_button_pokedex);
+            PokedexController pokedex = Panel<PokedexController>(UIPanel.Pokedex);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Pokedex));
+            PokedexIcon met = pokedex.MonsterPokedexDic[101], unmet = pokedex.MonsterPokedexDic[102];
+            Assert.False(met.Image_LockIcon.gameObject.activeSelf);
+            Assert.True(unmet.Image_LockIcon.gameObject.activeSelf);
+
+            Click(unmet.Button_Introduce);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.PokedexEnemy));
+            Click(met.Button_Introduce);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.PokedexEnemy));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main's Settings: music and sound switch off (volume 0) and are saved, Low quality is saved, and a language
+        // button saves the language and restarts the game in it.
+        [Fact]
+        public void SettingsSaveMusicSoundQualityAndTheLanguageTheGameRestartsIn()
+        {
+            StartOffline();
+            Click(Panel<MainController>(UIPanel.Main).m_button_setting);
+            SettingController setting = Panel<SettingController>(UIPanel.Setting);
+            Assert.True(setting.m_obj_music_on.activeSelf);
+            Assert.Equal(PlayerSystem.Instance.m_player.m_player_id.ToString(), setting.m_text_player_id.text);
+
+            Click(setting.m_button_music);
+            Click(setting.m_button_sound);
+            Assert.True(setting.m_obj_music_off.activeSelf);
+            Assert.True(setting.m_obj_sound_off.activeSelf);
+            Assert.Equal(0, AudioManager.Instance.m_music.volume);
+            Assert.Equal(0, AudioManager.Instance.m_sound.volume);
+            Assert.Contains("\"BattleMusicOn\":false,\"BattleSoundOn\":false", Saved);
+
+            Click(setting.m_button_quality);
+            Assert.True(setting.m_window_Quality.activeSelf);
+            // Low picked in the toggle group
+            setting.m_toggle_qualityHigh.isOn = setting.m_toggle_qualityMedium.isOn = false;
+            setting.m_toggle_qualityLow.isOn = true;
+            Click(setting.m_button_qualityOk);
+            Assert.False(setting.m_window_Quality.activeSelf);
+            Assert.Contains("\"QualityLevel\":1", Saved);
+
+            // one of the language list's buttons (prefab content the stand-in's panel lacks)
+            Click(setting.m_button_language);
+            GameObject chinese = new GameObject("Chinese", typeof(Button));
+            chinese.transform.SetParent(setting.m_obj_language.transform, false);
+            chinese.AddComponent<SetLanguage>().m_type = LanguageType.Chinese;
+            Step();
+            Click(chinese.GetComponent<Button>());
+            Assert.Contains("\"Language\":0", Saved);
+            UntilLoaded();
+            Assert.Equal(Zalsatra.Localize_language.Chinese, Zalsatra.UILocalize.language);
+            Assert.Equal("画质", Zalsatra.UILocalize.Get("UI_Setting_Graphics"));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main plays the UI music (a looped clip from Resources/Audio/Music) at full volume; a game whose saved
+        // settings have the music off starts it muted.
+        [Fact]
+        public void MainPlaysTheUiMusicMutedWhenTheSettingsSaySo()
+        {
+            StartOffline();
+            AudioSource music = AudioManager.Instance.m_music;
+            Assert.True(music.isPlaying);
+            Assert.Equal("music_ui", music.clip.name);
+            Assert.True(music.loop);
+            Assert.Equal(1, music.volume);
+            AudioManager.Instance.m_battle_music_on = false;
+
+            GameApp.ReloadLevel();
+            UntilLoaded();
+            music = AudioManager.Instance.m_music;
+            Assert.True(music.isPlaying);
+            Assert.Equal(0, music.volume);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // With its one worker busy, a second upgrade keeps its cards and opens the worker list; the job's ad button
+        // stays hidden and does nothing (the ad stand-in never has an ad ready); Finish now without the crystals
+        // offers the shop and leaves the job running.
+        [Fact]
+        public void WorkerRulesNoFreeWorkerNoAdReadyNoCrystalsLeaveTheJobRunning()
+        {
+            StartOffline();
+            Me.m_worker_list.RemoveRange(1, 2);
+            Me.m_techs[210110].m_tech_level = Me.m_techs[210210].m_tech_level = 1;
+            ItemSystem.Instance.AddItem(210110, 10);
+            ItemSystem.Instance.AddItem(210210, 10);
+            Assert.True(TechSystem.Instance.UpgradeTech(210110));
+            Assert.False(TechSystem.Instance.UpgradeTech(210210));
+            Step();
+            Assert.Equal(10, ItemSystem.Instance.GetItemCount(210210));
+            Assert.Contains(Zalsatra.UILocalize.Get("Tech_Not_Enough_Worker"), RedTips());
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WorkerList));
+
+            // an ad button by the running job, as the tower's info page holds one
+            GameObject holder = new GameObject("AdsButton");
+            Placeholders.Mark(holder);
+            AdsButton ads = holder.GetComponent<AdsButton>();
+            // its [HideInInspector] button and text, which the prefab holds but the stand-in leaves empty
+            ads.Button_AdsPlay = holder.transform.Find("Button").GetComponent<Button>();
+            ads.TextTime = holder.transform.Find("TextTime").GetComponent<Text>();
+            ads.AdsCdDownType = EnumAdsCdDownType.tech;
+            ads.InitButtonData(210110);
+            EngineLoop.Run(1.2f, 0.1f);
+            Assert.False(ads.Obj_Button.activeSelf);
+            Click(ads.Button_AdsPlay);
+            Assert.Equal(60, WorkerSysten.Instance.GetWorkingTech(210110).m_upgrade_time);
+            Assert.DoesNotContain("SprotoType.AdsReduceTime+request", m_Sent);
+
+            ItemSystem.Instance.UseItem(ItemId.Crystal, 5000);
+            WorkerListController list = Panel<WorkerListController>(UIPanel.WorkerList);
+            WorkerListIcon job = Array.Find(list.WokerModel.transform.parent.GetComponentsInChildren<WorkerListIcon>(), i => i != list.WokerModel);
+            Click(job.m_button_finish_now);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinTwoButton));
+            Assert.Equal(Zalsatra.UILocalize.Get("Common_Need_Crystal"), Panel<WinTwoButtonController>(UIPanel.WinTwoButton).Info1.text);
+            Assert.Single(Me.m_wokers);
+            Assert.Equal(1, Me.m_techs[210110].m_tech_level);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // A talent point added on InfoHero's talent page is kept only on Save (HeroSaveFeature); Reset asks to pay
+        // the Lua price, and its OK charges it, clears the points and tells the server.
+        [Fact]
+        public void HeroTalentsAreSavedAndResetForCrystals()
+        {
+            StartOffline();
+            InfoHeroController info = InfoHeroWithLists();
+            HeroModel hero = HeroSystem.Instance.GetHero(1);
+            UIManager.Open(UIPanel.InfoHero, 1);
+            Step();
+            info.m_toggle_feature.isOn = true;
+            HeroListFeatureIcon talent = Array.Find(info.m_feature_stage.transform.parent.GetComponentsInChildren<HeroListFeatureIcon>(), i => i.m_define != null && i.m_define.id == 101);
+            Click(talent.m_button_icon);
+            Click(info.m_button_point_add);
+            Assert.False(hero.m_features.ContainsKey(101));
+            Click(info.m_button_save);
+            Assert.Equal(1, hero.m_features[101].m_point);
+            Assert.Contains("SprotoType.HeroSaveFeature+request", m_Sent);
+
+            Click(info.m_button_reset);
+            WinTwoButtonController ask = Panel<WinTwoButtonController>(UIPanel.WinTwoButton);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinTwoButton));
+            Click(ask.ButtonOK);
+            Assert.False(hero.m_features.ContainsKey(101));
+            Assert.Equal(4900, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Contains("SprotoType.HeroResetFeature+request", m_Sent);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Shards of a hero the player lacks bring the hero (ShowNewHero) and, past a wake step's cost, a star
+        // (ShowHeroWake), the popups one after the other.
+        [Fact]
+        public void HeroShardsBringTheHeroAndAWakeStar()
+        {
+            StartOffline();
+            Me.m_heroes.Remove(5);
+            ShowHeroWakeController wake = Panel<ShowHeroWakeController>(UIPanel.ShowHeroWake);
+            for (int i = 0; i < 3; i++) wake.m_list_star.Add(new GameObject("Star" + i));
+            InFrames(wake.m_text_reload, wake.m_text_range, wake.m_text_target, wake.m_text_power, wake.m_text_recovery, wake.m_image_feature);
+
+            ItemSystem.Instance.AddItem(1005, 12);
+            HeroModel hero = HeroSystem.Instance.GetHero(5);
+            Assert.Equal(1, hero.m_star);
+            Assert.Equal(2, ItemSystem.Instance.GetItemCount(1005));
+            EngineLoop.Run(0.5f, 0.1f);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowNewHero));
+            Click(Panel<ShowNewHeroController>(UIPanel.ShowNewHero).m_button_get);
+            EngineLoop.Run(0.5f, 0.1f);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowHeroWake));
+            Assert.Equal(Zalsatra.UILocalize.Get(ResManager.Config.GetHeroByid(5).Name), wake.m_text_name.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Cards beyond what a tech still needs up to its top level turn into stardust (Lua GetStardust, per piece).
+        [Fact]
+        public void SurplusTechCardsTurnIntoStardust()
+        {
+            StartOffline();
+            ItemSystem.Instance.AddItem(10100, 5);
+            Assert.Equal(0, ItemSystem.Instance.GetItemCount(10100));
+            Assert.Equal(505, ItemSystem.Instance.GetItemCount(ItemId.Stardust));
+
+            Me.m_techs[210110].m_tech_level = 3;
+            ItemSystem.Instance.AddItem(210110, 100);
+            Assert.Equal(70, ItemSystem.Instance.GetItemCount(210110));
+            Assert.Equal(535, ItemSystem.Instance.GetItemCount(ItemId.Stardust));
+        }
+
+        // A worker the crystals do not cover offers the crystal shop and asks nothing of the server; a purchase the
+        // server refuses shows its code's tip and charges and grants nothing.
+        [Fact]
+        public void ShopRefusesWithoutTheCrystalsOrOnTheServersNo()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
+            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
+            ItemSystem.Instance.UseItem(ItemId.Crystal, 4900);
+            Click(shop.WorkerGoods.BuyButton);
+            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinTwoButton));
+            Assert.DoesNotContain("SprotoType.BuyGoods+request", m_Sent);
+
+            ItemSystem.Instance.AddItem(1, 900);
+            Click(shop.WorkerGoods.BuyButton);
+            Click(shop.GoodsInfo.GoodsInfoConfirmButton);
+            Assert.Contains("SprotoType.BuyGoods+request", m_Sent);
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 3, goods_id = 1 });
+            Step();
+            Assert.Contains(Zalsatra.UILocalize.Get("Shop_Goods3"), RedTips());
+            Assert.Equal(1000, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Equal(3, Me.m_worker_list.Count);
+            Assert.Equal(0, PlayerSystem.Instance.GetPurchasedCount(1));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+    }
+}
