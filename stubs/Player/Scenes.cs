@@ -29,6 +29,12 @@ namespace Player
             Animation.clipEvents["PrologueIn"] = "OnPlayEnd";
             Animation.clipEvents["ShowPlayerExp"] = "OnPlayAdd";
             Animation.clipEvents["ShowPlayerExp2"] = "OnPlayEnd";
+            // the Battle/battle prefab's ground shadow parts, which BattleLoadController looks for among its children by name
+            Transform battle = Resources.Load<GameObject>("Battle/battle").transform;
+            battle.Find("ShadowProjector");
+            battle.Find("ShadowReceiver");
+            // the battle HUD's pooled prefabs are UI objects (RectTransforms)
+            foreach (string ui in new[] { "BuildingBar", "BloodBar", "TipsAddItem", "BigTipsAddItem", "DamagePanel" }) Resources.Load<RectTransform>("Battle/" + ui);
         }
 
         // one frame at the rate the game asks for (GameApp sets 30), 30 fps before it does
@@ -110,6 +116,8 @@ namespace Player
                 panel.AddComponent(typeof(UIController).Assembly.GetType(name + "Controller", false, true) ?? typeof(UIController));
                 panel.SetActive(name == "Loading");
             }
+            // the Battle panel's holder of the units' bars (BattleLoadController's UI pool)
+            NewChild("Bar", panels.Find("Battle"));
             // the Event and Shop panels' tabs, which Main opens by index (0 to 3)
             panels.Find("Event").GetComponent<EventController>().Toggles = Tabs(panels.Find("Event"));
             panels.Find("Shop").GetComponent<ShopController>().Toggles = Tabs(panels.Find("Shop"));
