@@ -23,6 +23,10 @@ namespace Player
             Animator.triggerEvents["In"] = "OnFinishIn";
             Animator.triggerEvents["Out"] = "OnFinishOut";
             SceneManager.RegisterScene("prologue", () => { NewChild("Prologue", new GameObject("PrologueCanvas").transform).AddComponent<GuidePrologue>(); });
+            // the Battle/battle prefab's ground shadow parts, which BattleLoadController looks for among its children by name
+            Transform battle = Resources.Load<GameObject>("Battle/battle").transform;
+            battle.Find("ShadowProjector");
+            battle.Find("ShadowReceiver");
         }
 
         // one frame at the rate the game asks for (GameApp sets 30), 30 fps before it does
@@ -93,6 +97,13 @@ namespace Player
                 panel.AddComponent(typeof(UIController).Assembly.GetType(name + "Controller", false, true) ?? typeof(UIController));
                 panel.SetActive(name == "Loading");
             }
+            // the Pve panel opens on its first difficulty (stars), on in its prefab; its grey tips text has a holder it shows
+            PveController pve = panels.Find("Pve").GetComponent<PveController>();
+            pve.m_toggle_star = NewChild("m_toggle_star", pve.transform).AddComponent<Toggle>();
+            pve.m_toggle_star.isOn = true;
+            pve.m_text_gray_tips = NewChild("m_text_gray_tips", NewChild("GrayTips", pve.transform).transform).AddComponent<Text>();
+            // the Battle panel's holder of the units' bars (BattleLoadController's UI pool)
+            NewChild("Bar", panels.Find("Battle"));
             // the Event panel's tabs, which Main opens by index (0 to 3)
             EventController events = panels.Find("Event").GetComponent<EventController>();
             events.Toggles = new List<Toggle>();

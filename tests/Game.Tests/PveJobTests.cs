@@ -1,0 +1,122 @@
+// The main hub and the PvE campaign through the game's own code, as the Player starts it offline: Main's header and
+// buttons, a level opened on the campaign map, its team edited, the battle loaded, played and ended on its result screen.
+using System;
+using System.IO;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class PveJobTests : EngineTest
+    {
+        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_SkipPve = Setting.SkipPve, m_AI = Setting.IsAIStart, m_CanAI = Setting.CanOpenAI;
+        Commands m_Commands;
+
+        public PveJobTests()
+        {
+            m_Commands = StartOffline();
+        }
+
+        public override void Dispose()
+        {
+            Setting.OffLine = m_OffLine;
+            Setting.NoCheckVersion = m_NoCheck;
+            Setting.SkipPve = m_SkipPve;
+            Setting.IsAIStart = m_AI;
+            Setting.CanOpenAI = m_CanAI;
+            Time.timeScale = 1;
+            base.Dispose();
+        }
+
+        // the offline start as the Player runs it, to the main screen (the stage is static: a start before this one left it Finished)
+        public static Commands StartOffline()
+        {
+            Commands commands = new Commands(new StringWriter());
+            LoadingController.m_current_stage = LoadingStage.Begin;
+            Scenes.Register();
+            SceneManager.LoadScene("launch");
+            EngineLoop.Step(Scenes.FrameTime());
+            Scenes.PressStart(commands, true);
+            for (int i = 0; i < 300 && Scenes.Starting("offline"); i++) EngineLoop.Step(Scenes.FrameTime());
+            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
+            return commands;
+        }
+
+        static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++) EngineLoop.Step(Scenes.FrameTime());
+        }
+
+        static bool Opened(UIPanel panel)
+        {
+            return UIManager.Instance.IsOpened(panel);
+        }
+
+        void Click(string path)
+        {
+            StringWriter output = new StringWriter();
+            new Commands(output).Run("click " + path);
+            Assert.Equal("", output.ToString());
+        }
+
+        // a level's icon on the map, tapped (the stand-in's physics hits no collider, so the tap's target is called as
+        // PveMapTouch.On_SimpleTap does), its Fight, then EditTeam's Fight (and the dialog's OK if the set has free grids)
+        public static void OpenLevel(int level)
+        {
+            PveSystem.Instance.GetIconByPveLevel(level).Onclick();
+            Frames(2);
+        }
+
+        // Battle panel open; the wave plate's Start; engine frames at 0.5 s until the result screen
+        static Battle PlayToEnd()
+        {
+            Assert.True(Opened(UIPanel.Battle));
+            new Commands(Console.Out).Run("click UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            for (int n = 0; n < 600 && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
+            Assert.True(Opened(UIPanel.BattleEnd));
+            return BattleSystem.Instance.m_battle;
+        }
+
+        [Fact]
+        public void ACampaignLevelOpenedOnTheMapIsFoughtThroughEditTeamToItsResult()
+        {
+            OpenLevel(101);
+            Assert.True(Opened(UIPanel.Pve));
+            Click("UIRoot/UIpanel/Pve/m_button_fight");
+            Assert.True(Opened(UIPanel.EditTeam));
+            Frames(1);
+
+            // a tower card into the set, then the battle with it
+            CardSetModel set = PlayerSystem.Instance.m_player.m_card_set;
+            Assert.DoesNotContain(301, set.m_towers);
+            Click("UIRoot/UIpanel/EditTeam/EditTeamTower301/m_button_use");
+            Assert.Contains(301, set.m_towers);
+            Click("UIRoot/UIpanel/EditTeam/m_button_fight");
+            Frames(1);
+            Click("UIRoot/UIpanel/WinTwoButton/ButtonOK");
+            Assert.True(Opened(UIPanel.BattleLoad));
+            Frames(30);
+
+            Battle battle = BattleSystem.Instance.m_battle;
+            Assert.True(battle.Inited);
+            Assert.Equal(1011, battle.BattleInfo.PveID);
+            Assert.Contains(battle.BattleInfo.towerList, t => t.Type == 301);
+            Assert.NotNull(battle.RootGo.GetComponent<BattleInput>());
+            Assert.NotEmpty(battle.Map.mapInfo.PathList);
+
+            PlayToEnd();
+            Console.WriteLine("RESULT " + battle.BattleInfo.GameState + " " + battle.BattleResult.Star);
+            BattleEndController end = UIManager.GetUI<BattleEndController>(UIPanel.BattleEnd);
+            Assert.Equal(battle.BattleResult.Star > 0, end.WinGo.activeSelf);
+            Frames(30);
+            Click("UIRoot/UIpanel/BattleEnd/QuitButton");
+            Frames(5);
+            Assert.True(Opened(UIPanel.Main));
+            Assert.Equal(BattleSystem.BattleStage.UnBattle, BattleSystem.Instance.m_stage);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+    }
+}
