@@ -118,5 +118,30 @@ namespace Game.Tests
             Assert.Equal(BattleSystem.BattleStage.UnBattle, BattleSystem.Instance.m_stage);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        [Fact]
+        public void TheMainScreenShowsThePlayerAndItsButtonsOpenTheirPanels()
+        {
+            PlayerModel player = PlayerSystem.Instance.m_player;
+            MainController main = UIManager.GetUI<MainController>(UIPanel.Main);
+            Assert.Equal(player.m_name, main.m_text_name.text);
+            Assert.Equal(player.m_level + "", main.m_text_level.text);
+            Assert.Equal(ItemSystem.Instance.GetItemCount(ItemId.Crystal) + "", main.m_text_crystal.text);
+
+            var buttons = new[] {
+                Tuple.Create("m_button_crystal_add", UIPanel.Shop), Tuple.Create("m_button_edit_team", UIPanel.EditTeam),
+                Tuple.Create("m_button_civilization", UIPanel.Tech), Tuple.Create("m_button_openPvp", UIPanel.Pvp),
+                Tuple.Create("m_button_pokedex", UIPanel.Pokedex), Tuple.Create("m_button_mail", UIPanel.Mail),
+                Tuple.Create("m_button_achive", UIPanel.Task), Tuple.Create("m_button_workers", UIPanel.WorkerList),
+            };
+            foreach (var b in buttons)
+            {
+                Click("UIRoot/UIpanel/Main/" + b.Item1);
+                Assert.True(Opened(b.Item2), b.Item1);
+                UIManager.Close(b.Item2);
+                Frames(1);
+            }
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
