@@ -27,6 +27,8 @@ namespace Player
             Transform battle = Resources.Load<GameObject>("Battle/battle").transform;
             battle.Find("ShadowProjector");
             battle.Find("ShadowReceiver");
+            // the battle HUD's pooled prefabs are UI objects (a RectTransform each)
+            foreach (string ui in new[] { "BuildingBar", "BloodBar", "TipsAddItem", "BigTipsAddItem", "DamagePanel" }) Resources.Load<RectTransform>("Battle/" + ui);
         }
 
         // one frame at the rate the game asks for (GameApp sets 30), 30 fps before it does

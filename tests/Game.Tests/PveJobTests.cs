@@ -70,6 +70,20 @@ namespace Game.Tests
             Frames(2);
         }
 
+        // from the map through the level panel's Fight and EditTeam's Fight (with the dialog's OK) to the battle, loaded
+        public static Battle FightLevel(int level, UIPanel panel)
+        {
+            OpenLevel(level);
+            Assert.True(Opened(panel));
+            new Commands(Console.Out).Run("click UIRoot/UIpanel/" + panel + "/m_button_fight");
+            Frames(1);
+            new Commands(Console.Out).Run("click UIRoot/UIpanel/EditTeam/m_button_fight");
+            Frames(1);
+            new Commands(Console.Out).Run("click UIRoot/UIpanel/WinTwoButton/ButtonOK");
+            Frames(30);
+            return BattleSystem.Instance.m_battle;
+        }
+
         // Battle panel open; the wave plate's Start; engine frames at 0.5 s until the result screen
         static Battle PlayToEnd()
         {
@@ -141,6 +155,30 @@ namespace Game.Tests
                 UIManager.Close(b.Item2);
                 Frames(1);
             }
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // the hidden switch: ten taps on Main's AI button within 5 s; then the defence AI plays the level
+        [Fact]
+        public void TenTapsOnTheHiddenButtonLetTheDefenceAiPlayTheLevel()
+        {
+            Setting.CanOpenAI = true;
+            for (int i = 0; i < 10; i++)
+            {
+                Assert.False(Setting.IsAIStart);
+                Click("UIRoot/UIpanel/Main/m_button_ai");
+            }
+            Assert.True(Setting.IsAIStart);
+
+            Battle battle = FightLevel(101, UIPanel.Pve);
+            Assert.True(battle.BattleInfo.UseDefenseAI);
+            // it builds from the card set through the battle's record (replayable)
+            for (int n = 0; n < 300 && battle.Towers.Count == 0; n++) EngineLoop.Step(0.5f);
+            Assert.NotEmpty(battle.Towers);
+            var inputs = new System.Collections.Generic.List<BattleRecord.Input>();
+            foreach (var frame in battle.BattleInfo.BattleRecord.Inputs.Values) inputs.AddRange(frame);
+            Assert.Contains(inputs, i => i.type == InputType.BuildingTower);
+            Assert.Contains(battle.Towers, u => battle.BattleInfo.towerList.Exists(t => t.Type == ((Tower)u).Prop.TowerDefine.TowerType));
             Assert.Empty(EngineLoop.exceptions);
         }
     }
