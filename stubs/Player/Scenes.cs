@@ -108,6 +108,10 @@ namespace Player
             pve.m_text_gray_tips = NewChild("m_text_gray_tips", NewChild("GrayTips", pve.transform).transform).AddComponent<Text>();
             // the Battle panel's holder of the units' bars (BattleLoadController's UI pool)
             NewChild("Bar", panels.Find("Battle"));
+            // the result screen's three win stars
+            BattleEndController end = panels.Find("BattleEnd").GetComponent<BattleEndController>();
+            end.WinStarGo = new List<GameObject>();
+            for (int i = 1; i <= 3; i++) end.WinStarGo.Add(NewChild("WinStar" + i, end.transform));
             // the Event and Shop panels' tabs, which Main opens by index (0 to 3)
             panels.Find("Event").GetComponent<EventController>().Toggles = Tabs(panels.Find("Event"));
             panels.Find("Shop").GetComponent<ShopController>().Toggles = Tabs(panels.Find("Shop"));

@@ -181,5 +181,27 @@ namespace Game.Tests
             Assert.Contains(battle.Towers, u => battle.BattleInfo.towerList.Exists(t => t.Type == ((Tower)u).Prop.TowerDefine.TowerType));
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // GM SkipPve(true): EditTeam's Fight opens the result of the unplayed battle at once (J23, J28); Quit goes back to Main
+        [Fact]
+        public void WithSkipPveTheFightOpensTheResultWithoutPlaying()
+        {
+            GMSystem.Instance.SkipPve(true);
+            FightLevel(101, UIPanel.Pve);
+            Assert.True(Opened(UIPanel.BattleEnd));
+            Assert.False(Opened(UIPanel.BattleLoad));
+            Assert.False(Opened(UIPanel.Pve));
+            BattleEndController end = UIManager.GetUI<BattleEndController>(UIPanel.BattleEnd);
+            // the unplayed battle loses no life: a win, its stars kept on the level and its loot shown
+            Assert.True(end.WinGo.activeSelf);
+            Assert.True(PveSystem.Instance.m_check_points[101].m_star >= 3);
+            Assert.True(end.LootGo.activeSelf);
+
+            Click("UIRoot/UIpanel/BattleEnd/QuitButton");
+            Frames(2);
+            Assert.True(Opened(UIPanel.Main));
+            Assert.False(Opened(UIPanel.BattleEnd));
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
