@@ -203,5 +203,32 @@ namespace Game.Tests
             Assert.False(Opened(UIPanel.BattleEnd));
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // an endless level: its panel asks the global ranking and shows the server's list; fought to the waves reached (J20)
+        [Fact]
+        public void AnEndlessLevelShowsItsRankingAndIsFoughtToTheWavesReached()
+        {
+            NetManager.Instance.InitMsgHandler();
+            int level = PveSystem.Instance.GetBranchPveLevelByBigLevel(1);
+            OpenLevel(level);
+            Assert.True(Opened(UIPanel.PveBranch));
+            var ranks = new SprotoType.GetPveBranchRank.response();
+            ranks.pve_level = level;
+            ranks.rank = 1;
+            ranks.rank_player = new System.Collections.Generic.List<SprotoType.pvp.PveBranchRank> {
+                new SprotoType.pvp.PveBranchRank { rank = 1, wave = 8, score = 900, player = new SprotoType.player.BasicPlayer { uid = 7, name = "first" },
+                    battle_log = new SprotoType.battle.BattleLog { hero = new SprotoType.rep.Hero { id = 1, level = 30, star = 3 } } } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.PveBranchRank, ranks);
+            PveBranchController panel = UIManager.GetUI<PveBranchController>(UIPanel.PveBranch);
+            Assert.Equal("1", panel.GetComponentInChildren<PveBranchRank>().m_text_rank.text);
+            Assert.False(panel.m_obj_no_rep.activeSelf);
+
+            Battle battle = FightLevel(level, UIPanel.PveBranch);
+            Assert.Equal(level, ResManager.Config.GetCheckPointByid(battle.BattleInfo.PveID).Level);
+            PlayToEnd();
+            BattleEndController end = UIManager.GetUI<BattleEndController>(UIPanel.BattleEnd);
+            Assert.True(end.EndlessGo.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
