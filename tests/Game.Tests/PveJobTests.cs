@@ -122,7 +122,6 @@ namespace Game.Tests
             Assert.NotEmpty(battle.Map.mapInfo.PathList);
 
             PlayToEnd();
-            Console.WriteLine("RESULT " + battle.BattleInfo.GameState + " " + battle.BattleResult.Star);
             BattleEndController end = UIManager.GetUI<BattleEndController>(UIPanel.BattleEnd);
             Assert.Equal(battle.BattleResult.Star > 0, end.WinGo.activeSelf);
             Frames(30);
@@ -228,6 +227,47 @@ namespace Game.Tests
             PlayToEnd();
             BattleEndController end = UIManager.GetUI<BattleEndController>(UIPanel.BattleEnd);
             Assert.True(end.EndlessGo.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // the server's invasion push marks a level; its icon opens the invasion panel, whose Fight leads to an invade battle (J21)
+        [Fact]
+        public void AnInvasionPushMarksTheLevelWhoseFightStartsAnInvadeBattle()
+        {
+            NetManager.Instance.InitMsgHandler();
+            var push = new SprotoType.InvadeBattleNotify.request();
+            push.invade_info = new SprotoType.player.InvadeBattleInfo { map_level_id = 1021, invade_id = 1, cur_count = 3, path_idx = 1,
+                reward = new System.Collections.Generic.Dictionary<long, SprotoType.player.Item> { { 1, new SprotoType.player.Item { id = 1, count = 200 } } } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.InvadeBattleNotify, push);
+            Frames(2);
+            Assert.True(PveSystem.Instance.IsInvade(102));
+            Assert.NotNull(PveSystem.Instance.m_invade_map);
+
+            OpenLevel(102);
+            Assert.True(Opened(UIPanel.PveInvade));
+            Click("UIRoot/UIpanel/PveInvade/FightButton");
+            Assert.True(Opened(UIPanel.EditTeam));
+            Frames(1);
+            Click("UIRoot/UIpanel/EditTeam/m_button_fight");
+            Frames(1);
+            Click("UIRoot/UIpanel/WinTwoButton/ButtonOK");
+            Frames(30);
+            Battle battle = BattleSystem.Instance.m_battle;
+            Assert.True(battle.BattleInfo.IsInvade);
+            Assert.True(Opened(UIPanel.Battle));
+
+            // a wave lost: the panel offers a reborn; Die ends the battle, and the server's answer opens the invasion's result
+            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            for (int n = 0; n < 600 && !Opened(UIPanel.BattleEndInvadeContinue) && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
+            Assert.True(Opened(UIPanel.BattleEndInvadeContinue));
+            Frames(1);
+            Click("UIRoot/UIpanel/BattleEndInvadeContinue/DieButton");
+            for (int n = 0; n < 100 && !battle.IsOver; n++) EngineLoop.Step(0.5f);
+            Frames(5);
+            Assert.Equal(GameState.Lose, battle.BattleInfo.GameState);
+            Assert.False(Opened(UIPanel.BattleEnd));
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.InvadeBattleEnd, new SprotoType.InvadeBattleEnd.response());
+            Assert.True(Opened(UIPanel.BattleEnd));
             Assert.Empty(EngineLoop.exceptions);
         }
     }
