@@ -270,5 +270,31 @@ namespace Game.Tests
             Assert.True(Opened(UIPanel.BattleEnd));
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // an unfinished campaign battle from the player's load: the dialog's OK reloads it and catches up to the saved frame (J22)
+        [Fact]
+        public void AnUnfinishedBattleIsResumedAtItsSavedFrame()
+        {
+            PlayerModel player = PlayerSystem.Instance.m_player;
+            player.m_unfinish_pve_id = 1011;
+            player.m_unfinish_log = new SprotoType.battle.BattleLog { version = Setting.RepVersion, frame_id = 150, random_seed = 99, mode = 1011,
+                player = new SprotoType.player.BasicPlayer { uid = player.m_player_id, name = player.m_name },
+                hero = new SprotoType.rep.Hero { id = 1, level = 30, star = 3 }, towers = new System.Collections.Generic.List<long> { 1011 },
+                inputs = new System.Collections.Generic.Dictionary<long, SprotoType.rep.Input> { { 9, new SprotoType.rep.Input { frame_id = 9,
+                    one_input = new System.Collections.Generic.List<SprotoType.rep.OneInput> { new SprotoType.rep.OneInput { type = (int)InputType.SpawnWave } } } } } };
+            // what the loading's last stage does
+            PveSystem.Instance.ReconectBattle();
+            Frames(1);
+            Click("UIRoot/UIpanel/WinTwoButton/ButtonOK");
+            Assert.True(Opened(UIPanel.BattleLoad));
+            for (int n = 0; n < 100 && !Opened(UIPanel.BattleReplayLoad); n++) Frames(1);
+            Assert.True(Opened(UIPanel.BattleReplayLoad));
+            Battle battle = BattleSystem.Instance.m_battle;
+            for (int n = 0; n < 200 && Opened(UIPanel.BattleReplayLoad); n++) Frames(1);
+            Assert.False(Opened(UIPanel.BattleReplayLoad));
+            Assert.True(battle.Frame >= 150);
+            Assert.True(Opened(UIPanel.Battle));
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
