@@ -18,6 +18,17 @@ public class BattleUnitSkill : MonoBehaviour
         this.battleController = battleController;
         this.battle = battle;
         ClearUnitToggle();
+        // the bar's slots take the side's cards in order, the slots left over are hidden
+        for (int i = 0; i < TowerIcons.Count; i++)
+        {
+            bool used = battle != null && i < battle.BattleInfo.towerList.Count;
+            TowerIcons[i].gameObject.SetActive(used);
+            if (used)
+            {
+                TowerIcons[i].TowerDefine = ResManager.Config.GetTowerByid(battle.BattleInfo.towerList[i].ID);
+                TowerIcons[i].GetComponent<BattleDrag>().battle = battle;
+            }
+        }
         if (battle != null)
         {
             OnGoldChanged(battle.Gold);

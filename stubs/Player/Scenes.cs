@@ -27,6 +27,10 @@ namespace Player
             Transform battle = Resources.Load<GameObject>("Battle/battle").transform;
             battle.Find("ShadowProjector");
             battle.Find("ShadowReceiver");
+            // the build marker's two looks (BattleInput shows child 0 on a legal grid, child 1 elsewhere)
+            Transform arrange = Resources.Load<GameObject>("arrange").transform;
+            arrange.Find("valid");
+            arrange.Find("invalid");
             // the battle HUD's pooled prefabs are UI objects (a RectTransform each)
             foreach (string ui in new[] { "BuildingBar", "BloodBar", "TipsAddItem", "BigTipsAddItem", "DamagePanel" }) Resources.Load<RectTransform>("Battle/" + ui);
         }
@@ -108,6 +112,12 @@ namespace Player
             pve.m_text_gray_tips = NewChild("m_text_gray_tips", NewChild("GrayTips", pve.transform).transform).AddComponent<Text>();
             // the Battle panel's holder of the units' bars (BattleLoadController's UI pool)
             NewChild("Bar", panels.Find("Battle"));
+            // the PvE HUD's skill bar: eight slots for the cards, each dragged onto the map
+            BattlePve hud = NewChild("BattlePve", panels.Find("Battle")).AddComponent<BattlePve>();
+            panels.Find("Battle").GetComponent<BattleController>().BattlePve = hud;
+            hud.BattleUnitSkill = NewChild("BattleUnitSkill", hud.transform).AddComponent<BattleUnitSkill>();
+            for (int i = 0; i < 8; i++) hud.BattleUnitSkill.TowerIcons.Add(NewChild("Tower" + i, hud.BattleUnitSkill.transform).AddComponent<BattleTowerIcon>());
+            foreach (BattleTowerIcon icon in hud.BattleUnitSkill.TowerIcons) icon.gameObject.AddComponent<BattleDrag>();
             // the result screen's three win stars
             BattleEndController end = panels.Find("BattleEnd").GetComponent<BattleEndController>();
             end.WinStarGo = new List<GameObject>();

@@ -121,9 +121,28 @@ namespace Game.Tests
             Assert.NotNull(battle.RootGo.GetComponent<BattleInput>());
             Assert.NotEmpty(battle.Map.mapInfo.PathList);
 
+            // the new card dragged from the HUD's bar onto the map: recorded and built (J26; the stand-in's physics hits no
+            // ground collider, so BattleInput reads every drop point as the map's origin, grass on this map)
+            BattleTowerIcon icon = Array.Find(UIManager.GetUI(UIPanel.Battle).GetComponentsInChildren<BattleTowerIcon>(), i => i.TowerDefine.TowerType == 301);
+            var drop = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+            drop.position = battle.GameCamera.WorldToScreenPoint(new Vector3(4, 0, 2));
+            BattleDrag drag = icon.GetComponent<BattleDrag>();
+            drag.OnBeginDrag(drop);
+            drag.OnDrag(drop);
+            drag.OnEndDrag(drop);
+            Frames(10);
+            Assert.Contains(battle.Towers, u => ((Tower)u).Prop.TowerDefine.TowerType == 301);
+            Assert.Contains(battle.BattleInfo.BattleRecord.Inputs.Values, f => f.Exists(i => i.type == InputType.BuildingTower && i.args[0] == icon.TowerDefine.id));
+
             PlayToEnd();
             BattleEndController end = UIManager.GetUI<BattleEndController>(UIPanel.BattleEnd);
             Assert.Equal(battle.BattleResult.Star > 0, end.WinGo.activeSelf);
+            // the statistics uploaded with the result (J32): a campaign battle of this player on this map
+            Assert.Equal(1, battle.StatBattleEnd.battle_type);
+            Assert.Equal(PlayerSystem.Instance.m_player.m_player_id, battle.StatBattleEnd.uid);
+            Assert.Equal("map_a1_1.Text", battle.StatBattleEnd.map_id);
+            Assert.Equal(battle.BattleResult.Star, battle.StatBattleEnd.star);
+            Assert.True(battle.StatBattleEnd.wave >= 1);
             Frames(30);
             Click("UIRoot/UIpanel/BattleEnd/QuitButton");
             Frames(5);
