@@ -315,5 +315,33 @@ namespace Game.Tests
             Assert.True(Opened(UIPanel.Battle));
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        static int RedTips(string key)
+        {
+            return Array.FindAll(UIManager.Instance.Tips.GetComponentsInChildren<TipsInfo>(), t => t.m_text_red.text == Zalsatra.UILocalize.Get(key)).Length;
+        }
+
+        // the map's gates: a level needs the previous one passed and the player's level; a chapter needs its progress (J17)
+        [Fact]
+        public void ALevelOpensOnlyAfterThePreviousOneAndAtThePlayersLevel()
+        {
+            // a player who has passed 101 only
+            PveSystem.Instance.m_last_check_point = new CheckPointModel(101, 3, 10);
+            OpenLevel(103);
+            Assert.False(Opened(UIPanel.Pve));
+            Assert.Equal(1, RedTips("Pve_Need_Pass"));
+            PveSystem.Instance.m_map_touch.EnterBigLevel(2);
+            Assert.Equal(2, RedTips("Pve_Need_Pass"));
+            OpenLevel(102);
+            Assert.True(Opened(UIPanel.Pve));
+            UIManager.Close(UIPanel.Pve);
+
+            // chapter 2 wants player level 5
+            PlayerSystem.Instance.m_player.m_level = 4;
+            OpenLevel(201);
+            Assert.False(Opened(UIPanel.Pve));
+            Assert.True(Opened(UIPanel.WinOneButton));
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
