@@ -2,6 +2,7 @@
 // buttons, a level opened on the campaign map, its team edited, the battle loaded, played and ended on its result screen.
 using System;
 using System.IO;
+using FixMath.NET;
 using Player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,7 +13,7 @@ namespace Game.Tests
     [Collection("Engine")]
     public class PveJobTests : EngineTest
     {
-        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_SkipPve = Setting.SkipPve, m_AI = Setting.IsAIStart, m_CanAI = Setting.CanOpenAI;
+        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_SkipPve = Setting.SkipPve, m_AI = Setting.IsAIStart, m_CanAI = Setting.CanOpenAI, m_CloseGuide = Setting.CloseGuide;
         Commands m_Commands;
 
         public PveJobTests()
@@ -27,6 +28,7 @@ namespace Game.Tests
             Setting.SkipPve = m_SkipPve;
             Setting.IsAIStart = m_AI;
             Setting.CanOpenAI = m_CanAI;
+            Setting.CloseGuide = m_CloseGuide;
             Time.timeScale = 1;
             base.Dispose();
         }
@@ -84,6 +86,19 @@ namespace Game.Tests
             return BattleSystem.Instance.m_battle;
         }
 
+        // a card of the HUD's bar dragged and dropped on the map (at (4, 2) on screen)
+        static BattleTowerIcon DragCard(Battle battle, int towerType)
+        {
+            BattleTowerIcon icon = Array.Find(UIManager.GetUI(UIPanel.Battle).GetComponentsInChildren<BattleTowerIcon>(), i => i.TowerDefine.TowerType == towerType);
+            var drop = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+            drop.position = battle.GameCamera.WorldToScreenPoint(new Vector3(4, 0, 2));
+            BattleDrag drag = icon.GetComponent<BattleDrag>();
+            drag.OnBeginDrag(drop);
+            drag.OnDrag(drop);
+            drag.OnEndDrag(drop);
+            return icon;
+        }
+
         // Battle panel open; the wave plate's Start; engine frames at 0.5 s until the result screen
         static Battle PlayToEnd()
         {
@@ -123,13 +138,7 @@ namespace Game.Tests
 
             // the new card dragged from the HUD's bar onto the map: recorded and built (J26; the stand-in's physics hits no
             // ground collider, so BattleInput reads every drop point as the map's origin, grass on this map)
-            BattleTowerIcon icon = Array.Find(UIManager.GetUI(UIPanel.Battle).GetComponentsInChildren<BattleTowerIcon>(), i => i.TowerDefine.TowerType == 301);
-            var drop = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-            drop.position = battle.GameCamera.WorldToScreenPoint(new Vector3(4, 0, 2));
-            BattleDrag drag = icon.GetComponent<BattleDrag>();
-            drag.OnBeginDrag(drop);
-            drag.OnDrag(drop);
-            drag.OnEndDrag(drop);
+            BattleTowerIcon icon = DragCard(battle, 301);
             Frames(10);
             Assert.Contains(battle.Towers, u => ((Tower)u).Prop.TowerDefine.TowerType == 301);
             Assert.Contains(battle.BattleInfo.BattleRecord.Inputs.Values, f => f.Exists(i => i.type == InputType.BuildingTower && i.args[0] == icon.TowerDefine.id));
@@ -341,6 +350,39 @@ namespace Game.Tests
             OpenLevel(201);
             Assert.False(Opened(UIPanel.Pve));
             Assert.True(Opened(UIPanel.WinOneButton));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // a tutorial script (persistent guide.dat, loaded and started as the online loading does): it waits for the
+        // battle and a tower built, then gives gold and forbids building on the tower's grid (J30)
+        [Fact]
+        public void ATutorialWaitsForATowerThenGivesGoldAndForbidsAGrid()
+        {
+            string step = "{{\"t\":{0},\"s\":{1},\"p\":\"{2}\"}}";
+            string guide = "{\"guides\":[{\"id\":1,\"trigger\":0,\"steps\":[" + string.Join(",",
+                string.Format(step, (int)GuideEventType.Wait, 1, (int)GuideWaitType.OpenUI + "," + (int)UIPanel.Battle),
+                string.Format(step, (int)GuideEventType.Wait, 2, (int)GuideWaitType.BuildTower),
+                string.Format(step, (int)GuideEventType.Start, 3, (int)GuideStartType.AddGold + ",500"),
+                string.Format(step, (int)GuideEventType.Start, 4, (int)GuideStartType.ForbidBuildStart + ",(0,0)")) + "]}],\"names\":[]}";
+            File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), guide);
+            Setting.CloseGuide = false; // the launch screen's Guide toggle, ticked
+            GuideManager.Instance.LoadGuide();
+            GuideManager.Instance.StartGuide();
+            Frames(2);
+
+            Battle battle = FightLevel(101, UIPanel.Pve);
+            Frames(2);
+            Fix64 gold = battle.Gold;
+            int cost = (int)battle.BattleProperty.GetBuildCost(ResManager.Config.GetTowerByid(battle.BattleInfo.towerList[0].ID));
+            DragCard(battle, battle.BattleInfo.towerList[0].Type);
+            Frames(5);
+            Assert.Single(battle.Towers);
+            Assert.Equal(gold - cost + 500, battle.Gold);
+
+            // the guide's forbidden grid: the drop is refused
+            DragCard(battle, battle.BattleInfo.towerList[1].Type);
+            Frames(5);
+            Assert.Single(battle.Towers);
             Assert.Empty(EngineLoop.exceptions);
         }
     }
