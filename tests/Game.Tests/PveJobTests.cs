@@ -385,5 +385,30 @@ namespace Game.Tests
             Assert.Single(battle.Towers);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // the first sight of a terrain in an online battle: a tip in the battle, the entry unlocked and marked new (J31).
+        // Online only (ShowNewTips reads Setting.OffLine): the offline start stands in for the login, then the flag is
+        // left as an online session has it and the server's pokedex reply (nothing seen yet) is handed to the dispatch
+        [Fact]
+        public void ATerrainSeenFirstInABattleIsTippedAndUnlocked()
+        {
+            Setting.OffLine = false;
+            NetManager.Instance.InitMsgHandler();
+            var seen = new SprotoType.GetPokedex.response();
+            seen.pokedex_info = new System.Collections.Generic.List<SprotoType.player.PokedexInfo>();
+            foreach (var p in ResManager.Config.Pokedex) seen.pokedex_info.Add(new SprotoType.player.PokedexInfo { id = p.Id, status = 0 });
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetPokedex, seen);
+
+            FightLevel(101, UIPanel.Pve);
+            BattleController hud = UIManager.GetUI<BattleController>(UIPanel.Battle);
+            Assert.NotEmpty(hud.PokedexTipList);
+            foreach (PokedexTipInBattle tip in hud.PokedexTipList)
+            {
+                Assert.Equal(1, PlayerSystem.Instance.PokedexDic[tip.PokedexID]);
+                Assert.Equal((int)EnumPokedex.Terrain, ResManager.Config.GetPokedexById(tip.PokedexID).Type);
+            }
+            Assert.True(UIManager.GetUI<MainController>(UIPanel.Main).m_obj_pokedex_new.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
