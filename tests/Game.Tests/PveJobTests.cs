@@ -410,5 +410,36 @@ namespace Game.Tests
             Assert.True(UIManager.GetUI<MainController>(UIPanel.Main).m_obj_pokedex_new.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // Main's Edit team: cards join the set up to the player level's slots, a full set refuses one more with a red tip,
+        // a card of the set leaves it on a tap, a hero tapped leads it (J18 rules)
+        [Fact]
+        public void TheCardSetTakesCardsUpToItsSlotsAndAHeroOnATap()
+        {
+            Click("UIRoot/UIpanel/Main/m_button_edit_team");
+            Frames(1);
+            CardSetModel set = PlayerSystem.Instance.m_player.m_card_set;
+            int slots = CardSetSystem.Instance.CardSetCount;
+            foreach (int type in new[] { 102, 103, 104, 202, 203, 204, 301, 302, 303, 304 })
+            {
+                if (set.m_towers.Count == slots) break;
+                Click("UIRoot/UIpanel/EditTeam/EditTeamTower" + type + "/m_button_use");
+                Frames(1);
+            }
+            Assert.Equal(slots, set.m_towers.Count);
+            Click("UIRoot/UIpanel/EditTeam/EditTeamTower404/m_button_use");
+            Assert.Equal(slots, set.m_towers.Count);
+            Assert.DoesNotContain(404, set.m_towers);
+            Assert.Equal(1, RedTips("Battle_Not_Enough"));
+
+            Click("UIRoot/UIpanel/EditTeam/EditTeamTower101/m_button_use");
+            Assert.DoesNotContain(101, set.m_towers);
+            Assert.Equal(slots - 1, set.m_towers.Count);
+
+            EditTeamHero hero = Array.Find(UIManager.GetUI(UIPanel.EditTeam).GetComponentsInChildren<EditTeamHero>(), h => h.m_hero_id == 2);
+            hero.m_button_use.onClick.Invoke();
+            Assert.Equal(2, set.m_hero);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
