@@ -14,11 +14,9 @@ namespace Game.Tests
     public class PveJobTests : EngineTest
     {
         bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_SkipPve = Setting.SkipPve, m_AI = Setting.IsAIStart, m_CanAI = Setting.CanOpenAI, m_CloseGuide = Setting.CloseGuide;
-        Commands m_Commands;
-
         public PveJobTests()
         {
-            m_Commands = StartOffline();
+            StartOffline();
         }
 
         public override void Dispose()
@@ -34,7 +32,7 @@ namespace Game.Tests
         }
 
         // the offline start as the Player runs it, to the main screen (the stage is static: a start before this one left it Finished)
-        public static Commands StartOffline()
+        public static void StartOffline()
         {
             Commands commands = new Commands(new StringWriter());
             LoadingController.m_current_stage = LoadingStage.Begin;
@@ -44,7 +42,6 @@ namespace Game.Tests
             Scenes.PressStart(commands, true);
             for (int i = 0; i < 300 && Scenes.Starting("offline"); i++) EngineLoop.Step(Scenes.FrameTime());
             Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
-            return commands;
         }
 
         static void Frames(int n)
@@ -57,7 +54,8 @@ namespace Game.Tests
             return UIManager.Instance.IsOpened(panel);
         }
 
-        void Click(string path)
+        // a typed click, which must find an active button or toggle there
+        static void Click(string path)
         {
             StringWriter output = new StringWriter();
             new Commands(output).Run("click " + path);
@@ -65,28 +63,28 @@ namespace Game.Tests
         }
 
         // a level's icon on the map, tapped (the stand-in's physics hits no collider, so the tap's target is called as
-        // PveMapTouch.On_SimpleTap does), its Fight, then EditTeam's Fight (and the dialog's OK if the set has free grids)
-        public static void OpenLevel(int level)
+        // PveMapTouch.On_SimpleTap does)
+        static void OpenLevel(int level)
         {
             PveSystem.Instance.GetIconByPveLevel(level).Onclick();
             Frames(2);
         }
 
         // from the map through the level panel's Fight and EditTeam's Fight (with the dialog's OK) to the battle, loaded
-        public static Battle FightLevel(int level, UIPanel panel)
+        static Battle FightLevel(int level, UIPanel panel)
         {
             OpenLevel(level);
             Assert.True(Opened(panel));
-            new Commands(Console.Out).Run("click UIRoot/UIpanel/" + panel + "/m_button_fight");
+            Click("UIRoot/UIpanel/" + panel + "/m_button_fight");
             Frames(1);
-            new Commands(Console.Out).Run("click UIRoot/UIpanel/EditTeam/m_button_fight");
+            Click("UIRoot/UIpanel/EditTeam/m_button_fight");
             Frames(1);
-            new Commands(Console.Out).Run("click UIRoot/UIpanel/WinTwoButton/ButtonOK");
+            Click("UIRoot/UIpanel/WinTwoButton/ButtonOK");
             Frames(30);
             return BattleSystem.Instance.m_battle;
         }
 
-        // a card of the HUD's bar dragged and dropped on the map (at (4, 2) on screen)
+        // a card of the HUD's bar dragged and dropped on the map, aimed at the grid (4, 2)
         static BattleTowerIcon DragCard(Battle battle, int towerType)
         {
             BattleTowerIcon icon = Array.Find(UIManager.GetUI(UIPanel.Battle).GetComponentsInChildren<BattleTowerIcon>(), i => i.TowerDefine.TowerType == towerType);
@@ -103,12 +101,14 @@ namespace Game.Tests
         static Battle PlayToEnd()
         {
             Assert.True(Opened(UIPanel.Battle));
-            new Commands(Console.Out).Run("click UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
             for (int n = 0; n < 600 && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
             Assert.True(Opened(UIPanel.BattleEnd));
             return BattleSystem.Instance.m_battle;
         }
 
+        // the core path: map icon (J17), level panel, EditTeam (J18), BattleLoad (J24), a card dragged and the waves called
+        // (J26), the result screen (J28) and its statistics (J32), Quit back to Main
         [Fact]
         public void ACampaignLevelOpenedOnTheMapIsFoughtThroughEditTeamToItsResult()
         {
@@ -160,6 +160,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // Main's header and the buttons that open panels (J16)
         [Fact]
         public void TheMainScreenShowsThePlayerAndItsButtonsOpenTheirPanels()
         {
@@ -185,7 +186,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // the hidden switch: ten taps on Main's AI button within 5 s; then the defence AI plays the level
+        // the hidden switch: ten taps on Main's AI button within 5 s; then the defence AI plays the level (J29)
         [Fact]
         public void TenTapsOnTheHiddenButtonLetTheDefenceAiPlayTheLevel()
         {
