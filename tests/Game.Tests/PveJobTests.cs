@@ -97,6 +97,39 @@ namespace Game.Tests
             return icon;
         }
 
+        // the server's invasion push on level 102, its icon, the panel's Fight, EditTeam's: the invade battle, loaded
+        static Battle InvadeBattle()
+        {
+            NetManager.Instance.InitMsgHandler();
+            var push = new SprotoType.InvadeBattleNotify.request();
+            push.invade_info = new SprotoType.player.InvadeBattleInfo { map_level_id = 1021, invade_id = 1, cur_count = 3, path_idx = 1,
+                reward = new System.Collections.Generic.Dictionary<long, SprotoType.player.Item> { { 1, new SprotoType.player.Item { id = 1, count = 200 } } } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.InvadeBattleNotify, push);
+            Frames(2);
+            Assert.True(PveSystem.Instance.IsInvade(102));
+            Assert.NotNull(PveSystem.Instance.m_invade_map);
+
+            OpenLevel(102);
+            Assert.True(Opened(UIPanel.PveInvade));
+            Click("UIRoot/UIpanel/PveInvade/FightButton");
+            Assert.True(Opened(UIPanel.EditTeam));
+            Frames(1);
+            Click("UIRoot/UIpanel/EditTeam/m_button_fight");
+            Frames(1);
+            Click("UIRoot/UIpanel/WinTwoButton/ButtonOK");
+            Frames(30);
+            return BattleSystem.Instance.m_battle;
+        }
+
+        // a wave lost in an invasion: the continue panel opens
+        static void LoseAWave()
+        {
+            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            for (int n = 0; n < 600 && !Opened(UIPanel.BattleEndInvadeContinue) && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
+            Assert.True(Opened(UIPanel.BattleEndInvadeContinue));
+            Frames(1);
+        }
+
         // Battle panel open; the wave plate's Start; engine frames at 0.5 s until the result screen
         static Battle PlayToEnd()
         {
@@ -263,33 +296,12 @@ namespace Game.Tests
         [Fact]
         public void AnInvasionPushMarksTheLevelWhoseFightStartsAnInvadeBattle()
         {
-            NetManager.Instance.InitMsgHandler();
-            var push = new SprotoType.InvadeBattleNotify.request();
-            push.invade_info = new SprotoType.player.InvadeBattleInfo { map_level_id = 1021, invade_id = 1, cur_count = 3, path_idx = 1,
-                reward = new System.Collections.Generic.Dictionary<long, SprotoType.player.Item> { { 1, new SprotoType.player.Item { id = 1, count = 200 } } } };
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.InvadeBattleNotify, push);
-            Frames(2);
-            Assert.True(PveSystem.Instance.IsInvade(102));
-            Assert.NotNull(PveSystem.Instance.m_invade_map);
-
-            OpenLevel(102);
-            Assert.True(Opened(UIPanel.PveInvade));
-            Click("UIRoot/UIpanel/PveInvade/FightButton");
-            Assert.True(Opened(UIPanel.EditTeam));
-            Frames(1);
-            Click("UIRoot/UIpanel/EditTeam/m_button_fight");
-            Frames(1);
-            Click("UIRoot/UIpanel/WinTwoButton/ButtonOK");
-            Frames(30);
-            Battle battle = BattleSystem.Instance.m_battle;
+            Battle battle = InvadeBattle();
             Assert.True(battle.BattleInfo.IsInvade);
             Assert.True(Opened(UIPanel.Battle));
 
             // a wave lost: the panel offers a reborn; Die ends the battle, and the server's answer opens the invasion's result
-            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
-            for (int n = 0; n < 600 && !Opened(UIPanel.BattleEndInvadeContinue) && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
-            Assert.True(Opened(UIPanel.BattleEndInvadeContinue));
-            Frames(1);
+            LoseAWave();
             Click("UIRoot/UIpanel/BattleEndInvadeContinue/DieButton");
             for (int n = 0; n < 100 && !battle.IsOver; n++) EngineLoop.Step(0.5f);
             Frames(5);
@@ -440,6 +452,21 @@ namespace Game.Tests
             EditTeamHero hero = Array.Find(UIManager.GetUI(UIPanel.EditTeam).GetComponentsInChildren<EditTeamHero>(), h => h.m_hero_id == 2);
             hero.m_button_use.onClick.Invoke();
             Assert.Equal(2, set.m_hero);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Reborn on a lost invasion wave pays its crystals and the battle goes on with the hero alive (J21 rule)
+        [Fact]
+        public void RebornOnALostInvasionWavePaysCrystalsAndGoesOn()
+        {
+            Battle battle = InvadeBattle();
+            LoseAWave();
+            int crystals = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
+            Click("UIRoot/UIpanel/BattleEndInvadeContinue/RebornButton");
+            Frames(5);
+            Assert.Equal(crystals - ResManager.Config.GetCommon().InvadeRebornCost[1], ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.False(battle.IsOver);
+            Assert.True(battle.Hero.Prop.Life > 0);
             Assert.Empty(EngineLoop.exceptions);
         }
     }
