@@ -168,6 +168,8 @@ namespace Game.Tests
             Assert.Contains(battle.BattleInfo.towerList, t => t.Type == 301);
             Assert.NotNull(battle.RootGo.GetComponent<BattleInput>());
             Assert.NotEmpty(battle.Map.mapInfo.PathList);
+            // the loading's random tip, localised
+            Assert.DoesNotContain(UIManager.GetUI(UIPanel.BattleLoad).GetComponentsInChildren<UnityEngine.UI.Text>(true), t => t.text.StartsWith("Battle_"));
 
             // the new card dragged from the HUD's bar onto the map: recorded and built (J26; the stand-in's physics hits no
             // ground collider, so BattleInput reads every drop point as the map's origin, grass on this map)
@@ -331,6 +333,8 @@ namespace Game.Tests
             for (int n = 0; n < 100 && !Opened(UIPanel.BattleReplayLoad); n++) Frames(1);
             Assert.True(Opened(UIPanel.BattleReplayLoad));
             Battle battle = BattleSystem.Instance.m_battle;
+            Frames(3);
+            Assert.DoesNotContain("Battle_reload_Tips", UIManager.GetUI<BattleReplayLoadController>(UIPanel.BattleReplayLoad).TipsText.text);
             for (int n = 0; n < 200 && Opened(UIPanel.BattleReplayLoad); n++) Frames(1);
             Assert.False(Opened(UIPanel.BattleReplayLoad));
             Assert.True(battle.Frame >= 150);
