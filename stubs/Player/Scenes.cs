@@ -33,7 +33,11 @@ namespace Player
             Transform battle = Resources.Load<GameObject>("Battle/battle").transform;
             battle.Find("ShadowProjector");
             battle.Find("ShadowReceiver");
-            // the battle HUD's pooled prefabs are UI objects (RectTransforms)
+            // the build marker's two looks (BattleInput shows child 0 on a legal grid, child 1 elsewhere)
+            Transform arrange = Resources.Load<GameObject>("arrange").transform;
+            arrange.Find("valid");
+            arrange.Find("invalid");
+            // the battle HUD's pooled prefabs are UI objects (a RectTransform each)
             foreach (string ui in new[] { "BuildingBar", "BloodBar", "TipsAddItem", "BigTipsAddItem", "DamagePanel" }) Resources.Load<RectTransform>("Battle/" + ui);
         }
 
@@ -116,8 +120,23 @@ namespace Player
                 panel.AddComponent(typeof(UIController).Assembly.GetType(name + "Controller", false, true) ?? typeof(UIController));
                 panel.SetActive(name == "Loading");
             }
+            // the Pve panel opens on its first difficulty (stars), on in its prefab; its grey tips text has a holder it shows
+            PveController pve = panels.Find("Pve").GetComponent<PveController>();
+            pve.m_toggle_star = NewChild("m_toggle_star", pve.transform).AddComponent<Toggle>();
+            pve.m_toggle_star.isOn = true;
+            pve.m_text_gray_tips = NewChild("m_text_gray_tips", NewChild("GrayTips", pve.transform).transform).AddComponent<Text>();
             // the Battle panel's holder of the units' bars (BattleLoadController's UI pool)
             NewChild("Bar", panels.Find("Battle"));
+            // the PvE HUD's skill bar: eight slots for the cards, each dragged onto the map
+            BattlePve hud = NewChild("BattlePve", panels.Find("Battle")).AddComponent<BattlePve>();
+            panels.Find("Battle").GetComponent<BattleController>().BattlePve = hud;
+            hud.BattleUnitSkill = NewChild("BattleUnitSkill", hud.transform).AddComponent<BattleUnitSkill>();
+            for (int i = 0; i < 8; i++) hud.BattleUnitSkill.TowerIcons.Add(NewChild("Tower" + i, hud.BattleUnitSkill.transform).AddComponent<BattleTowerIcon>());
+            foreach (BattleTowerIcon icon in hud.BattleUnitSkill.TowerIcons) icon.gameObject.AddComponent<BattleDrag>();
+            // the result screen's three win stars
+            BattleEndController end = panels.Find("BattleEnd").GetComponent<BattleEndController>();
+            end.WinStarGo = new List<GameObject>();
+            for (int i = 1; i <= 3; i++) end.WinStarGo.Add(NewChild("WinStar" + i, end.transform));
             // the Event and Shop panels' tabs, which Main opens by index (0 to 3)
             panels.Find("Event").GetComponent<EventController>().Toggles = Tabs(panels.Find("Event"));
             panels.Find("Shop").GetComponent<ShopController>().Toggles = Tabs(panels.Find("Shop"));
