@@ -111,7 +111,7 @@ add_hero_exp 1 1000 为英雄id为1的添加1000点经验
         {
             string cmd = record.CMDList[i];
             Button bt = RecordParent.GetChild(i).GetComponent<Button>();
-            RecordParent.GetChild(i).GetComponentInChildren<Text>().text = cmd;
+            RecordParent.GetChild(i).GetComponentInChildren<Text>(true).text = cmd;
 
             bt.onClick.RemoveAllListeners();
             bt.onClick.AddListener(

@@ -64,7 +64,8 @@ namespace UnityEngine
             set { s_PersistentDataPath = value; PlayerPrefs.Forget(); }
         }
 
-        public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'); } }
+        // the folder above StreamingAssets/ once that is set (a desktop build keeps it in its data folder)
+        public static string dataPath { get { return s_StreamingAssetsPath != null ? Path.GetDirectoryName(s_StreamingAssetsPath.TrimEnd('/', '\\')) : AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'); } }
         public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
         public static event Action quitting;

@@ -1,0 +1,447 @@
+// The meta jobs (restart, session events, mail, tasks, guide, settings, operations, GM) run through the game's own
+// code from the offline start the Player makes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class MetaJobTests : EngineTest
+    {
+        List<string> m_sent = new List<string>();
+        // the settings the launch screen sets
+        string m_server = Setting.ServerId, m_version = Setting.ClientVersion;
+        bool m_offline = Setting.OffLine, m_local = Setting.NoCheckVersion, m_close_guide = Setting.CloseGuide;
+
+        public MetaJobTests()
+        {
+            Debug.logged += OnLog;
+        }
+
+        public override void Dispose()
+        {
+            Debug.logged -= OnLog;
+            Setting.OffLine = m_offline;
+            Setting.NoCheckVersion = m_local;
+            Setting.CloseGuide = m_close_guide;
+            Setting.ServerId = m_server;
+            Setting.ClientVersion = m_version;
+            base.Dispose();
+        }
+
+        // the game's own send log: "Send : <type> (<id>,..."
+        void OnLog(string text, LogType type)
+        {
+            if (text.Contains("Send : ")) m_sent.Add(text);
+        }
+
+        // the launch screen's offline start, stepped to the end of the loading
+        static void StartOffline(bool guide = false)
+        {
+            LoadingController.m_current_stage = LoadingStage.Begin; // as in a new process
+            Player.Scenes.Register();
+            SceneManager.LoadScene("launch");
+            EngineLoop.Step(Player.Scenes.FrameTime());
+            Player.Commands commands = new Player.Commands(Console.Out);
+            if (guide) commands.Run("click Launch/GuideToggle");
+            Player.Scenes.PressStart(commands, true);
+            RunUntilLoaded();
+        }
+
+        static void RunUntilLoaded()
+        {
+            for (int i = 0; i < 600 && LoadingController.m_current_stage != LoadingStage.Finished; i++)
+                EngineLoop.Step(Player.Scenes.FrameTime());
+            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void Restart_in_place_loads_the_game_again()
+        {
+            StartOffline();
+            GameApp first = GameApp.Instance;
+            Time.timeScale = 0;
+
+            GameApp.ReloadLevel();
+            Assert.Equal(LoadingStage.Begin, LoadingController.m_current_stage);
+            RunUntilLoaded();
+
+            Assert.NotSame(first, GameApp.Instance);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
+        }
+
+        static T Panel<T>(UIPanel panel) where T : UIController
+        {
+            return UIManager.GetUI<T>(panel);
+        }
+
+        static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++) EngineLoop.Step(Player.Scenes.FrameTime());
+        }
+
+        bool Sent(string type)
+        {
+            return m_sent.Exists(s => s.Contains("Send : SprotoType." + type + "+"));
+        }
+
+        [Fact]
+        public void Mail_panel_shows_the_loaded_mail_and_Get_receives_its_attachment()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            SprotoType.player.Item gold = new SprotoType.player.Item();
+            gold.id = 1;
+            gold.count = 100;
+            SprotoType.player.Mail mail = new SprotoType.player.Mail();
+            mail.mail_id = "m1";
+            mail.sender = "GM";
+            mail.title = "Gift";
+            mail.content = "For you";
+            mail.send_ts = GameTime.GameSystemTime - 60;
+            mail.expire_ts = GameTime.GameSystemTime + 86400;
+            mail.attachment = new List<SprotoType.player.Item> { gold };
+            SprotoType.LoadMail.response loaded = new SprotoType.LoadMail.response();
+            loaded.mails = new Dictionary<string, SprotoType.player.Mail> { { "m1", mail } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.LoadMail, loaded);
+
+            Panel<MainController>(UIPanel.Main).m_button_mail.onClick.Invoke();
+            Frames(2);
+            MailIcon icon = Array.Find(Panel<MailController>(UIPanel.Mail).GetComponentsInChildren<MailIcon>(), i => i.m_mail != null);
+            Assert.Equal("Gift", icon.m_text_title.text);
+            Assert.True(icon.m_obj_new.activeSelf);
+            int before = ItemSystem.Instance.GetItemCount(1);
+
+            icon.m_button_get.onClick.Invoke();
+            Frames(2);
+
+            Assert.Equal(before + 100, ItemSystem.Instance.GetItemCount(1));
+            Assert.Empty(MailSystem.Instance.m_mails["m1"].m_attachment);
+            Assert.Contains("\"m1\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
+            Assert.True(Sent("MailReceive"));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void Oops_notice_opens_WinOops_and_OK_restarts_the_game()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            GameApp first = GameApp.Instance;
+            SprotoType.OopsNotify.request oops = new SprotoType.OopsNotify.request();
+            oops.code = "E42";
+
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.OOPSNotify, oops);
+            WinOopsController win = Panel<WinOopsController>(UIPanel.WinOops);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinOops));
+            Assert.Equal("E42", win.m_text_content.text);
+            Frames(1);
+            win.m_button_ok.onClick.Invoke();
+            RunUntilLoaded();
+
+            Assert.NotSame(first, GameApp.Instance);
+        }
+
+        [Fact]
+        public void Kicked_for_a_login_elsewhere_says_so_and_OK_quits()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            Application.quitRequested = false;
+            SprotoType.Kicked.request kicked = new SprotoType.Kicked.request();
+            kicked.code = 1;
+
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.EndSession, kicked);
+            WinTipsOneButtonController win = Panel<WinTipsOneButtonController>(UIPanel.WinTipsOneButton);
+            Assert.Equal(Zalsatra.UILocalize.Get("Player_Landed"), win.m_text_content.text);
+            Frames(1);
+            win.m_button_ok.onClick.Invoke();
+
+            Assert.True(Application.quitRequested);
+            Application.quitRequested = false;
+        }
+
+        [Fact]
+        public void Back_to_login_forgets_the_account_and_restarts()
+        {
+            StartOffline();
+            GameApp first = GameApp.Instance;
+            Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
+            Frames(1);
+
+            Panel<SettingController>(UIPanel.Setting).m_button_back_login.onClick.Invoke();
+            RunUntilLoaded();
+
+            Assert.NotSame(first, GameApp.Instance);
+            Assert.Equal(-1, SaveManager.Instance.m_setting.AccountType);
+            Assert.Contains("\"AccountType\":-1", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+        }
+
+        [Fact]
+        public void Bind_to_Facebook_or_Google_Play_ends_unbound_when_the_SDK_does_not_sign_in()
+        {
+            StartOffline();
+            Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
+            Frames(1);
+            SettingController setting = Panel<SettingController>(UIPanel.Setting);
+
+            setting.m_button_fackbook.onClick.Invoke();
+            setting.m_button_googleplay.onClick.Invoke();
+            Frames(2);
+
+            Assert.False(Sent("Bind"));
+            Assert.Equal(0, SaveManager.Instance.m_setting.LoginFB);
+            Assert.Equal(0, SaveManager.Instance.m_setting.LoginGP);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.WinOneButton));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void Finished_task_is_claimed_from_the_task_panel()
+        {
+            StartOffline();
+            // the first task group, as the server's player holds it: task 1 is passing a big level
+            PlayerSystem.Instance.m_player.m_task_groups.Add(1, new TaskGroupModel(1));
+            TaskSystem.Instance.AddPoint(TaskType.PassBigLevel);
+            Assert.True(TaskSystem.Instance.m_has_unreceived);
+
+            Panel<MainController>(UIPanel.Main).m_button_achive.onClick.Invoke();
+            Frames(1);
+            TaskIcon icon = Array.Find(Panel<TaskController>(UIPanel.Task).GetComponentsInChildren<TaskIcon>(), i => i.name == "TaskIcon1");
+            Assert.True(icon.m_obj_finished.activeSelf);
+            int before = ItemSystem.Instance.GetItemCount(1);
+
+            icon.m_button_get.onClick.Invoke();
+            Frames(1);
+
+            Assert.Equal(before + 100, ItemSystem.Instance.GetItemCount(1));
+            Assert.False(PlayerSystem.Instance.m_player.m_task_groups[1].m_tasks.ContainsKey(1));
+            Assert.False(TaskSystem.Instance.m_has_unreceived);
+            Assert.True(Sent("TaskUpdate"));
+            Assert.True(Sent("TaskReceive"));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void Guide_waits_for_its_button_and_saves_its_progress()
+        {
+            // guide.dat as the data update leaves it: guide 1 starts by itself and waits for a click on Main's mail button
+            File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), "{\"guides\":[{\"id\":1,\"trigger\":0,\"steps\":[" +
+                "{\"t\":4,\"s\":1,\"p\":\"0\"},{\"t\":0,\"s\":2,\"p\":\"\"}]}],\"names\":[\"UIRoot/UIpanel/Main/m_button_mail\"]}");
+            StartOffline(true);
+            // what the loading does online once the player is loaded
+            GuideManager.Instance.LoadGuide();
+            GuideManager.Instance.StartGuide();
+            Frames(3);
+            Assert.True(GuideManager.Instance.IsRuning);
+
+            Panel<MainController>(UIPanel.Main).m_button_mail.onClick.Invoke();
+            Frames(10);
+
+            Assert.False(GuideManager.Instance.IsRuning);
+            Assert.Contains(1L, PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids);
+            Assert.True(Sent("GuideUpdate"));
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Mail));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void Battle_end_syncs_the_time_with_the_server()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+
+            BattleSystem.Instance.OnResultEnd();
+            SprotoType.SyncTime.response reply = new SprotoType.SyncTime.response();
+            reply.timestamp = GameTime.GameSystemTime + 5;
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.SyncTime, reply);
+
+            Assert.True(Sent("SyncTime"));
+            Assert.Equal(BattleSystem.BattleStage.UnBattle, BattleSystem.Instance.m_stage);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+
+        static SprotoType.player.Item Item(int id, int count)
+        {
+            SprotoType.player.Item item = new SprotoType.player.Item();
+            item.id = id;
+            item.count = count;
+            return item;
+        }
+
+        [Fact]
+        public void Daily_sign_in_gives_the_day_s_reward()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            // the first start of a session opens the events on the sign-in page
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Event));
+            Frames(1);
+            table.DailySignDefine day = ResManager.Config.GetDailySignById(SignSystem.Instance.GetSignItemId(SignSystem.Instance.CurrentSignId));
+            int before = ItemSystem.Instance.GetItemCount(day.ItemId);
+
+            Panel<EventController>(UIPanel.Event).SignView.Button_Sign.onClick.Invoke();
+            SprotoType.SignGetReward.response reward = new SprotoType.SignGetReward.response();
+            reward.code = 1;
+            reward.items = new List<SprotoType.player.Item> { Item(day.ItemId, day.Number) };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetReward, reward);
+
+            Assert.Contains(m_sent, t => t.Contains("SignGetReward+request") && t.Contains("{uid:92432;}"));
+            Assert.Equal(before + day.Number, ItemSystem.Instance.GetItemCount(day.ItemId));
+            Assert.True(SignSystem.Instance.SignSymbol);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void Events_panel_opens_on_the_asked_page_and_links_the_Facebook_page()
+        {
+            StartOffline();
+            UIManager.Close(UIPanel.Event);
+
+            Panel<MainController>(UIPanel.Main).Button_Gift.onClick.Invoke();
+            Frames(1);
+            EventController events = Panel<EventController>(UIPanel.Event);
+            Assert.True(events.Toggles[2].isOn);
+            Assert.False(events.Toggles[0].isOn);
+
+            events.m_button_facebook.onClick.Invoke();
+            Assert.Equal(Zalsatra.UILocalize.Get("UI_Facebook_HomePage"), Application.lastOpenedURL);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void Invite_code_of_a_friend_binds_and_gives_the_reward()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            PlayerSystem.Instance.m_player.m_level = 5; // a new player may still enter a friend's code
+            Frames(1);
+            InvitationController invite = Panel<EventController>(UIPanel.Event).BindFriendView;
+
+            invite.Button_New.onClick.Invoke();
+            Assert.True(invite.Obj_Invitation.activeSelf);
+            invite.Input_Code.text = "FRIEND7";
+            invite.Button_InputCode.onClick.Invoke();
+            SprotoType.BindFriend.response bound = new SprotoType.BindFriend.response();
+            bound.code = 1;
+            bound.items = new List<SprotoType.player.Item> { Item(2, 50) };
+            int before = ItemSystem.Instance.GetItemCount(2);
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BindFriendResult, bound);
+
+            Assert.Contains(m_sent, t => t.Contains("BindFriend+request") && t.Contains("bindCode:FRIEND7"));
+            Assert.False(invite.Obj_Invitation.activeSelf);
+            Assert.True(PlayerSystem.Instance.m_player.m_BindStatus);
+            Assert.Equal(before + 50, ItemSystem.Instance.GetItemCount(2));
+        }
+
+        [Fact]
+        public void Facebook_account_asks_the_server_for_its_friends()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            SaveManager.Instance.m_setting.AccountType = 1;
+
+            // what the player's load does online (PlayerSystem.OnLoadOver)
+            FBManager.Ins.OnPlayerLoad();
+            SprotoType.GetFriendsInfo.response friends = new SprotoType.GetFriendsInfo.response();
+            friends.friends = new List<SprotoType.player.FriendBaseInfo>();
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetFriendsInfo, friends);
+
+            Assert.True(Sent("GetFriendsInfo"));
+            Assert.True(FriendSystem.Instance.m_loaded);
+            Assert.Equal(92432, FriendSystem.Instance.m_me.m_player_id);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void Login_notice_is_fetched_beside_the_notice_url_and_shown()
+        {
+            StartOffline();
+            Directory.CreateDirectory(Path.Combine(m_Dir, "notice", "1"));
+            File.WriteAllText(Path.Combine(m_Dir, "notice", "1", (int)Setting.Language + ".txt"), "Maintenance at noon");
+
+            // the version check hands over its notice_url
+            OperationSystem.Instance.GetLoginNotice("file://" + Path.Combine(m_Dir, "notice", "notice.php"));
+            Frames(2);
+
+            LoginNoticeController notice = Panel<LoginNoticeController>(UIPanel.LoginNotice);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.LoginNotice));
+            Assert.Equal("Maintenance at noon", notice.m_text_content.text);
+            notice.m_button_ok.onClick.Invoke();
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.LoginNotice));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        [Fact]
+        public void Login_notice_seen_today_is_not_shown_again()
+        {
+            StartOffline();
+            File.WriteAllText(Path.Combine(m_Dir, (int)Setting.Language + ".txt"), "Maintenance at noon");
+            SaveManager.Instance.m_setting.NoticeDay = DateTime.Now.Day;
+
+            OperationSystem.Instance.GetLoginNotice("file://" + Path.Combine(m_Dir, "1", "notice.php"));
+            Frames(2);
+
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.LoginNotice));
+            Assert.Equal(string.Empty, OperationSystem.Instance.m_login_notice);
+        }
+
+        [Fact]
+        public void Guide_steps_are_counted_for_analytics_and_saved_a_little_later()
+        {
+            StartOffline();
+
+            DataAnalytics.Instance.GuideExcute(1, 3);
+            Assert.DoesNotContain("\"GstepSave\":[3", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+            EngineLoop.Run(2.5f, Player.Scenes.FrameTime());
+
+            Assert.Contains("\"GstepSave\":[3", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+        }
+
+        static GmController OpenGm()
+        {
+            Input.PressKey(KeyCode.F1);
+            Frames(2);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Gm));
+            return Panel<GmController>(UIPanel.Gm);
+        }
+
+        [Fact]
+        public void GM_server_command_is_sent_to_the_server()
+        {
+            StartOffline();
+            GmController gm = OpenGm();
+
+            gm.m_input_server.text = "add_item 1 10";
+            gm.m_button_to_server.onClick.Invoke();
+
+            Assert.Contains(m_sent, t => t.Contains("GmDebug+request") && t.Contains("(1020,") && t.Contains("add_item 1 10"));
+            Assert.Contains("add_item 1 10", gm.m_text_server_info.text);
+        }
+
+        [Fact]
+        public void GM_ShowFps_counts_frames_until_hidden_again()
+        {
+            StartOffline();
+            GmController gm = OpenGm();
+
+            gm.InputField.text = "ShowFps(true)";
+            gm.SubmitButton.onClick.Invoke();
+            Frames(2);
+            Fps fps = GameApp.Instance.GetComponent<Fps>();
+            Assert.True(fps.enabled);
+            gm.InputField.text = "ShowFps(false)";
+            gm.SubmitButton.onClick.Invoke();
+
+            Assert.False(fps.enabled);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+    }
+}
