@@ -91,25 +91,28 @@ namespace Game.Tests
             return m_sent.Exists(s => s.Contains("Send : SprotoType." + type + "+"));
         }
 
+        // the server's answer to the mailbox request: one mail from now until expires_in seconds, with its items
+        static void LoadMail(string id, int expires_in, params SprotoType.player.Item[] items)
+        {
+            SprotoType.player.Mail mail = new SprotoType.player.Mail();
+            mail.mail_id = id;
+            mail.sender = "GM";
+            mail.title = "Gift";
+            mail.content = "For you";
+            mail.send_ts = GameTime.GameSystemTime - 60;
+            mail.expire_ts = GameTime.GameSystemTime + expires_in;
+            mail.attachment = new List<SprotoType.player.Item>(items);
+            SprotoType.LoadMail.response loaded = new SprotoType.LoadMail.response();
+            loaded.mails = new Dictionary<string, SprotoType.player.Mail> { { id, mail } };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.LoadMail, loaded);
+        }
+
         [Fact]
         public void Mail_panel_shows_the_loaded_mail_and_Get_receives_its_attachment()
         {
             StartOffline();
             NetManager.Instance.InitMsgHandler();
-            SprotoType.player.Item gold = new SprotoType.player.Item();
-            gold.id = 1;
-            gold.count = 100;
-            SprotoType.player.Mail mail = new SprotoType.player.Mail();
-            mail.mail_id = "m1";
-            mail.sender = "GM";
-            mail.title = "Gift";
-            mail.content = "For you";
-            mail.send_ts = GameTime.GameSystemTime - 60;
-            mail.expire_ts = GameTime.GameSystemTime + 86400;
-            mail.attachment = new List<SprotoType.player.Item> { gold };
-            SprotoType.LoadMail.response loaded = new SprotoType.LoadMail.response();
-            loaded.mails = new Dictionary<string, SprotoType.player.Mail> { { "m1", mail } };
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.LoadMail, loaded);
+            LoadMail("m1", 86400, Item(1, 100));
 
             Panel<MainController>(UIPanel.Main).m_button_mail.onClick.Invoke();
             Frames(2);
@@ -441,6 +444,47 @@ namespace Game.Tests
             gm.SubmitButton.onClick.Invoke();
 
             Assert.False(fps.enabled);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // a mail without attachment is kept on the device until it expires; the open mailbox drops the expired ones
+        // when an icon finds its mail expired
+        [Fact]
+        public void Expired_mails_leave_the_mailbox_and_the_device()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            LoadMail("note", 2);
+            LoadMail("gift", 3, Item(1, 100));
+            Assert.Contains("\"note\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
+
+            Panel<MainController>(UIPanel.Main).m_button_mail.onClick.Invoke();
+            EngineLoop.Run(6f, Player.Scenes.FrameTime());
+
+            Assert.DoesNotContain(Panel<MailController>(UIPanel.Mail).GetComponentsInChildren<MailIcon>(true), i => i.m_mail != null && i.m_mail.m_mail_id == "gift");
+            Assert.DoesNotContain("\"note\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // the server refuses the sign-in (already signed, or failed): a tip, and the button may be pressed again
+        [Fact]
+        public void Refused_sign_in_gives_nothing_and_lets_the_button_be_pressed_again()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            Frames(1);
+            SignController sign = Panel<EventController>(UIPanel.Event).SignView;
+            int gold = ItemSystem.Instance.GetItemCount(1);
+
+            sign.Button_Sign.onClick.Invoke();
+            Assert.False(sign.Button_Sign.enabled);
+            SprotoType.SignGetReward.response refused = new SprotoType.SignGetReward.response();
+            refused.code = 0;
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetReward, refused);
+
+            Assert.True(sign.Button_Sign.enabled);
+            Assert.False(SignSystem.Instance.SignSymbol);
+            Assert.Equal(gold, ItemSystem.Instance.GetItemCount(1));
             Assert.Empty(EngineLoop.exceptions);
         }
     }
