@@ -487,5 +487,36 @@ namespace Game.Tests
             Assert.Equal(gold, ItemSystem.Instance.GetItemCount(1));
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // Settings' Rate: under four stars the feedback page, four or more the store page
+        [Fact]
+        public void Rating_under_four_stars_asks_for_feedback_and_four_or_more_opens_the_store()
+        {
+            StartOffline();
+            Application.lastOpenedURL = null;
+            Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
+            Frames(1);
+            Panel<SettingController>(UIPanel.Setting).Button_Rate.onClick.Invoke();
+            Frames(1);
+            RateViewPanel rate = Panel<MainController>(UIPanel.Main).RateView;
+            Assert.True(rate.gameObject.activeSelf);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Setting));
+
+            rate.Button_Star2.onClick.Invoke();
+            rate.Button_Submit.onClick.Invoke();
+            Assert.True(rate.Obj_And_Rate_Down4.activeSelf);
+            rate.Button_AndRateDown4_OK.onClick.Invoke();
+            Assert.Null(Application.lastOpenedURL);
+            Assert.Equal(2, SaveManager.Instance.m_setting.RateStar);
+
+            Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
+            Panel<SettingController>(UIPanel.Setting).Button_Rate.onClick.Invoke();
+            rate.Button_Star5.onClick.Invoke();
+            rate.Button_Submit.onClick.Invoke();
+            Assert.True(rate.Obj_And_Rate_Up4.activeSelf);
+            rate.Button_AndRateUp4_OK.onClick.Invoke();
+            Assert.StartsWith("https://play.google.com/store/apps/", Application.lastOpenedURL);
+            Assert.Contains("\"RateStar\":5", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+        }
     }
 }
