@@ -83,7 +83,9 @@ namespace Player
         static void BuildUIPanel()
         {
             Transform panels = new GameObject("UIpanel", typeof(RectTransform)).transform;
-            new GameObject("Guide", typeof(RectTransform));
+            Transform guide = new GameObject("Guide", typeof(RectTransform)).transform;
+            NewChild("Dialogue", guide).AddComponent<GuideDialogue>();   // the tutorial's two speakers
+            NewChild("Dialogue2", guide).AddComponent<GuideDialogue>();
             Transform sorted = new GameObject("SortedPanel", typeof(RectTransform)).transform;
             NewChild("Tips", sorted).AddComponent<TipsController>();
             NewChild("Waiting", sorted).SetActive(false);

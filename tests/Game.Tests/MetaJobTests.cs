@@ -232,20 +232,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Guide_waits_for_its_button_and_saves_its_progress()
+        public void Guide_speaks_waits_for_its_button_and_saves_its_progress()
         {
-            // guide.dat as the data update leaves it: guide 1 starts by itself and waits for a click on Main's mail button
+            // guide.dat as the data update leaves it: guide 1 starts by itself, shows the first speaker, says a line,
+            // and waits for a click on Main's mail button
             File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), "{\"guides\":[{\"id\":1,\"trigger\":0,\"steps\":[" +
-                "{\"t\":4,\"s\":1,\"p\":\"0\"},{\"t\":0,\"s\":2,\"p\":\"\"}]}],\"names\":[\"UIRoot/UIpanel/Main/m_button_mail\"]}");
+                "{\"t\":3,\"s\":1,\"p\":\"1\"},{\"t\":18,\"s\":2,\"p\":\",Guide_Hello\"},{\"t\":4,\"s\":3,\"p\":\"0\"}," +
+                "{\"t\":0,\"s\":4,\"p\":\"\"}]}],\"names\":[\"UIRoot/UIpanel/Main/m_button_mail\",\"UIRoot/Guide/Dialogue\"]}");
             StartOffline(true);
             // what the loading does online once the player is loaded
             GuideManager.Instance.LoadGuide();
             GuideManager.Instance.StartGuide();
             Frames(3);
-            Assert.True(GuideManager.Instance.IsRuning);
+            GuideDialogue dialogue = GameObject.Find("UIRoot/Guide/Dialogue").GetComponent<GuideDialogue>();
+            Assert.Equal(Zalsatra.UILocalize.Get("Guide_Hello"), dialogue.m_text_content.text);
 
+            dialogue.m_button_next.onClick.Invoke();
+            Frames(5);
+            Assert.True(GuideManager.Instance.IsRuning);
             Panel<MainController>(UIPanel.Main).m_button_mail.onClick.Invoke();
-            Frames(10);
+            Frames(5);
 
             Assert.False(GuideManager.Instance.IsRuning);
             Assert.Contains(1L, PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids);
