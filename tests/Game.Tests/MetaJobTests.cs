@@ -12,7 +12,8 @@ namespace Game.Tests
     [Collection("Engine")]
     public class MetaJobTests : EngineTest
     {
-        List<string> m_sent = new List<string>();
+        // what the game logged, its sends among them ("Send : <type> (<id>,...):<fields>")
+        List<string> m_log = new List<string>();
         // the settings the launch screen sets
         string m_server = Setting.ServerId, m_version = Setting.ClientVersion;
         bool m_offline = Setting.OffLine, m_local = Setting.NoCheckVersion, m_close_guide = Setting.CloseGuide;
@@ -33,10 +34,9 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        // the game's own send log: "Send : <type> (<id>,..."
         void OnLog(string text, LogType type)
         {
-            if (text.Contains("Send : ")) m_sent.Add(text);
+            m_log.Add(text);
         }
 
         // the launch screen's offline start, stepped to the end of the loading
@@ -88,7 +88,7 @@ namespace Game.Tests
 
         bool Sent(string type)
         {
-            return m_sent.Exists(s => s.Contains("Send : SprotoType." + type + "+"));
+            return m_log.Exists(s => s.Contains("Send : SprotoType." + type + "+"));
         }
 
         // the server's answer to the mailbox request: one mail from now until expires_in seconds, with its items
@@ -302,7 +302,7 @@ namespace Game.Tests
             reward.items = new List<SprotoType.player.Item> { Item(day.ItemId, day.Number) };
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetReward, reward);
 
-            Assert.Contains(m_sent, t => t.Contains("SignGetReward+request") && t.Contains("{uid:92432;}"));
+            Assert.Contains(m_log, t => t.Contains("SignGetReward+request") && t.Contains("{uid:92432;}"));
             Assert.Equal(before + day.Number, ItemSystem.Instance.GetItemCount(day.ItemId));
             Assert.True(SignSystem.Instance.SignSymbol);
             Assert.Empty(EngineLoop.exceptions);
@@ -344,7 +344,7 @@ namespace Game.Tests
             int before = ItemSystem.Instance.GetItemCount(2);
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BindFriendResult, bound);
 
-            Assert.Contains(m_sent, t => t.Contains("BindFriend+request") && t.Contains("bindCode:FRIEND7"));
+            Assert.Contains(m_log, t => t.Contains("BindFriend+request") && t.Contains("bindCode:FRIEND7"));
             Assert.False(invite.Obj_Invitation.activeSelf);
             Assert.True(PlayerSystem.Instance.m_player.m_BindStatus);
             Assert.Equal(before + 50, ItemSystem.Instance.GetItemCount(2));
@@ -431,7 +431,7 @@ namespace Game.Tests
             gm.m_input_server.text = "add_item 1 10";
             gm.m_button_to_server.onClick.Invoke();
 
-            Assert.Contains(m_sent, t => t.Contains("GmDebug+request") && t.Contains("(1020,") && t.Contains("add_item 1 10"));
+            Assert.Contains(m_log, t => t.Contains("GmDebug+request") && t.Contains("(1020,") && t.Contains("add_item 1 10"));
             Assert.Contains("add_item 1 10", gm.m_text_server_info.text);
         }
 
