@@ -15,7 +15,7 @@ namespace Game.Tests
     [Collection("Engine")]
     public class MendTests : EngineTest
     {
-        static void LoadShippedTables()
+        internal static void LoadShippedTables()
         {
             new GameObject("GameApp").AddComponent<ResManager>().LoadConfig(() => { });
             Assert.NotNull(ResManager.Config);

@@ -11,18 +11,13 @@ using Xunit;
 namespace Game.Tests
 {
     [Collection("Engine")]
-    public class StartTests : IDisposable
+    public class StartTests : EngineTest
     {
-        readonly string m_Dir;
         readonly List<string> m_Errors = new List<string>();
         bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
 
         public StartTests()
         {
-            EngineLoop.Reset();
-            m_Dir = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
-            Application.persistentDataPath = m_Dir;
-            Application.streamingAssetsPath = ManagerTests.RepoStreamingAssets();
             Debug.logged += OnLog;
         }
 
@@ -31,14 +26,13 @@ namespace Game.Tests
             if (type != LogType.Log && type != LogType.Warning) m_Errors.Add(text);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Debug.logged -= OnLog;
-            EngineLoop.Reset();
             Setting.OffLine = m_OffLine;
             Setting.NoCheckVersion = m_NoCheck;
             Setting.CloseGuide = m_CloseGuide;
-            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+            base.Dispose();
         }
 
         [Fact]
