@@ -170,20 +170,55 @@ namespace Game.Tests
             Application.quitRequested = false;
         }
 
+        // online, against the server stand-in: the restart after Back to login stops at the login buttons
         [Fact]
-        public void Back_to_login_forgets_the_account_and_restarts()
+        public void Back_to_login_forgets_the_account_and_the_restart_shows_the_login_buttons()
         {
-            StartOffline();
-            GameApp first = GameApp.Instance;
-            Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
-            Frames(1);
+            GameServer server = new GameServer();
+            server.Start(0);
+            int port = Setting.ServerPort;
+            Setting.ServerPort = server.m_port;
+            try
+            {
+                LoadingController.m_current_stage = LoadingStage.Begin;
+                Player.Scenes.Register();
+                SceneManager.LoadScene("launch");
+                EngineLoop.Step(Player.Scenes.FrameTime());
+                Player.Scenes.PressStart(new Player.Commands(Console.Out), false);
+                Assert.True(Pump(() => LoadingController.m_current_stage == LoadingStage.Finished));
+                Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
+                Frames(1);
 
-            Panel<SettingController>(UIPanel.Setting).m_button_back_login.onClick.Invoke();
-            RunUntilLoaded();
+                Panel<SettingController>(UIPanel.Setting).m_button_back_login.onClick.Invoke();
+                Assert.True(Pump(() => LoadingController.m_current_stage == LoadingStage.LoginAccount));
+                Frames(30);
 
-            Assert.NotSame(first, GameApp.Instance);
-            Assert.Equal(-1, SaveManager.Instance.m_setting.AccountType);
-            Assert.Contains("\"AccountType\":-1", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+                // the login code 1: the progress bar gives way to the login buttons and the loading waits there
+                LoadingController loading = Panel<LoadingController>(UIPanel.Loading);
+                Assert.Equal(LoadingStage.LoginAccount, LoadingController.m_current_stage);
+                Assert.False(loading.m_slider_load.gameObject.activeSelf);
+                Assert.True(loading.m_obj_login.activeSelf);
+                Assert.Contains("\"AccountType\":-1", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+                Assert.Empty(EngineLoop.exceptions);
+            }
+            finally
+            {
+                NetManager.Instance.DisConnect();
+                server.Stop();
+                Setting.ServerPort = port;
+            }
+        }
+
+        // frames with the wall clock running, for the socket, for at most a few seconds
+        static bool Pump(Func<bool> done)
+        {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < 10)
+            {
+                EngineLoop.Step(Player.Scenes.FrameTime());
+                System.Threading.Thread.Sleep(2);
+            }
+            return done();
         }
 
         [Fact]
