@@ -1,5 +1,6 @@
-// The meta jobs (restart, session events, mail, tasks, guide, settings, operations, GM) run through the game's own
-// code from the offline start the Player makes.
+// The session and meta jobs (J07 restart, J10/J11 account, J13 time, J15 pushes, J53-J58 sign-in, events, invites,
+// friends, mail, tasks, J60 guide, J61 operations, J66 analytics, J68/J71 GM) through the game's own code, from the
+// Player's offline start (J11 online, against the server stand-in); the server's replies go to the client's dispatch.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,22 +61,6 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        [Fact]
-        public void Restart_in_place_loads_the_game_again()
-        {
-            StartOffline();
-            GameApp first = GameApp.Instance;
-            Time.timeScale = 0;
-
-            GameApp.ReloadLevel();
-            Assert.Equal(LoadingStage.Begin, LoadingController.m_current_stage);
-            RunUntilLoaded();
-
-            Assert.NotSame(first, GameApp.Instance);
-            Assert.Equal(1f, Time.timeScale);
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
-        }
-
         static T Panel<T>(UIPanel panel) where T : UIController
         {
             return UIManager.GetUI<T>(panel);
@@ -107,70 +92,72 @@ namespace Game.Tests
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.LoadMail, loaded);
         }
 
-        [Fact]
-        public void Mail_panel_shows_the_loaded_mail_and_Get_receives_its_attachment()
+        // frames with the wall clock running, for the socket, for at most a few seconds
+        static bool Pump(Func<bool> done)
         {
-            StartOffline();
-            NetManager.Instance.InitMsgHandler();
-            LoadMail("m1", 86400, Item(1, 100));
-
-            Panel<MainController>(UIPanel.Main).m_button_mail.onClick.Invoke();
-            Frames(2);
-            MailIcon icon = Array.Find(Panel<MailController>(UIPanel.Mail).GetComponentsInChildren<MailIcon>(), i => i.m_mail != null);
-            Assert.Equal("Gift", icon.m_text_title.text);
-            Assert.True(icon.m_obj_new.activeSelf);
-            int before = ItemSystem.Instance.GetItemCount(1);
-
-            icon.m_button_get.onClick.Invoke();
-            Frames(2);
-
-            Assert.Equal(before + 100, ItemSystem.Instance.GetItemCount(1));
-            Assert.Empty(MailSystem.Instance.m_mails["m1"].m_attachment);
-            Assert.Contains("\"m1\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
-            Assert.True(Sent("MailReceive"));
-            Assert.Empty(EngineLoop.exceptions);
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < 10)
+            {
+                EngineLoop.Step(Player.Scenes.FrameTime());
+                System.Threading.Thread.Sleep(2);
+            }
+            return done();
         }
 
+        static SprotoType.player.Item Item(int id, int count)
+        {
+            SprotoType.player.Item item = new SprotoType.player.Item();
+            item.id = id;
+            item.count = count;
+            return item;
+        }
+
+        static GmController OpenGm()
+        {
+            Input.PressKey(KeyCode.F1);
+            Frames(2);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Gm));
+            return Panel<GmController>(UIPanel.Gm);
+        }
+
+        // J07
         [Fact]
-        public void Oops_notice_opens_WinOops_and_OK_restarts_the_game()
+        public void Restart_in_place_loads_the_game_again()
         {
             StartOffline();
-            NetManager.Instance.InitMsgHandler();
             GameApp first = GameApp.Instance;
-            SprotoType.OopsNotify.request oops = new SprotoType.OopsNotify.request();
-            oops.code = "E42";
+            Time.timeScale = 0;
 
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.OOPSNotify, oops);
-            WinOopsController win = Panel<WinOopsController>(UIPanel.WinOops);
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinOops));
-            Assert.Equal("E42", win.m_text_content.text);
-            Frames(1);
-            win.m_button_ok.onClick.Invoke();
+            GameApp.ReloadLevel();
+            Assert.Equal(LoadingStage.Begin, LoadingController.m_current_stage);
             RunUntilLoaded();
 
             Assert.NotSame(first, GameApp.Instance);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
         }
 
+        // J10
         [Fact]
-        public void Kicked_for_a_login_elsewhere_says_so_and_OK_quits()
+        public void Bind_to_Facebook_or_Google_Play_ends_unbound_when_the_SDK_does_not_sign_in()
         {
             StartOffline();
-            NetManager.Instance.InitMsgHandler();
-            Application.quitRequested = false;
-            SprotoType.Kicked.request kicked = new SprotoType.Kicked.request();
-            kicked.code = 1;
-
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.EndSession, kicked);
-            WinTipsOneButtonController win = Panel<WinTipsOneButtonController>(UIPanel.WinTipsOneButton);
-            Assert.Equal(Zalsatra.UILocalize.Get("Player_Landed"), win.m_text_content.text);
+            Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
             Frames(1);
-            win.m_button_ok.onClick.Invoke();
+            SettingController setting = Panel<SettingController>(UIPanel.Setting);
 
-            Assert.True(Application.quitRequested);
-            Application.quitRequested = false;
+            setting.m_button_fackbook.onClick.Invoke();
+            setting.m_button_googleplay.onClick.Invoke();
+            Frames(2);
+
+            Assert.False(Sent("Bind"));
+            Assert.Equal(0, SaveManager.Instance.m_setting.LoginFB);
+            Assert.Equal(0, SaveManager.Instance.m_setting.LoginGP);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.WinOneButton));
+            Assert.Empty(EngineLoop.exceptions);
         }
 
-        // online, against the server stand-in: the restart after Back to login stops at the login buttons
+        // J11: online, against the server stand-in: the restart after Back to login stops at the login buttons
         [Fact]
         public void Back_to_login_forgets_the_account_and_the_restart_shows_the_login_buttons()
         {
@@ -209,37 +196,219 @@ namespace Game.Tests
             }
         }
 
-        // frames with the wall clock running, for the socket, for at most a few seconds
-        static bool Pump(Func<bool> done)
-        {
-            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!done() && clock.Elapsed.TotalSeconds < 10)
-            {
-                EngineLoop.Step(Player.Scenes.FrameTime());
-                System.Threading.Thread.Sleep(2);
-            }
-            return done();
-        }
-
+        // J13
         [Fact]
-        public void Bind_to_Facebook_or_Google_Play_ends_unbound_when_the_SDK_does_not_sign_in()
+        public void Battle_end_syncs_the_time_with_the_server()
         {
             StartOffline();
-            Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
-            Frames(1);
-            SettingController setting = Panel<SettingController>(UIPanel.Setting);
+            NetManager.Instance.InitMsgHandler();
 
-            setting.m_button_fackbook.onClick.Invoke();
-            setting.m_button_googleplay.onClick.Invoke();
-            Frames(2);
+            BattleSystem.Instance.OnResultEnd();
+            SprotoType.SyncTime.response reply = new SprotoType.SyncTime.response();
+            reply.timestamp = GameTime.GameSystemTime + 5;
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.SyncTime, reply);
 
-            Assert.False(Sent("Bind"));
-            Assert.Equal(0, SaveManager.Instance.m_setting.LoginFB);
-            Assert.Equal(0, SaveManager.Instance.m_setting.LoginGP);
-            Assert.False(UIManager.Instance.IsOpened(UIPanel.WinOneButton));
+            Assert.True(Sent("SyncTime"));
+            Assert.Equal(BattleSystem.BattleStage.UnBattle, BattleSystem.Instance.m_stage);
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // J15
+        [Fact]
+        public void Oops_notice_opens_WinOops_and_OK_restarts_the_game()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            GameApp first = GameApp.Instance;
+            SprotoType.OopsNotify.request oops = new SprotoType.OopsNotify.request();
+            oops.code = "E42";
+
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.OOPSNotify, oops);
+            WinOopsController win = Panel<WinOopsController>(UIPanel.WinOops);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.WinOops));
+            Assert.Equal("E42", win.m_text_content.text);
+            Frames(1);
+            win.m_button_ok.onClick.Invoke();
+            RunUntilLoaded();
+
+            Assert.NotSame(first, GameApp.Instance);
+        }
+
+        // J15
+        [Fact]
+        public void Kicked_for_a_login_elsewhere_says_so_and_OK_quits()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            Application.quitRequested = false;
+            SprotoType.Kicked.request kicked = new SprotoType.Kicked.request();
+            kicked.code = 1;
+
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.EndSession, kicked);
+            WinTipsOneButtonController win = Panel<WinTipsOneButtonController>(UIPanel.WinTipsOneButton);
+            Assert.Equal(Zalsatra.UILocalize.Get("Player_Landed"), win.m_text_content.text);
+            Frames(1);
+            win.m_button_ok.onClick.Invoke();
+
+            Assert.True(Application.quitRequested);
+            Application.quitRequested = false;
+        }
+
+        // J53
+        [Fact]
+        public void Daily_sign_in_gives_the_day_s_reward()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            // the first start of a session opens the events on the sign-in page
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Event));
+            Frames(1);
+            table.DailySignDefine day = ResManager.Config.GetDailySignById(SignSystem.Instance.GetSignItemId(SignSystem.Instance.CurrentSignId));
+            int before = ItemSystem.Instance.GetItemCount(day.ItemId);
+
+            Panel<EventController>(UIPanel.Event).SignView.Button_Sign.onClick.Invoke();
+            SprotoType.SignGetReward.response reward = new SprotoType.SignGetReward.response();
+            reward.code = 1;
+            reward.items = new List<SprotoType.player.Item> { Item(day.ItemId, day.Number) };
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetReward, reward);
+
+            Assert.Contains(m_log, t => t.Contains("SignGetReward+request") && t.Contains("{uid:92432;}"));
+            Assert.Equal(before + day.Number, ItemSystem.Instance.GetItemCount(day.ItemId));
+            Assert.True(SignSystem.Instance.SignSymbol);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // J53: the server refuses the sign-in (already signed, or failed): a tip, and the button may be pressed again
+        [Fact]
+        public void Refused_sign_in_gives_nothing_and_lets_the_button_be_pressed_again()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            Frames(1);
+            SignController sign = Panel<EventController>(UIPanel.Event).SignView;
+            int gold = ItemSystem.Instance.GetItemCount(1);
+
+            sign.Button_Sign.onClick.Invoke();
+            Assert.False(sign.Button_Sign.enabled);
+            SprotoType.SignGetReward.response refused = new SprotoType.SignGetReward.response();
+            refused.code = 0;
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetReward, refused);
+
+            Assert.True(sign.Button_Sign.enabled);
+            Assert.False(SignSystem.Instance.SignSymbol);
+            Assert.Equal(gold, ItemSystem.Instance.GetItemCount(1));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // J54
+        [Fact]
+        public void Events_panel_opens_on_the_asked_page_and_links_the_Facebook_page()
+        {
+            StartOffline();
+            UIManager.Close(UIPanel.Event);
+
+            Panel<MainController>(UIPanel.Main).Button_Gift.onClick.Invoke();
+            Frames(1);
+            EventController events = Panel<EventController>(UIPanel.Event);
+            Assert.True(events.Toggles[2].isOn);
+            Assert.False(events.Toggles[0].isOn);
+
+            events.m_button_facebook.onClick.Invoke();
+            Assert.Equal(Zalsatra.UILocalize.Get("UI_Facebook_HomePage"), Application.lastOpenedURL);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // J55
+        [Fact]
+        public void Invite_code_of_a_friend_binds_and_gives_the_reward()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            PlayerSystem.Instance.m_player.m_level = 5; // a new player may still enter a friend's code
+            Frames(1);
+            InvitationController invite = Panel<EventController>(UIPanel.Event).BindFriendView;
+
+            invite.Button_New.onClick.Invoke();
+            Assert.True(invite.Obj_Invitation.activeSelf);
+            invite.Input_Code.text = "FRIEND7";
+            invite.Button_InputCode.onClick.Invoke();
+            SprotoType.BindFriend.response bound = new SprotoType.BindFriend.response();
+            bound.code = 1;
+            bound.items = new List<SprotoType.player.Item> { Item(2, 50) };
+            int before = ItemSystem.Instance.GetItemCount(2);
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BindFriendResult, bound);
+
+            Assert.Contains(m_log, t => t.Contains("BindFriend+request") && t.Contains("bindCode:FRIEND7"));
+            Assert.False(invite.Obj_Invitation.activeSelf);
+            Assert.True(PlayerSystem.Instance.m_player.m_BindStatus);
+            Assert.Equal(before + 50, ItemSystem.Instance.GetItemCount(2));
+        }
+
+        // J56
+        [Fact]
+        public void Facebook_account_asks_the_server_for_its_friends()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            SaveManager.Instance.m_setting.AccountType = 1;
+
+            // what the player's load does online (PlayerSystem.OnLoadOver)
+            FBManager.Ins.OnPlayerLoad();
+            SprotoType.GetFriendsInfo.response friends = new SprotoType.GetFriendsInfo.response();
+            friends.friends = new List<SprotoType.player.FriendBaseInfo>();
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetFriendsInfo, friends);
+
+            Assert.True(Sent("GetFriendsInfo"));
+            Assert.True(FriendSystem.Instance.m_loaded);
+            Assert.Equal(92432, FriendSystem.Instance.m_me.m_player_id);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // J57
+        [Fact]
+        public void Mail_panel_shows_the_loaded_mail_and_Get_receives_its_attachment()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            LoadMail("m1", 86400, Item(1, 100));
+
+            Panel<MainController>(UIPanel.Main).m_button_mail.onClick.Invoke();
+            Frames(2);
+            MailIcon icon = Array.Find(Panel<MailController>(UIPanel.Mail).GetComponentsInChildren<MailIcon>(), i => i.m_mail != null);
+            Assert.Equal("Gift", icon.m_text_title.text);
+            Assert.True(icon.m_obj_new.activeSelf);
+            int before = ItemSystem.Instance.GetItemCount(1);
+
+            icon.m_button_get.onClick.Invoke();
+            Frames(2);
+
+            Assert.Equal(before + 100, ItemSystem.Instance.GetItemCount(1));
+            Assert.Empty(MailSystem.Instance.m_mails["m1"].m_attachment);
+            Assert.Contains("\"m1\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
+            Assert.True(Sent("MailReceive"));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // J57: a mail without attachment is kept on the device until it expires; the open mailbox drops the expired ones
+        // when an icon finds its mail expired
+        [Fact]
+        public void Expired_mails_leave_the_mailbox_and_the_device()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            LoadMail("note", 2);
+            LoadMail("gift", 3, Item(1, 100));
+            Assert.Contains("\"note\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
+
+            Panel<MainController>(UIPanel.Main).m_button_mail.onClick.Invoke();
+            EngineLoop.Run(6f, Player.Scenes.FrameTime());
+
+            Assert.DoesNotContain(Panel<MailController>(UIPanel.Mail).GetComponentsInChildren<MailIcon>(true), i => i.m_mail != null && i.m_mail.m_mail_id == "gift");
+            Assert.DoesNotContain("\"note\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // J58
         [Fact]
         public void Finished_task_is_claimed_from_the_task_panel()
         {
@@ -266,6 +435,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // J60
         [Fact]
         public void Guide_speaks_waits_for_its_button_and_saves_its_progress()
         {
@@ -295,115 +465,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        [Fact]
-        public void Battle_end_syncs_the_time_with_the_server()
-        {
-            StartOffline();
-            NetManager.Instance.InitMsgHandler();
-
-            BattleSystem.Instance.OnResultEnd();
-            SprotoType.SyncTime.response reply = new SprotoType.SyncTime.response();
-            reply.timestamp = GameTime.GameSystemTime + 5;
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.SyncTime, reply);
-
-            Assert.True(Sent("SyncTime"));
-            Assert.Equal(BattleSystem.BattleStage.UnBattle, BattleSystem.Instance.m_stage);
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
-
-        static SprotoType.player.Item Item(int id, int count)
-        {
-            SprotoType.player.Item item = new SprotoType.player.Item();
-            item.id = id;
-            item.count = count;
-            return item;
-        }
-
-        [Fact]
-        public void Daily_sign_in_gives_the_day_s_reward()
-        {
-            StartOffline();
-            NetManager.Instance.InitMsgHandler();
-            // the first start of a session opens the events on the sign-in page
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.Event));
-            Frames(1);
-            table.DailySignDefine day = ResManager.Config.GetDailySignById(SignSystem.Instance.GetSignItemId(SignSystem.Instance.CurrentSignId));
-            int before = ItemSystem.Instance.GetItemCount(day.ItemId);
-
-            Panel<EventController>(UIPanel.Event).SignView.Button_Sign.onClick.Invoke();
-            SprotoType.SignGetReward.response reward = new SprotoType.SignGetReward.response();
-            reward.code = 1;
-            reward.items = new List<SprotoType.player.Item> { Item(day.ItemId, day.Number) };
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetReward, reward);
-
-            Assert.Contains(m_log, t => t.Contains("SignGetReward+request") && t.Contains("{uid:92432;}"));
-            Assert.Equal(before + day.Number, ItemSystem.Instance.GetItemCount(day.ItemId));
-            Assert.True(SignSystem.Instance.SignSymbol);
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
-        [Fact]
-        public void Events_panel_opens_on_the_asked_page_and_links_the_Facebook_page()
-        {
-            StartOffline();
-            UIManager.Close(UIPanel.Event);
-
-            Panel<MainController>(UIPanel.Main).Button_Gift.onClick.Invoke();
-            Frames(1);
-            EventController events = Panel<EventController>(UIPanel.Event);
-            Assert.True(events.Toggles[2].isOn);
-            Assert.False(events.Toggles[0].isOn);
-
-            events.m_button_facebook.onClick.Invoke();
-            Assert.Equal(Zalsatra.UILocalize.Get("UI_Facebook_HomePage"), Application.lastOpenedURL);
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
-        [Fact]
-        public void Invite_code_of_a_friend_binds_and_gives_the_reward()
-        {
-            StartOffline();
-            NetManager.Instance.InitMsgHandler();
-            PlayerSystem.Instance.m_player.m_level = 5; // a new player may still enter a friend's code
-            Frames(1);
-            InvitationController invite = Panel<EventController>(UIPanel.Event).BindFriendView;
-
-            invite.Button_New.onClick.Invoke();
-            Assert.True(invite.Obj_Invitation.activeSelf);
-            invite.Input_Code.text = "FRIEND7";
-            invite.Button_InputCode.onClick.Invoke();
-            SprotoType.BindFriend.response bound = new SprotoType.BindFriend.response();
-            bound.code = 1;
-            bound.items = new List<SprotoType.player.Item> { Item(2, 50) };
-            int before = ItemSystem.Instance.GetItemCount(2);
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BindFriendResult, bound);
-
-            Assert.Contains(m_log, t => t.Contains("BindFriend+request") && t.Contains("bindCode:FRIEND7"));
-            Assert.False(invite.Obj_Invitation.activeSelf);
-            Assert.True(PlayerSystem.Instance.m_player.m_BindStatus);
-            Assert.Equal(before + 50, ItemSystem.Instance.GetItemCount(2));
-        }
-
-        [Fact]
-        public void Facebook_account_asks_the_server_for_its_friends()
-        {
-            StartOffline();
-            NetManager.Instance.InitMsgHandler();
-            SaveManager.Instance.m_setting.AccountType = 1;
-
-            // what the player's load does online (PlayerSystem.OnLoadOver)
-            FBManager.Ins.OnPlayerLoad();
-            SprotoType.GetFriendsInfo.response friends = new SprotoType.GetFriendsInfo.response();
-            friends.friends = new List<SprotoType.player.FriendBaseInfo>();
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetFriendsInfo, friends);
-
-            Assert.True(Sent("GetFriendsInfo"));
-            Assert.True(FriendSystem.Instance.m_loaded);
-            Assert.Equal(92432, FriendSystem.Instance.m_me.m_player_id);
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
+        // J61
         [Fact]
         public void Login_notice_is_fetched_beside_the_notice_url_and_shown()
         {
@@ -423,6 +485,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // J61
         [Fact]
         public void Login_notice_seen_today_is_not_shown_again()
         {
@@ -437,99 +500,7 @@ namespace Game.Tests
             Assert.Equal(string.Empty, OperationSystem.Instance.m_login_notice);
         }
 
-        [Fact]
-        public void Guide_steps_are_counted_for_analytics_and_saved_a_little_later()
-        {
-            StartOffline();
-
-            DataAnalytics.Instance.GuideExcute(1, 3);
-            Assert.DoesNotContain("\"GstepSave\":[3", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
-            EngineLoop.Run(2.5f, Player.Scenes.FrameTime());
-
-            Assert.Contains("\"GstepSave\":[3", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
-        }
-
-        static GmController OpenGm()
-        {
-            Input.PressKey(KeyCode.F1);
-            Frames(2);
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.Gm));
-            return Panel<GmController>(UIPanel.Gm);
-        }
-
-        [Fact]
-        public void GM_server_command_is_sent_to_the_server()
-        {
-            StartOffline();
-            GmController gm = OpenGm();
-
-            gm.m_input_server.text = "add_item 1 10";
-            gm.m_button_to_server.onClick.Invoke();
-
-            Assert.Contains(m_log, t => t.Contains("GmDebug+request") && t.Contains("(1020,") && t.Contains("add_item 1 10"));
-            Assert.Contains("add_item 1 10", gm.m_text_server_info.text);
-        }
-
-        [Fact]
-        public void GM_ShowFps_counts_frames_until_hidden_again()
-        {
-            StartOffline();
-            GmController gm = OpenGm();
-
-            gm.InputField.text = "ShowFps(true)";
-            gm.SubmitButton.onClick.Invoke();
-            Frames(2);
-            Fps fps = GameApp.Instance.GetComponent<Fps>();
-            Assert.True(fps.enabled);
-            gm.InputField.text = "ShowFps(false)";
-            gm.SubmitButton.onClick.Invoke();
-
-            Assert.False(fps.enabled);
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
-        // a mail without attachment is kept on the device until it expires; the open mailbox drops the expired ones
-        // when an icon finds its mail expired
-        [Fact]
-        public void Expired_mails_leave_the_mailbox_and_the_device()
-        {
-            StartOffline();
-            NetManager.Instance.InitMsgHandler();
-            LoadMail("note", 2);
-            LoadMail("gift", 3, Item(1, 100));
-            Assert.Contains("\"note\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
-
-            Panel<MainController>(UIPanel.Main).m_button_mail.onClick.Invoke();
-            EngineLoop.Run(6f, Player.Scenes.FrameTime());
-
-            Assert.DoesNotContain(Panel<MailController>(UIPanel.Mail).GetComponentsInChildren<MailIcon>(true), i => i.m_mail != null && i.m_mail.m_mail_id == "gift");
-            Assert.DoesNotContain("\"note\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
-        // the server refuses the sign-in (already signed, or failed): a tip, and the button may be pressed again
-        [Fact]
-        public void Refused_sign_in_gives_nothing_and_lets_the_button_be_pressed_again()
-        {
-            StartOffline();
-            NetManager.Instance.InitMsgHandler();
-            Frames(1);
-            SignController sign = Panel<EventController>(UIPanel.Event).SignView;
-            int gold = ItemSystem.Instance.GetItemCount(1);
-
-            sign.Button_Sign.onClick.Invoke();
-            Assert.False(sign.Button_Sign.enabled);
-            SprotoType.SignGetReward.response refused = new SprotoType.SignGetReward.response();
-            refused.code = 0;
-            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetReward, refused);
-
-            Assert.True(sign.Button_Sign.enabled);
-            Assert.False(SignSystem.Instance.SignSymbol);
-            Assert.Equal(gold, ItemSystem.Instance.GetItemCount(1));
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
-        // Settings' Rate: under four stars the feedback page, four or more the store page
+        // J61: Settings' Rate: under four stars the feedback page, four or more the store page
         [Fact]
         public void Rating_under_four_stars_asks_for_feedback_and_four_or_more_opens_the_store()
         {
@@ -558,6 +529,52 @@ namespace Game.Tests
             rate.Button_AndRateUp4_OK.onClick.Invoke();
             Assert.StartsWith("https://play.google.com/store/apps/", Application.lastOpenedURL);
             Assert.Contains("\"RateStar\":5", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+        }
+
+        // J66
+        [Fact]
+        public void Guide_steps_are_counted_for_analytics_and_saved_a_little_later()
+        {
+            StartOffline();
+
+            DataAnalytics.Instance.GuideExcute(1, 3);
+            Assert.DoesNotContain("\"GstepSave\":[3", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+            EngineLoop.Run(2.5f, Player.Scenes.FrameTime());
+
+            Assert.Contains("\"GstepSave\":[3", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+        }
+
+        // J68
+        [Fact]
+        public void GM_server_command_is_sent_to_the_server()
+        {
+            StartOffline();
+            GmController gm = OpenGm();
+
+            gm.m_input_server.text = "add_item 1 10";
+            gm.m_button_to_server.onClick.Invoke();
+
+            Assert.Contains(m_log, t => t.Contains("GmDebug+request") && t.Contains("(1020,") && t.Contains("add_item 1 10"));
+            Assert.Contains("add_item 1 10", gm.m_text_server_info.text);
+        }
+
+        // J71
+        [Fact]
+        public void GM_ShowFps_counts_frames_until_hidden_again()
+        {
+            StartOffline();
+            GmController gm = OpenGm();
+
+            gm.InputField.text = "ShowFps(true)";
+            gm.SubmitButton.onClick.Invoke();
+            Frames(2);
+            Fps fps = GameApp.Instance.GetComponent<Fps>();
+            Assert.True(fps.enabled);
+            gm.InputField.text = "ShowFps(false)";
+            gm.SubmitButton.onClick.Invoke();
+
+            Assert.False(fps.enabled);
+            Assert.Empty(EngineLoop.exceptions);
         }
     }
 }
