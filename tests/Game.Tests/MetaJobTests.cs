@@ -5,7 +5,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -364,6 +366,21 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // J56: a device that had signed in to Facebook signs in again at the player's load; the SDK does not, so the
+        // setting is dropped and saved
+        [Fact]
+        public void Facebook_sign_in_that_fails_at_load_is_forgotten()
+        {
+            StartOffline();
+            SaveManager.Instance.m_setting.LoginFB = 1;
+
+            FBManager.Ins.OnPlayerLoad();
+
+            Assert.Equal(0, SaveManager.Instance.m_setting.LoginFB);
+            Assert.Contains("\"LoginFB\":0", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+            Assert.False(Sent("GetFriendsInfo"));
+        }
+
         // J57
         [Fact]
         public void Mail_panel_shows_the_loaded_mail_and_Get_receives_its_attachment()
@@ -465,6 +482,29 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // J60: a guide that starts on a button starts when that button is clicked (the click selects it)
+        [Fact]
+        public void Guide_on_a_button_starts_when_the_button_is_clicked()
+        {
+            File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), "{\"guides\":[{\"id\":2,\"trigger\":2,\"trigger_p\":" +
+                "\"UIRoot/UIpanel/Main/m_button_shop\",\"steps\":[{\"t\":0,\"s\":1,\"p\":\"\"}]}],\"names\":[]}");
+            StartOffline(true);
+            GuideManager.Instance.LoadGuide();
+            GuideManager.Instance.StartGuide();
+            Frames(3);
+            Assert.True(PlayerSystem.Instance.m_player.m_guide_progress == null || !PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids.Contains(2));
+
+            Button shop = Panel<MainController>(UIPanel.Main).m_button_shop;
+            PointerEventData pointer = new PointerEventData(EventSystem.current);
+            ExecuteEvents.Execute(shop.gameObject, pointer, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(shop.gameObject, pointer, ExecuteEvents.pointerClickHandler);
+            Frames(3);
+
+            Assert.Contains(2L, PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Shop));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         // J61
         [Fact]
         public void Login_notice_is_fetched_beside_the_notice_url_and_shown()
@@ -529,6 +569,22 @@ namespace Game.Tests
             rate.Button_AndRateUp4_OK.onClick.Invoke();
             Assert.StartsWith("https://play.google.com/store/apps/", Application.lastOpenedURL);
             Assert.Contains("\"RateStar\":5", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
+        }
+
+        // J61: Settings' Help opens the localized help page in a web view
+        [Fact]
+        public void Help_opens_the_help_page_in_a_web_view()
+        {
+            StartOffline();
+            Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
+            Frames(1);
+
+            Panel<SettingController>(UIPanel.Setting).m_button_help.onClick.Invoke();
+            Frames(1);
+
+            UniWebView web = GameObject.Find("UniWebViewObject").GetComponent<UniWebView>();
+            Assert.Equal(Zalsatra.UILocalize.Get("HelpLink"), web.url);
+            Assert.Empty(EngineLoop.exceptions);
         }
 
         // J66
