@@ -520,8 +520,11 @@ namespace Game.Tests
             LoginNoticeController notice = Panel<LoginNoticeController>(UIPanel.LoginNotice);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.LoginNotice));
             Assert.Equal("Maintenance at noon", notice.m_text_content.text);
+            notice.m_toggle_auto.isOn = true; // not again today
             notice.m_button_ok.onClick.Invoke();
-            Assert.False(UIManager.Instance.IsOpened(UIPanel.LoginNotice));
+            Frames(2);
+            Assert.False(notice.gameObject.activeSelf);
+            Assert.Contains("\"NoticeDay\":" + DateTime.Now.Day, File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
             Assert.Empty(EngineLoop.exceptions);
         }
 
