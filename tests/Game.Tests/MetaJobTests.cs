@@ -307,7 +307,7 @@ namespace Game.Tests
         public void Events_panel_opens_on_the_asked_page_and_links_the_Facebook_page()
         {
             StartOffline();
-            UIManager.Close(UIPanel.Event);
+            Panel<EventController>(UIPanel.Event).Button_Back.onClick.Invoke();
 
             Panel<MainController>(UIPanel.Main).Button_Gift.onClick.Invoke();
             Frames(1);
@@ -316,7 +316,7 @@ namespace Game.Tests
             Assert.False(events.Toggles[0].isOn);
 
             events.m_button_facebook.onClick.Invoke();
-            Assert.Equal(Zalsatra.UILocalize.Get("UI_Facebook_HomePage"), Application.lastOpenedURL);
+            Assert.Equal("https://facebook.example/game", Application.lastOpenedURL);
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -586,7 +586,7 @@ namespace Game.Tests
             Frames(1);
 
             UniWebView web = GameObject.Find("UniWebViewObject").GetComponent<UniWebView>();
-            Assert.Equal(Zalsatra.UILocalize.Get("HelpLink"), web.url);
+            Assert.Equal("https://help.example/en/", web.url);
             Assert.Empty(EngineLoop.exceptions);
         }
 
