@@ -617,6 +617,27 @@ namespace Game.Tests
             Assert.Contains("add_item 1 10", gm.m_text_server_info.text);
         }
 
+        // J69: GM AutoTest(0) plays the maps of StreamingAssets one after another with the defence AI at speed 32
+        [Fact]
+        public void GM_AutoTest_plays_the_first_map_with_the_defence_AI()
+        {
+            StartOffline();
+            GmController gm = OpenGm();
+
+            gm.InputField.text = "AutoTest(0)";
+            gm.SubmitButton.onClick.Invoke();
+            for (int i = 0; i < 300 && !UIManager.Instance.IsOpened(UIPanel.Battle); i++) Frames(1);
+            Frames(40);
+
+            Assert.Contains(m_log, t => t.StartsWith("AutoTest map") && t.EndsWith(".Text 0"));
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Battle));
+            BattleController hud = Panel<BattleController>(UIPanel.Battle);
+            Assert.True(hud.battle.BattleInfo.UseDefenseAI);
+            BattlePauseSpeed speed = hud.GetComponent<BattleCommonUI>().BattlePauseSpeed;
+            Assert.Equal(32f, speed.Spds[speed.spd]);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         // J71
         [Fact]
         public void GM_ShowFps_counts_frames_until_hidden_again()
