@@ -619,7 +619,7 @@ namespace Game.Tests
 
         // J69: GM AutoTest(0) plays the maps of StreamingAssets one after another with the defence AI at speed 32
         [Fact]
-        public void GM_AutoTest_plays_the_first_map_with_the_defence_AI()
+        public void GM_AutoTest_plays_a_map_with_the_defence_AI_and_goes_on_to_the_next()
         {
             StartOffline();
             GmController gm = OpenGm();
@@ -630,12 +630,15 @@ namespace Game.Tests
             Frames(40);
 
             Assert.Contains(m_log, t => t.StartsWith("AutoTest map") && t.EndsWith(".Text 0"));
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.Battle));
             BattleController hud = Panel<BattleController>(UIPanel.Battle);
             Assert.True(hud.battle.BattleInfo.UseDefenseAI);
             BattlePauseSpeed speed = hud.GetComponent<BattleCommonUI>().BattlePauseSpeed;
             Assert.Equal(32f, speed.Spds[speed.spd]);
             Assert.Empty(EngineLoop.exceptions);
+            // its result starts the next map
+            for (int i = 0; i < 300 && !m_log.Exists(t => t.StartsWith("AutoTest map") && t.EndsWith(".Text 1")); i++)
+                EngineLoop.Run(1f, Player.Scenes.FrameTime());
+            Assert.Contains(m_log, t => t.StartsWith("AutoTest map") && t.EndsWith(".Text 1"));
         }
 
         // J71
