@@ -425,6 +425,35 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // J57: a mail the server pushes lights Main's mail dot; opening the mailbox puts it out (nothing to receive)
+        [Fact]
+        public void Pushed_mail_lights_the_mail_dot_until_the_mailbox_is_opened()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            MainController main = Panel<MainController>(UIPanel.Main);
+            GameObject dot = main.m_button_mail.transform.Find("New").gameObject;
+            Frames(20);
+            Assert.False(dot.activeSelf);
+            SprotoType.player.Mail mail = new SprotoType.player.Mail();
+            mail.mail_id = "news";
+            mail.title = "News";
+            mail.send_ts = GameTime.GameSystemTime;
+            mail.expire_ts = GameTime.GameSystemTime + 86400;
+            SprotoType.MailNotify.request push = new SprotoType.MailNotify.request();
+            push.mails = new Dictionary<string, SprotoType.player.Mail> { { "news", mail } };
+
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.MailNotify, push);
+            Frames(20);
+            Assert.True(dot.activeSelf);
+            Assert.Contains("\"news\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
+            main.m_button_mail.onClick.Invoke();
+            Frames(20);
+
+            Assert.False(dot.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         // J58
         [Fact]
         public void Finished_task_is_claimed_from_the_task_panel()
