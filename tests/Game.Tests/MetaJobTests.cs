@@ -462,7 +462,9 @@ namespace Game.Tests
             // the first task group, as the server's player holds it: task 1 is passing a big level
             PlayerSystem.Instance.m_player.m_task_groups.Add(1, new TaskGroupModel(1));
             TaskSystem.Instance.AddPoint(TaskType.PassBigLevel);
-            Assert.True(TaskSystem.Instance.m_has_unreceived);
+            Frames(20);
+            GameObject dot = Panel<MainController>(UIPanel.Main).m_button_achive.transform.Find("New").gameObject;
+            Assert.True(dot.activeSelf);
 
             Panel<MainController>(UIPanel.Main).m_button_achive.onClick.Invoke();
             Frames(1);
@@ -471,11 +473,11 @@ namespace Game.Tests
             int before = ItemSystem.Instance.GetItemCount(1);
 
             icon.m_button_get.onClick.Invoke();
-            Frames(1);
+            Frames(20);
 
             Assert.Equal(before + 100, ItemSystem.Instance.GetItemCount(1));
             Assert.False(PlayerSystem.Instance.m_player.m_task_groups[1].m_tasks.ContainsKey(1));
-            Assert.False(TaskSystem.Instance.m_has_unreceived);
+            Assert.False(dot.activeSelf);
             Assert.True(Sent("TaskUpdate"));
             Assert.True(Sent("TaskReceive"));
             Assert.Empty(EngineLoop.exceptions);
