@@ -1,5 +1,5 @@
 // The session and meta jobs (J07 restart, J10/J11 account, J13 time, J15 pushes, J53-J58 sign-in, events, invites,
-// friends, mail, tasks, J60 guide, J61 operations, J66 analytics, J68/J71 GM) through the game's own code, from the
+// friends, mail, tasks, J60 guide, J61 operations, J66 analytics, J68/J69/J71 GM) through the game's own code, from the
 // Player's offline start (J11 online, against the server stand-in); the server's replies go to the client's dispatch.
 using System;
 using System.Collections.Generic;
