@@ -196,8 +196,11 @@ namespace Game.Tests
             field.user_info[PlayerSystem.Instance.m_player.m_player_id].towers.AddRange(moreTowers);
             OpenPvp().Button_Pair.onClick.Invoke();
             Reply(S2C.PvpMatch, new PvpMatch.response { code = 0, battlefield = Field(0, 1) });
-            PvpSystem.Instance.CSReadyForBattle();
-            Reply(S2C.PvpReadyNotify, new PvpReadyNotify.request());
+            PvpPrepareController prepare = Panel<PvpPrepareController>(UIPanel.PvpPrepare);
+            prepare.m_button_ready.onClick.Invoke();
+            Assert.False(prepare.m_button_ready.gameObject.activeSelf);
+            Reply(S2C.PvpReadyNotify, new PvpReadyNotify.request { uid = Opponent });
+            Assert.True(prepare.m_icon_opponent.m_is_ready && !prepare.m_icon_self.m_is_ready);
             Reply(S2C.PvpBattleFieldNotify, new PvpBattleFieldNotify.request { battlefield = field });
             for (int i = 0; i < 300 && (BattleSystem.Instance.m_battle == null || !BattleSystem.Instance.m_battle.Pause); i++) Steps(1);
             return BattleSystem.Instance.m_battle;
@@ -218,6 +221,9 @@ namespace Game.Tests
             Assert.False(UIManager.Instance.IsOpened(UIPanel.BattleLoad));
             Assert.Null(BattleSystem.Instance.m_battle);
             Assert.Same(field, PvpSystem.Instance.m_battle_field);
+            PvpPrepareController prepare = Panel<PvpPrepareController>(UIPanel.PvpPrepare);
+            Assert.True(prepare.m_icon_self.m_is_ready && !prepare.m_icon_opponent.m_is_ready);
+            Assert.False(prepare.m_button_ready.gameObject.activeSelf);   // the player, ready already, cannot send it again
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -268,7 +274,8 @@ namespace Game.Tests
             Assert.Equal((int)TreasureboxStatus.Wait, PvpSystem.Instance.TreasureBoxDic[2].status);
             Assert.Equal((int)TreasureboxStatus.Lock, PvpSystem.Instance.TreasureBoxDic[3].status);
             int medal = PlayerSystem.Instance.m_player.m_medal;
-            Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25, hero_exp = 10, daily_victory_count = 1, grade_level_up = 1 });
+            Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25, hero_exp = 10, daily_victory_count = 1, grade_level_up = 1,
+                grade_level_up_items = new List<player.Item> { new player.Item { id = (int)ItemId.Crystal, count = 30 } } });
             Steps(2);
             Assert.Equal(medal + 25, PlayerSystem.Instance.m_player.m_medal);
             BattleEndController end = Panel<BattleEndController>(UIPanel.BattleEnd);
@@ -277,6 +284,15 @@ namespace Game.Tests
             Assert.Equal("+25", end.PvpMedalText.text);
             Steps(90);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.PvpGradeUp));
+
+            // the promotion's OK gives its items and closes it; the result screen goes on to its end
+            int crystal = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
+            Panel<PvpGradeUpController>(UIPanel.PvpGradeUp).m_button_ok.onClick.Invoke();
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.PvpGradeUp));
+            Assert.Equal(crystal + 30, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.True(end.BlockGo.activeSelf);
+            Steps(200);
+            Assert.False(end.BlockGo.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
 
