@@ -111,8 +111,8 @@ namespace Game.Tests
             return texts;
         }
 
-        // Main's Civilization opens the tech tree; an upgrade (what the missing InfoTower page's button calls) spends the cards, takes a
-        // worker and tells the server; when the worker's time is up the tech gains its level and the player the exp.
+        // Main's Civilization opens the tech tree; a tower's icon opens its InfoTower page, whose weapon upgrade spends the cards,
+        // takes a worker and tells the server; when the worker's time is up the tech gains its level and the player the exp.
         [Fact]
         public void CivilizationUpgradesATechWhenItsWorkerIsDone()
         {
@@ -128,9 +128,13 @@ namespace Game.Tests
             Assert.Equal("15/10", tower.m_text_weapon_count.text);
             Assert.True(tower.m_obj_weapon_up.activeSelf);
 
-            Assert.True(TechSystem.Instance.UpgradeTech(210110));
-            Step();
+            Click(tower.m_button_icon);
+            InfoTowerController info = Panel<InfoTowerController>(UIPanel.InfoTower);
+            Assert.True(info.gameObject.activeSelf);
+            Assert.Equal("15/10", info.m_text_weapon_count.text);
+            Click(info.m_button_upgrade_weapon);
             Assert.Equal(5, ItemSystem.Instance.GetItemCount(210110));
+            Assert.False(info.m_button_upgrade_weapon.gameObject.activeSelf);
             Assert.Equal("2/3", tech.m_text_worker.text);
             Assert.True(tower.m_slider_weapon_time.gameObject.activeSelf);
             Assert.Contains("SprotoType.UpgradeTech+request", m_Sent);
@@ -286,7 +290,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // Main's player icon shows the own profile; a rename (the Rename panel's) takes the name on the server's yes;
+        // Main's player icon shows the own profile; its Rename panel (free the first time) takes the name on the server's yes;
         // a visit (a rank entry's photo) shows the other player's profile from GetPlayerInfo, without Rename.
         [Fact]
         public void ProfileShowsMeTakesANewNameAndShowsAVisitedPlayer()
@@ -300,12 +304,15 @@ namespace Game.Tests
             Assert.Equal("92432", info.m_text_player_id.text);
             Assert.True(info.m_button_rename.gameObject.activeSelf);
 
-            int code = -1;
-            PlayerSystem.Instance.ReName("Ada", c => code = c);
+            Click(info.m_button_rename);
+            RenameController rename = Panel<RenameController>(UIPanel.Rename);
+            Assert.Equal("0", rename.m_text_cost.text);
+            rename.m_input_name.text = "Ada";
+            Click(rename.m_button_ok);
             Assert.Contains("SprotoType.UseItemRename+request", m_Sent);
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.ReName, new SprotoType.UseItemRename.response { code = 0 });
-            Assert.Equal(0, code);
             Assert.Equal("Ada", Me.m_name);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Rename));
 
             PlayerSystem.Instance.VisitPlayer(77, p => { });
             Assert.Contains("SprotoType.GetPlayerInfo+request", m_Sent);
