@@ -613,5 +613,60 @@ namespace Game.Tests
             Assert.Equal(0, PlayerSystem.Instance.GetPurchasedCount(1));
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // Rename asks nothing for an empty name, or for a paid one the crystals do not cover; on the server's no it
+        // shows the tip, stays open and keeps the name.
+        [Fact]
+        public void RenameRefusesAnEmptyNameAnUnpaidOneAndOnTheServersNo()
+        {
+            StartOffline();
+            NetManager.Instance.InitMsgHandler();
+            Me.m_rename_count = 1;
+            ItemSystem.Instance.UseItem(ItemId.Crystal, 4950);
+            UIManager.Open(UIPanel.Rename);
+            RenameController rename = Panel<RenameController>(UIPanel.Rename);
+            Assert.Equal("100", rename.m_text_cost.text);
+            Click(rename.m_button_ok);
+            rename.m_input_name.text = "Ada";
+            Click(rename.m_button_ok);
+            Assert.Contains(Zalsatra.UILocalize.Get("Common_Need_Crystal"), RedTips());
+            Assert.DoesNotContain("SprotoType.UseItemRename+request", m_Sent);
+
+            ItemSystem.Instance.AddItem(1, 50);
+            Click(rename.m_button_ok);
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.ReName, new SprotoType.UseItemRename.response { code = 2 });
+            Step();
+            Assert.Contains(Zalsatra.UILocalize.Get("Player_Game_Error"), RedTips());
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Rename));
+            Assert.Equal("帮凶", Me.m_name);
+            Assert.Equal(100, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // The InfoTower page refuses an upgrade below its player level with the tip and keeps the cards; opened with a
+        // limited battle config (EditTeam) it shows the config's levels and offers no upgrade.
+        [Fact]
+        public void InfoTowerRefusesBelowThePlayerLevelAndShowsALimitedConfigWithoutUpgrade()
+        {
+            StartOffline();
+            Me.m_level = 2;
+            Me.m_techs[210110].m_tech_level = 2;
+            ItemSystem.Instance.AddItem(210110, 20);
+            UIManager.Open(UIPanel.InfoTower, 101);
+            Step();
+            InfoTowerController info = Panel<InfoTowerController>(UIPanel.InfoTower);
+            Click(info.m_button_upgrade_weapon);
+            Assert.Contains(Zalsatra.UILocalize.Get("Pve_Need_Age", 3), RedTips());
+            Assert.Equal(20, ItemSystem.Instance.GetItemCount(210110));
+            Assert.Null(WorkerSysten.Instance.GetWorkingTech(210110));
+
+            table.BattleConfig config = new table.BattleConfig { m_techs = new Dictionary<int, int> { { 10100, 3 } } };
+            UIManager.Open(UIPanel.InfoTower, 101, config);
+            Step();
+            Assert.Equal(Zalsatra.UILocalize.Get("Tech_U_level", 3), info.m_text_level.text);
+            Assert.False(info.m_button_upgrade_tower.gameObject.activeSelf);
+            Assert.False(info.m_obj_weapon.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
