@@ -129,12 +129,14 @@ namespace Player
             pve.m_text_gray_tips = NewChild("m_text_gray_tips", NewChild("GrayTips", pve.transform).transform).AddComponent<Text>();
             // the Battle panel's holder of the units' bars (BattleLoadController's UI pool)
             NewChild("Bar", panels.Find("Battle"));
-            // the PvE HUD's skill bar: eight slots for the cards, each dragged onto the map
-            BattlePve hud = NewChild("BattlePve", panels.Find("Battle")).AddComponent<BattlePve>();
-            panels.Find("Battle").GetComponent<BattleController>().BattlePve = hud;
-            hud.BattleUnitSkill = NewChild("BattleUnitSkill", hud.transform).AddComponent<BattleUnitSkill>();
-            for (int i = 0; i < 8; i++) hud.BattleUnitSkill.TowerIcons.Add(NewChild("Tower" + i, hud.BattleUnitSkill.transform).AddComponent<BattleTowerIcon>());
-            foreach (BattleTowerIcon icon in hud.BattleUnitSkill.TowerIcons) icon.gameObject.AddComponent<BattleDrag>();
+            // the PvE and PvP HUDs' card and item bars
+            BattleController battle = panels.Find("Battle").GetComponent<BattleController>();
+            battle.BattlePve = NewChild("BattlePve", battle.transform).AddComponent<BattlePve>();
+            battle.BattlePve.BattleUnitSkill = CardBar(battle.BattlePve.transform);
+            battle.BattlePve.PropBattle = ItemBar(battle.BattlePve.transform);
+            battle.BattlePvp = NewChild("BattlePvp", battle.transform).AddComponent<BattlePvp>();
+            battle.BattlePvp.BattleUnitSkill = CardBar(battle.BattlePvp.transform);
+            battle.BattlePvp.PropBattle = ItemBar(battle.BattlePvp.transform);
             // the result screen's three win stars
             BattleEndController end = panels.Find("BattleEnd").GetComponent<BattleEndController>();
             end.WinStarGo = new List<GameObject>();
@@ -142,6 +144,24 @@ namespace Player
             // the Event and Shop panels' tabs, which Main opens by index (0 to 3)
             panels.Find("Event").GetComponent<EventController>().Toggles = Tabs(panels.Find("Event"));
             panels.Find("Shop").GetComponent<ShopController>().Toggles = Tabs(panels.Find("Shop"));
+        }
+
+        // a HUD's skill bar: eight slots for the cards, each dragged onto the map
+        static BattleUnitSkill CardBar(Transform hud)
+        {
+            BattleUnitSkill bar = NewChild("BattleUnitSkill", hud).AddComponent<BattleUnitSkill>();
+            for (int i = 0; i < 8; i++) bar.TowerIcons.Add(NewChild("Tower" + i, bar.transform).AddComponent<BattleTowerIcon>());
+            foreach (BattleTowerIcon icon in bar.TowerIcons) icon.gameObject.AddComponent<BattleDrag>();
+            return bar;
+        }
+
+        // a HUD's PvP item bar: the model of its items, whose drag handle InitPropInfo hands the item to
+        static PropBattle ItemBar(Transform hud)
+        {
+            PropBattle bar = NewChild("PropBattle", hud).AddComponent<PropBattle>();
+            bar.Model = NewChild("Model", bar.transform).AddComponent<PropItem>();
+            bar.Model.BattleDrag = bar.Model.gameObject.AddComponent<BattleDrag>();
+            return bar;
         }
 
         static List<Toggle> Tabs(Transform panel)

@@ -40,6 +40,13 @@ namespace UnityEngine
             return NewObject(name, parent).transform;
         }
 
+        static Sprite BlankSprite(string name)
+        {
+            Sprite s = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+            s.name = name;
+            return s;
+        }
+
         internal static bool IsStandIn(Type t) { return t.Assembly == typeof(Object).Assembly; }
 
         // The blank T that a placeholder answers GetComponent<T> with (null for a type that cannot be added).
@@ -56,6 +63,11 @@ namespace UnityEngine
             // a prefab's camera renders into its texture asset
             Camera cam = c as Camera;
             if (cam != null) cam.targetTexture = new RenderTexture(Screen.width, Screen.height, 24);
+            // a prefab's image or sprite renderer shows its sprite (named after the object)
+            UI.Image image = c as UI.Image;
+            if (image != null) image.sprite = BlankSprite(go.name);
+            SpriteRenderer sr = c as SpriteRenderer;
+            if (sr != null) sr.sprite = BlankSprite(go.name);
             return c;
         }
 

@@ -666,10 +666,15 @@ namespace Game.Tests
             BattlePauseSpeed speed = hud.GetComponent<BattleCommonUI>().BattlePauseSpeed;
             Assert.Equal(32f, speed.Spds[speed.spd]);
             Assert.Empty(EngineLoop.exceptions);
-            // its result starts the next map
+            // its result starts the next map, and the next: the PvP map with its item bars
             for (int i = 0; i < 300 && !m_log.Exists(t => t.StartsWith("AutoTest map") && t.EndsWith(".Text 1")); i++)
                 EngineLoop.Run(1f, Player.Scenes.FrameTime());
             Assert.Contains(m_log, t => t.StartsWith("AutoTest map") && t.EndsWith(".Text 1"));
+            for (int i = 0; i < 600 && !m_log.Exists(t => t.StartsWith("AutoTest map") && t.EndsWith(".Text 2")); i++)
+                EngineLoop.Run(1f, Player.Scenes.FrameTime());
+            Assert.Contains(m_log, t => t.StartsWith("AutoTest map") && t.EndsWith(".Text 2"));
+            EngineLoop.Run(20f, Player.Scenes.FrameTime());
+            Assert.Empty(EngineLoop.exceptions);
         }
 
         // J71
