@@ -24,7 +24,7 @@ public class InfoTowerController : UIController
     public GameObject m_obj_weapon;
     public Image m_image_weapon_icon;
     public Text m_text_weapon_name;
-    public Text m_text_weapon_desc;
+    public SkillInfo m_info_weapon_skill;
     public Text m_text_weapon_level;
     public Text m_text_weapon_count;
     public Slider m_slider_weapon_count;
@@ -85,9 +85,9 @@ public class InfoTowerController : UIController
         m_text_weapon_level.text = UILocalize.Get("Tech_U_level", weapon_level);
         int weapon_skill = m_tech_weapon_define.GetWeaponSkill(1);
         if (ResManager.Config.ContainActiveSkill(weapon_skill))
-            m_text_weapon_desc.text = ResManager.Config.GetActiveSkillDesc(weapon_skill, weapon_level);
+            m_info_weapon_skill.Init(ResManager.Config.GetActiveSkillByid(weapon_skill), weapon_level);
         else if (ResManager.Config.ContainPassiveSkill(weapon_skill))
-            m_text_weapon_desc.text = ResManager.Config.GetPassiveSkillDesc(weapon_skill, weapon_level);
+            m_info_weapon_skill.Init(ResManager.Config.GetPassiveSkillByid(weapon_skill), weapon_level);
         UpdateUpgrade(m_tech_weapon_define, weapon_level, m_text_weapon_count, m_slider_weapon_count, m_text_weapon_worker, m_text_weapon_exp, m_text_weapon_time, m_button_upgrade_weapon);
     }
 
