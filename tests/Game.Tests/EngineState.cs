@@ -1,8 +1,11 @@
 // The engine stand-in (objects, clock, scenes, persistent folder, PlayerPrefs) and the game's singletons are static:
 // tests that touch them must not run at the same time, so the test collections run one after another.
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,6 +35,35 @@ namespace Game.Tests
             }
             Assert.True(dir != null, "StreamingAssets not found above " + AppContext.BaseDirectory);
             return Path.Combine(dir.FullName, "StreamingAssets");
+        }
+
+        // The launch screen's start as the Player runs it: Offline (offline only), Local config and, if asked, Guide
+        // ticked, Start pressed, then frames until the game has loaded
+        protected static void StartAsThePlayer(bool offline, Player.Commands commands = null, bool guide = false)
+        {
+            LoadingController.m_current_stage = LoadingStage.Begin;   // as in a new process
+            Player.Scenes.Register();
+            SceneManager.LoadScene("launch");
+            EngineLoop.Step(Player.Scenes.FrameTime());
+            commands = commands ?? new Player.Commands(TextWriter.Null);
+            if (guide) commands.Run("click Launch/GuideToggle");
+            Player.Scenes.PressStart(commands, offline);
+            UntilLoaded(offline);
+        }
+
+        // frames until the loading is over and its panel closed (a start, or a restart in place); online the frames
+        // leave the socket its time
+        protected static void UntilLoaded(bool offline = true)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while ((LoadingController.m_current_stage != LoadingStage.Finished || Player.Commands.Find("UIRoot/UIpanel/Loading") != null)
+                && clock.Elapsed.TotalSeconds < 20)
+            {
+                EngineLoop.Step(Player.Scenes.FrameTime());
+                if (!offline) Thread.Sleep(1);
+            }
+            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
+            Assert.Empty(EngineLoop.exceptions);
         }
 
         public virtual void Dispose()

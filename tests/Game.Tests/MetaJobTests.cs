@@ -42,27 +42,6 @@ namespace Game.Tests
             m_log.Add(text);
         }
 
-        // the launch screen's offline start, stepped to the end of the loading
-        static void StartOffline(bool guide = false)
-        {
-            LoadingController.m_current_stage = LoadingStage.Begin; // as in a new process
-            Player.Scenes.Register();
-            SceneManager.LoadScene("launch");
-            EngineLoop.Step(Player.Scenes.FrameTime());
-            Player.Commands commands = new Player.Commands(Console.Out);
-            if (guide) commands.Run("click Launch/GuideToggle");
-            Player.Scenes.PressStart(commands, true);
-            RunUntilLoaded();
-        }
-
-        static void RunUntilLoaded()
-        {
-            for (int i = 0; i < 600 && LoadingController.m_current_stage != LoadingStage.Finished; i++)
-                EngineLoop.Step(Player.Scenes.FrameTime());
-            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
-            Assert.Empty(EngineLoop.exceptions);
-        }
-
         static T Panel<T>(UIPanel panel) where T : UIController
         {
             return UIManager.GetUI<T>(panel);
@@ -126,13 +105,13 @@ namespace Game.Tests
         [Fact]
         public void Restart_in_place_loads_the_game_again()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             GameApp first = GameApp.Instance;
             Time.timeScale = 0;
 
             GameApp.ReloadLevel();
             Assert.Equal(LoadingStage.Begin, LoadingController.m_current_stage);
-            RunUntilLoaded();
+            UntilLoaded();
 
             Assert.NotSame(first, GameApp.Instance);
             Assert.Equal(1f, Time.timeScale);
@@ -143,7 +122,7 @@ namespace Game.Tests
         [Fact]
         public void Bind_to_Facebook_or_Google_Play_ends_unbound_when_the_SDK_does_not_sign_in()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
             Frames(1);
             SettingController setting = Panel<SettingController>(UIPanel.Setting);
@@ -169,12 +148,7 @@ namespace Game.Tests
             Setting.ServerPort = server.m_port;
             try
             {
-                LoadingController.m_current_stage = LoadingStage.Begin;
-                Player.Scenes.Register();
-                SceneManager.LoadScene("launch");
-                EngineLoop.Step(Player.Scenes.FrameTime());
-                Player.Scenes.PressStart(new Player.Commands(Console.Out), false);
-                Assert.True(Pump(() => LoadingController.m_current_stage == LoadingStage.Finished));
+                StartAsThePlayer(false);
                 Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
                 Frames(1);
 
@@ -202,7 +176,7 @@ namespace Game.Tests
         [Fact]
         public void Battle_end_syncs_the_time_with_the_server()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
 
             BattleSystem.Instance.OnResultEnd();
@@ -219,7 +193,7 @@ namespace Game.Tests
         [Fact]
         public void Oops_notice_opens_WinOops_and_OK_restarts_the_game()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             GameApp first = GameApp.Instance;
             SprotoType.OopsNotify.request oops = new SprotoType.OopsNotify.request();
@@ -231,7 +205,7 @@ namespace Game.Tests
             Assert.Equal("E42", win.m_text_content.text);
             Frames(1);
             win.m_button_ok.onClick.Invoke();
-            RunUntilLoaded();
+            UntilLoaded();
 
             Assert.NotSame(first, GameApp.Instance);
         }
@@ -240,7 +214,7 @@ namespace Game.Tests
         [Fact]
         public void Kicked_for_a_login_elsewhere_says_so_and_OK_quits()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             Application.quitRequested = false;
             SprotoType.Kicked.request kicked = new SprotoType.Kicked.request();
@@ -260,7 +234,7 @@ namespace Game.Tests
         [Fact]
         public void Daily_sign_in_gives_the_day_s_reward()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             // the first start of a session opens the events on the sign-in page
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Event));
@@ -284,7 +258,7 @@ namespace Game.Tests
         [Fact]
         public void Refused_sign_in_gives_nothing_and_lets_the_button_be_pressed_again()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             Frames(1);
             SignController sign = Panel<EventController>(UIPanel.Event).SignView;
@@ -306,7 +280,7 @@ namespace Game.Tests
         [Fact]
         public void Events_panel_opens_on_the_asked_page_and_links_the_Facebook_page()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Panel<EventController>(UIPanel.Event).Button_Back.onClick.Invoke();
 
             Panel<MainController>(UIPanel.Main).Button_Gift.onClick.Invoke();
@@ -324,7 +298,7 @@ namespace Game.Tests
         [Fact]
         public void Invite_code_of_a_friend_binds_and_gives_the_reward()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             PlayerSystem.Instance.m_player.m_level = 5; // a new player may still enter a friend's code
             Frames(1);
@@ -350,7 +324,7 @@ namespace Game.Tests
         [Fact]
         public void Facebook_account_asks_the_server_for_its_friends()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             SaveManager.Instance.m_setting.AccountType = 1;
 
@@ -371,7 +345,7 @@ namespace Game.Tests
         [Fact]
         public void Facebook_sign_in_that_fails_at_load_is_forgotten()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             SaveManager.Instance.m_setting.LoginFB = 1;
 
             FBManager.Ins.OnPlayerLoad();
@@ -385,7 +359,7 @@ namespace Game.Tests
         [Fact]
         public void Mail_panel_shows_the_loaded_mail_and_Get_receives_its_attachment()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             LoadMail("m1", 86400, Item(1, 100));
 
@@ -411,7 +385,7 @@ namespace Game.Tests
         [Fact]
         public void Expired_mails_leave_the_mailbox_and_the_device()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             LoadMail("note", 2);
             LoadMail("gift", 3, Item(1, 100));
@@ -429,7 +403,7 @@ namespace Game.Tests
         [Fact]
         public void Pushed_mail_lights_the_mail_dot_until_the_mailbox_is_opened()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             MainController main = Panel<MainController>(UIPanel.Main);
             GameObject dot = main.m_button_mail.transform.Find("New").gameObject;
@@ -458,7 +432,7 @@ namespace Game.Tests
         [Fact]
         public void Finished_task_is_claimed_from_the_task_panel()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             // the first task group, as the server's player holds it: task 1 is passing a big level
             PlayerSystem.Instance.m_player.m_task_groups.Add(1, new TaskGroupModel(1));
             TaskSystem.Instance.AddPoint(TaskType.PassBigLevel);
@@ -492,7 +466,7 @@ namespace Game.Tests
             File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), "{\"guides\":[{\"id\":1,\"trigger\":0,\"steps\":[" +
                 "{\"t\":3,\"s\":1,\"p\":\"1\"},{\"t\":18,\"s\":2,\"p\":\",Guide_Hello\"},{\"t\":4,\"s\":3,\"p\":\"0\"}," +
                 "{\"t\":0,\"s\":4,\"p\":\"\"}]}],\"names\":[\"UIRoot/UIpanel/Main/m_button_mail\",\"UIRoot/Guide/Dialogue\"]}");
-            StartOffline(true);
+            StartAsThePlayer(true, guide: true);
             // what the loading does online once the player is loaded
             GuideManager.Instance.LoadGuide();
             GuideManager.Instance.StartGuide();
@@ -519,7 +493,7 @@ namespace Game.Tests
         {
             File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), "{\"guides\":[{\"id\":2,\"trigger\":2,\"trigger_p\":" +
                 "\"UIRoot/UIpanel/Main/m_button_shop\",\"steps\":[{\"t\":0,\"s\":1,\"p\":\"\"}]}],\"names\":[]}");
-            StartOffline(true);
+            StartAsThePlayer(true, guide: true);
             GuideManager.Instance.LoadGuide();
             GuideManager.Instance.StartGuide();
             Frames(3);
@@ -540,7 +514,7 @@ namespace Game.Tests
         [Fact]
         public void Login_notice_is_fetched_beside_the_notice_url_and_shown()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Directory.CreateDirectory(Path.Combine(m_Dir, "notice", "1"));
             File.WriteAllText(Path.Combine(m_Dir, "notice", "1", (int)Setting.Language + ".txt"), "Maintenance at noon");
 
@@ -563,7 +537,7 @@ namespace Game.Tests
         [Fact]
         public void Login_notice_seen_today_is_not_shown_again()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             File.WriteAllText(Path.Combine(m_Dir, (int)Setting.Language + ".txt"), "Maintenance at noon");
             SaveManager.Instance.m_setting.NoticeDay = DateTime.Now.Day;
 
@@ -578,7 +552,7 @@ namespace Game.Tests
         [Fact]
         public void Rating_under_four_stars_asks_for_feedback_and_four_or_more_opens_the_store()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Application.lastOpenedURL = null;
             Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
             Frames(1);
@@ -609,7 +583,7 @@ namespace Game.Tests
         [Fact]
         public void Help_opens_the_help_page_in_a_web_view()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Panel<MainController>(UIPanel.Main).m_button_setting.onClick.Invoke();
             Frames(1);
 
@@ -625,7 +599,7 @@ namespace Game.Tests
         [Fact]
         public void Guide_steps_are_counted_for_analytics_and_saved_a_little_later()
         {
-            StartOffline();
+            StartAsThePlayer(true);
 
             DataAnalytics.Instance.GuideExcute(1, 3);
             Assert.DoesNotContain("\"GstepSave\":[3", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
@@ -638,7 +612,7 @@ namespace Game.Tests
         [Fact]
         public void GM_server_command_is_sent_to_the_server()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             GmController gm = OpenGm();
 
             gm.m_input_server.text = "add_item 1 10";
@@ -652,7 +626,7 @@ namespace Game.Tests
         [Fact]
         public void GM_AutoTest_plays_a_map_with_the_defence_AI_and_goes_on_to_the_next()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             GmController gm = OpenGm();
 
             gm.InputField.text = "AutoTest(0)";
@@ -681,7 +655,7 @@ namespace Game.Tests
         [Fact]
         public void GM_ShowFps_counts_frames_until_hidden_again()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             GmController gm = OpenGm();
 
             gm.InputField.text = "ShowFps(true)";

@@ -39,23 +39,6 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        // The offline start as the Player runs it, until the loading has finished with the Main panel open.
-        static void StartOffline()
-        {
-            LoadingController.m_current_stage = LoadingStage.Begin;
-            Player.Scenes.Register();
-            SceneManager.LoadScene("launch");
-            EngineLoop.Step(0.02f);
-            Player.Scenes.PressStart(new Player.Commands(TextWriter.Null), true);
-            UntilLoaded();
-        }
-
-        static void UntilLoaded()
-        {
-            for (int i = 0; i < 3000 && LoadingController.m_current_stage != LoadingStage.Finished; i++) Step(1);
-            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
-        }
-
         static T Panel<T>(UIPanel name) where T : UIController { return UIManager.GetUI<T>(name); }
 
         static void Step(int frames = 2) { for (int i = 0; i < frames; i++) EngineLoop.Step(Player.Scenes.FrameTime()); }
@@ -116,7 +99,7 @@ namespace Game.Tests
         [Fact]
         public void CivilizationUpgradesATechWhenItsWorkerIsDone()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Me.m_techs[210110].m_tech_level = 1;
             ItemSystem.Instance.AddItem(210110, 15);
             Click(Panel<MainController>(UIPanel.Main).m_button_civilization);
@@ -153,7 +136,7 @@ namespace Game.Tests
         [Fact]
         public void WorkerListFinishesAJobNowForCrystalsAndHireOpensTheWorkerShop()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Me.m_techs[210110].m_tech_level = 1;
             ItemSystem.Instance.AddItem(210110, 10);
             Assert.True(TechSystem.Instance.UpgradeTech(210110));
@@ -183,7 +166,7 @@ namespace Game.Tests
         [Fact]
         public void HeroListOpensAHeroWhoseExpBookRaisesItsLevel()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             HeroModel hero = HeroSystem.Instance.GetHero(2);
             hero.m_level = 1;
             ItemSystem.Instance.AddItem(3001, 1);
@@ -220,7 +203,7 @@ namespace Game.Tests
         [Fact]
         public void RewardChestsOpenInTheChestPanelAndOkTakesTheirItems()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             ChestController panel = Panel<ChestController>(UIPanel.Chest);
             foreach (string model in new string[] { "cans1", "cans2" })
@@ -266,7 +249,7 @@ namespace Game.Tests
         [Fact]
         public void TechExpRaisesThePlayerALevelWithItsRewardAndTheExpPanel()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Me.m_level = 2;
             Me.m_exp = 398;
             Me.m_techs[210110].m_tech_level = 1;
@@ -295,7 +278,7 @@ namespace Game.Tests
         [Fact]
         public void ProfileShowsMeTakesANewNameAndShowsAVisitedPlayer()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             Click(Panel<MainController>(UIPanel.Main).m_button_player_icon);
             InfoPlayerController info = Panel<InfoPlayerController>(UIPanel.InfoPlayer);
@@ -334,7 +317,7 @@ namespace Game.Tests
         [Fact]
         public void ShopSellsAWorkerForCrystalsOnTheServersYes()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             ShopController shop = Panel<ShopController>(UIPanel.Shop);
             Click(Panel<MainController>(UIPanel.Main).m_button_shop);
@@ -364,7 +347,7 @@ namespace Game.Tests
         [Fact]
         public void MonthlyCardBuyOnlyOrdersItAndItsHolderReceivesTheDaysCrystals()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             ShopController shop = Panel<ShopController>(UIPanel.Shop);
             Click(Panel<MainController>(UIPanel.Main).m_button_shop);
@@ -394,7 +377,7 @@ namespace Game.Tests
         [Fact]
         public void PokedexOpensTheMetEnemysPageAndKeepsTheOthersLocked()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             PlayerSystem.Instance.InitAllPokedex();
             PlayerSystem.Instance.PokedexDic[1] = 1;
             Click(Panel<MainController>(UIPanel.Main).m_button_pokedex);
@@ -416,7 +399,7 @@ namespace Game.Tests
         [Fact]
         public void SettingsSaveMusicSoundQualityAndTheLanguageTheGameRestartsIn()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Click(Panel<MainController>(UIPanel.Main).m_button_setting);
             SettingController setting = Panel<SettingController>(UIPanel.Setting);
             Assert.True(setting.m_obj_music_on.activeSelf);
@@ -458,7 +441,7 @@ namespace Game.Tests
         [Fact]
         public void MainPlaysTheUiMusicMutedWhenTheSettingsSaySo()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             AudioSource music = AudioManager.Instance.m_music;
             Assert.True(music.isPlaying);
             Assert.Equal("music_ui", music.clip.name);
@@ -480,7 +463,7 @@ namespace Game.Tests
         [Fact]
         public void WorkerRulesNoFreeWorkerNoAdReadyNoCrystalsLeaveTheJobRunning()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Me.m_worker_list.RemoveRange(1, 2);
             Me.m_techs[210110].m_tech_level = Me.m_techs[210210].m_tech_level = 1;
             ItemSystem.Instance.AddItem(210110, 10);
@@ -523,7 +506,7 @@ namespace Game.Tests
         [Fact]
         public void HeroTalentsAreSavedAndResetForCrystals()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             InfoHeroController info = InfoHeroWithLists();
             HeroModel hero = HeroSystem.Instance.GetHero(1);
             UIManager.Open(UIPanel.InfoHero, 1);
@@ -552,7 +535,7 @@ namespace Game.Tests
         [Fact]
         public void HeroShardsBringTheHeroAndAWakeStar()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Me.m_heroes.Remove(5);
             ShowHeroWakeController wake = Panel<ShowHeroWakeController>(UIPanel.ShowHeroWake);
             for (int i = 0; i < 3; i++) wake.m_list_star.Add(new GameObject("Star" + i));
@@ -575,7 +558,7 @@ namespace Game.Tests
         [Fact]
         public void SurplusTechCardsTurnIntoStardust()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             ItemSystem.Instance.AddItem(10100, 5);
             Assert.Equal(0, ItemSystem.Instance.GetItemCount(10100));
             Assert.Equal(505, ItemSystem.Instance.GetItemCount(ItemId.Stardust));
@@ -591,7 +574,7 @@ namespace Game.Tests
         [Fact]
         public void ShopRefusesWithoutTheCrystalsOrOnTheServersNo()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             ShopController shop = Panel<ShopController>(UIPanel.Shop);
             Click(Panel<MainController>(UIPanel.Main).m_button_shop);
@@ -619,7 +602,7 @@ namespace Game.Tests
         [Fact]
         public void RenameRefusesAnEmptyNameAnUnpaidOneAndOnTheServersNo()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             Me.m_rename_count = 1;
             ItemSystem.Instance.UseItem(ItemId.Crystal, 4950);
@@ -648,7 +631,7 @@ namespace Game.Tests
         [Fact]
         public void InfoTowerRefusesBelowThePlayerLevelAndShowsALimitedConfigWithoutUpgrade()
         {
-            StartOffline();
+            StartAsThePlayer(true);
             Me.m_level = 2;
             Me.m_techs[210110].m_tech_level = 2;
             ItemSystem.Instance.AddItem(210110, 20);

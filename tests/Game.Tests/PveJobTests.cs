@@ -16,7 +16,7 @@ namespace Game.Tests
         bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_SkipPve = Setting.SkipPve, m_AI = Setting.IsAIStart, m_CanAI = Setting.CanOpenAI, m_CloseGuide = Setting.CloseGuide;
         public PveJobTests()
         {
-            StartOffline();
+            StartAsThePlayer(true);
         }
 
         public override void Dispose()
@@ -29,19 +29,6 @@ namespace Game.Tests
             Setting.CloseGuide = m_CloseGuide;
             Time.timeScale = 1;
             base.Dispose();
-        }
-
-        // the offline start as the Player runs it, to the main screen (the stage is static: a start before this one left it Finished)
-        public static void StartOffline()
-        {
-            Commands commands = new Commands(new StringWriter());
-            LoadingController.m_current_stage = LoadingStage.Begin;
-            Scenes.Register();
-            SceneManager.LoadScene("launch");
-            EngineLoop.Step(Scenes.FrameTime());
-            Scenes.PressStart(commands, true);
-            for (int i = 0; i < 300 && Scenes.Starting("offline"); i++) EngineLoop.Step(Scenes.FrameTime());
-            Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
         }
 
         static void Frames(int n)

@@ -45,12 +45,7 @@ namespace Game.Tests
         // the offline start to the Main screen as the Player runs it, then the message handlers GameApp adds online
         static void StartGame()
         {
-            LoadingController.m_current_stage = default(LoadingStage);   // as a fresh process has it
-            Scenes.Register();
-            SceneManager.LoadScene("launch");
-            EngineLoop.Step(Scenes.FrameTime());
-            Scenes.PressStart(new Commands(new StringWriter()), true);
-            for (int i = 0; i < 300 && Scenes.Starting("offline"); i++) EngineLoop.Step(Scenes.FrameTime());
+            StartAsThePlayer(true);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
             NetManager.Instance.InitMsgHandler();
         }

@@ -36,17 +36,6 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        // the online start as the Player runs it: Local config ticked, Start pressed, frames until the loading is over
-        static void StartOnline()
-        {
-            LoadingController.m_current_stage = LoadingStage.Begin;
-            Scenes.Register();
-            SceneManager.LoadScene("launch");
-            EngineLoop.Step(Scenes.FrameTime());
-            Scenes.PressStart(new Commands(new StringWriter()), false);
-            Assert.True(Pump(() => LoadingController.m_current_stage == LoadingStage.Finished));
-        }
-
         // the game's managers and systems, added as GameApp.LoadUIScene adds them, then connected as GameApp does online
         static void StartGame()
         {
@@ -92,7 +81,7 @@ namespace Game.Tests
         [Fact]
         public void The_online_start_creates_a_guest_loads_it_to_the_main_screen_and_the_next_start_is_the_same_uid()
         {
-            StartOnline();
+            StartAsThePlayer(false);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
             int uid = AccountSystem.Instance.m_user_id;
             PlayerModel player = PlayerSystem.Instance.m_player;
@@ -106,7 +95,7 @@ namespace Game.Tests
 
             NetManager.Instance.DisConnect();
             EngineLoop.Reset();
-            StartOnline();
+            StartAsThePlayer(false);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
             Assert.Equal(uid, AccountSystem.Instance.m_user_id);
             Assert.Empty(EngineLoop.exceptions);

@@ -40,11 +40,7 @@ namespace Game.Tests
         {
             StringWriter output = new StringWriter();
             Commands commands = new Commands(output);
-            Scenes.Register();
-            SceneManager.LoadScene("launch");
-            EngineLoop.Step(Scenes.FrameTime());
-            Scenes.PressStart(commands, true);
-            for (int i = 0; i < 300 && Scenes.Starting("offline"); i++) EngineLoop.Step(Scenes.FrameTime());
+            StartAsThePlayer(true, commands);
 
             Assert.Equal(LoadingStage.Finished, LoadingController.m_current_stage);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
