@@ -20,15 +20,15 @@ namespace Player
             SceneManager.RegisterScene("pve_map", () => { new GameObject("PveMap"); });
             SceneManager.RegisterScene("prologue", BuildPrologue);
             // the UI clips' closing events: a panel's "out" (UIManager.Close), the scene switch's "In" and "Out"
-            Animator.triggerEvents["out"] = "UI_Close";
-            Animator.triggerEvents["In"] = "OnFinishIn";
-            Animator.triggerEvents["Out"] = "OnFinishOut";
+            AnimationClip.events["out"] = "UI_Close";
+            AnimationClip.events["In"] = "OnFinishIn";
+            AnimationClip.events["Out"] = "OnFinishOut";
             // the legacy clips' events: the world map's camera flights, the prologue, the player's exp panel
-            Animation.clipEvents["gotoheaven"] = "OnPlayEnd";
-            Animation.clipEvents["backtoworld"] = "OnPlayEnd";
-            Animation.clipEvents["PrologueIn"] = "OnPlayEnd";
-            Animation.clipEvents["ShowPlayerExp"] = "OnPlayAdd";
-            Animation.clipEvents["ShowPlayerExp2"] = "OnPlayEnd";
+            AnimationClip.events["gotoheaven"] = "OnPlayEnd";
+            AnimationClip.events["backtoworld"] = "OnPlayEnd";
+            AnimationClip.events["PrologueIn"] = "OnPlayEnd";
+            AnimationClip.events["ShowPlayerExp"] = "OnPlayAdd";
+            AnimationClip.events["ShowPlayerExp2"] = "OnPlayEnd";
             // the Battle/battle prefab's ground shadow parts, which BattleLoadController looks for among its children by name
             Transform battle = Resources.Load<GameObject>("Battle/battle").transform;
             battle.Find("ShadowProjector");

@@ -136,5 +136,16 @@ namespace UnityEngine
         public WrapMode wrapMode;
         public bool legacy = true;
         public float frameRate = 30f;
+
+        // for the host: the animation event that a clip raises, by the name it is started under (a legacy Animation's
+        // clip, or an Animator trigger); the clips are not here. It is raised on the object's behaviours at the next frame.
+        public static Dictionary<string, string> events = new Dictionary<string, string>();
+
+        internal static void RaiseEvent(Component c, string name)
+        {
+            string e;
+            if (events.TryGetValue(name, out e))
+                foreach (MonoBehaviour mb in c.GetComponents<MonoBehaviour>()) EngineLoop.AddInvoke(mb, e, 0f, 0f);
+        }
     }
 }

@@ -382,18 +382,14 @@ namespace UnityEngine
         public bool Play() { return clip != null ? Play(clip.name) : false; }
         public bool Play(string n) { return Play(n, PlayMode.StopSameLayer); }
         public bool Play(PlayMode mode) { return Play(); }
-        // for the host: the animation event that a clip raises (the clips are not here); it is raised on the object's
-        // behaviours at the next frame. A placeholder's Animation holds whatever clip it is asked to play.
-        public static Dictionary<string, string> clipEvents = new Dictionary<string, string>();
+        // A placeholder's Animation holds whatever clip it is asked to play; the clip raises its event (AnimationClip.events).
 
         public bool Play(string n, PlayMode mode)
         {
             if (this[n] == null && Placeholders.IsPlaceholder(gameObject)) AddClip(new AnimationClip(), n);
             AnimationState target = this[n];
             if (target == null) return false;
-            string e;
-            if (clipEvents.TryGetValue(n, out e))
-                foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) EngineLoop.AddInvoke(mb, e, 0f, 0f);
+            AnimationClip.RaiseEvent(this, n);
             foreach (AnimationState s in m_States) { s.enabled = false; }
             target.enabled = true;
             target.time = 0f;
@@ -444,16 +440,10 @@ namespace UnityEngine
             else m_ParamValues[i] = v;
         }
 
-        // for the host: the animation event that the clip a trigger starts ends with (the clips are not here); it is
-        // raised on the object's behaviours at the next frame
-        public static Dictionary<string, string> triggerEvents = new Dictionary<string, string>();
-
         public void SetTrigger(string n)
         {
             if (!m_Triggers.Contains(n)) m_Triggers.Add(n);
-            string e;
-            if (triggerEvents.TryGetValue(n, out e))
-                foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) EngineLoop.AddInvoke(mb, e, 0f, 0f);
+            AnimationClip.RaiseEvent(this, n);
         }
         public void ResetTrigger(string n) { m_Triggers.Remove(n); }
         public void SetBool(string n, bool v) { Set(n, v ? 1f : 0f); }
