@@ -8,7 +8,8 @@ namespace UnityEngine
 {
     // The host's hooks, for the Player and tests: EngineLoop.Step/Run/Reset and exceptions; SceneManager.RegisterScene
     // (what a scene holds); Placeholders.Mark/NewObject/FillSerializedFields; Application.persistentDataPath and
-    // streamingAssetsPath (settable); Input.SetKey/PressKey/Click/SetTouches and mousePosition; Debug.logged.
+    // streamingAssetsPath (settable); Input.SetKey/PressKey/Click/SetTouches and mousePosition; Debug.logged;
+    // AnimationClip.events (the events the missing clips raise).
     public static class EngineLoop
     {
         internal static List<GameObject> s_Objects = new List<GameObject>();
