@@ -33,6 +33,17 @@ namespace Game.Tests
             return header;
         }
 
+        // a server's message as it comes over the wire: header and body, 0-packed together
+        private static byte[] Packed(SprotoType.package head, Sproto.SprotoTypeBase body)
+        {
+            byte[] h = head.encode();
+            byte[] b = body.encode();
+            byte[] plain = new byte[h.Length + b.Length];
+            Buffer.BlockCopy(h, 0, plain, 0, h.Length);
+            Buffer.BlockCopy(b, 0, plain, h.Length, b.Length);
+            return new Sproto.SprotoPack().pack(plain);
+        }
+
         [Fact]
         public void PlayerSystem_UnlockPokedex_is_packed_under_its_id_and_unpacked_with_its_fields()
         {
@@ -76,13 +87,8 @@ namespace Game.Tests
             reply.session = header.session;
             SprotoType.PvpRank.response body = new SprotoType.PvpRank.response();
             body.current_season_timeleft = 3600;
-            byte[] head = reply.encode();
-            byte[] data = body.encode();
-            byte[] plain = new byte[head.Length + data.Length];
-            Buffer.BlockCopy(head, 0, plain, 0, head.Length);
-            Buffer.BlockCopy(data, 0, plain, head.Length, data.Length);
 
-            NetMessage msg = SprotoMessagePacker.GenNetMessageWithoutHeader(new Sproto.SprotoPack().pack(plain));
+            NetMessage msg = SprotoMessagePacker.GenNetMessageWithoutHeader(Packed(reply, body));
             Assert.Equal((int)S2C.PvpRank, msg.id);
             SprotoType.PvpRank.response got = Assert.IsType<SprotoType.PvpRank.response>(msg.data);
             Assert.Equal(3600L, got.current_season_timeleft);
@@ -112,13 +118,8 @@ namespace Game.Tests
             push.type = (int)S2C.EndSession;
             SprotoType.Kicked.request body = new SprotoType.Kicked.request();
             body.code = 7;
-            byte[] head = push.encode();
-            byte[] data = body.encode();
-            byte[] plain = new byte[head.Length + data.Length];
-            Buffer.BlockCopy(head, 0, plain, 0, head.Length);
-            Buffer.BlockCopy(data, 0, plain, head.Length, data.Length);
 
-            NetMessage msg = SprotoMessagePacker.GenNetMessageWithoutHeader(new Sproto.SprotoPack().pack(plain));
+            NetMessage msg = SprotoMessagePacker.GenNetMessageWithoutHeader(Packed(push, body));
 
             Assert.Equal((int)S2C.EndSession, msg.id);
             SprotoType.Kicked.request got = Assert.IsType<SprotoType.Kicked.request>(msg.data);
