@@ -17,6 +17,11 @@ namespace Game.Tests
     {
         protected readonly string m_Dir;
 
+        // the settings that the launch screen and the tests change, given back after each test
+        readonly bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
+        readonly string m_ServerId = Setting.ServerId, m_Version = Setting.ClientVersion;
+        readonly int m_Port = Setting.ServerPort;
+
         protected EngineTest()
         {
             EngineLoop.Reset();
@@ -41,7 +46,6 @@ namespace Game.Tests
         // ticked, Start pressed, then frames until the game has loaded
         protected static void StartAsThePlayer(bool offline, Player.Commands commands = null, bool guide = false)
         {
-            LoadingController.m_current_stage = LoadingStage.Begin;   // as in a new process
             Player.Scenes.Register();
             SceneManager.LoadScene("launch");
             EngineLoop.Step(Player.Scenes.FrameTime());
@@ -66,8 +70,25 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        protected static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++) EngineLoop.Step(Player.Scenes.FrameTime());
+        }
+
+        protected static T Panel<T>(UIPanel panel) where T : UIController
+        {
+            return UIManager.GetUI<T>(panel);
+        }
+
         public virtual void Dispose()
         {
+            Setting.OffLine = m_OffLine;
+            Setting.NoCheckVersion = m_NoCheck;
+            Setting.CloseGuide = m_CloseGuide;
+            Setting.ServerId = m_ServerId;
+            Setting.ClientVersion = m_Version;
+            Setting.ServerPort = m_Port;
+            LoadingController.m_current_stage = LoadingStage.Begin;   // as a new process has it
             EngineLoop.Reset();
             try { Directory.Delete(m_Dir, true); } catch (IOException) { }
         }

@@ -17,9 +17,6 @@ namespace Game.Tests
     {
         // what the game logged, its sends among them ("Send : <type> (<id>,...):<fields>")
         List<string> m_log = new List<string>();
-        // the settings the launch screen sets
-        string m_server = Setting.ServerId, m_version = Setting.ClientVersion;
-        bool m_offline = Setting.OffLine, m_local = Setting.NoCheckVersion, m_close_guide = Setting.CloseGuide;
 
         public MetaJobTests()
         {
@@ -29,27 +26,12 @@ namespace Game.Tests
         public override void Dispose()
         {
             Debug.logged -= OnLog;
-            Setting.OffLine = m_offline;
-            Setting.NoCheckVersion = m_local;
-            Setting.CloseGuide = m_close_guide;
-            Setting.ServerId = m_server;
-            Setting.ClientVersion = m_version;
             base.Dispose();
         }
 
         void OnLog(string text, LogType type)
         {
             m_log.Add(text);
-        }
-
-        static T Panel<T>(UIPanel panel) where T : UIController
-        {
-            return UIManager.GetUI<T>(panel);
-        }
-
-        static void Frames(int n)
-        {
-            for (int i = 0; i < n; i++) EngineLoop.Step(Player.Scenes.FrameTime());
         }
 
         bool Sent(string type)
@@ -144,7 +126,6 @@ namespace Game.Tests
         {
             GameServer server = new GameServer();
             server.Start(0);
-            int port = Setting.ServerPort;
             Setting.ServerPort = server.m_port;
             try
             {
@@ -168,7 +149,6 @@ namespace Game.Tests
             {
                 NetManager.Instance.DisConnect();
                 server.Stop();
-                Setting.ServerPort = port;
             }
         }
 

@@ -17,8 +17,6 @@ namespace Game.Tests
     {
         // the requests the game sent (NetManager.SendToServer logs each request's type)
         readonly List<string> m_Sent = new List<string>();
-        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
-        string m_ServerId = Setting.ServerId;
 
         public ProgressJobTests()
         {
@@ -33,15 +31,11 @@ namespace Game.Tests
         public override void Dispose()
         {
             Debug.logged -= OnLogged;
-            LoadingController.m_current_stage = LoadingStage.Begin;
             Zalsatra.UILocalize.SetLanguage(Zalsatra.Localize_language.English);
-            Setting.OffLine = m_OffLine; Setting.NoCheckVersion = m_NoCheck; Setting.CloseGuide = m_CloseGuide; Setting.ServerId = m_ServerId;
             base.Dispose();
         }
 
-        static T Panel<T>(UIPanel name) where T : UIController { return UIManager.GetUI<T>(name); }
-
-        static void Step(int frames = 2) { for (int i = 0; i < frames; i++) EngineLoop.Step(Player.Scenes.FrameTime()); }
+        static void Step(int frames = 2) { Frames(frames); }
 
         static void Click(Button button) { button.onClick.Invoke(); Step(); }
 

@@ -13,7 +13,7 @@ namespace Game.Tests
     [Collection("Engine")]
     public class PveJobTests : EngineTest
     {
-        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_SkipPve = Setting.SkipPve, m_AI = Setting.IsAIStart, m_CanAI = Setting.CanOpenAI, m_CloseGuide = Setting.CloseGuide;
+        bool m_SkipPve = Setting.SkipPve, m_AI = Setting.IsAIStart, m_CanAI = Setting.CanOpenAI;
         public PveJobTests()
         {
             StartAsThePlayer(true);
@@ -21,19 +21,11 @@ namespace Game.Tests
 
         public override void Dispose()
         {
-            Setting.OffLine = m_OffLine;
-            Setting.NoCheckVersion = m_NoCheck;
             Setting.SkipPve = m_SkipPve;
             Setting.IsAIStart = m_AI;
             Setting.CanOpenAI = m_CanAI;
-            Setting.CloseGuide = m_CloseGuide;
             Time.timeScale = 1;
             base.Dispose();
-        }
-
-        static void Frames(int n)
-        {
-            for (int i = 0; i < n; i++) EngineLoop.Step(Scenes.FrameTime());
         }
 
         static bool Opened(UIPanel panel)

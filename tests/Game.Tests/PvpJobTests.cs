@@ -13,9 +13,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class PvpJobTests : EngineTest
     {
-        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
-        string m_ServerId = Setting.ServerId, m_Version = Setting.ClientVersion;
-
         // the requests the client sent, by type name ("PvpMatch+request"), as NetManager.SendToServer logs them
         readonly List<string> m_Sent = new List<string>();
 
@@ -33,12 +30,6 @@ namespace Game.Tests
         public override void Dispose()
         {
             Debug.logged -= OnLogged;
-            LoadingController.m_current_stage = default(LoadingStage);
-            Setting.OffLine = m_OffLine;
-            Setting.NoCheckVersion = m_NoCheck;
-            Setting.CloseGuide = m_CloseGuide;
-            Setting.ServerId = m_ServerId;
-            Setting.ClientVersion = m_Version;
             base.Dispose();
         }
 
@@ -50,19 +41,9 @@ namespace Game.Tests
             NetManager.Instance.InitMsgHandler();
         }
 
-        static void Steps(int n)
-        {
-            for (int i = 0; i < n; i++) EngineLoop.Step(Scenes.FrameTime());
-        }
-
         static void Reply(S2C id, Sproto.SprotoTypeBase body)
         {
             NetManager.Instance.mNetClient.DispatchMessage((int)id, body);
-        }
-
-        static T Panel<T>(UIPanel panel) where T : UIController
-        {
-            return UIManager.GetUI<T>(panel);
         }
 
         static pvp.PvpCountryRank Rank(int rank, int uid, int medal)
@@ -74,7 +55,7 @@ namespace Game.Tests
         static PvpController OpenPvp()
         {
             Panel<MainController>(UIPanel.Main).m_button_openPvp.onClick.Invoke();
-            Steps(2);
+            Frames(2);
             return Panel<PvpController>(UIPanel.Pvp);
         }
 
@@ -123,7 +104,7 @@ namespace Game.Tests
             pvp.BattleField last = Field(1, 0);
             last.battle_basic.winner = PlayerSystem.Instance.m_player.m_player_id;
             Reply(S2C.PvpReplay, new PvpReplay.response { replayinfo = new List<pvp.BattleField> { last } });
-            Steps(1);
+            Frames(1);
             Assert.True(pvp.ReplayView.activeSelf);
             Assert.False(pvp.NoneReplayInfoTip.activeSelf);
             PvpBattleLog entry = System.Array.Find(pvp.PvpReplayModel.transform.parent.GetComponentsInChildren<PvpBattleLog>(), l => l != pvp.PvpReplayModel);
@@ -158,7 +139,7 @@ namespace Game.Tests
             PvpController pvp = OpenPvp();
             pvp.Button_Pair.onClick.Invoke();
             Reply(S2C.PvpMatch, new PvpMatch.response { code = 1 });
-            Steps(1);
+            Frames(1);
             WinOneButtonController notice = Panel<WinOneButtonController>(UIPanel.WinOneButton);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.WinOneButton));
             Assert.Equal(Zalsatra.UILocalize.Get("Pvp_MatchFailure"), notice.m_text_content.text);
@@ -167,7 +148,7 @@ namespace Game.Tests
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Pvp));
 
             pvp.Button_Pair.onClick.Invoke();
-            Steps(1);
+            Frames(1);
             Panel<MatchingController>(UIPanel.Matching).m_button_match_cancel.onClick.Invoke();
             Assert.Equal("CancelPvpMatch+request", m_Sent[m_Sent.Count - 1]);
             Reply(S2C.CancelPvpMatch, new CancelPvpMatch.response { code = 0 });
@@ -197,7 +178,7 @@ namespace Game.Tests
             Reply(S2C.PvpReadyNotify, new PvpReadyNotify.request { uid = Opponent });
             Assert.True(prepare.m_icon_opponent.m_is_ready && !prepare.m_icon_self.m_is_ready);
             Reply(S2C.PvpBattleFieldNotify, new PvpBattleFieldNotify.request { battlefield = field });
-            for (int i = 0; i < 300 && (BattleSystem.Instance.m_battle == null || !BattleSystem.Instance.m_battle.Pause); i++) Steps(1);
+            for (int i = 0; i < 300 && (BattleSystem.Instance.m_battle == null || !BattleSystem.Instance.m_battle.Pause); i++) Frames(1);
             return BattleSystem.Instance.m_battle;
         }
 
@@ -210,7 +191,7 @@ namespace Game.Tests
             pvp.BattleField field = Field(1, 1);
             field.user_info[Opponent].ready = 0;
             Reply(S2C.PvpBattleFieldNotify, new PvpBattleFieldNotify.request { battlefield = field });
-            Steps(30);
+            Frames(30);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.PvpPrepare));
             Assert.False(UIManager.Instance.IsOpened(UIPanel.Pvp));
             Assert.False(UIManager.Instance.IsOpened(UIPanel.BattleLoad));
@@ -234,50 +215,50 @@ namespace Game.Tests
             Assert.Contains("ReadyForBattle+request", m_Sent);
             Assert.Contains("PvpLoadUpdate+request", m_Sent);
             Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
-            Steps(30);
+            Frames(30);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Battle));
             Assert.False(UIManager.Instance.IsOpened(UIPanel.BattleLoad));
 
             // J39: the battle stops at its first key frame until the server's frame; the player's build is sent, not
             // applied, and comes back in that frame; the opponent's quit comes in a later frame and ends the battle
             int frame = battle.Frame;
-            Steps(10);
+            Frames(10);
             Assert.Equal(frame, battle.Frame);
             int self = PlayerSystem.Instance.m_player.m_player_id;
             battle.BattleInfo.BattleRecord.Record(InputType.BuildingTower, 1011, 4, 2);
-            Steps(10);
+            Frames(10);
             Assert.Empty(battle.Towers);
             Assert.Equal("PvpBattleUpdate+request", m_Sent[m_Sent.Count - 1]);
             Reply(S2C.PvpBattleUpdateNotify, Frame(1, Build(self, 0, 4, 2)));
-            Steps(10);
+            Frames(10);
             Assert.Single(battle.Towers);
             for (int n = 2; n <= 10; n++)
             {
                 Reply(S2C.PvpBattleUpdateNotify, Frame(n));
-                Steps(6);
+                Frames(6);
             }
             Assert.False(battle.IsOver);
             Reply(S2C.PvpBattleUpdateNotify, Frame(11, new rep.PvpOneInput { uid = Opponent, type = (int)InputType.Quit }));
-            Steps(60);
+            Frames(60);
             Assert.True(battle.IsOver);
             Assert.Equal(GameState.Win, battle.BattleInfo.GameState);
 
             // J40: the result goes up (after the loser's fall), a won chest waits in the first empty slot; the reply adds
             // the medals, opens the PvP result and then the promotion
-            Steps(120);
+            Frames(120);
             Assert.Contains("PvpBattleResult+request", m_Sent);
             Assert.Equal((int)TreasureboxStatus.Wait, PvpSystem.Instance.TreasureBoxDic[2].status);
             Assert.Equal((int)TreasureboxStatus.Lock, PvpSystem.Instance.TreasureBoxDic[3].status);
             int medal = PlayerSystem.Instance.m_player.m_medal;
             Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25, hero_exp = 10, daily_victory_count = 1, grade_level_up = 1,
                 grade_level_up_items = new List<player.Item> { new player.Item { id = (int)ItemId.Crystal, count = 30 } } });
-            Steps(2);
+            Frames(2);
             Assert.Equal(medal + 25, PlayerSystem.Instance.m_player.m_medal);
             BattleEndController end = Panel<BattleEndController>(UIPanel.BattleEnd);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.BattleEnd));
             Assert.True(end.WinGo.activeSelf);
             Assert.Equal("+25", end.PvpMedalText.text);
-            Steps(90);
+            Frames(90);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.PvpGradeUp));
 
             // the promotion's OK gives its items and closes it; the result screen goes on to its end
@@ -286,7 +267,7 @@ namespace Game.Tests
             Assert.False(UIManager.Instance.IsOpened(UIPanel.PvpGradeUp));
             Assert.Equal(crystal + 30, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
             Assert.True(end.BlockGo.activeSelf);
-            Steps(200);
+            Frames(200);
             Assert.False(end.BlockGo.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
@@ -303,12 +284,12 @@ namespace Game.Tests
         {
             Battle battle = LoadOnlineBattle(201);
             Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
-            Steps(30);
+            Frames(30);
             int self = PlayerSystem.Instance.m_player.m_player_id;
             rep.PvpOneInput second = Build(self, 1, 4, 2);
             second.args[0] = 2011;
             Reply(S2C.PvpBattleUpdateNotify, Frame(1, second, Build(self, 0, 4, 2)));
-            Steps(10);
+            Frames(10);
             Assert.Single(battle.Towers);
             Assert.Equal(1011, ((Tower)battle.Towers[0]).Prop.TowerDefine.id);
         }
@@ -319,9 +300,9 @@ namespace Game.Tests
         {
             Battle battle = LoadOnlineBattle();
             Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
-            Steps(30);
+            Frames(30);
             for (int n = 1; n <= 20; n++) Reply(S2C.PvpBattleUpdateNotify, Frame(n));
-            Steps(1);
+            Frames(1);
             Assert.InRange(battle.Frame, 20 * BattleDefine.NetFrame, 20 * BattleDefine.NetFrame + 2);
             Assert.Equal(battle.Frame, battle.BattleInfo.OpponentBattle.Frame);
             Assert.Empty(EngineLoop.exceptions);
@@ -333,7 +314,7 @@ namespace Game.Tests
             StartGame();
             MainController main = Panel<MainController>(UIPanel.Main);
             main.m_button_rec.onClick.Invoke();
-            Steps(1);
+            Frames(1);
             main.m_win_rec.m_input_rid.text = "p77";
             main.m_win_rec.m_button_watch.onClick.Invoke();
             Assert.Equal("GetPvpBattleLog+request", m_Sent[m_Sent.Count - 1]);
@@ -347,7 +328,7 @@ namespace Game.Tests
                 { 11, Frame(11, new rep.PvpOneInput { uid = Opponent, type = (int)InputType.Quit }).inputs },
             };
             Reply(S2C.PvpBattleLog, new GetPvpBattleLog.response { battlefield = log });
-            for (int i = 0; i < 600 && !UIManager.Instance.IsOpened(UIPanel.BattleEndPvPReplay); i++) Steps(1);
+            for (int i = 0; i < 600 && !UIManager.Instance.IsOpened(UIPanel.BattleEndPvPReplay); i++) Frames(1);
 
             Battle battle = BattleSystem.Instance.m_battle;
             Assert.True(battle.BattleInfo.IsReplay);
@@ -367,7 +348,7 @@ namespace Game.Tests
             StartGame();
             MainController main = Panel<MainController>(UIPanel.Main);
             main.m_button_rec.onClick.Invoke();
-            Steps(1);
+            Frames(1);
             main.m_win_rec.m_input_rid.text = "e5";
             main.m_win_rec.m_button_watch.onClick.Invoke();
             Assert.Equal("GetBattleLog+request", m_Sent[m_Sent.Count - 1]);
@@ -377,13 +358,13 @@ namespace Game.Tests
                 player = new player.BasicPlayer { uid = 7, name = "p7" },
                 inputs = new Dictionary<long, rep.Input> { { 30, new rep.Input { frame_id = 30, one_input = new List<rep.OneInput> { new rep.OneInput { type = (int)InputType.Quit } } } } } };
             Reply(S2C.BattleLog, new GetBattleLog.response { battle_log = log });
-            Steps(2);
+            Frames(2);
             Assert.False(UIManager.Instance.IsOpened(UIPanel.BattleLoad));
             Assert.Contains(UIManager.Instance.Tips.GetComponentsInChildren<TipsInfo>(), t => t.m_text_red.text == Zalsatra.UILocalize.Get("Battle_Error_Version_Video"));
 
             log.version = Setting.RepVersion;
             Reply(S2C.BattleLog, new GetBattleLog.response { battle_log = log });
-            for (int i = 0; i < 600 && !UIManager.Instance.IsOpened(UIPanel.BattleEnd); i++) Steps(1);
+            for (int i = 0; i < 600 && !UIManager.Instance.IsOpened(UIPanel.BattleEnd); i++) Frames(1);
             Battle replay = BattleSystem.Instance.m_battle;
             Assert.True(replay.BattleInfo.IsReplay);
             Assert.Equal(30, replay.Frame);
@@ -398,12 +379,12 @@ namespace Game.Tests
         {
             Battle battle = LoadOnlineBattle();
             Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
-            Steps(30);
+            Frames(30);
             Reply(S2C.PvpBattleUpdateNotify, Frame(1, new rep.PvpOneInput { uid = Opponent, type = (int)InputType.Quit }));
-            Steps(150);
+            Frames(150);
             Assert.True(battle.IsOver);
             Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25 });
-            Steps(2);
+            Frames(2);
 
             BattleEndController end = Panel<BattleEndController>(UIPanel.BattleEnd);
             Assert.True(end.ShareButton.gameObject.activeSelf);
@@ -461,7 +442,7 @@ namespace Game.Tests
 
             int crystal = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
             pvp.Button_AddSlot.onClick.Invoke();
-            Steps(1);
+            Frames(1);
             Assert.True(pvp.DailyBuyView.gameObject.activeSelf);
             Assert.Equal("50", pvp.DailyBuyView.Text_Number.text);
             pvp.DailyBuyView.Button_Ok.onClick.Invoke();
@@ -482,7 +463,7 @@ namespace Game.Tests
             PlayerSystem.Instance.m_player.m_refresh_count = 2;   // as the player's load gives it (reset_treasurebox_remain)
             crystal = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
             pvp.Button_Refresh.onClick.Invoke();
-            Steps(1);
+            Frames(1);
             Panel<WinTwoButtonController>(UIPanel.WinTwoButton).ButtonOK.onClick.Invoke();
             Assert.Equal(crystal - 20, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
             Assert.Equal("PvpResetTreasurebox+request", m_Sent[m_Sent.Count - 1]);
@@ -500,21 +481,21 @@ namespace Game.Tests
             // unlock: the first piece of an item the player lacks brings the item at level 1 and its "new item" window
             PlayerSystem.Instance.m_player.m_prop_info.Remove(2000300);
             ItemSystem.Instance.AddItem(2000301, 1);
-            Steps(2);
+            Frames(2);
             Assert.Equal(1, PropSystem.Instance.GetPropById(2000300).Level);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowNewPvpItem));
 
             const int Prop = 2000100, Pieces = 2000101;
             ItemSystem.Instance.AddItem(Pieces, 5 + 10);
             Panel<MainController>(UIPanel.Main).m_button_civilization.onClick.Invoke();
-            Steps(2);
+            Frames(2);
             TechController tech = Panel<TechController>(UIPanel.Tech);
             tech.m_toggle_tower.isOn = false;
             tech.m_toggle_pvp_item.isOn = true;
-            Steps(2);
+            Frames(2);
             PropUnlockIcon icon = System.Array.Find(tech.ItemPage.GetComponentsInChildren<PropUnlockIcon>(), i => i.PropId == Prop);
             icon.Button_DetailInfo.onClick.Invoke();
-            Steps(2);
+            Frames(2);
             InfoPvpItemController info = Panel<InfoPvpItemController>(UIPanel.InfoPvpItem);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoPvpItem));
 
@@ -534,9 +515,9 @@ namespace Game.Tests
             info.Button_Upgrade.onClick.Invoke();
             Assert.Equal(0, ItemSystem.Instance.GetItemCount(Pieces));
             info.Button_FinishNow.onClick.Invoke();
-            Steps(1);
+            Frames(1);
             Panel<WinTwoButtonController>(UIPanel.WinTwoButton).ButtonOK.onClick.Invoke();
-            Steps(2);
+            Frames(2);
             Assert.Equal(crystal - Common.TimeToCrystal(120), ItemSystem.Instance.GetItemCount(ItemId.Crystal));
             Assert.Equal(3, PropSystem.Instance.GetPropById(Prop).Level);
             Assert.Contains("PvpPropFinishNow+request", m_Sent);
@@ -550,7 +531,7 @@ namespace Game.Tests
         {
             Battle battle = LoadOnlineBattle();
             Reply(S2C.PvpBattleStartNotify, new PvpBattleStartNotify.request());
-            Steps(30);
+            Frames(30);
             int self = PlayerSystem.Instance.m_player.m_player_id;
             pvp.BattleField log = Field(1, 12);
             log.inputs = new Dictionary<long, rep.PvpInput>();
@@ -560,18 +541,18 @@ namespace Game.Tests
                     : n == 11 ? Frame(11, new rep.PvpOneInput { uid = Opponent, type = (int)InputType.Quit }) : Frame(n);
                 log.inputs[n] = frame.inputs;
                 Reply(S2C.PvpBattleUpdateNotify, frame);
-                Steps(6);
+                Frames(6);
             }
-            Steps(150);
+            Frames(150);
             Assert.True(battle.IsOver);
             foreach (pvp.PvpUserInfo user in log.user_info.Values) user.result = battle.BattleInfo.Result;
             Reply(S2C.PvpBattleResult, new PvpBattleResult.response { code = 0, medal = 25 });
-            Steps(2);
+            Frames(2);
 
             Panel<BattleEndController>(UIPanel.BattleEnd).ReplayButton.onClick.Invoke();
             Assert.Equal("GetPvpBattleLog+request", m_Sent[m_Sent.Count - 1]);
             Reply(S2C.PvpBattleLog, new GetPvpBattleLog.response { battlefield = log });
-            for (int i = 0; i < 600 && !UIManager.Instance.IsOpened(UIPanel.BattleEndPvPReplay); i++) Steps(1);
+            for (int i = 0; i < 600 && !UIManager.Instance.IsOpened(UIPanel.BattleEndPvPReplay); i++) Frames(1);
             Battle replay = BattleSystem.Instance.m_battle;
             Assert.NotSame(battle, replay);
             Assert.True(replay.IsOver);

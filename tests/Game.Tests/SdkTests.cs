@@ -21,13 +21,6 @@ namespace Game.Tests
             Setting.NoCheckVersion = true;
         }
 
-        public override void Dispose()
-        {
-            Setting.NoCheckVersion = false;
-            LoadingController.m_current_stage = default(LoadingStage);
-            base.Dispose();
-        }
-
         // the main scene as far as the login path goes: GameApp's components in its order (ResManager, SaveManager, the SDK
         // managers, AccountSystem) and the loading panel, whose serialized fields the engine stand-in fills as a scene's
         static LoadingController StartLoginPath(int savedAccountType)

@@ -15,8 +15,6 @@ namespace Game.Tests
     public class ServerTests : EngineTest
     {
         readonly GameServer m_Server = new GameServer();
-        readonly int m_Port = Setting.ServerPort;
-        readonly bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion;
 
         public ServerTests()
         {
@@ -29,17 +27,12 @@ namespace Game.Tests
         {
             if (NetManager.Instance != null && NetManager.Instance.mNetClient != null) NetManager.Instance.DisConnect();
             m_Server.Stop();
-            Setting.ServerPort = m_Port;
-            Setting.OffLine = m_OffLine;
-            Setting.NoCheckVersion = m_NoCheck;
-            LoadingController.m_current_stage = LoadingStage.Begin;
             base.Dispose();
         }
 
         // the game's managers and systems, added as GameApp.LoadUIScene adds them, then connected as GameApp does online
         static void StartGame()
         {
-            LoadingController.m_current_stage = LoadingStage.Begin;   // as GameApp.ReloadLevel sets it for a fresh start
             MendTests.LoadShippedTables();
             GameObject app = new GameObject("GameApp");
             foreach (Type type in new Type[] { typeof(UIManager), typeof(LuaManager), typeof(NetManager), typeof(SaveManager),

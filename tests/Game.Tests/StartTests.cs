@@ -14,7 +14,6 @@ namespace Game.Tests
     public class StartTests : EngineTest
     {
         readonly List<string> m_Errors = new List<string>();
-        bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
 
         public StartTests()
         {
@@ -29,9 +28,6 @@ namespace Game.Tests
         public override void Dispose()
         {
             Debug.logged -= OnLog;
-            Setting.OffLine = m_OffLine;
-            Setting.NoCheckVersion = m_NoCheck;
-            Setting.CloseGuide = m_CloseGuide;
             base.Dispose();
         }
 

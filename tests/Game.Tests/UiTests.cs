@@ -71,43 +71,30 @@ namespace Game.Tests
         [Fact]
         public void LaunchStartTakesTheChosenServerVersionAndTogglesThenLoadsMain()
         {
-            string serverId = Setting.ServerId, clientVersion = Setting.ClientVersion;
-            bool offLine = Setting.OffLine, noCheck = Setting.NoCheckVersion, closeGuide = Setting.CloseGuide;
-            try
-            {
-                PlayerPrefs.SetInt("ip", 1);
-                LaunchController c = OpenLaunch();
-                Assert.Equal(1, c.IPInput.value);
-                Assert.Equal(Setting.ClientVersion, c.VersionInput.text);
+            PlayerPrefs.SetInt("ip", 1);
+            LaunchController c = OpenLaunch();
+            Assert.Equal(1, c.IPInput.value);
+            Assert.Equal(Setting.ClientVersion, c.VersionInput.text);
 
-                c.VersionInput.text = "9.9.9.9";
-                Click(c.OfflineToggle);
-                Click(c.LocalConfigToggle);
-                Click(c.StartButton);
+            c.VersionInput.text = "9.9.9.9";
+            Click(c.OfflineToggle);
+            Click(c.LocalConfigToggle);
+            Click(c.StartButton);
 
-                Assert.Equal("127.0.0.1", Setting.ServerId);
-                Assert.Equal("9.9.9.9", Setting.ClientVersion);
-                Assert.True(Setting.OffLine);
-                Assert.True(Setting.NoCheckVersion);
-                Assert.True(Setting.CloseGuide);
-                Assert.Equal(1, PlayerPrefs.GetInt("ip", 0));
-                Assert.Equal("9.9.9.9", PlayerPrefs.GetString("version", ""));
-                Assert.False(c.StartButton.gameObject.activeSelf);
-                EngineLoop.Step(0.02f);
-                EngineLoop.Step(0.02f);
-                EngineLoop.Step(0.02f);
-                Assert.True(m_MainLoaded);
-                Assert.False(SceneManager.GetSceneByName("launch").isLoaded);
-                Assert.Empty(EngineLoop.exceptions);
-            }
-            finally
-            {
-                Setting.ServerId = serverId;
-                Setting.ClientVersion = clientVersion;
-                Setting.OffLine = offLine;
-                Setting.NoCheckVersion = noCheck;
-                Setting.CloseGuide = closeGuide;
-            }
+            Assert.Equal("127.0.0.1", Setting.ServerId);
+            Assert.Equal("9.9.9.9", Setting.ClientVersion);
+            Assert.True(Setting.OffLine);
+            Assert.True(Setting.NoCheckVersion);
+            Assert.True(Setting.CloseGuide);
+            Assert.Equal(1, PlayerPrefs.GetInt("ip", 0));
+            Assert.Equal("9.9.9.9", PlayerPrefs.GetString("version", ""));
+            Assert.False(c.StartButton.gameObject.activeSelf);
+            EngineLoop.Step(0.02f);
+            EngineLoop.Step(0.02f);
+            EngineLoop.Step(0.02f);
+            Assert.True(m_MainLoaded);
+            Assert.False(SceneManager.GetSceneByName("launch").isLoaded);
+            Assert.Empty(EngineLoop.exceptions);
         }
 
         [Fact]
