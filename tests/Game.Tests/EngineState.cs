@@ -1,7 +1,7 @@
 // The engine stand-in (objects, clock, scenes, persistent folder, PlayerPrefs) and the game's singletons are static:
 // tests that touch them must not run at the same time, so the test collections run one after another.
 using System;
-using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -17,6 +17,9 @@ namespace Game.Tests
     {
         protected readonly string m_Dir;
 
+        // the requests the client sent, by type name ("PvpMatch+request"), as NetManager.SendToServer logs them
+        protected readonly List<string> m_Sent = new List<string>();
+
         // the settings that the launch screen and the tests change, given back after each test
         readonly bool m_OffLine = Setting.OffLine, m_NoCheck = Setting.NoCheckVersion, m_CloseGuide = Setting.CloseGuide;
         readonly string m_ServerId = Setting.ServerId, m_Version = Setting.ClientVersion;
@@ -29,6 +32,13 @@ namespace Game.Tests
             Directory.CreateDirectory(m_Dir);
             Application.persistentDataPath = m_Dir;
             Application.streamingAssetsPath = RepoStreamingAssets();
+            Debug.logged += OnSend;
+        }
+
+        void OnSend(string text, LogType type)
+        {
+            const string Send = "<color=green>Send : SprotoType.";
+            if (text.StartsWith(Send)) m_Sent.Add(text.Substring(Send.Length, text.IndexOf("</color>") - Send.Length));
         }
 
         public static string RepoStreamingAssets()
@@ -59,7 +69,7 @@ namespace Game.Tests
         // leave the socket its time
         protected static void UntilLoaded(bool offline = true)
         {
-            Stopwatch clock = Stopwatch.StartNew();
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
             while ((LoadingController.m_current_stage != LoadingStage.Finished || Player.Commands.Find("UIRoot/UIpanel/Loading") != null)
                 && clock.Elapsed.TotalSeconds < 20)
             {
@@ -82,6 +92,7 @@ namespace Game.Tests
 
         public virtual void Dispose()
         {
+            Debug.logged -= OnSend;
             Setting.OffLine = m_OffLine;
             Setting.NoCheckVersion = m_NoCheck;
             Setting.CloseGuide = m_CloseGuide;

@@ -36,7 +36,7 @@ namespace Game.Tests
 
         bool Sent(string type)
         {
-            return m_log.Exists(s => s.Contains("Send : SprotoType." + type + "+"));
+            return m_Sent.Contains(type + "+request");
         }
 
         // the server's answer to the mailbox request: one mail from now until expires_in seconds, with its items

@@ -15,22 +15,8 @@ namespace Game.Tests
     [Collection("Engine")]
     public class ProgressJobTests : EngineTest
     {
-        // the requests the game sent (NetManager.SendToServer logs each request's type)
-        readonly List<string> m_Sent = new List<string>();
-
-        public ProgressJobTests()
-        {
-            Debug.logged += OnLogged;
-        }
-
-        void OnLogged(string text, LogType type)
-        {
-            if (text.StartsWith("<color=green>Send : ")) m_Sent.Add(text.Substring(20, text.IndexOf("</color>") - 20));
-        }
-
         public override void Dispose()
         {
-            Debug.logged -= OnLogged;
             Zalsatra.UILocalize.SetLanguage(Zalsatra.Localize_language.English);
             base.Dispose();
         }
@@ -114,14 +100,14 @@ namespace Game.Tests
             Assert.False(info.m_button_upgrade_weapon.gameObject.activeSelf);
             Assert.Equal("2/3", tech.m_text_worker.text);
             Assert.True(tower.m_slider_weapon_time.gameObject.activeSelf);
-            Assert.Contains("SprotoType.UpgradeTech+request", m_Sent);
+            Assert.Contains("UpgradeTech+request", m_Sent);
             int exp = Me.m_exp;
 
             EngineLoop.Run(61, 1);
             Assert.Equal(2, Me.m_techs[210110].m_tech_level);
             Assert.Equal("3/3", tech.m_text_worker.text);
             Assert.Equal(exp + 5, Me.m_exp);
-            Assert.Contains("SprotoType.UpgradeTechFinish+request", m_Sent);
+            Assert.Contains("UpgradeTechFinish+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -144,7 +130,7 @@ namespace Game.Tests
             Assert.Equal(4999, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
             Assert.Equal(2, Me.m_techs[210110].m_tech_level);
             Assert.Empty(Me.m_wokers);
-            Assert.Contains("SprotoType.UpgradeTechNow+request", m_Sent);
+            Assert.Contains("UpgradeTechNow+request", m_Sent);
             Assert.True(job == null);
 
             ShopController shop = Panel<ShopController>(UIPanel.Shop);
@@ -188,7 +174,7 @@ namespace Game.Tests
             Assert.Equal(0, ItemSystem.Instance.GetItemCount(3001));
             Assert.Equal("50/100", info.m_text_exp.text);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowHeroUp));
-            Assert.Contains("SprotoType.UseItemExpBook+request", m_Sent);
+            Assert.Contains("UseItemExpBook+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -213,7 +199,7 @@ namespace Game.Tests
             reward.OpenChest();
             Step();
             Assert.Equal(5050, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
-            Assert.Contains("SprotoType.UseItemChestRandom+request", m_Sent);
+            Assert.Contains("UseItemChestRandom+request", m_Sent);
             Assert.False(UIManager.Instance.IsOpened(UIPanel.Chest));
 
             SprotoType.UseItemChestRandom.response opened = new SprotoType.UseItemChestRandom.response { item_id = 6101 };
@@ -286,13 +272,13 @@ namespace Game.Tests
             Assert.Equal("0", rename.m_text_cost.text);
             rename.m_input_name.text = "Ada";
             Click(rename.m_button_ok);
-            Assert.Contains("SprotoType.UseItemRename+request", m_Sent);
+            Assert.Contains("UseItemRename+request", m_Sent);
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.ReName, new SprotoType.UseItemRename.response { code = 0 });
             Assert.Equal("Ada", Me.m_name);
             Assert.False(UIManager.Instance.IsOpened(UIPanel.Rename));
 
             PlayerSystem.Instance.VisitPlayer(77, p => { });
-            Assert.Contains("SprotoType.GetPlayerInfo+request", m_Sent);
+            Assert.Contains("GetPlayerInfo+request", m_Sent);
             SprotoType.player.VisiPlayer other = new SprotoType.player.VisiPlayer { uid = 77, name = "Bo", level = 9, medal = 0, medal_max = 10 };
             other.check_points = new Dictionary<long, SprotoType.player.CheckPoint>();
             other.card_sets = new SprotoType.player.CardSet { hero = 3, towers = new List<long> { 101, 201 } };
@@ -323,7 +309,7 @@ namespace Game.Tests
             Assert.True(shop.GoodsInfo.gameObject.activeSelf);
             Assert.Equal("200", shop.GoodsInfo.GoodsInfoPriceValue.text);
             Click(shop.GoodsInfo.GoodsInfoConfirmButton);
-            Assert.Contains("SprotoType.BuyGoods+request", m_Sent);
+            Assert.Contains("BuyGoods+request", m_Sent);
             Assert.False(shop.GoodsInfo.gameObject.activeSelf);
 
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 0, goods_id = 1 });
@@ -348,13 +334,13 @@ namespace Game.Tests
             MonthlyCard card = shop.MonthlyCard;
             Assert.True(card.BeforePurch.activeSelf);
             Click(card.BuyButton);
-            Assert.Contains("SprotoType.CreatePayOrder+request", m_Sent);
+            Assert.Contains("CreatePayOrder+request", m_Sent);
             Assert.False(Me.purched_monthly_card);
 
             Me.InitMonthlyCard(new SprotoType.player.MonthlyCard { state = 1, left_count = 30, get_ts = 0 });
             Assert.True(card.BeforeReceive.activeSelf);
             Click(card.ReceiveButton);
-            Assert.Contains("SprotoType.ReceiveMonthlyCard+request", m_Sent);
+            Assert.Contains("ReceiveMonthlyCard+request", m_Sent);
             SprotoType.ReceiveMonthlyCard.response got = new SprotoType.ReceiveMonthlyCard.response { code = 0 };
             got.monthly_card_info = new SprotoType.player.MonthlyCard { state = 2, left_count = 29, get_ts = GameTime.GameSystemTime + 3600 };
             got.items = new List<SprotoType.player.Item> { new SprotoType.player.Item { id = 1, count = 300 } };
@@ -482,7 +468,7 @@ namespace Game.Tests
             Assert.False(ads.Obj_Button.activeSelf);
             Click(ads.Button_AdsPlay);
             Assert.Equal(60, WorkerSysten.Instance.GetWorkingTech(210110).m_upgrade_time);
-            Assert.DoesNotContain("SprotoType.AdsReduceTime+request", m_Sent);
+            Assert.DoesNotContain("AdsReduceTime+request", m_Sent);
 
             ItemSystem.Instance.UseItem(ItemId.Crystal, 5000);
             WorkerListController list = Panel<WorkerListController>(UIPanel.WorkerList);
@@ -512,7 +498,7 @@ namespace Game.Tests
             Assert.False(hero.m_features.ContainsKey(101));
             Click(info.m_button_save);
             Assert.Equal(1, hero.m_features[101].m_point);
-            Assert.Contains("SprotoType.HeroSaveFeature+request", m_Sent);
+            Assert.Contains("HeroSaveFeature+request", m_Sent);
 
             Click(info.m_button_reset);
             WinTwoButtonController ask = Panel<WinTwoButtonController>(UIPanel.WinTwoButton);
@@ -520,7 +506,7 @@ namespace Game.Tests
             Click(ask.ButtonOK);
             Assert.False(hero.m_features.ContainsKey(101));
             Assert.Equal(4900, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
-            Assert.Contains("SprotoType.HeroResetFeature+request", m_Sent);
+            Assert.Contains("HeroResetFeature+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -576,12 +562,12 @@ namespace Game.Tests
             Click(shop.WorkerGoods.BuyButton);
             Click(shop.GoodsInfo.GoodsInfoConfirmButton);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.WinTwoButton));
-            Assert.DoesNotContain("SprotoType.BuyGoods+request", m_Sent);
+            Assert.DoesNotContain("BuyGoods+request", m_Sent);
 
             ItemSystem.Instance.AddItem(1, 900);
             Click(shop.WorkerGoods.BuyButton);
             Click(shop.GoodsInfo.GoodsInfoConfirmButton);
-            Assert.Contains("SprotoType.BuyGoods+request", m_Sent);
+            Assert.Contains("BuyGoods+request", m_Sent);
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 3, goods_id = 1 });
             Step();
             Assert.Contains(Zalsatra.UILocalize.Get("Shop_Goods3"), RedTips());
@@ -607,7 +593,7 @@ namespace Game.Tests
             rename.m_input_name.text = "Ada";
             Click(rename.m_button_ok);
             Assert.Contains(Zalsatra.UILocalize.Get("Common_Need_Crystal"), RedTips());
-            Assert.DoesNotContain("SprotoType.UseItemRename+request", m_Sent);
+            Assert.DoesNotContain("UseItemRename+request", m_Sent);
 
             ItemSystem.Instance.AddItem(1, 50);
             Click(rename.m_button_ok);

@@ -13,26 +13,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class PvpJobTests : EngineTest
     {
-        // the requests the client sent, by type name ("PvpMatch+request"), as NetManager.SendToServer logs them
-        readonly List<string> m_Sent = new List<string>();
-
-        public PvpJobTests()
-        {
-            Debug.logged += OnLogged;
-        }
-
-        void OnLogged(string text, LogType type)
-        {
-            const string Send = "<color=green>Send : SprotoType.";
-            if (text.StartsWith(Send)) m_Sent.Add(text.Substring(Send.Length, text.IndexOf("</color>") - Send.Length));
-        }
-
-        public override void Dispose()
-        {
-            Debug.logged -= OnLogged;
-            base.Dispose();
-        }
-
         // the offline start to the Main screen as the Player runs it, then the message handlers GameApp adds online
         static void StartGame()
         {
