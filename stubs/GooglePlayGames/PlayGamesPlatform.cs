@@ -13,13 +13,13 @@ namespace GooglePlayGames
 
         public static bool DebugLogEnabled;
 
-        private readonly PlayGamesLocalUser user;
+        private readonly ILocalUser user;
         private readonly PlayGamesClientConfiguration configuration;
 
         internal PlayGamesPlatform(PlayGamesClientConfiguration configuration)
         {
             this.configuration = configuration;
-            user = new PlayGamesLocalUser();
+            user = new UnavailableLocalUser();   // Play Games services are not on this platform: never signed in
         }
 
         public static PlayGamesPlatform Instance
