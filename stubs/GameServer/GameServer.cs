@@ -2,7 +2,7 @@
 // transport (uint16 big-endian length framing, the goscon-style handshake, 0-packed sproto header `package` + body)
 // through the project's own Protocol table and SprotoType classes. It creates accounts (kept in memory for the run),
 // logs them in, loads a new player, and answers any other request that has a response type with that response,
-// empty, code 0. It sends no push of its own and logs each message it gets by name.
+// empty, code 0. It sends no push of its own and logs each message it gets by name with its fields.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -135,16 +135,15 @@ public class GameServer
         int headLength = head.init(data);
         int id = (int)head.type;
         ProtocolFunctionDictionary.MetaInfo meta = Protocol.Instance.Protocol[id];
-        Console.WriteLine("got " + (MessageId)id + " (" + id + ")");
-        if (meta == null) return;
-
         SprotoTypeBase request = null;
-        if (meta.Request.Value != null && data.Length > headLength)
+        if (meta != null && meta.Request.Value != null && data.Length > headLength)
         {
             byte[] body = new byte[data.Length - headLength];
             Buffer.BlockCopy(data, headLength, body, 0, body.Length);
             request = Protocol.Instance.Protocol.GenRequest(id, body);
         }
+        Console.WriteLine("got " + (MessageId)id + " (" + id + ")" + (request == null ? "" : " " + request));
+        if (meta == null) return;
         if (!meta.Response.HasValue || !head.HasSession || head.session <= 0) return;
 
         package reply = new package();
