@@ -2,7 +2,8 @@
 // transport (uint16 big-endian length framing, the goscon-style handshake, 0-packed sproto header `package` + body)
 // through the project's own Protocol table and SprotoType classes. It creates accounts (kept in memory for the run),
 // logs them in, loads a new player, and answers any other request that has a response type with that response,
-// empty, code 0. It sends no push of its own and logs each message it gets by name with its fields.
+// code 0, its lists, maps and strings empty (PvpMatch: code 1, no match). It sends no push of its own and logs each
+// message it gets by name with its fields.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -174,15 +175,35 @@ public class GameServer
                 SignGetTimestamp.response sign = new SignGetTimestamp.response();
                 sign.ts = (Now / 86400 + 1) * 86400;
                 return sign;
+            case MessageId.PvpMatch:
+                // no second player here, so no match is made: code 1, the client's "matching failed"
+                PvpMatch.response match = (PvpMatch.response)Empty(type);
+                match.code = 1;
+                return match;
+            case MessageId.PvpRank:
+                // the client shows the player's own rank info on every success: an empty one
+                PvpRank.response rank = (PvpRank.response)Empty(type);
+                rank.self_rankinfo = (pvp.PvpCountryRank)Empty(typeof(pvp.PvpCountryRank));
+                rank.self_rankinfo.player = (player.BasicPlayer)Empty(typeof(player.BasicPlayer));
+                return rank;
         }
-        if (type == null) return null;
-        SprotoTypeBase response = (SprotoTypeBase)Activator.CreateInstance(type);
-        foreach (string name in new string[] { "code", "errcode" })
+        return type == null ? null : Empty(type);
+    }
+
+    // an empty message of that type: code 0, its lists, maps and strings empty rather than missing
+    private static SprotoTypeBase Empty(Type type)
+    {
+        SprotoTypeBase message = (SprotoTypeBase)Activator.CreateInstance(type);
+        foreach (PropertyInfo field in type.GetProperties())
         {
-            PropertyInfo field = type.GetProperty(name);
-            if (field != null && field.PropertyType == typeof(long)) field.SetValue(response, 0L);
+            Type kind = field.PropertyType;
+            if (!field.CanWrite) continue;
+            if ((field.Name == "code" || field.Name == "errcode") && kind == typeof(long)) field.SetValue(message, 0L);
+            else if (kind == typeof(string)) field.SetValue(message, "");
+            else if (kind.IsGenericType && (kind.GetGenericTypeDefinition() == typeof(List<>)
+                || kind.GetGenericTypeDefinition() == typeof(Dictionary<,>))) field.SetValue(message, Activator.CreateInstance(kind));
         }
-        return response;
+        return message;
     }
 
     private static long Now

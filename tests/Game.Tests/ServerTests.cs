@@ -94,6 +94,21 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // J36: the server's plain PvpRank reply (no rank list, the player's own rank info empty) is one the panel reads
+        [Fact]
+        public void The_PvP_panel_opened_online_shows_its_own_rank_from_the_servers_reply()
+        {
+            StartAsThePlayer(false);
+            new Commands(TextWriter.Null).Run("click UIRoot/UIpanel/Main/m_button_openPvp");
+            PvpController pvp = Panel<PvpController>(UIPanel.Pvp);
+            Assert.True(Pump(() => pvp.Text_SelfRank.text != "" || EngineLoop.exceptions.Count > 0));
+
+            Assert.Empty(EngineLoop.exceptions);
+            Assert.Contains("PvpRank+request", m_Sent);
+            Assert.Equal("0", pvp.Text_SelfRank.text);
+            Assert.Equal("0", pvp.Text_SelfMedal.text);
+        }
+
         [Fact]
         public void Saved_account_the_server_does_not_know_gets_the_login_buttons_code()
         {
