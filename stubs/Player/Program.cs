@@ -60,8 +60,12 @@ namespace Player
                 int ahead = (int)((due - clock.Elapsed.TotalSeconds) * 1000);
                 if (ahead > 0) Thread.Sleep(ahead);
             }
-            // the player's exit: OnApplicationQuit and PlayerPrefs saved
-            if (!Application.quitRequested) Application.Quit();
+            // the player's exit: OnApplicationQuit and PlayerPrefs saved, and the objects destroyed at the frame's end
+            if (!Application.quitRequested)
+            {
+                Application.Quit();
+                EngineLoop.Step(0f);
+            }
         }
 
         // the repository: the first folder up from dir that holds StreamingAssets/ and Game.csproj

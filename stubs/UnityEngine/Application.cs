@@ -77,6 +77,8 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in EngineLoop.s_Behaviours.ToArray())
                 if (!mb.m_Destroyed) Lifecycle.Call(mb, "OnApplicationQuit");
             if (quitting != null) quitting();
+            // then, at the end of the frame, the player destroys every object on its way out (OnDisable, OnDestroy)
+            foreach (GameObject go in EngineLoop.RootGameObjects()) Object.Destroy(go);
         }
 
         public static void OpenURL(string url) { lastOpenedURL = url; }

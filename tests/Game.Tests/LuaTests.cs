@@ -93,7 +93,10 @@ namespace Game.Tests
 				gm.DoString("AppointTowerId(7)");
 				Assert.Equal(7, Setting.AppointTowerID);
 				Assert.Throws<LuaException>(() => gm.DoString("NoSuchCommand(1)"));
-				gm.OnDestroy();
+				// quitting destroys the objects: GMSystem saves its record then
+				Application.Quit();
+				Application.quitRequested = false;
+				EngineLoop.Step(0.02f);
 
 				GMSystem next = new GameObject("GM2").AddComponent<GMSystem>();
 				Assert.Contains("AppointTowerId(7)", next.GMRecord.CMDList);
