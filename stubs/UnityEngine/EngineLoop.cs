@@ -1,5 +1,5 @@
 // Part of the UnityEngine stand-in: the player loop. Its caller (the Player program or a test) steps it one frame at a time;
-// it keeps the live objects, calls Start/Update/LateUpdate, resumes coroutines, runs Invoke timers and destroys at the end of the frame.
+// it keeps the live objects, calls Start/Update/LateUpdate/OnGUI, resumes coroutines, runs Invoke timers and destroys at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ namespace UnityEngine
     // The host's hooks, for the Player and tests: EngineLoop.Step/Run/Reset and exceptions; SceneManager.RegisterScene
     // (what a scene holds); Placeholders.Mark/NewObject/FillSerializedFields; Application.persistentDataPath and
     // streamingAssetsPath (settable); Input.SetKey/PressKey/Click/SetTouches and mousePosition; Debug.logged;
-    // AnimationClip.events (the events the missing clips raise).
+    // AnimationClip.events (the events the missing clips raise); GUI.labels (what OnGUI showed this frame).
     public static class EngineLoop
     {
         internal static List<GameObject> s_Objects = new List<GameObject>();
@@ -53,6 +53,12 @@ namespace UnityEngine
             {
                 if (mb.m_Destroyed || !mb.m_Started || !mb.isActiveAndEnabled) continue;
                 Lifecycle.Call(mb, "LateUpdate");
+            }
+            GUI.labels.Clear();
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+            {
+                if (mb.m_Destroyed || !mb.m_Started || !mb.isActiveAndEnabled) continue;
+                Lifecycle.Call(mb, "OnGUI");
             }
             ResumeCoroutines(Phase.EndOfFrame);
             RunDestroys();

@@ -1,18 +1,22 @@
-// Stand-in for UnityEngine's GUI/GUILayout (immediate-mode UI: nothing is drawn), RectTransformUtility (plain geometry)
-// and AndroidJavaObject/AndroidJavaClass (no Java here: calls do nothing and return default values or blank Java objects).
+// Stand-in for UnityEngine's GUI/GUILayout (immediate-mode UI: nothing is drawn, the frame's labels are kept),
+// RectTransformUtility (plain geometry) and AndroidJavaObject/AndroidJavaClass (no Java here: calls do nothing and return default values or blank Java objects).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public static class GUILayout
     {
-        public static void Label(string text) { }
+        public static void Label(string text) { GUI.labels.Add(text); }
         public static bool Button(string text) { return false; }
     }
 
     public static class GUI
     {
-        public static void Label(Rect position, string text) { }
+        // the labels of this frame's OnGUI calls (the engine loop empties it before them; the Player's `show` prints it)
+        public static List<string> labels = new List<string>();
+
+        public static void Label(Rect position, string text) { labels.Add(text); }
         public static bool Button(Rect position, string text) { return false; }
     }
 
