@@ -70,9 +70,12 @@ namespace Player
                 case "click":
                     Button button = (Button)Get(target, typeof(Button));
                     Toggle toggle = (Toggle)Get(target, typeof(Toggle));
-                    if (button != null) button.onClick.Invoke();
-                    else if (toggle != null) toggle.isOn = !toggle.isOn;
-                    else m_Out.WriteLine("no button or toggle at " + arg);
+                    Selectable control = button != null ? (Selectable)button : toggle;
+                    // as a pointer's click, only on an enabled, interactable control
+                    if (control == null) m_Out.WriteLine("no button or toggle at " + arg);
+                    else if (!control.IsActive() || !control.IsInteractable()) m_Out.WriteLine("disabled button or toggle at " + arg);
+                    else if (button != null) button.onClick.Invoke();
+                    else toggle.isOn = !toggle.isOn;
                     break;
                 case "type":
                     InputField input = (InputField)Get(target, typeof(InputField));
@@ -107,15 +110,21 @@ namespace Player
             return roots;
         }
 
-        // An active object by its path from a root, without making placeholder children as Transform.Find would.
+        // An active object by its path from a root, without making placeholder children as Transform.Find would; a step
+        // "name#n" is the n-th active one of that name among its siblings (from 1).
         public static GameObject Find(string path)
         {
             GameObject at = null;
             List<GameObject> level = Roots();
-            foreach (string name in path.Trim('/').Split('/'))
+            foreach (string step in path.Trim('/').Split('/'))
             {
-                at = level.Find(go => go.name == name && go.activeInHierarchy);
-                if (at == null) return null;
+                string name = step;
+                int n, hash = step.LastIndexOf('#');
+                if (hash > 0 && int.TryParse(step.Substring(hash + 1), out n)) name = step.Substring(0, hash);
+                else n = 1;
+                List<GameObject> same = level.FindAll(go => go.name == name && go.activeInHierarchy);
+                if (n < 1 || n > same.Count) return null;
+                at = same[n - 1];
                 level = new List<GameObject>();
                 for (int i = 0; i < at.transform.childCount; i++) level.Add(at.transform.GetChild(i).gameObject);
             }
@@ -128,13 +137,21 @@ namespace Player
             return found.Length > 0 ? found[0] : null;
         }
 
+        // its path as Find takes it: "name#n" where active siblings before it have its name
         static string PathOf(Transform t)
         {
-            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+            if (t.parent == null) return t.name;
+            int n = 1;
+            for (int i = 0; i < t.GetSiblingIndex(); i++)
+            {
+                Transform s = t.parent.GetChild(i);
+                if (s.name == t.name && s.gameObject.activeInHierarchy) n++;
+            }
+            return PathOf(t.parent) + "/" + t.name + (n > 1 ? "#" + n : "");
         }
 
         // Each open panel (an active object under UIRoot/UIpanel or UIRoot/SortedPanel, or else an active root), with
-        // its texts, inputs, toggles and buttons that are active.
+        // its texts, inputs, toggles and buttons that are active; then the labels OnGUI showed.
         void Show()
         {
             List<GameObject> panels = new List<GameObject>();
@@ -157,6 +174,8 @@ namespace Player
                 foreach (Button button in panel.GetComponentsInChildren<Button>())
                     m_Out.WriteLine("  button " + PathOf(button.transform));
             }
+            // what the OnGUI calls showed in the last frame
+            foreach (string label in GUI.labels) m_Out.WriteLine("OnGUI label: " + label);
         }
     }
 }

@@ -243,9 +243,14 @@ namespace Game.Tests
             Frames(1);
             SignController sign = Panel<EventController>(UIPanel.Event).SignView;
             int gold = ItemSystem.Instance.GetItemCount(1);
+            StringWriter output = new StringWriter();
+            Player.Commands commands = new Player.Commands(output);
 
-            sign.Button_Sign.onClick.Invoke();
-            Assert.False(sign.Button_Sign.enabled);
+            commands.Run("click UIRoot/UIpanel/Event/SignView/Button_Sign");
+            // waiting for the answer the button is disabled: a click does nothing
+            commands.Run("click UIRoot/UIpanel/Event/SignView/Button_Sign");
+            Assert.Equal("disabled button or toggle at UIRoot/UIpanel/Event/SignView/Button_Sign", output.ToString().Trim());
+            Assert.Single(m_Sent, "SignGetReward+request");
             SprotoType.SignGetReward.response refused = new SprotoType.SignGetReward.response();
             refused.code = 0;
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.GetReward, refused);
@@ -631,22 +636,37 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J71
+        // J71, J67: typed GM commands; ShowFps's label is shown while it is on, and each history button runs its own command
         [Fact]
-        public void GM_ShowFps_counts_frames_until_hidden_again()
+        public void GM_ShowFps_shows_the_frame_rate_until_hidden_and_history_buttons_run_their_own_command()
         {
             StartAsThePlayer(true);
-            GmController gm = OpenGm();
+            StringWriter output = new StringWriter();
+            Player.Commands commands = new Player.Commands(output);
+            OpenGm();
 
-            gm.InputField.text = "ShowFps(true)";
-            gm.SubmitButton.onClick.Invoke();
-            Frames(2);
-            Fps fps = GameApp.Instance.GetComponent<Fps>();
-            Assert.True(fps.enabled);
-            gm.InputField.text = "ShowFps(false)";
-            gm.SubmitButton.onClick.Invoke();
+            commands.Run("type UIRoot/UIpanel/Gm/InputField ShowFps(true)");
+            commands.Run("click UIRoot/UIpanel/Gm/SubmitButton");
+            EngineLoop.Run(1f, Player.Scenes.FrameTime());
+            commands.Run("show");
+            string shown = output.ToString();
+            int at = shown.IndexOf("OnGUI label: ");
+            Assert.True(at >= 0, shown);
+            // about the Player's 30 frames a second
+            Assert.InRange(float.Parse(shown.Substring(at + 13).Trim(), System.Globalization.CultureInfo.InvariantCulture), 28f, 34f);
+            output.GetStringBuilder().Clear();
+            commands.Run("type UIRoot/UIpanel/Gm/InputField ShowFps(false)");
+            commands.Run("click UIRoot/UIpanel/Gm/SubmitButton");
+            Frames(1);
+            Assert.Empty(GUI.labels);
 
-            Assert.False(fps.enabled);
+            commands.Run("click UIRoot/UIpanel/Gm/RecordParent/RecordButton(Clone)");
+            Frames(1);
+            Assert.Single(GUI.labels);
+            commands.Run("click UIRoot/UIpanel/Gm/RecordParent/RecordButton(Clone)#2");
+            Frames(1);
+            Assert.Empty(GUI.labels);
+            Assert.Equal("", output.ToString());
             Assert.Empty(EngineLoop.exceptions);
         }
     }
