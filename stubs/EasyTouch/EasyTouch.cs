@@ -45,7 +45,7 @@ namespace HedgehogTeam.EasyTouch
         public static event DoubleTapHandler On_DoubleTap { add { s_doubleTap += value; EnsureInstance(); } remove { s_doubleTap -= value; } }
         public static event SwipeHandler On_Swipe { add { s_swipe += value; EnsureInstance(); } remove { s_swipe -= value; } }
         public static event SwipeEndHandler On_SwipeEnd { add { s_swipeEnd += value; EnsureInstance(); } remove { s_swipeEnd -= value; } }
-        // raised when a finger moves a picked 3D object; nothing is picked here (no physics), so fingers swipe
+        // raised when a finger moves a picked 3D object; the stand-in picks none (the game handles On_Drag as On_Swipe), so fingers swipe
         public static event DragHandler On_Drag { add { s_drag += value; EnsureInstance(); } remove { s_drag -= value; } }
         public static event PinchHandler On_Pinch { add { s_pinch += value; EnsureInstance(); } remove { s_pinch -= value; } }
         public static event TwistHandler On_Twist { add { s_twist += value; EnsureInstance(); } remove { s_twist -= value; } }

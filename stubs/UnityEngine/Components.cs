@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's built-in components (Camera, Canvas, CanvasGroup, renderers, colliders, MeshFilter,
 // ParticleSystem, audio, Animation, Animator) and Physics/RaycastHit: they keep their state; nothing is drawn, played
-// or simulated.
+// or simulated, but rays hit the colliders.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -200,16 +200,52 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+
+        // the world distance along the ray to where it enters this collider (a ray that starts inside does not hit it)
+        internal virtual bool Intersect(Ray ray, out float distance) { distance = 0f; return false; }
     }
     public sealed class BoxCollider : Collider
     {
         public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
+
+        // the ray in the object's local space, where the box is center +- size / 2; a local step along it is a world unit
+        internal override bool Intersect(Ray ray, out float distance)
+        {
+            Vector3 o = transform.InverseTransformPoint(ray.origin);
+            Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                float min = center[i] - Math.Abs(size[i]) / 2f, max = center[i] + Math.Abs(size[i]) / 2f;
+                if (d[i] == 0f)
+                {
+                    if (o[i] < min || o[i] > max) near = float.PositiveInfinity;
+                    continue;
+                }
+                float t1 = (min - o[i]) / d[i], t2 = (max - o[i]) / d[i];
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+            }
+            distance = near;
+            return near >= 0f && near <= far;
+        }
     }
     public sealed class SphereCollider : Collider
     {
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
+
+        // the radius scales with the largest axis of the object's scale
+        internal override bool Intersect(Ray ray, out float distance)
+        {
+            Vector3 s = transform.lossyScale;
+            float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            Vector3 oc = ray.origin - transform.TransformPoint(center);
+            float b = Vector3.Dot(oc, ray.direction), c = Vector3.Dot(oc, oc) - r * r;
+            distance = -b - (float)Math.Sqrt(Math.Max(0f, b * b - c));
+            return b * b - c >= 0f && c > 0f && distance >= 0f;
+        }
     }
 
     public struct RaycastHit
@@ -225,18 +261,40 @@ namespace UnityEngine
         public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
     }
 
-    // no physics world is simulated: rays hit nothing
+    // Rays hit the enabled colliders of the active objects in the loaded scenes, by their geometry (BoxCollider,
+    // SphereCollider), filtered by the layer mask and the distance, nearest first. Nothing else is simulated.
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, float maxDistance) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
-        public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+            return hits.Length > 0;
+        }
+        public static bool Raycast(Ray ray, float maxDistance) { RaycastHit hit; return Raycast(ray, out hit, maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance); }
+        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
+            {
+                Collider c = (Collider)o;
+                float distance;
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || !c.Intersect(ray, out distance) || distance > maxDistance) continue;
+                RaycastHit hit = new RaycastHit();
+                hit.m_Collider = c;
+                hit.m_Distance = distance;
+                hit.m_Point = ray.GetPoint(distance);
+                hits.Add(hit);
+            }
+            hits.Sort((a, b) => a.m_Distance.CompareTo(b.m_Distance));
+            return hits.ToArray();
+        }
     }
 
     // ---- particles ----

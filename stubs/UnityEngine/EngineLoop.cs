@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     // The host's hooks, for the Player and tests: EngineLoop.Step/Run/Reset and exceptions; SceneManager.RegisterScene
     // (what a scene holds); Placeholders.Mark/NewObject/FillSerializedFields; Application.persistentDataPath and
-    // streamingAssetsPath (settable); Input.SetKey/PressKey/Click/SetTouches and mousePosition; Debug.logged;
+    // streamingAssetsPath (settable); Input.SetKey/PressKey/Click/Drag/SetTouches and mousePosition; Debug.logged;
     // AnimationClip.events (the events the missing clips raise).
     public static class EngineLoop
     {
@@ -65,11 +65,12 @@ namespace UnityEngine
             for (float t = 0f; t < seconds - 1e-6f; t += dt) Step(dt);
         }
 
-        // Forgets every object, coroutine and timer and sets the clock back (for a fresh start, e.g. between tests).
+        // Forgets every object, coroutine and timer and sets the clock back (for a fresh start, e.g. between tests). The
+        // objects that the destroyed ones make as they go (in OnDisable or OnDestroy) are destroyed in turn.
         public static void Reset()
         {
-            foreach (GameObject go in s_Objects.ToArray())
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null) Lifecycle.DestroyGameObject(go);
+            for (List<GameObject> roots = RootGameObjects(); roots.Count > 0; roots = RootGameObjects())
+                foreach (GameObject go in roots) if (!go.m_Destroyed) Lifecycle.DestroyGameObject(go);
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();

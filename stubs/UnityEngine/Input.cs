@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input, KeyCode and Touch: reads the keys, clicks and touches that the Player hands it, frame by frame.
+// Stand-in for UnityEngine.Input, KeyCode and Touch: reads the keys, clicks, drags and touches that the Player hands it, frame by frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,6 +33,8 @@ namespace UnityEngine
         static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         static List<KeyValuePair<KeyCode, bool>> s_Queue = new List<KeyValuePair<KeyCode, bool>>();
         static List<Touch> s_Touches = new List<Touch>();
+        // the mouse's place and left button, one a frame, of a drag under way
+        static List<KeyValuePair<Vector3, bool>> s_Drag = new List<KeyValuePair<Vector3, bool>>();
 
         public static Vector3 mousePosition;
         public static bool multiTouchEnabled = true;
@@ -49,6 +51,13 @@ namespace UnityEngine
             mousePosition = screenPosition;
             PressKey(KeyCode.Mouse0);
         }
+        // presses the left button at from, moves the mouse a step a frame to to, and releases it there (steps + 2 frames)
+        public static void Drag(Vector3 from, Vector3 to, int steps)
+        {
+            s_Drag.Add(new KeyValuePair<Vector3, bool>(from, true));
+            for (int i = 1; i <= steps; i++) s_Drag.Add(new KeyValuePair<Vector3, bool>(from + (to - from) * ((float)i / steps), true));
+            s_Drag.Add(new KeyValuePair<Vector3, bool>(to, false));
+        }
         public static void SetTouches(params Touch[] touches) { s_Touches = new List<Touch>(touches); }
 
         internal static void BeginFrame()
@@ -63,6 +72,14 @@ namespace UnityEngine
                 if (e.Value && s_Held.Add(e.Key)) s_Down.Add(e.Key);
                 if (!e.Value && s_Held.Remove(e.Key)) s_Up.Add(e.Key);
             }
+            if (s_Drag.Count > 0)
+            {
+                mousePosition = s_Drag[0].Key;
+                bool held = s_Drag[0].Value;
+                s_Drag.RemoveAt(0);
+                if (held && s_Held.Add(KeyCode.Mouse0)) s_Down.Add(KeyCode.Mouse0);
+                if (!held && s_Held.Remove(KeyCode.Mouse0)) s_Up.Add(KeyCode.Mouse0);
+            }
         }
 
         internal static void EndFrame()
@@ -73,7 +90,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Queue.Clear(); s_Touches.Clear();
+            s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Queue.Clear(); s_Touches.Clear(); s_Drag.Clear();
             mousePosition = new Vector3(0f, 0f, 0f);
         }
 
