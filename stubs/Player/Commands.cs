@@ -1,5 +1,6 @@
 // Stands in for the user at the Unity player's screen: typed commands, read on a background thread and queued, then
-// applied between frames: click <path>, type <path> <text>, key [ctrl+]<KeyCode>, wait <seconds>, show, quit.
+// applied between frames: click <path>, type <path> <text>, key [ctrl+]<KeyCode>, tap <path>, drag <path> <path | x,z>,
+// wait <seconds>, show, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -88,6 +89,8 @@ namespace Player
                     Input.PressKey(key);
                     if (ctrl) Input.SetKey(KeyCode.LeftControl, false);
                     break;
+                case "tap": Tap(arg); break;
+                case "drag": Drag(arg, words.Length > 2 ? words[2] : ""); break;
                 case "wait":
                     float seconds;
                     if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) m_WaitUntil = Time.realtimeSinceStartup + seconds;
@@ -95,8 +98,88 @@ namespace Player
                     break;
                 case "show": Show(); break;
                 case "quit": m_Quit = true; break;
-                default: m_Out.WriteLine("commands: click <path>, type <path> <text>, key [ctrl+]<KeyCode>, wait <seconds>, show, quit"); break;
+                default: m_Out.WriteLine("commands: click <path>, type <path> <text>, key [ctrl+]<KeyCode>, tap <path>, drag <path> <path | x,z>, wait <seconds>, show, quit"); break;
             }
+        }
+
+        // The left button pressed and released over an object, through the engine's Input (EasyTouch and the EventSystem
+        // take it from there); the next commands wait for those two frames.
+        void Tap(string path)
+        {
+            Vector3 point;
+            if (!ScreenPoint(path, out point)) return;
+            Input.Click(point);
+            m_WaitUntil = Time.realtimeSinceStartup + 1.5f * Scenes.FrameTime();
+        }
+
+        // The left button pressed over an object, moved in DragSteps frames and released over another object or over the
+        // world point x,z on the ground (y 0); the next commands wait for those frames.
+        const int DragSteps = 5;
+        void Drag(string from, string to)
+        {
+            Vector3 start, end;
+            string[] xz = to.Split(',');
+            float x, z;
+            if (!ScreenPoint(from, out start)) return;
+            if (xz.Length == 2 && float.TryParse(xz[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(xz[1], NumberStyles.Float, CultureInfo.InvariantCulture, out z))
+            {
+                if (!ScreenPoint(new Vector3(x, 0f, z), null, out end)) { m_Out.WriteLine("the point " + to + " is on no camera's screen"); return; }
+            }
+            else if (!ScreenPoint(to, out end)) return;
+            Input.Drag(start, end, DragSteps);
+            m_WaitUntil = Time.realtimeSinceStartup + (DragSteps + 1.5f) * Scenes.FrameTime();
+        }
+
+        // Where an active object is on the screen: a UI object at the middle of its rect (an overlay canvas, whose units are
+        // pixels), a scene object at the middle of its first enabled collider (its own or a child's), or else at its position.
+        bool ScreenPoint(string path, out Vector3 point)
+        {
+            point = Vector3.zero;
+            GameObject go = Find(path);
+            if (go == null) { m_Out.WriteLine("no active object at " + path); return false; }
+            RectTransform rect = go.transform as RectTransform;
+            if (rect != null)
+            {
+                Vector3[] corners = new Vector3[4];
+                rect.GetWorldCorners(corners);
+                point = new Vector3((corners[0].x + corners[2].x) / 2f, (corners[0].y + corners[2].y) / 2f, 0f);
+                if (point.x >= 0f && point.x <= Screen.width && point.y >= 0f && point.y <= Screen.height) return true;
+                m_Out.WriteLine(path + " is off the screen");
+                return false;
+            }
+            Vector3 world = go.transform.position;
+            foreach (Collider c in go.GetComponentsInChildren<Collider>())
+            {
+                if (!c.enabled) continue;
+                BoxCollider box = c as BoxCollider;
+                SphereCollider sphere = c as SphereCollider;
+                world = c.transform.TransformPoint(box != null ? box.center : sphere != null ? sphere.center : Vector3.zero);
+                break;
+            }
+            if (ScreenPoint(world, go.transform, out point)) return true;
+            m_Out.WriteLine(path + " is on no camera's screen");
+            return false;
+        }
+
+        // A world point through an enabled camera that shows it (in front of it, inside its pixels, the object's layer in
+        // its culling mask): those under the object's own root first.
+        static bool ScreenPoint(Vector3 world, Transform near, out Vector3 point)
+        {
+            List<Camera> cameras = new List<Camera>();
+            foreach (Camera c in Camera.allCameras) if (near != null && c.transform.root == near.root) cameras.Add(c);
+            foreach (Camera c in Camera.allCameras) if (!cameras.Contains(c)) cameras.Add(c);
+            foreach (Camera c in cameras)
+            {
+                point = c.WorldToScreenPoint(world);
+                if (point.z > c.nearClipPlane && point.x >= 0f && point.x <= c.pixelWidth && point.y >= 0f && point.y <= c.pixelHeight
+                    && (near == null || (c.cullingMask & (1 << near.gameObject.layer)) != 0))
+                {
+                    point.z = 0f;
+                    return true;
+                }
+            }
+            point = Vector3.zero;
+            return false;
         }
 
         // the scene objects' roots, the ones kept across loads last

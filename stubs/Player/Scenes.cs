@@ -17,7 +17,7 @@ namespace Player
             SceneManager.RegisterScene("launch_id", BuildLaunchId);
             SceneManager.RegisterScene("main", BuildMain);
             SceneManager.RegisterScene("uipanel", BuildUIPanel);
-            SceneManager.RegisterScene("pve_map", () => { new GameObject("PveMap"); });
+            SceneManager.RegisterScene("pve_map", BuildPveMap);
             SceneManager.RegisterScene("prologue", BuildPrologue);
             // the UI clips' closing events: a panel's "out" (UIManager.Close), the scene switch's "In" and "Out"
             AnimationClip.events["out"] = "UI_Close";
@@ -33,6 +33,22 @@ namespace Player
             Transform battle = Resources.Load<GameObject>("Battle/battle").transform;
             battle.Find("ShadowProjector");
             battle.Find("ShadowReceiver");
+            // its camera, which the RtsCamera turns about the field, and its ground: a collider on layer Ground under the whole
+            // map (y 0 on top), which the field's taps and drops hit
+            battle.Find("Camera").gameObject.AddComponent<Camera>().gameObject.AddComponent<RtsCamera>();
+            GameObject ground = battle.Find("Ground").gameObject;
+            ground.layer = LayerMask.NameToLayer("Ground");
+            BoxCollider groundBox = ground.AddComponent<BoxCollider>();
+            groundBox.center = new Vector3(0f, -0.5f, 0f);
+            groundBox.size = new Vector3(1000f, 1f, 1000f);
+            // the campaign map's level icons: the collider that PveMapTouch takes two levels under the level's CheckPointIcon
+            // (the icon is a child of the level's anchor), on layer PveIcon
+            foreach (string icon in new[] { "normal", "boss", "branch" })
+            {
+                GameObject model = Resources.Load<GameObject>("PveMap/" + icon).transform.Find("model").gameObject;
+                model.layer = LayerMask.NameToLayer("PveIcon");
+                model.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+            }
             // the build marker's two looks (BattleInput shows child 0 on a legal grid, child 1 elsewhere)
             Transform arrange = Resources.Load<GameObject>("arrange").transform;
             arrange.Find("valid");
@@ -67,6 +83,38 @@ namespace Player
             GameObject go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent, false);
             return go;
+        }
+
+        // The campaign map (PveSystem.LoadIcon, PveMapTouch), laid out plainly: the five chapter lands in a row, 10 x 10
+        // colliders on layer BigMap (y 0 on top), each with its centre; an anchor per level of the config on its chapter's
+        // land, four to a row 2 apart; the camera 50 above its rig looking straight down, so that it shows every land at
+        // the start and a chapter's levels once the rig has flown to one of them and narrowed its view.
+        static void BuildPveMap()
+        {
+            Transform map = new GameObject("PveMap").transform;
+            int bigMap = LayerMask.NameToLayer("BigMap");
+            for (int i = 1; i <= 5; i++)
+            {
+                Vector3 centre = new Vector3((i - 3) * 12f, 0f, 0f);
+                Transform land = map.Find("world/world/am/Rotate/mainland" + i);
+                land.position = centre;
+                land.gameObject.layer = bigMap;
+                BoxCollider box = land.gameObject.AddComponent<BoxCollider>();
+                box.center = new Vector3(0f, -0.5f, 0f);
+                box.size = new Vector3(10f, 1f, 10f);
+                map.Find("world/world/am/Rotate/LandCenter" + i).position = centre;
+                map.Find("Level1/ViewCenter" + i).position = centre;
+            }
+            foreach (int id in ResManager.Config._check_point_levels.Keys)
+            {
+                table.CheckPointDefine cp = ResManager.Config.GetBaseCheckPointDefine(id);
+                int n = cp.small_level - 1;
+                map.Find("Level1/" + id).position = new Vector3((cp.big_level - 3) * 12f + (n % 4 - 1.5f) * 2f, 0f, (1 - n / 4) * 2f);
+            }
+            map.Find("cameraposition/camerapoint").localPosition = new Vector3(0f, 50f, 0f);
+            Transform camera = map.Find("cameraposition/camerapoint/Camera");
+            camera.gameObject.AddComponent<Camera>();
+            camera.localRotation = Quaternion.Euler(90f, 0f, 0f);
         }
 
         // the opening film: its clip and the receiver of the clip's end event
@@ -151,6 +199,8 @@ namespace Player
         {
             BattleUnitSkill bar = NewChild("BattleUnitSkill", hud).AddComponent<BattleUnitSkill>();
             for (int i = 0; i < 8; i++) bar.TowerIcons.Add(NewChild("Tower" + i, bar.transform).AddComponent<BattleTowerIcon>());
+            // in a row along the screen's bottom (the canvas's units are pixels), clear of the blank graphics at its corner
+            for (int i = 0; i < 8; i++) bar.TowerIcons[i].transform.localPosition = new Vector3(200f + 120f * i, 60f, 0f);
             foreach (BattleTowerIcon icon in bar.TowerIcons) icon.gameObject.AddComponent<BattleDrag>();
             return bar;
         }

@@ -41,12 +41,21 @@ namespace Game.Tests
             Assert.Equal("", output.ToString());
         }
 
-        // a level's icon on the map, tapped (the stand-in's physics hits no collider, so the tap's target is called as
-        // PveMapTouch.On_SimpleTap does)
+        // a typed tap or drag, which must find its objects on screen, then frames for the pointer's and the game's part
+        static void Pointer(string command, int frames)
+        {
+            StringWriter output = new StringWriter();
+            new Commands(output).Run(command);
+            Assert.Equal("", output.ToString());
+            Frames(frames);
+        }
+
+        // a level's icon on the campaign map, tapped: first its chapter's land when the chapter's icons are not shown (the
+        // camera flies there in 0.3 s)
         static void OpenLevel(int level)
         {
-            PveSystem.Instance.GetIconByPveLevel(level).Onclick();
-            Frames(2);
+            if (Commands.Find("PveMap/Level1/" + level) == null) Pointer("tap PveMap/world/world/am/Rotate/mainland" + level / 100, 15);
+            Pointer("tap PveMap/Level1/" + level, 4);
         }
 
         // from the map through the level panel's Fight and EditTeam's Fight (with the dialog's OK) to the battle, loaded
@@ -63,16 +72,12 @@ namespace Game.Tests
             return BattleSystem.Instance.m_battle;
         }
 
-        // a card of the HUD's bar dragged and dropped on the map, aimed at the grid (4, 2)
-        static BattleTowerIcon DragCard(Battle battle, int towerType)
+        // a card of the HUD's bar dragged and dropped on the map's grid x,z, once the camera's opening flight (2 s) is over
+        static BattleTowerIcon DragCard(int towerType, string grid)
         {
+            Frames(60);
             BattleTowerIcon icon = Array.Find(UIManager.GetUI(UIPanel.Battle).GetComponentsInChildren<BattleTowerIcon>(), i => i.TowerDefine.TowerType == towerType);
-            var drop = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-            drop.position = battle.GameCamera.WorldToScreenPoint(new Vector3(4, 0, 2));
-            BattleDrag drag = icon.GetComponent<BattleDrag>();
-            drag.OnBeginDrag(drop);
-            drag.OnDrag(drop);
-            drag.OnEndDrag(drop);
+            Pointer("drag UIRoot/UIpanel/Battle/BattlePve/BattleUnitSkill/" + icon.name + " " + grid, 7);
             return icon;
         }
 
@@ -150,11 +155,10 @@ namespace Game.Tests
             // the loading's random tip, localised
             Assert.DoesNotContain(UIManager.GetUI(UIPanel.BattleLoad).GetComponentsInChildren<UnityEngine.UI.Text>(true), t => t.text.StartsWith("Battle_"));
 
-            // the new card dragged from the HUD's bar onto the map: recorded and built (J26; the stand-in's physics hits no
-            // ground collider, so BattleInput reads every drop point as the map's origin, grass on this map)
-            BattleTowerIcon icon = DragCard(battle, 301);
+            // the new card dragged from the HUD's bar onto a free grid of the map: recorded and built there (J26)
+            BattleTowerIcon icon = DragCard(301, "4,2");
             Frames(10);
-            Assert.Contains(battle.Towers, u => ((Tower)u).Prop.TowerDefine.TowerType == 301);
+            Assert.Contains(battle.Towers, u => ((Tower)u).Prop.TowerDefine.TowerType == 301 && ((Tower)u).Prop.GridPos.x == 4 && ((Tower)u).Prop.GridPos.y == 2);
             Assert.Contains(battle.BattleInfo.BattleRecord.Inputs.Values, f => f.Exists(i => i.type == InputType.BuildingTower && i.args[0] == icon.TowerDefine.id));
 
             PlayToEnd();
@@ -331,18 +335,25 @@ namespace Game.Tests
         public void ALevelOpensOnlyAfterThePreviousOneAndAtThePlayersLevel()
         {
             // a player who has passed 101 only
+            CheckPointModel last = PveSystem.Instance.m_last_check_point;
             PveSystem.Instance.m_last_check_point = new CheckPointModel(101, 3, 10);
             OpenLevel(103);
             Assert.False(Opened(UIPanel.Pve));
             Assert.Equal(1, RedTips("Pve_Need_Pass"));
-            PveSystem.Instance.m_map_touch.EnterBigLevel(2);
+            // a double tap leaves the chapter; chapter 2's land, tapped
+            Pointer("tap PveMap/world/world/am/Rotate/mainland1", 0);
+            Pointer("tap PveMap/world/world/am/Rotate/mainland1", 15);
+            Pointer("tap PveMap/world/world/am/Rotate/mainland2", 15);
             Assert.Equal(2, RedTips("Pve_Need_Pass"));
             OpenLevel(102);
             Assert.True(Opened(UIPanel.Pve));
             UIManager.Close(UIPanel.Pve);
 
             // chapter 2 wants player level 5
+            PveSystem.Instance.m_last_check_point = last;
             PlayerSystem.Instance.m_player.m_level = 4;
+            Pointer("tap PveMap/world/world/am/Rotate/mainland1", 0);
+            Pointer("tap PveMap/world/world/am/Rotate/mainland1", 15);
             OpenLevel(201);
             Assert.False(Opened(UIPanel.Pve));
             Assert.True(Opened(UIPanel.WinOneButton));
@@ -350,7 +361,7 @@ namespace Game.Tests
         }
 
         // a tutorial script (persistent guide.dat, loaded and started as the online loading does): it waits for the
-        // battle and a tower built, then gives gold and forbids building on the tower's grid (J30)
+        // battle and a tower built, then gives gold and forbids building on a grid (J30)
         [Fact]
         public void ATutorialWaitsForATowerThenGivesGoldAndForbidsAGrid()
         {
@@ -359,7 +370,7 @@ namespace Game.Tests
                 string.Format(step, (int)GuideEventType.Wait, 1, (int)GuideWaitType.OpenUI + "," + (int)UIPanel.Battle),
                 string.Format(step, (int)GuideEventType.Wait, 2, (int)GuideWaitType.BuildTower),
                 string.Format(step, (int)GuideEventType.Start, 3, (int)GuideStartType.AddGold + ",500"),
-                string.Format(step, (int)GuideEventType.Start, 4, (int)GuideStartType.ForbidBuildStart + ",(0,0)")) + "]}],\"names\":[]}";
+                string.Format(step, (int)GuideEventType.Start, 4, (int)GuideStartType.ForbidBuildStart + ",(2,4)")) + "]}],\"names\":[]}";
             File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), guide);
             Setting.CloseGuide = false; // the launch screen's Guide toggle, ticked
             GuideManager.Instance.LoadGuide();
@@ -370,13 +381,13 @@ namespace Game.Tests
             Frames(2);
             Fix64 gold = battle.Gold;
             int cost = (int)battle.BattleProperty.GetBuildCost(ResManager.Config.GetTowerByid(battle.BattleInfo.towerList[0].ID));
-            DragCard(battle, battle.BattleInfo.towerList[0].Type);
+            DragCard(battle.BattleInfo.towerList[0].Type, "4,2");
             Frames(5);
             Assert.Single(battle.Towers);
             Assert.Equal(gold - cost + 500, battle.Gold);
 
-            // the guide's forbidden grid: the drop is refused
-            DragCard(battle, battle.BattleInfo.towerList[1].Type);
+            // the guide's forbidden grid, free: the drop is refused
+            DragCard(battle.BattleInfo.towerList[1].Type, "2,4");
             Frames(5);
             Assert.Single(battle.Towers);
             Assert.Empty(EngineLoop.exceptions);
