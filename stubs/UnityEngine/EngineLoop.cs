@@ -170,7 +170,8 @@ namespace UnityEngine
                 }
                 object y = top.Current;
                 IEnumerator nested = y as IEnumerator;
-                if (nested != null)
+                // a custom wait (WWW, WaitUntil, ...) is asked from the next frame on, never in the frame it is yielded
+                if (nested != null && !(y is CustomYieldInstruction))
                 {
                     co.m_Stack.Push(nested);
                     continue;
@@ -199,6 +200,8 @@ namespace UnityEngine
             if (other != null) return other.m_Done;
             AsyncOperation op = w as AsyncOperation;
             if (op != null) return op.isDone;
+            CustomYieldInstruction custom = w as CustomYieldInstruction;
+            if (custom != null) return co.m_WaitFrame < Time.frameCount && !custom.keepWaiting;
             return co.m_WaitFrame < Time.frameCount;
         }
 

@@ -1,22 +1,31 @@
-// Stand-in for UnityEngine.WWW: reads a local file (a path or a file:// URL) at once; there is no network, so an
-// http(s) URL ends with an error.
+// Stand-in for UnityEngine.WWW: never done in the frame it is made. A local file (a path or a file:// URL) is read at
+// once; an http(s) URL is fetched for real in the background (the runs only name this machine), and one that cannot be
+// reached ends with its error.
 using System;
 using System.IO;
+using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction, IDisposable
     {
+        static readonly HttpClient s_Http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
         string m_Url;
         byte[] m_Bytes;
         string m_Error;
         Texture2D m_Texture;
+        int m_Frame;
+        Task m_Download;
 
         public WWW(string url)
         {
             m_Url = url;
-            Fetch();
+            m_Frame = Time.frameCount;
+            if (url != null && (url.StartsWith("http://") || url.StartsWith("https://"))) m_Download = Download();
+            else Fetch();
         }
 
         void Fetch()
@@ -36,11 +45,28 @@ namespace UnityEngine
             }
         }
 
-        public override bool keepWaiting { get { return false; } }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
+        // a status other than success is the error ("404 Not Found"); a host that cannot be reached gives one without status
+        async Task Download()
+        {
+            try
+            {
+                using (HttpResponseMessage response = await s_Http.GetAsync(m_Url).ConfigureAwait(false))
+                {
+                    if (response.IsSuccessStatusCode) m_Bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                    else m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                }
+            }
+            catch (Exception e)
+            {
+                m_Error = "Cannot connect to destination host (" + e.Message + ")";
+            }
+        }
+
+        public override bool keepWaiting { get { return !isDone; } }
+        public bool isDone { get { return Time.frameCount > m_Frame && (m_Download == null || m_Download.IsCompleted); } }
+        public float progress { get { return isDone ? 1f : 0f; } }
         public string url { get { return m_Url; } }
-        public string error { get { return m_Error; } }
+        public string error { get { return isDone ? m_Error : null; } }
         public byte[] bytes { get { return m_Bytes ?? new byte[0]; } }
         public int bytesDownloaded { get { return bytes.Length; } }
         public string text

@@ -1,5 +1,5 @@
-// Managers through the game's own code: ResManager's files (persistent copy first, text and map loading, no
-// network), the localisation table through UILocalize, and a pause through the battle HUD (BattleController's
+// Managers through the game's own code: ResManager's files (persistent copy first, text and map loading, an
+// unreachable URL), the localisation table through UILocalize, and a pause through the battle HUD (BattleController's
 // option button, BattlePause's resume) as the battle's frames see it.
 using System;
 using System.IO;
@@ -59,15 +59,23 @@ namespace Game.Tests
 
             string text = null;
             int code = 0;
-            res.LoadTextUrl("http://127.0.0.1:8080/notice.txt", t => text = t, (c, e) => code = c);
+            // a port that nothing listens on
+            System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            closed.Start();
+            int port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            res.LoadTextUrl("http://127.0.0.1:" + port + "/notice.txt", t => text = t, (c, e) => code = c);
             int missing = 0;
             res.LoadTextUrl("file://" + Path.Combine(m_Dir, "none.txt"), t => text = t, (c, e) => missing = c);
+            Assert.Equal(0, missing);   // never in the frame it is asked for
             EngineLoop.Step(0.02f);
 
             Assert.Equal("map 1,2,3", map);
+            Assert.Equal(404, missing);
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            while (code == 0 && clock.Elapsed.TotalSeconds < 10) EngineLoop.Step(0.02f);
             Assert.Null(text);
             Assert.Equal(-1, code);
-            Assert.Equal(404, missing);
         }
 
         // The hot update downloads what the update list names and the persistent copy lacks, checked by MD5.
