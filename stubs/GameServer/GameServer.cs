@@ -2,7 +2,8 @@
 // transport (uint16 big-endian length framing, the goscon-style handshake, 0-packed sproto header `package` + body)
 // through the project's own Protocol table and SprotoType classes. It creates accounts (kept in memory for the run),
 // logs them in, loads a new player, and answers any other request that has a response type with that response,
-// empty, code 0. It sends no push of its own and logs each message it gets by name.
+// empty, code 0. It sends no push of its own and logs each message it gets by name. Its HTTP side (version check,
+// data update, notice) is HttpServer, which Main starts beside it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +18,8 @@ using SprotoType;
 public class GameServer
 {
     public int m_port;
+    // the loopback address it listens on (a test takes one of its own: the HTTP port is fixed)
+    public IPAddress m_address = IPAddress.Loopback;
 
     private TcpListener m_listener;
     private readonly Dictionary<long, string> m_accounts = new Dictionary<long, string>();
@@ -29,13 +32,16 @@ public class GameServer
         GameServer server = new GameServer();
         server.Start(args.Length > 0 ? int.Parse(args[0]) : Setting.ServerPort);
         Console.WriteLine("GameServer stand-in listening on 127.0.0.1:" + server.m_port);
+        HttpServer http = new HttpServer();
+        http.Start(server.m_address);
+        Console.WriteLine("HTTP on " + http.m_root);
         Thread.Sleep(Timeout.Infinite);
     }
 
     // port 0 takes a free one (m_port says which)
     public void Start(int port)
     {
-        m_listener = new TcpListener(IPAddress.Loopback, port);
+        m_listener = new TcpListener(m_address, port);
         m_listener.Start();
         m_port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
         Thread thread = new Thread(Accept);
