@@ -133,12 +133,12 @@ namespace Player
             return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
         }
 
-        // Each open panel (an active object under UIRoot/UIpanel or UIRoot/SortedPanel, or else an active root), with
-        // its texts, inputs, toggles and buttons that are active.
+        // Each open panel (an active object under UIRoot/UIpanel, UIRoot/SortedPanel or UIRoot/Guide, the tutorial's
+        // speakers, or else an active root), with its texts, inputs, toggles and buttons that are active.
         void Show()
         {
             List<GameObject> panels = new List<GameObject>();
-            foreach (string holder in new string[] { "UIRoot/UIpanel", "UIRoot/SortedPanel" })
+            foreach (string holder in new string[] { "UIRoot/UIpanel", "UIRoot/SortedPanel", "UIRoot/Guide" })
             {
                 GameObject h = Find(holder);
                 if (h != null) for (int i = 0; i < h.transform.childCount; i++) panels.Add(h.transform.GetChild(i).gameObject);

@@ -109,8 +109,9 @@ namespace Player
         {
             Transform panels = new GameObject("UIpanel", typeof(RectTransform)).transform;
             Transform guide = new GameObject("Guide", typeof(RectTransform)).transform;
-            NewChild("Dialogue", guide).AddComponent<GuideDialogue>();   // the tutorial's two speakers
-            NewChild("Dialogue2", guide).AddComponent<GuideDialogue>();
+            // the tutorial's two speakers, hidden until UIManager.LoadGuide shows them once (their Awake hides them again)
+            NewChild("Dialogue", guide).AddComponent<GuideDialogue>().gameObject.SetActive(false);
+            NewChild("Dialogue2", guide).AddComponent<GuideDialogue>().gameObject.SetActive(false);
             Transform sorted = new GameObject("SortedPanel", typeof(RectTransform)).transform;
             NewChild("Tips", sorted).AddComponent<TipsController>();
             NewChild("Waiting", sorted).SetActive(false);
