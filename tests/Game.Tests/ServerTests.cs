@@ -1,6 +1,7 @@
 // J08/J12/J14 against the server stand-in (stubs/GameServer), in process on a free loopback port, through the game's
 // own code: the managers and systems on a GameObject as GameApp adds them, NetManager's NetClientImpl pumped frame by
-// frame, the guest login and the player load as the loading screen runs them.
+// frame, the guest login and the player load as the loading screen runs them; the launch screen's default start
+// against its HTTP side too (J05, J60, J61).
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -92,6 +93,50 @@ namespace Game.Tests
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
             Assert.Equal(uid, AccountSystem.Instance.m_user_id);
             Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Start without Local config: the version check, the data update (guide.dat) and the notice over HTTP, then the
+        // tutorial's first step. The HTTP port is fixed (8080): the server takes a loopback address of its own, which
+        // the launch screen's server list names.
+        [Fact]
+        public void The_default_start_checks_the_version_downloads_the_guide_and_shows_its_first_step()
+        {
+            System.Random random = new System.Random();
+            GameServer server = new GameServer();
+            server.m_address = System.Net.IPAddress.Parse("127." + random.Next(1, 255) + "." + random.Next(0, 256) + "." + random.Next(1, 255));
+            server.Start(0);
+            HttpServer http = new HttpServer();
+            http.Start(server.m_address);
+            Setting.ServerPort = server.m_port;
+            try
+            {
+                Scenes.Register();
+                SceneManager.LoadScene("launch");
+                EngineLoop.Step(Scenes.FrameTime());
+                Commands.Find("Launch/IPInput").GetComponent<UnityEngine.UI.Dropdown>().options[0].text = server.m_address + " test";
+                Commands commands = new Commands(TextWriter.Null);
+                commands.Run("click Launch/GuideToggle");
+                commands.Run("click Launch/StartButton");
+                UntilLoaded(false);
+                Frames(2);
+
+                Assert.Equal(HttpServer.DataVersion, LoginManager.Instance.DataList.version);
+                Assert.Contains(GuideConfig.FileName, File.ReadAllText(Path.Combine(m_Dir, "data_list.dat")));
+                Assert.Equal(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, GuideConfig.FileName)),
+                    File.ReadAllText(Path.Combine(m_Dir, GuideConfig.FileName)));
+                Assert.Equal(HttpServer.Notice, Panel<LoginNoticeController>(UIPanel.LoginNotice).m_text_content.text);
+                GuideDialogue dialogue = GameObject.Find("UIRoot/Guide/Dialogue").GetComponent<GuideDialogue>();
+                Assert.True(dialogue.gameObject.activeInHierarchy);
+                Assert.Equal(Zalsatra.UILocalize.Get("Battle_Load_Tips1"), dialogue.m_text_content.text);
+                Assert.Contains("GuideUpdate+request", m_Sent);
+                Assert.Empty(EngineLoop.exceptions);
+            }
+            finally
+            {
+                NetManager.Instance.DisConnect();
+                http.Stop();
+                server.Stop();
+            }
         }
 
         [Fact]
