@@ -233,12 +233,13 @@ namespace Player
             return PathOf(t.parent) + "/" + t.name + (n > 1 ? "#" + n : "");
         }
 
-        // Each open panel (an active object under UIRoot/UIpanel or UIRoot/SortedPanel, or else an active root), with
-        // its texts, inputs, toggles and buttons that are active; then the labels OnGUI showed.
+        // Each open panel (an active object under UIRoot/UIpanel, UIRoot/SortedPanel or UIRoot/Guide, the tutorial's
+        // speakers, or else an active root), with its texts, inputs, toggles and buttons that are active; then the labels
+        // OnGUI showed.
         void Show()
         {
             List<GameObject> panels = new List<GameObject>();
-            foreach (string holder in new string[] { "UIRoot/UIpanel", "UIRoot/SortedPanel" })
+            foreach (string holder in new string[] { "UIRoot/UIpanel", "UIRoot/SortedPanel", "UIRoot/Guide" })
             {
                 GameObject h = Find(holder);
                 if (h != null) for (int i = 0; i < h.transform.childCount; i++) panels.Add(h.transform.GetChild(i).gameObject);
