@@ -132,7 +132,11 @@ namespace Player
             GameObject launch = new GameObject("Launch", typeof(RectTransform));
             Dropdown servers = NewChild("IPInput", launch.transform).AddComponent<Dropdown>();
             servers.AddOptions(new List<string> { "127.0.0.1 local" });
-            launch.AddComponent<LaunchController>().IPInput = servers;
+            LaunchController controller = launch.AddComponent<LaunchController>();
+            controller.IPInput = servers;
+            // its toggles as the settings' defaults have them: online, the version checked, the tutorial on
+            controller.GuideToggle = NewChild("GuideToggle", launch.transform).AddComponent<Toggle>();
+            controller.GuideToggle.isOn = true;
         }
 
         static void BuildLaunchId()

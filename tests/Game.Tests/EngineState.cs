@@ -52,15 +52,15 @@ namespace Game.Tests
             return Path.Combine(dir.FullName, "StreamingAssets");
         }
 
-        // The launch screen's start as the Player runs it: Offline (offline only), Local config and, if asked, Guide
-        // ticked, Start pressed, then frames until the game has loaded
+        // The launch screen's start as the Player runs it: Offline (offline only) and Local config ticked, Guide (on at
+        // first) unticked unless asked, Start pressed, then frames until the game has loaded
         protected static void StartAsThePlayer(bool offline, Player.Commands commands = null, bool guide = false)
         {
             Player.Scenes.Register();
             SceneManager.LoadScene("launch");
             EngineLoop.Step(Player.Scenes.FrameTime());
             commands = commands ?? new Player.Commands(TextWriter.Null);
-            if (guide) commands.Run("click Launch/GuideToggle");
+            if (!guide) commands.Run("click Launch/GuideToggle");
             Player.Scenes.PressStart(commands, offline);
             UntilLoaded(offline);
         }

@@ -130,7 +130,6 @@ namespace Game.Tests
                 EngineLoop.Step(Scenes.FrameTime());
                 Commands.Find("Launch/IPInput").GetComponent<UnityEngine.UI.Dropdown>().options[0].text = server.m_address + " test";
                 Commands commands = new Commands(TextWriter.Null);
-                commands.Run("click Launch/GuideToggle");
                 commands.Run("click Launch/StartButton");
                 UntilLoaded(false);
                 Frames(2);
