@@ -588,18 +588,30 @@ namespace Game.Tests
             Assert.Contains("\"GstepSave\":[3", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
         }
 
-        // J68
+        // J68: online, against the server stand-in, F1 opens the console too and To server sends the command
         [Fact]
         public void GM_server_command_is_sent_to_the_server()
         {
-            StartAsThePlayer(true);
-            GmController gm = OpenGm();
+            GameServer server = new GameServer();
+            server.Start(0);
+            Setting.ServerPort = server.m_port;
+            try
+            {
+                Player.Commands commands = new Player.Commands(TextWriter.Null);
+                StartAsThePlayer(false, commands);
+                commands.Run("key F1");
+                Frames(2);
+                commands.Run("type UIRoot/UIpanel/Gm/m_input_server add_item 1 10");
+                commands.Run("click UIRoot/UIpanel/Gm/m_button_to_server");
 
-            gm.m_input_server.text = "add_item 1 10";
-            gm.m_button_to_server.onClick.Invoke();
-
-            Assert.Contains(m_log, t => t.Contains("GmDebug+request") && t.Contains("(1020,") && t.Contains("add_item 1 10"));
-            Assert.Contains("add_item 1 10", gm.m_text_server_info.text);
+                Assert.Contains(m_log, t => t.Contains("GmDebug+request") && t.Contains("(1020,") && t.Contains("add_item 1 10"));
+                Assert.Contains("add_item 1 10", Panel<GmController>(UIPanel.Gm).m_text_server_info.text);
+            }
+            finally
+            {
+                NetManager.Instance.DisConnect();
+                server.Stop();
+            }
         }
 
         // J69: GM AutoTest(0) plays the maps of StreamingAssets one after another with the defence AI at speed 32

@@ -317,8 +317,13 @@ public class GMSystem : MonoBehaviour
         TestNextMap();
     }
 
+    // F1 opens the GM console, online as offline
     public void Update()
     {
+        if (Input.GetKeyDown(KeyCode.F1))
+        {
+            UIManager.Open(UIPanel.Gm);
+        }
     }
 
     public void ResetSkillCD()

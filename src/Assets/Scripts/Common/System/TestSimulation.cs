@@ -1,13 +1,12 @@
 using UnityEngine;
 
 // The offline session's keyboard (GameApp adds it when Setting.OffLine): the hot-keys the GM console's help
-// promises, ctrl+q hides or shows the UI and ctrl+w pauses or resumes the game, and F1 opens the GM console,
-// which nothing else opens. GmController disables it while the console is open, so typing there triggers nothing.
+// promises, ctrl+q hides or shows the UI and ctrl+w pauses or resumes the game (F1, the console itself, is
+// GMSystem's). GmController disables it while the console is open, so typing there triggers nothing.
 public class TestSimulation : MonoBehaviour
 {
     public KeyCode m_key_hide_ui = KeyCode.Q;
     public KeyCode m_key_pause = KeyCode.W;
-    public KeyCode m_key_gm = KeyCode.F1;
 
     public bool m_paused;
     private float m_time_scale = 1f;
@@ -23,10 +22,6 @@ public class TestSimulation : MonoBehaviour
         if (ctrl && Input.GetKeyDown(m_key_pause))
         {
             TogglePause();
-        }
-        if (Input.GetKeyDown(m_key_gm) && UIManager.Instance != null)
-        {
-            UIManager.Open(UIPanel.Gm);
         }
     }
 
