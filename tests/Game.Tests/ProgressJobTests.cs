@@ -266,6 +266,7 @@ namespace Game.Tests
             Assert.Equal("帮凶", info.m_text_name.text);
             Assert.Equal("92432", info.m_text_player_id.text);
             Assert.True(info.m_button_rename.gameObject.activeSelf);
+            Assert.Equal(Zalsatra.UILocalize.Get(BattleFunc.GetGrade(Me.m_medal).Name), info.m_text_grade_value.text);
 
             Click(info.m_button_rename);
             RenameController rename = Panel<RenameController>(UIPanel.Rename);

@@ -478,6 +478,7 @@ namespace Game.Tests
             Frames(2);
             InfoPvpItemController info = Panel<InfoPvpItemController>(UIPanel.InfoPvpItem);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoPvpItem));
+            Assert.Equal(Zalsatra.UILocalize.Get("UH_Need_Age", ResManager.Config.GetPropById(Prop).GetPlayerLevel(1)), info.Text_ButtonUnlockDes.text);
 
             int exp = PlayerSystem.Instance.m_player.m_exp;
             info.Button_Upgrade.onClick.Invoke();

@@ -35,7 +35,7 @@ public class SignSystem : MonoBehaviour
         EventController eventController = UIManager.GetUI<EventController>(UIPanel.Event);
         if ((int)response.code == 0)
         {
-            UIManager.Instance.Tips.TipsRed("Activity_Sign_Tip_Lost");
+            UIManager.Instance.Tips.TipsRed(Zalsatra.UILocalize.Get("Activity_Sign_Tip_Lost"));
             SignSymbol = false;
             eventController.SignView.ShowButton(true);
         }

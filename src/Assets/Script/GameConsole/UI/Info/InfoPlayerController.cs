@@ -152,7 +152,7 @@ public class InfoPlayerController : UIController
         m_text_player_id.text = m_id + string.Empty;
         m_text_level.text = UILocalize.Get("Tech_U_level", m_level);
         m_text_name.text = m_name;
-        var define = BattleFunc.GetGrade(m_medal_level);
+        var define = BattleFunc.GetGrade(m_medal);
         m_image_grade.sprite = UIManager.GetSprite(define.ArenaIcon);
         m_text_grade_name.text = UILocalize.Get(define.Des, define.Level);
         m_text_grade_value.text = UILocalize.Get(define.Name);

@@ -78,7 +78,7 @@ public class InfoPvpItemController : UIController
         Text_InfoDetail.text = ResManager.Config.GetPropDesc(item.Id, level);
         Text_ExpPlayer.text = item.GetPlayerExp(level) + string.Empty;
         Text_WokerNumber.text = item.GetCostWorker(level) + string.Empty;
-        Text_ButtonUnlockDes.text = UILocalize.Get("UH_Need_Age");
+        Text_ButtonUnlockDes.text = UILocalize.Get("UH_Need_Age", item.GetPlayerLevel(level));
         Image_Icon.sharedMaterial.SetTexture("_MainTex", UIManager.GetTextureByPropName(item.Icon));
         Image_Icon.sharedMaterial.SetTexture("_SpecTex", UIManager.GetTextureByPropName(item.Icon));
         Image_Icon_Slider.sprite = UIManager.GetSprite(item.Icon);
