@@ -76,8 +76,8 @@ namespace Game.Tests
             return icon;
         }
 
-        // the server's invasion push on level 102, its icon, the panel's Fight, EditTeam's: the invade battle, loaded
-        static Battle InvadeBattle()
+        // the server's invasion push on level 102 (or the player's load with it), its invader map merged
+        static void InvadePush()
         {
             NetManager.Instance.InitMsgHandler();
             var push = new SprotoType.InvadeBattleNotify.request();
@@ -87,7 +87,12 @@ namespace Game.Tests
             Frames(2);
             Assert.True(PveSystem.Instance.IsInvade(102));
             Assert.NotNull(PveSystem.Instance.m_invade_map);
+        }
 
+        // the invasion push, the level's icon, the panel's Fight, EditTeam's: the invade battle, loaded
+        static Battle InvadeBattle()
+        {
+            InvadePush();
             OpenLevel(102);
             Assert.True(Opened(UIPanel.PveInvade));
             Click("UIRoot/UIpanel/PveInvade/FightButton");
@@ -318,6 +323,41 @@ namespace Game.Tests
             Assert.False(Opened(UIPanel.BattleReplayLoad));
             Assert.True(battle.Frame >= 150);
             Assert.True(Opened(UIPanel.Battle));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // an unfinished invasion of level 102 from the player's load, resumed with the dialog's OK: a wave lost, Reborn,
+        // and the inputs sent to the server hold the Reborn (J22)
+        [Fact]
+        public void AResumedInvasionSendsItsReborn()
+        {
+            InvadePush();
+            PlayerModel player = PlayerSystem.Instance.m_player;
+            player.m_unfinish_invade_id = 1021;
+            player.m_unfinish_log = new SprotoType.battle.BattleLog { version = Setting.RepVersion, frame_id = 30, random_seed = 99, mode = 1021,
+                map_id = "map_a1_1.Text", player = new SprotoType.player.BasicPlayer { uid = player.m_player_id, name = player.m_name },
+                hero = new SprotoType.rep.Hero { id = 1, level = 30, star = 3 }, towers = new System.Collections.Generic.List<long> { 1011 },
+                inputs = new System.Collections.Generic.Dictionary<long, SprotoType.rep.Input>() };
+            string sent = "";
+            Action<string, LogType> onSend = (text, type) => { if (text.Contains("InvadeBattleUpdate+request")) sent = text; };
+            Debug.logged += onSend;
+            try
+            {
+                PveSystem.Instance.ReconectBattle();
+                Frames(1);
+                Click("UIRoot/UIpanel/WinTwoButton/ButtonOK");
+                for (int n = 0; n < 300 && !Opened(UIPanel.Battle); n++) Frames(1);
+                Assert.True(BattleSystem.Instance.m_battle.BattleInfo.IsInvade);
+                Frames(30);
+                LoseAWave();
+                Click("UIRoot/UIpanel/BattleEndInvadeContinue/RebornButton");
+                Frames(5);
+            }
+            finally
+            {
+                Debug.logged -= onSend;
+            }
+            Assert.Contains("type:" + (int)InputType.Reborn + ";", sent);
             Assert.Empty(EngineLoop.exceptions);
         }
 

@@ -114,6 +114,7 @@ public class BattleSystem : MonoBehaviour
     public void ReStartInvadeBattle()
     {
         m_battle_type = BattleType.Pve;
+        m_check_point_battle = ResManager.Config.GetCheckPointByid(PlayerSystem.Instance.m_player.m_unfinish_invade_id);
         //把关卡地图替换之前的地图
         PveSystem.Instance.SetMapVisible(false);
         BattleInfo battle_info = BattleFunc.ConvertToBattleInfo(PlayerSystem.Instance.m_player.m_unfinish_log);
