@@ -171,6 +171,7 @@ namespace Game.Tests
             Assert.Equal("map_a1_1.Text", battle.StatBattleEnd.map_id);
             Assert.Equal(battle.BattleResult.Star, battle.StatBattleEnd.star);
             Assert.True(battle.StatBattleEnd.wave >= 1);
+            Assert.Equal(1, battle.StatBattleEnd.towers[icon.TowerDefine.id].count);
             Frames(30);
             Click("UIRoot/UIpanel/BattleEnd/QuitButton");
             Frames(5);

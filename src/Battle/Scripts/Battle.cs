@@ -561,7 +561,11 @@ public class Battle
                     int x = input.args[1];
                     int y = input.args[2];
                     FixVector2 pos = new FixVector2((Fix64)x, (Fix64)y);
-                    Actions.SpawnTower(towerID, pos);//创建一个塔
+                    Tower tower = Actions.SpawnTower(towerID, pos);//创建一个塔
+                    if (tower != null && !BattleInfo.IsReplay)
+                    {
+                        StatBattleEnd.AddTower(towerID, BattleInfo.GetTower(towerID).Level);
+                    }
                     BattleLog.LogFile("BuildTower");
                     break;
                 case InputType.SellTower:
