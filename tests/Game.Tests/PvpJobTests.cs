@@ -89,6 +89,8 @@ namespace Game.Tests
             Assert.False(pvp.NoneReplayInfoTip.activeSelf);
             PvpBattleLog entry = System.Array.Find(pvp.PvpReplayModel.transform.parent.GetComponentsInChildren<PvpBattleLog>(), l => l != pvp.PvpReplayModel);
             Assert.True(entry.Obj_Win.activeSelf);
+            entry.Button_Share.onClick.Invoke();
+            Assert.Equal("ShareReplay+request", m_Sent[m_Sent.Count - 1]);
             entry.Button_Replay.onClick.Invoke();
             Assert.Equal("GetPvpBattleLog+request", m_Sent[m_Sent.Count - 1]);
             Assert.False(pvp.ReplayView.activeSelf);

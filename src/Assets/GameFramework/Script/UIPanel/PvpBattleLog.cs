@@ -127,7 +127,8 @@ public class PvpBattleLog : MonoBehaviour
     }
     void OnClickShare()
     {
-        Debug.Log("添加share代码");
+        BattleSystem.Instance.ShareReplay(ReplayInfo, true);
+        ShareManager.Ins.ShareRecord(ReplayInfo, true);
     }
     void OnClickReplay()
     {
