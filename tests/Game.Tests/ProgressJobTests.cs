@@ -359,7 +359,6 @@ namespace Game.Tests
         public void PokedexOpensTheMetEnemysPageAndKeepsTheOthersLocked()
         {
             StartAsThePlayer(true);
-            PlayerSystem.Instance.InitAllPokedex();
             PlayerSystem.Instance.PokedexDic[1] = 1;
             Click(Panel<MainController>(UIPanel.Main).m_button_pokedex);
             PokedexController pokedex = Panel<PokedexController>(UIPanel.Pokedex);
@@ -372,6 +371,11 @@ namespace Game.Tests
             Assert.False(UIManager.Instance.IsOpened(UIPanel.PokedexEnemy));
             Click(met.Button_Introduce);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.PokedexEnemy));
+            // the tower tab shows the tower page
+            UIManager.Close(UIPanel.PokedexEnemy);
+            pokedex.Toggle_Tower.isOn = true;
+            Assert.True(pokedex.Obj_TowerView.activeSelf);
+            Assert.False(pokedex.Obj_EnemyView.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
 

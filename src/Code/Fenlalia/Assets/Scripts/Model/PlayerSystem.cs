@@ -280,6 +280,7 @@ public class PlayerSystem : MonoBehaviour
         m_player.m_techs.Add(240310, new TechModel(240310, 5));
         m_player.m_techs.Add(240410, new TechModel(240410, 5));
         m_player.m_worker_list.AddRange(new List<int>() { 1, 2, 3 });        
+        InitAllPokedex();
         m_on_player_loaded.Invoke();
         AccountSystem.Instance.OnLoadFinish();
     }

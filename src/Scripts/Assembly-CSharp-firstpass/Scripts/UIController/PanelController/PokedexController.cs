@@ -34,6 +34,7 @@ public class PokedexController : UIController
         Button_Close.onClick.AddListener(() => { UIManager.Close(UIPanel.Pokedex); });
         Toggle_Enemy.onValueChanged.AddListener(ShowEnemy);
         Toggle_Terrain.onValueChanged.AddListener(ShowTerrain);
+        Toggle_Tower.onValueChanged.AddListener(ShowTower);
     }
 
     // Update is called once per frame
