@@ -398,6 +398,16 @@ namespace Game.Tests
             Assert.Equal(0, AudioManager.Instance.m_sound.volume);
             Assert.Contains("\"BattleMusicOn\":false,\"BattleSoundOn\":false", Saved);
 
+            // High keeps the screen's size
+            int width = Screen.width, height = Screen.height;
+            Click(setting.m_button_quality);
+            setting.m_toggle_qualityHigh.isOn = true;
+            setting.m_toggle_qualityMedium.isOn = setting.m_toggle_qualityLow.isOn = false;
+            Click(setting.m_button_qualityOk);
+            Step();
+            Assert.Equal(width, Screen.width);
+            Assert.Equal(height, Screen.height);
+
             Click(setting.m_button_quality);
             Assert.True(setting.m_window_Quality.activeSelf);
             // Low picked in the toggle group

@@ -19,6 +19,8 @@ public class LaunchIdController : MonoBehaviour
 
     private void Start()
     {
+        DeviceController.s_ScreenWidth = Screen.width;
+        DeviceController.s_ScreenHeight = Screen.height;
         m_button_basic.onClick.AddListener(() =>
         {
             EnterGame(1);

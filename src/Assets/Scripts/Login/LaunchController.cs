@@ -15,6 +15,8 @@ public class LaunchController : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
+        DeviceController.s_ScreenWidth = Screen.width;
+        DeviceController.s_ScreenHeight = Screen.height;
         int ip = PlayerPrefs.GetInt("ip", 0);
         IPInput.value = ip;
         string version = PlayerPrefs.GetString("version", Setting.ClientVersion);
