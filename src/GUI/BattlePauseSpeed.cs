@@ -31,8 +31,10 @@ public class BattlePauseSpeed : MonoBehaviour
         RefeshSpd();
     }
 
+    // the battle goes on (its pause menu or a pokedex page closed), at the speed it had
     public void OnResume()
     {
+        battleController.battle.Pause = false;
         RefeshSpd();
     }
 

@@ -445,6 +445,17 @@ namespace Game.Tests
                 Assert.Equal((int)EnumPokedex.Terrain, ResManager.Config.GetPokedexById(tip.PokedexID).Type);
             }
             Assert.True(UIManager.GetUI<MainController>(UIPanel.Main).m_obj_pokedex_new.activeSelf);
+
+            // the first wave's enemy, tipped too: More info pauses the battle for its page; the page closed, the battle goes on
+            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            Frames(2);
+            PokedexTipInBattle enemy = hud.PokedexTipList.Find(t => ResManager.Config.GetPokedexById(t.PokedexID).Type == (int)EnumPokedex.Enemy);
+            enemy.Button_MoreInfo.onClick.Invoke();
+            Frames(1);
+            Assert.True(hud.battle.Pause);
+            Click("UIRoot/UIpanel/PokedexEnemy/Button_Close");
+            Assert.False(hud.battle.Pause);
+            Assert.Equal(1f, Time.timeScale);
             Assert.Empty(EngineLoop.exceptions);
         }
 
