@@ -265,10 +265,14 @@ namespace Game.Tests
             ranks.rank = 1;
             ranks.rank_player = new System.Collections.Generic.List<SprotoType.pvp.PveBranchRank> {
                 new SprotoType.pvp.PveBranchRank { rank = 1, wave = 8, score = 900, player = new SprotoType.player.BasicPlayer { uid = 7, name = "first" },
-                    battle_log = new SprotoType.battle.BattleLog { hero = new SprotoType.rep.Hero { id = 1, level = 30, star = 3 } } } };
+                    battle_log = new SprotoType.battle.BattleLog { hero = new SprotoType.rep.Hero { id = 1, level = 30, star = 3 },
+                        towers = new System.Collections.Generic.List<long> { 1011, 2011 } } } };
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.PveBranchRank, ranks);
             PveBranchController panel = UIManager.GetUI<PveBranchController>(UIPanel.PveBranch);
-            Assert.Equal("1", panel.GetComponentInChildren<PveBranchRank>().m_text_rank.text);
+            PveBranchRank entry = panel.GetComponentInChildren<PveBranchRank>();
+            Assert.Equal("1", entry.m_text_rank.text);
+            // the entry's team: the hero and an icon for each of the log's tower ids
+            Assert.Equal(2, Array.FindAll(entry.GetComponentsInChildren<CommonIcon>(), i => i != entry.m_icon_hero).Length);
             Assert.False(panel.m_obj_no_rep.activeSelf);
 
             Battle battle = FightLevel(level, UIPanel.PveBranch);

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
-// The team of a battle log shown in the PvE rank lists: the hero (id, level, stars, features) and the towers,
-// each tower at the level of the tech that upgrades it in that log (at least 1).
+// The team of a battle log shown in the PvE rank lists: the hero (id, level, stars, features) and the towers (the
+// log holds their ids), each tower type at the level of the tech that upgrades it in that log (at least 1).
 public class LogInfoModel
 {
     public HeroModel m_hero;
@@ -33,9 +33,10 @@ public class LogInfoModel
         }
         if (log.HasTowers && log.towers != null)
         {
-            foreach (long tower_type in log.towers)
+            foreach (long tower_id in log.towers)
             {
-                m_towers.Add(new TowerModel((int)tower_type, TowerLevel((int)tower_type, tech_levels)));
+                int tower_type = ResManager.Config.GetTowerByid((int)tower_id).TowerType;
+                m_towers.Add(new TowerModel(tower_type, TowerLevel(tower_type, tech_levels)));
             }
         }
     }
