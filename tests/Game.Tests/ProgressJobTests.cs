@@ -266,6 +266,7 @@ namespace Game.Tests
             Assert.Equal("帮凶", info.m_text_name.text);
             Assert.Equal("92432", info.m_text_player_id.text);
             Assert.True(info.m_button_rename.gameObject.activeSelf);
+            Assert.Equal(Zalsatra.UILocalize.Get(BattleFunc.GetGrade(Me.m_medal).Name), info.m_text_grade_value.text);
 
             Click(info.m_button_rename);
             RenameController rename = Panel<RenameController>(UIPanel.Rename);
@@ -358,7 +359,6 @@ namespace Game.Tests
         public void PokedexOpensTheMetEnemysPageAndKeepsTheOthersLocked()
         {
             StartAsThePlayer(true);
-            PlayerSystem.Instance.InitAllPokedex();
             PlayerSystem.Instance.PokedexDic[1] = 1;
             Click(Panel<MainController>(UIPanel.Main).m_button_pokedex);
             PokedexController pokedex = Panel<PokedexController>(UIPanel.Pokedex);
@@ -371,6 +371,11 @@ namespace Game.Tests
             Assert.False(UIManager.Instance.IsOpened(UIPanel.PokedexEnemy));
             Click(met.Button_Introduce);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.PokedexEnemy));
+            // the tower tab shows the tower page
+            UIManager.Close(UIPanel.PokedexEnemy);
+            pokedex.Toggle_Tower.isOn = true;
+            Assert.True(pokedex.Obj_TowerView.activeSelf);
+            Assert.False(pokedex.Obj_EnemyView.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -392,6 +397,16 @@ namespace Game.Tests
             Assert.Equal(0, AudioManager.Instance.m_music.volume);
             Assert.Equal(0, AudioManager.Instance.m_sound.volume);
             Assert.Contains("\"BattleMusicOn\":false,\"BattleSoundOn\":false", Saved);
+
+            // High keeps the screen's size
+            int width = Screen.width, height = Screen.height;
+            Click(setting.m_button_quality);
+            setting.m_toggle_qualityHigh.isOn = true;
+            setting.m_toggle_qualityMedium.isOn = setting.m_toggle_qualityLow.isOn = false;
+            Click(setting.m_button_qualityOk);
+            Step();
+            Assert.Equal(width, Screen.width);
+            Assert.Equal(height, Screen.height);
 
             Click(setting.m_button_quality);
             Assert.True(setting.m_window_Quality.activeSelf);

@@ -81,8 +81,8 @@ namespace Game.Tests
             return icon;
         }
 
-        // the server's invasion push on level 102, its icon, the panel's Fight, EditTeam's: the invade battle, loaded
-        static Battle InvadeBattle()
+        // the server's invasion push on level 102 (or the player's load with it), its invader map merged
+        static void InvadePush()
         {
             NetManager.Instance.InitMsgHandler();
             var push = new SprotoType.InvadeBattleNotify.request();
@@ -92,7 +92,12 @@ namespace Game.Tests
             Frames(2);
             Assert.True(PveSystem.Instance.IsInvade(102));
             Assert.NotNull(PveSystem.Instance.m_invade_map);
+        }
 
+        // the invasion push, the level's icon, the panel's Fight, EditTeam's: the invade battle, loaded
+        static Battle InvadeBattle()
+        {
+            InvadePush();
             OpenLevel(102);
             Assert.True(Opened(UIPanel.PveInvade));
             Click("UIRoot/UIpanel/PveInvade/FightButton");
@@ -170,6 +175,7 @@ namespace Game.Tests
             Assert.Equal("map_a1_1.Text", battle.StatBattleEnd.map_id);
             Assert.Equal(battle.BattleResult.Star, battle.StatBattleEnd.star);
             Assert.True(battle.StatBattleEnd.wave >= 1);
+            Assert.Equal(1, battle.StatBattleEnd.towers[icon.TowerDefine.id].count);
             Frames(30);
             Click("UIRoot/UIpanel/BattleEnd/QuitButton");
             Frames(5);
@@ -263,10 +269,14 @@ namespace Game.Tests
             ranks.rank = 1;
             ranks.rank_player = new System.Collections.Generic.List<SprotoType.pvp.PveBranchRank> {
                 new SprotoType.pvp.PveBranchRank { rank = 1, wave = 8, score = 900, player = new SprotoType.player.BasicPlayer { uid = 7, name = "first" },
-                    battle_log = new SprotoType.battle.BattleLog { hero = new SprotoType.rep.Hero { id = 1, level = 30, star = 3 } } } };
+                    battle_log = new SprotoType.battle.BattleLog { hero = new SprotoType.rep.Hero { id = 1, level = 30, star = 3 },
+                        towers = new System.Collections.Generic.List<long> { 1011, 2011 } } } };
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.PveBranchRank, ranks);
             PveBranchController panel = UIManager.GetUI<PveBranchController>(UIPanel.PveBranch);
-            Assert.Equal("1", panel.GetComponentInChildren<PveBranchRank>().m_text_rank.text);
+            PveBranchRank entry = panel.GetComponentInChildren<PveBranchRank>();
+            Assert.Equal("1", entry.m_text_rank.text);
+            // the entry's team: the hero and an icon for each of the log's tower ids
+            Assert.Equal(2, Array.FindAll(entry.GetComponentsInChildren<CommonIcon>(), i => i != entry.m_icon_hero).Length);
             Assert.False(panel.m_obj_no_rep.activeSelf);
 
             Battle battle = FightLevel(level, UIPanel.PveBranch);
@@ -322,6 +332,41 @@ namespace Game.Tests
             Assert.False(Opened(UIPanel.BattleReplayLoad));
             Assert.True(battle.Frame >= 150);
             Assert.True(Opened(UIPanel.Battle));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // an unfinished invasion of level 102 from the player's load, resumed with the dialog's OK: a wave lost, Reborn,
+        // and the inputs sent to the server hold the Reborn (J22)
+        [Fact]
+        public void AResumedInvasionSendsItsReborn()
+        {
+            InvadePush();
+            PlayerModel player = PlayerSystem.Instance.m_player;
+            player.m_unfinish_invade_id = 1021;
+            player.m_unfinish_log = new SprotoType.battle.BattleLog { version = Setting.RepVersion, frame_id = 30, random_seed = 99, mode = 1021,
+                map_id = "map_a1_1.Text", player = new SprotoType.player.BasicPlayer { uid = player.m_player_id, name = player.m_name },
+                hero = new SprotoType.rep.Hero { id = 1, level = 30, star = 3 }, towers = new System.Collections.Generic.List<long> { 1011 },
+                inputs = new System.Collections.Generic.Dictionary<long, SprotoType.rep.Input>() };
+            string sent = "";
+            Action<string, LogType> onSend = (text, type) => { if (text.Contains("InvadeBattleUpdate+request")) sent = text; };
+            Debug.logged += onSend;
+            try
+            {
+                PveSystem.Instance.ReconectBattle();
+                Frames(1);
+                Click("UIRoot/UIpanel/WinTwoButton/ButtonOK");
+                for (int n = 0; n < 300 && !Opened(UIPanel.Battle); n++) Frames(1);
+                Assert.True(BattleSystem.Instance.m_battle.BattleInfo.IsInvade);
+                Frames(30);
+                LoseAWave();
+                Click("UIRoot/UIpanel/BattleEndInvadeContinue/RebornButton");
+                Frames(5);
+            }
+            finally
+            {
+                Debug.logged -= onSend;
+            }
+            Assert.Contains("type:" + (int)InputType.Reborn + ";", sent);
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -415,6 +460,17 @@ namespace Game.Tests
                 Assert.Equal((int)EnumPokedex.Terrain, ResManager.Config.GetPokedexById(tip.PokedexID).Type);
             }
             Assert.True(UIManager.GetUI<MainController>(UIPanel.Main).m_obj_pokedex_new.activeSelf);
+
+            // the first wave's enemy, tipped too: More info pauses the battle for its page; the page closed, the battle goes on
+            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            Frames(2);
+            PokedexTipInBattle enemy = hud.PokedexTipList.Find(t => ResManager.Config.GetPokedexById(t.PokedexID).Type == (int)EnumPokedex.Enemy);
+            enemy.Button_MoreInfo.onClick.Invoke();
+            Frames(1);
+            Assert.True(hud.battle.Pause);
+            Click("UIRoot/UIpanel/PokedexEnemy/Button_Close");
+            Assert.False(hud.battle.Pause);
+            Assert.Equal(1f, Time.timeScale);
             Assert.Empty(EngineLoop.exceptions);
         }
 

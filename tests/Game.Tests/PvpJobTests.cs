@@ -89,6 +89,8 @@ namespace Game.Tests
             Assert.False(pvp.NoneReplayInfoTip.activeSelf);
             PvpBattleLog entry = System.Array.Find(pvp.PvpReplayModel.transform.parent.GetComponentsInChildren<PvpBattleLog>(), l => l != pvp.PvpReplayModel);
             Assert.True(entry.Obj_Win.activeSelf);
+            entry.Button_Share.onClick.Invoke();
+            Assert.Equal("ShareReplay+request", m_Sent[m_Sent.Count - 1]);
             entry.Button_Replay.onClick.Invoke();
             Assert.Equal("GetPvpBattleLog+request", m_Sent[m_Sent.Count - 1]);
             Assert.False(pvp.ReplayView.activeSelf);
@@ -478,6 +480,7 @@ namespace Game.Tests
             Frames(2);
             InfoPvpItemController info = Panel<InfoPvpItemController>(UIPanel.InfoPvpItem);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoPvpItem));
+            Assert.Equal(Zalsatra.UILocalize.Get("UH_Need_Age", ResManager.Config.GetPropById(Prop).GetPlayerLevel(1)), info.Text_ButtonUnlockDes.text);
 
             int exp = PlayerSystem.Instance.m_player.m_exp;
             info.Button_Upgrade.onClick.Invoke();
