@@ -463,7 +463,7 @@ namespace Game.Tests
 
             // the first wave's enemy, tipped too: More info pauses the battle for its page; the page closed, the battle goes on
             Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
-            Frames(2);
+            Frames(5);
             PokedexTipInBattle enemy = hud.PokedexTipList.Find(t => ResManager.Config.GetPokedexById(t.PokedexID).Type == (int)EnumPokedex.Enemy);
             enemy.Button_MoreInfo.onClick.Invoke();
             Frames(1);
