@@ -2,6 +2,7 @@
 // here). Only what the code names is built; the serialized fields nothing sets are filled by the engine stand-in.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -124,26 +125,222 @@ namespace Player
             }
             // the Pve panel opens on its first difficulty (stars), on in its prefab; its grey tips text has a holder it shows
             PveController pve = panels.Find("Pve").GetComponent<PveController>();
-            pve.m_toggle_star = NewChild("m_toggle_star", pve.transform).AddComponent<Toggle>();
-            pve.m_toggle_star.isOn = true;
             pve.m_text_gray_tips = NewChild("m_text_gray_tips", NewChild("GrayTips", pve.transform).transform).AddComponent<Text>();
-            // the Battle panel's holder of the units' bars (BattleLoadController's UI pool)
-            NewChild("Bar", panels.Find("Battle"));
-            // the PvE and PvP HUDs' card and item bars
-            BattleController battle = panels.Find("Battle").GetComponent<BattleController>();
-            battle.BattlePve = NewChild("BattlePve", battle.transform).AddComponent<BattlePve>();
-            battle.BattlePve.BattleUnitSkill = CardBar(battle.BattlePve.transform);
-            battle.BattlePve.PropBattle = ItemBar(battle.BattlePve.transform);
-            battle.BattlePvp = NewChild("BattlePvp", battle.transform).AddComponent<BattlePvp>();
-            battle.BattlePvp.BattleUnitSkill = CardBar(battle.BattlePvp.transform);
-            battle.BattlePvp.PropBattle = ItemBar(battle.BattlePvp.transform);
+            OneSet(pve, pve.transform, "m_toggle_star", "m_toggle_cup_1", "m_toggle_cup_2");
+            OneSet(panels.Find("PveBranch").GetComponent<PveBranchController>(), panels.Find("PveBranch"), "m_toggle_global", "m_toggle_friends");
+            OneSet(panels.Find("Tech").GetComponent<TechController>(), panels.Find("Tech"), "m_toggle_tower", "m_toggle_pvp_item");
+            OneSet(panels.Find("Pokedex").GetComponent<PokedexController>(), panels.Find("Pokedex"), "Toggle_Enemy", "Toggle_Terrain", "Toggle_Tower");
+            Inactive(panels.Find("Pokedex").GetComponent<PokedexController>(), "ModelMonster", "ModelTerrain", "ModelNeutralTower");
+            Inactive(panels.Find("Gm").GetComponent<GmController>(), "RecordButton");
+            BuildPvpPanel(panels.Find("Pvp").GetComponent<PvpController>());
+            Inactive(panels.Find("PveInvade").GetComponent<PveInvadeController>(), "EnemyNode", "ItemNode", "LimitNode");
+            Inactive(sorted.Find("Tips").GetComponent<TipsController>(), "m_tips_info_model");
+            BuildMainPanel(panels.Find("Main").GetComponent<MainController>());
+            BuildBattlePanel(panels.Find("Battle").GetComponent<BattleController>());
             // the result screen's three win stars
             BattleEndController end = panels.Find("BattleEnd").GetComponent<BattleEndController>();
             end.WinStarGo = new List<GameObject>();
             for (int i = 1; i <= 3; i++) end.WinStarGo.Add(NewChild("WinStar" + i, end.transform));
-            // the Event and Shop panels' tabs, which Main opens by index (0 to 3)
-            panels.Find("Event").GetComponent<EventController>().Toggles = Tabs(panels.Find("Event"));
-            panels.Find("Shop").GetComponent<ShopController>().Toggles = Tabs(panels.Find("Shop"));
+            // the Event and Shop panels' tabs, which Main opens by index (0 to 3), one set each
+            EventController events = panels.Find("Event").GetComponent<EventController>();
+            events.Toggles = Tabs(events.ToggleGroup = NewChild("ToggleGroup", events.transform).AddComponent<ToggleGroup>());
+            Inactive(Field(events, "FirstRecharge").GetComponent<FirstRecharge>(), "FirstRechargeBar");
+            // the chest panel's chest models, which it finds by the chest's model name
+            ChestController chest = panels.Find("Chest").GetComponent<ChestController>();
+            chest.chestModelRoot = NewChild("chestModelRoot", chest.transform).transform;
+            chest.ChestModels = new List<GameObject> { NewChild("cans1", chest.chestModelRoot), NewChild("cans2", chest.chestModelRoot) };
+            BuildShopPanel(panels.Find("Shop").GetComponent<ShopController>());
+            BuildSettingPanel(panels.Find("Setting").GetComponent<SettingController>());
+            // the login choice's buttons stand in the login holder, which the loading shows only when it asks
+            LoadingController loading = panels.Find("Loading").GetComponent<LoadingController>();
+            Transform login = Field(loading, "m_obj_login", loading.transform, false).transform;
+            foreach (string button in new[] { "m_button_guest", "m_button_facebook", "m_button_googleplay" }) Field(loading, button, login, true);
+            // a mail's attachments and Get, a task's Get, a PvP item's player level and the hero panels' texts stand in
+            // holders that the code hides and shows; their lists hold the three stars, skills and wake steps they index
+            MailIcon mail = Field(panels.Find("Mail").GetComponent<MailController>(), "m_mail_icon", null, false).GetComponent<MailIcon>();
+            Held(mail, "m_item_icon", "m_button_get");
+            Held(Field(panels.Find("Task").GetComponent<TaskController>(), "m_icon_model", null, false).GetComponent<TaskIcon>(), "m_button_get");
+            Held(panels.Find("InfoPvpItem").GetComponent<InfoPvpItemController>(), "Text_ExpPlayer");
+            BuildInfoHeroPanel(panels.Find("InfoHero").GetComponent<InfoHeroController>());
+            foreach (string name in new[] { "ShowHeroWake", "ShowHeroUp" })
+            {
+                UIController show = panels.Find(name).GetComponent<UIController>();
+                Held(show, "m_text_reload", "m_text_range", "m_text_target", "m_text_power", "m_text_recovery", "m_image_feature");
+                Entries(show, "m_list_star", show.transform, 3);
+            }
+        }
+
+        // The object of owner's serialized field as its prefab holds it: a child named after the field (under parent, or
+        // else under owner) with the field's component, or the object itself for a GameObject field.
+        static GameObject Field(Component owner, string name, Transform parent = null, bool active = true)
+        {
+            FieldInfo f = owner.GetType().GetField(name);
+            GameObject go = NewChild(name, parent ?? owner.transform);
+            go.SetActive(active);
+            f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)go : go.AddComponent(f.FieldType));
+            return go;
+        }
+
+        // fields whose parent the code hides and shows, each in a holder of its own
+        static void Held(Component owner, params string[] names)
+        {
+            foreach (string name in names) Field(owner, name, NewChild(name + "Holder", owner.transform).transform);
+        }
+
+        // templates that the code clones and windows that it opens, inactive as in their prefab
+        static void Inactive(Component owner, params string[] names)
+        {
+            foreach (string name in names) Field(owner, name, null, false);
+        }
+
+        // toggles that the code treats as one set, in one ToggleGroup under parent, the first on
+        static void OneSet(Component owner, Transform parent, params string[] names)
+        {
+            ToggleGroup group = NewChild("ToggleGroup", parent).AddComponent<ToggleGroup>();
+            foreach (string name in names)
+            {
+                Toggle toggle = Field(owner, name, parent).GetComponent<Toggle>();
+                toggle.isOn = name == names[0];
+                toggle.group = group;
+            }
+        }
+
+        // n entries of a list that the code indexes, under parent
+        static void Entries(Component owner, string name, Transform parent, int n)
+        {
+            FieldInfo f = owner.GetType().GetField(name);
+            System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(f.FieldType);
+            Type type = f.FieldType.GetGenericArguments()[0];
+            for (int i = 0; i < n; i++)
+            {
+                GameObject go = NewChild(name + i, parent);
+                list.Add(type == typeof(GameObject) ? (object)go : go.AddComponent(type));
+            }
+            f.SetValue(owner, list);
+        }
+
+        // Main: the icons it clones beside themselves on the map, each in a holder that the code hides inside a chapter or
+        // the hero list; the replay box and the rate view closed, the rate view's two answers beside it with their OK
+        static void BuildMainPanel(MainController main)
+        {
+            Held(main, "m_branch_icon", "m_obj_invade", "m_unlock_icons", "m_unlock_big_level");
+            Inactive(main, "m_win_rec");
+            RateViewPanel rate = Field(main, "RateView", null, false).GetComponent<RateViewPanel>();
+            Entries(rate, "StarObjList", rate.transform, 5);
+            Transform up = Field(rate, "Obj_And_Rate_Up4", main.transform, false).transform;
+            Field(rate, "Button_AndRateUp4_OK", up);
+            Transform down = Field(rate, "Obj_And_Rate_Down4", main.transform, false).transform;
+            Field(rate, "Button_AndRateDown4_OK", down);
+            Field(rate, "Button_AndRateDown4_Cancel", down);
+            Field(rate, "Obj_Ios_Rate_Up4", main.transform, false);
+            Field(rate, "Obj_Ios_Rate_Down4", main.transform, false);
+        }
+
+        // PvP: its views closed, each with its close button and the templates of its lists; its daily buy dialog closed
+        static void BuildPvpPanel(PvpController pvp)
+        {
+            string[][] views = {
+                new[] { "ArenaView", "Button_ArenaViewClose", "ModelArena" },
+                new[] { "RankView", "Button_CloseRank", "RankModel", "RankFriendModel" },
+                new[] { "RewardView", "Button_CloseReward" },
+                new[] { "RuleView", "Button_CloseRule" },
+                new[] { "LastSeasonView", "Button_CloseSeason", "RankSeasonModel" },
+                new[] { "ReplayView", "Button_CloseReplay", "PvpReplayModel" } };
+            foreach (string[] view in views)
+            {
+                Transform t = Field(pvp, view[0], null, false).transform;
+                Field(pvp, view[1], t);
+                for (int i = 2; i < view.Length; i++) Field(pvp, view[i], t, false);
+            }
+            Inactive(pvp, "ModelBoxStatus", "DailyBuyView");
+        }
+
+        // The Battle panel: BattleCommonUI on the panel itself; the chosen tower's and hero's buttons under their
+        // holders; each HUD's wave plate is the Fight now button, with Start beside it; the pokedex tip a template.
+        static void BuildBattlePanel(BattleController battle)
+        {
+            battle.BattleCommonUI = battle.gameObject.AddComponent<BattleCommonUI>();
+            NewChild("Bar", battle.transform);   // the holder of the units' bars (BattleLoadController's UI pool)
+            Transform tower = Field(battle, "FunctionTower", null, false).transform;
+            foreach (string name in new[] { "Sell", "Upgrade", "TowerInfo" }) Field(battle, name, tower);
+            Transform hero = Field(battle, "FunctionHero", null, false).transform;
+            foreach (string name in new[] { "MoveConfirm", "MoveCancel", "HeroInfo" }) Field(battle, name, hero);
+            Inactive(battle, "TipModel");
+            foreach (string name in new[] { "BattlePve", "BattlePvp", "BattleReplayPve", "BattleReplayPvp", "BattleTest" })
+            {
+                Field(battle, name);
+                Component hud = (Component)battle.GetType().GetField(name).GetValue(battle);
+                BattleWavePlate plate = Field(hud, "BattleWavePlate").GetComponent<BattleWavePlate>();
+                plate.FightNowButton = plate.gameObject.AddComponent<Button>();
+                plate.StartButton = NewChild("StartButton", hud.transform).AddComponent<Button>();
+            }
+            // the PvE and PvP HUDs' card and item bars
+            battle.BattlePve.BattleUnitSkill = CardBar(battle.BattlePve.transform);
+            battle.BattlePve.PropBattle = ItemBar(battle.BattlePve.transform);
+            battle.BattlePvp.BattleUnitSkill = CardBar(battle.BattlePvp.transform);
+            battle.BattlePvp.PropBattle = ItemBar(battle.BattlePvp.transform);
+            // BattleCommonUI's widgets are a HUD's (each HUD hands over its own when the battle opens): the PvE HUD's,
+            // the opponent's the PvP HUD's; the two that no HUD has are hidden
+            foreach (FieldInfo f in typeof(BattleCommonUI).GetFields())
+            {
+                Component hud = typeof(BattlePve).GetField(f.Name) != null ? (Component)battle.BattlePve : battle.BattlePvp;
+                FieldInfo widget = hud.GetType().GetField(f.Name);
+                if (widget == null) Field(battle.BattleCommonUI, f.Name, null, false);
+                else if (widget.GetValue(hud) == null) Field(hud, f.Name);
+                if (widget != null) f.SetValue(battle.BattleCommonUI, widget.GetValue(hud));
+            }
+        }
+
+        // The Shop: its tabs in its ToggleGroup; the groups of goods that it fills, by the goods' ShowGroup (common,
+        // packs, crystals), each cloning its goods template into its list; the worker and stardust goods in their bars.
+        static void BuildShopPanel(ShopController shop)
+        {
+            shop.Toggles = Tabs(shop.ToggleGroup = NewChild("ToggleGroup", shop.transform).AddComponent<ToggleGroup>());
+            Inactive(shop, "GoodsInfo");
+            shop.ShopGroupList = new List<ShopGroup>();
+            for (int i = 1; i <= 3; i++)
+            {
+                ShopGroup group = NewChild("ShopGroup" + i, shop.transform).AddComponent<ShopGroup>();
+                group.group = i;
+                group.GoodsParent = NewChild("GoodsParent", group.transform).transform;
+                Inactive(group, "ShopGoods");
+                shop.ShopGroupList.Add(group);
+            }
+            Field(shop, "WorkerGoods", Field(shop, "WorkerBar").transform);
+            Field(shop, "StardustGoods", Field(shop, "StardustBar").transform);
+        }
+
+        // Settings: a SetLanguage button per language in the language list; Feedback mails; the quality window's
+        // three toggles one set
+        static void BuildSettingPanel(SettingController setting)
+        {
+            Transform languages = Field(setting, "m_obj_language", null, false).transform;
+            foreach (LanguageType type in Enum.GetValues(typeof(LanguageType)))
+                NewChild(type.ToString(), languages).AddComponent<Button>().gameObject.AddComponent<SetLanguage>().m_type = type;
+            Field(setting, "m_button_lan_cancel", languages);
+            Field(setting, "m_button_feedback").AddComponent<MailTo>();
+            GameObject quality = Field(setting, "m_window_Quality", null, false);
+            OneSet(setting, quality.transform, "m_toggle_qualityHigh", "m_toggle_qualityMedium", "m_toggle_qualityLow");
+            Field(setting, "m_button_qualityOk", quality.transform);
+        }
+
+        // InfoHero: its two tabs one set; its three stars, three skills (each with its lock and tip) on the attributes
+        // page and three wake steps on the wake page; the exp tip and Restore in holders that it hides and shows
+        static void BuildInfoHeroPanel(InfoHeroController info)
+        {
+            OneSet(info, info.transform, "m_toggle_att", "m_toggle_feature");
+            Held(info, "m_text_exp_tips", "m_button_restore");
+            Entries(info, "m_star_icons", NewChild("Stars", info.transform).transform, 3);
+            GameObject att = Field(info, "m_obj_att");
+            Entries(info, "m_icon_skills", att.transform, 3);
+            info.m_obj_skills_lock = new List<GameObject>();
+            info.m_skills_tips = new List<Text>();
+            foreach (CommonIcon skill in info.m_icon_skills)
+            {
+                info.m_obj_skills_lock.Add(NewChild("Lock", skill.transform));
+                info.m_skills_tips.Add(NewChild("Tips", skill.transform).AddComponent<Text>());
+            }
+            Entries(info, "m_wake_icons", Field(info, "m_obj_wake").transform, 3);
         }
 
         // a HUD's skill bar: eight slots for the cards, each dragged onto the map
@@ -155,19 +352,30 @@ namespace Player
             return bar;
         }
 
-        // a HUD's PvP item bar: the model of its items, whose drag handle InitPropInfo hands the item to
+        // a HUD's PvP item bar: the model of its items (a template), whose drag handle InitPropInfo hands the item to
+        // and whose toggle is one of the bar's set, none chosen at first
         static PropBattle ItemBar(Transform hud)
         {
             PropBattle bar = NewChild("PropBattle", hud).AddComponent<PropBattle>();
-            bar.Model = NewChild("Model", bar.transform).AddComponent<PropItem>();
+            bar.PropToggleGroup = NewChild("PropToggleGroup", bar.transform).AddComponent<ToggleGroup>();
+            bar.PropToggleGroup.allowSwitchOff = true;
+            bar.Model = Field(bar, "Model", null, false).GetComponent<PropItem>();
             bar.Model.BattleDrag = bar.Model.gameObject.AddComponent<BattleDrag>();
+            bar.Model.gameObject.AddComponent<Toggle>().group = bar.PropToggleGroup;
             return bar;
         }
 
-        static List<Toggle> Tabs(Transform panel)
+        // a panel's four tabs, in its ToggleGroup, the first on
+        static List<Toggle> Tabs(ToggleGroup group)
         {
             List<Toggle> tabs = new List<Toggle>();
-            for (int i = 0; i < 4; i++) tabs.Add(NewChild("Toggle" + i, panel).AddComponent<Toggle>());
+            for (int i = 0; i < 4; i++)
+            {
+                Toggle tab = NewChild("Toggle" + i, group.transform.parent).AddComponent<Toggle>();
+                tab.isOn = i == 0;
+                tab.group = group;
+                tabs.Add(tab);
+            }
             return tabs;
         }
     }

@@ -360,8 +360,8 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J57: a mail without attachment is kept on the device until it expires; the open mailbox drops the expired ones
-        // when an icon finds its mail expired
+        // J57: a mail without attachment is kept on the device and listed until it expires; the open mailbox drops the
+        // expired ones when an icon finds its mail expired
         [Fact]
         public void Expired_mails_leave_the_mailbox_and_the_device()
         {
@@ -372,6 +372,8 @@ namespace Game.Tests
             Assert.Contains("\"note\"", File.ReadAllText(Path.Combine(m_Dir, "Mail.data")));
 
             Panel<MainController>(UIPanel.Main).m_button_mail.onClick.Invoke();
+            Frames(1);
+            Assert.Contains(Panel<MailController>(UIPanel.Mail).GetComponentsInChildren<MailIcon>(), i => i.m_mail != null && i.m_mail.m_mail_id == "note");
             EngineLoop.Run(6f, Player.Scenes.FrameTime());
 
             Assert.DoesNotContain(Panel<MailController>(UIPanel.Mail).GetComponentsInChildren<MailIcon>(true), i => i.m_mail != null && i.m_mail.m_mail_id == "gift");
@@ -424,6 +426,8 @@ namespace Game.Tests
             Frames(1);
             TaskIcon icon = Array.Find(Panel<TaskController>(UIPanel.Task).GetComponentsInChildren<TaskIcon>(), i => i.name == "TaskIcon1");
             Assert.True(icon.m_obj_finished.activeSelf);
+            // the unfinished task is listed too
+            Assert.Contains(Panel<TaskController>(UIPanel.Task).GetComponentsInChildren<TaskIcon>(), i => i.name == "TaskIcon2");
             int before = ItemSystem.Instance.GetItemCount(1);
 
             icon.m_button_get.onClick.Invoke();
@@ -544,8 +548,9 @@ namespace Game.Tests
 
             rate.Button_Star2.onClick.Invoke();
             rate.Button_Submit.onClick.Invoke();
-            Assert.True(rate.Obj_And_Rate_Down4.activeSelf);
+            Assert.True(rate.Button_AndRateDown4_OK.gameObject.activeInHierarchy);
             rate.Button_AndRateDown4_OK.onClick.Invoke();
+            Assert.False(rate.Obj_And_Rate_Down4.activeSelf);
             Assert.Null(Application.lastOpenedURL);
             Assert.Equal(2, SaveManager.Instance.m_setting.RateStar);
 
@@ -553,7 +558,7 @@ namespace Game.Tests
             Panel<SettingController>(UIPanel.Setting).Button_Rate.onClick.Invoke();
             rate.Button_Star5.onClick.Invoke();
             rate.Button_Submit.onClick.Invoke();
-            Assert.True(rate.Obj_And_Rate_Up4.activeSelf);
+            Assert.True(rate.Button_AndRateUp4_OK.gameObject.activeInHierarchy);
             rate.Button_AndRateUp4_OK.onClick.Invoke();
             Assert.StartsWith("https://play.google.com/store/apps/", Application.lastOpenedURL);
             Assert.Contains("\"RateStar\":5", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));

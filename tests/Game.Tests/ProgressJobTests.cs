@@ -1,7 +1,6 @@
 // Progression, shop, settings and audio jobs run through the game's own code after the Player's offline start: J43
 // tech tree, J44 workers, J46 heroes, J47 items and chests, J48 player level, J49 profile, J50 shop, J52 monthly card,
-// J59 pokedex, J62 settings, J65 audio; then the rules they rest on. Prefab content the stand-in's panels lack (lists
-// of widgets, framed widgets) is added as the prefab holds it; server replies go through the client's own dispatch.
+// J59 pokedex, J62 settings, J65 audio; then the rules they rest on. Server replies go through the client's own dispatch.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,42 +27,6 @@ namespace Game.Tests
         static PlayerModel Me { get { return PlayerSystem.Instance.m_player; } }
 
         string Saved { get { return File.ReadAllText(Path.Combine(m_Dir, "Saved.data")); } }
-
-        // n blank widgets of a prefab's list (content the stand-in's panel lacks), under parent
-        static void Fill<T>(List<T> list, Transform parent, int n) where T : Component
-        {
-            for (int i = 0; i < n; i++)
-            {
-                GameObject go = new GameObject(typeof(T).Name + i);
-                go.transform.SetParent(parent, false);
-                Placeholders.Mark(go);
-                list.Add(go.GetComponent<T>());
-            }
-        }
-
-        // widgets that sit in frames of their own in the prefab, which the panels show and hide
-        static void InFrames(params Component[] widgets)
-        {
-            foreach (Component w in widgets)
-            {
-                GameObject frame = new GameObject(w.name + "Frame");
-                frame.transform.SetParent(w.transform.parent, false);
-                w.transform.SetParent(frame.transform, false);
-            }
-        }
-
-        // InfoHero with its prefab's lists of three (stars, wake steps, skills) and its framed widgets
-        static InfoHeroController InfoHeroWithLists()
-        {
-            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
-            Fill(info.m_star_icons, info.transform, 3);
-            Fill(info.m_wake_icons, info.transform, 3);
-            Fill(info.m_icon_skills, info.transform, 3);
-            Fill(info.m_skills_tips, info.transform, 3);
-            for (int i = 0; i < 3; i++) info.m_obj_skills_lock.Add(new GameObject("Lock" + i));
-            InFrames(info.m_text_exp_tips, info.m_button_restore);
-            return info;
-        }
 
         // the red tips shown so far
         static List<string> RedTips()
@@ -150,10 +113,7 @@ namespace Game.Tests
             HeroModel hero = HeroSystem.Instance.GetHero(2);
             hero.m_level = 1;
             ItemSystem.Instance.AddItem(3001, 1);
-            InfoHeroController info = InfoHeroWithLists();
-            ShowHeroUpController up = Panel<ShowHeroUpController>(UIPanel.ShowHeroUp);
-            for (int i = 0; i < 3; i++) up.m_list_star.Add(new GameObject("Star" + i));
-            InFrames(up.m_text_reload, up.m_text_range, up.m_text_target, up.m_text_power, up.m_text_recovery, up.m_image_feature);
+            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
 
             Click(Panel<MainController>(UIPanel.Main).m_button_hero_list);
             PveSystem.Instance.m_map_touch.SendMessage("OnReceiverPlayEnd");
@@ -186,12 +146,6 @@ namespace Game.Tests
             StartAsThePlayer(true);
             NetManager.Instance.InitMsgHandler();
             ChestController panel = Panel<ChestController>(UIPanel.Chest);
-            foreach (string model in new string[] { "cans1", "cans2" })
-            {
-                GameObject go = new GameObject(model, typeof(Animation));
-                go.transform.SetParent(panel.chestModelRoot, false);
-                panel.ChestModels.Add(go);
-            }
             ChestHelper reward = new GameObject("Reward").AddComponent<ChestHelper>();
             reward.SetItems(new List<ItemModel> { new ItemModel(6001, 1), new ItemModel(6101, 1), new ItemModel(1, 50) });
             reward.UseNotInChestItems();
@@ -395,20 +349,16 @@ namespace Game.Tests
 
             Click(setting.m_button_quality);
             Assert.True(setting.m_window_Quality.activeSelf);
-            // Low picked in the toggle group
-            setting.m_toggle_qualityHigh.isOn = setting.m_toggle_qualityMedium.isOn = false;
+            // Low picked: its group turns the others off
             setting.m_toggle_qualityLow.isOn = true;
+            Assert.False(setting.m_toggle_qualityMedium.isOn);
             Click(setting.m_button_qualityOk);
             Assert.False(setting.m_window_Quality.activeSelf);
             Assert.Contains("\"QualityLevel\":1", Saved);
 
-            // one of the language list's buttons (prefab content the stand-in's panel lacks)
+            // the language list's Chinese
             Click(setting.m_button_language);
-            GameObject chinese = new GameObject("Chinese", typeof(Button));
-            chinese.transform.SetParent(setting.m_obj_language.transform, false);
-            chinese.AddComponent<SetLanguage>().m_type = LanguageType.Chinese;
-            Step();
-            Click(chinese.GetComponent<Button>());
+            Click(setting.m_obj_language.transform.Find("Chinese").GetComponent<Button>());
             Assert.Contains("\"Language\":0", Saved);
             UntilLoaded();
             Assert.Equal(Zalsatra.Localize_language.Chinese, Zalsatra.UILocalize.language);
@@ -487,7 +437,7 @@ namespace Game.Tests
         public void HeroTalentsAreSavedAndResetForCrystals()
         {
             StartAsThePlayer(true);
-            InfoHeroController info = InfoHeroWithLists();
+            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
             HeroModel hero = HeroSystem.Instance.GetHero(1);
             UIManager.Open(UIPanel.InfoHero, 1);
             Step();
@@ -518,8 +468,6 @@ namespace Game.Tests
             StartAsThePlayer(true);
             Me.m_heroes.Remove(5);
             ShowHeroWakeController wake = Panel<ShowHeroWakeController>(UIPanel.ShowHeroWake);
-            for (int i = 0; i < 3; i++) wake.m_list_star.Add(new GameObject("Star" + i));
-            InFrames(wake.m_text_reload, wake.m_text_range, wake.m_text_target, wake.m_text_power, wake.m_text_recovery, wake.m_image_feature);
 
             ItemSystem.Instance.AddItem(1005, 12);
             HeroModel hero = HeroSystem.Instance.GetHero(5);
@@ -529,8 +477,10 @@ namespace Game.Tests
             Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowNewHero));
             Click(Panel<ShowNewHeroController>(UIPanel.ShowNewHero).m_button_get);
             EngineLoop.Run(0.5f, 0.1f);
-            Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowHeroWake));
+            Assert.True(wake.gameObject.activeInHierarchy);
             Assert.Equal(Zalsatra.UILocalize.Get(ResManager.Config.GetHeroByid(5).Name), wake.m_text_name.text);
+            // its stars: the hero's one
+            Assert.True(wake.m_list_star[0].activeSelf && !wake.m_list_star[1].activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
 

@@ -103,7 +103,7 @@ namespace Game.Tests
         // a wave lost in an invasion: the continue panel opens
         static void LoseAWave()
         {
-            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            Click("UIRoot/UIpanel/Battle/BattlePve/StartButton");
             for (int n = 0; n < 600 && !Opened(UIPanel.BattleEndInvadeContinue) && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
             Assert.True(Opened(UIPanel.BattleEndInvadeContinue));
             Frames(1);
@@ -113,7 +113,7 @@ namespace Game.Tests
         static Battle PlayToEnd()
         {
             Assert.True(Opened(UIPanel.Battle));
-            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            Click("UIRoot/UIpanel/Battle/BattlePve/StartButton");
             for (int n = 0; n < 600 && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
             Assert.True(Opened(UIPanel.BattleEnd));
             return BattleSystem.Instance.m_battle;
@@ -157,7 +157,16 @@ namespace Game.Tests
             Assert.Contains(battle.Towers, u => ((Tower)u).Prop.TowerDefine.TowerType == 301);
             Assert.Contains(battle.BattleInfo.BattleRecord.Inputs.Values, f => f.Exists(i => i.type == InputType.BuildingTower && i.args[0] == icon.TowerDefine.id));
 
-            PlayToEnd();
+            // Start calls the first wave; the wave plate, shown for the next one, is its Fight now (J26)
+            Click("UIRoot/UIpanel/Battle/BattlePve/StartButton");
+            for (int n = 0; n < 300 && Commands.Find("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate") == null; n++) Frames(1);
+            Frames(5);   // (a call in the battle frame of the last input is taken for a replayed one)
+            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate");
+            Frames(10);
+            int calls = 0;
+            foreach (var frame in battle.BattleInfo.BattleRecord.Inputs.Values) calls += frame.FindAll(i => i.type == InputType.SpawnWave).Count;
+            Assert.Equal(2, calls);
+            for (int n = 0; n < 600 && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
             BattleEndController end = UIManager.GetUI<BattleEndController>(UIPanel.BattleEnd);
             Assert.Equal(battle.BattleResult.Star > 0, end.WinGo.activeSelf);
             // the statistics uploaded with the result (J32): a campaign battle of this player on this map
@@ -171,6 +180,9 @@ namespace Game.Tests
             Frames(5);
             Assert.True(Opened(UIPanel.Main));
             Assert.Equal(BattleSystem.BattleStage.UnBattle, BattleSystem.Instance.m_stage);
+            // a second battle has its Start again
+            FightLevel(101, UIPanel.Pve);
+            Click("UIRoot/UIpanel/Battle/BattlePve/StartButton");
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -337,6 +349,7 @@ namespace Game.Tests
             Assert.Equal(1, RedTips("Pve_Need_Pass"));
             PveSystem.Instance.m_map_touch.EnterBigLevel(2);
             Assert.Equal(2, RedTips("Pve_Need_Pass"));
+            Assert.NotNull(Commands.Find("UIRoot/UIpanel/Main/m_button_back_bigmap"));   // Main stays, with its way back
             OpenLevel(102);
             Assert.True(Opened(UIPanel.Pve));
             UIManager.Close(UIPanel.Pve);
