@@ -475,7 +475,7 @@ namespace Game.Tests
             Assert.True(UIManager.GetUI<MainController>(UIPanel.Main).m_obj_pokedex_new.activeSelf);
 
             // the first wave's enemy, tipped too: More info pauses the battle for its page; the page closed, the battle goes on
-            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            Click("UIRoot/UIpanel/Battle/BattlePve/StartButton");
             Frames(5);
             PokedexTipInBattle enemy = hud.PokedexTipList.Find(t => ResManager.Config.GetPokedexById(t.PokedexID).Type == (int)EnumPokedex.Enemy);
             enemy.Button_MoreInfo.onClick.Invoke();
