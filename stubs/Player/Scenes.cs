@@ -316,6 +316,8 @@ namespace Player
             NewChild("Bar", battle.transform);   // the holder of the units' bars (BattleLoadController's UI pool)
             Transform tower = Field(battle, "FunctionTower", null, false).transform;
             foreach (string name in new[] { "Sell", "Upgrade", "TowerInfo" }) Field(battle, name, tower);
+            Field(battle, "SellText", battle.Sell.transform);   // their prices, on the buttons
+            Field(battle, "UpgradeText", battle.Upgrade.transform);
             Transform hero = Field(battle, "FunctionHero", null, false).transform;
             foreach (string name in new[] { "MoveConfirm", "MoveCancel", "HeroInfo" }) Field(battle, name, hero);
             Inactive(battle, "TipModel");
