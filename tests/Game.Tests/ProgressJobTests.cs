@@ -401,6 +401,7 @@ namespace Game.Tests
             Click(setting.m_button_qualityOk);
             Assert.False(setting.m_window_Quality.activeSelf);
             Assert.Contains("\"QualityLevel\":1", Saved);
+            Assert.Equal("Graphics: Low", setting.m_text_quality.text);
 
             // one of the language list's buttons (prefab content the stand-in's panel lacks)
             Click(setting.m_button_language);
@@ -412,7 +413,7 @@ namespace Game.Tests
             Assert.Contains("\"Language\":0", Saved);
             UntilLoaded();
             Assert.Equal(Zalsatra.Localize_language.Chinese, Zalsatra.UILocalize.language);
-            Assert.Equal("画质", Zalsatra.UILocalize.Get("UI_Setting_Graphics"));
+            Assert.Equal("低", Zalsatra.UILocalize.Get("UI_Setting_Graphics_Low"));
             Assert.Empty(EngineLoop.exceptions);
         }
 
