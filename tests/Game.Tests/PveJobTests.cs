@@ -137,6 +137,8 @@ namespace Game.Tests
             Assert.Contains(301, set.m_towers);
             Click("UIRoot/UIpanel/EditTeam/m_button_fight");
             Frames(1);
+            // the set has free slots: the dialog asks, in words
+            Assert.NotEqual("Battle_NeedTower", UIManager.GetUI<WinTwoButtonController>(UIPanel.WinTwoButton).Info1.text);
             Click("UIRoot/UIpanel/WinTwoButton/ButtonOK");
             Assert.True(Opened(UIPanel.BattleLoad));
             Frames(30);
@@ -221,6 +223,12 @@ namespace Game.Tests
             foreach (var frame in battle.BattleInfo.BattleRecord.Inputs.Values) inputs.AddRange(frame);
             Assert.Contains(inputs, i => i.type == InputType.BuildingTower);
             Assert.Contains(battle.Towers, u => battle.BattleInfo.towerList.Exists(t => t.Type == ((Tower)u).Prop.TowerDefine.TowerType));
+            // and it plays through the last wave (the boss's) to the result, finding every skill, buff and monster it needs in the tables
+            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            for (int n = 0; n < 600 && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
+            Assert.True(Opened(UIPanel.BattleEnd));
+            Assert.Equal(battle.SpawnManager.TotalWave - 1, battle.SpawnManager.CurWave);
+            Assert.Empty(ResManager.Config.TableLogger.Lines);
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -264,6 +272,8 @@ namespace Game.Tests
             PveBranchController panel = UIManager.GetUI<PveBranchController>(UIPanel.PveBranch);
             Assert.Equal("1", panel.GetComponentInChildren<PveBranchRank>().m_text_rank.text);
             Assert.False(panel.m_obj_no_rep.activeSelf);
+            // its prizes by wave
+            Assert.NotEmpty(panel.GetComponentsInChildren<PveBranchRewardIcon>());
 
             Battle battle = FightLevel(level, UIPanel.PveBranch);
             Assert.Equal(level, ResManager.Config.GetCheckPointByid(battle.BattleInfo.PveID).Level);
@@ -307,6 +317,7 @@ namespace Game.Tests
             // what the loading's last stage does
             PveSystem.Instance.ReconectBattle();
             Frames(1);
+            Assert.NotEqual("Pve_Continue_Fight", UIManager.GetUI<WinTwoButtonController>(UIPanel.WinTwoButton).Info1.text);
             Click("UIRoot/UIpanel/WinTwoButton/ButtonOK");
             Assert.True(Opened(UIPanel.BattleLoad));
             for (int n = 0; n < 100 && !Opened(UIPanel.BattleReplayLoad); n++) Frames(1);
