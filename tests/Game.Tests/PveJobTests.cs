@@ -246,7 +246,7 @@ namespace Game.Tests
             Assert.Contains(inputs, i => i.type == InputType.BuildingTower);
             Assert.Contains(battle.Towers, u => battle.BattleInfo.towerList.Exists(t => t.Type == ((Tower)u).Prop.TowerDefine.TowerType));
             // and it plays through the last wave (the boss's) to the result, finding every skill, buff and monster it needs in the tables
-            Click("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate/StartButton");
+            Click("UIRoot/UIpanel/Battle/BattlePve/StartButton");
             for (int n = 0; n < 600 && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
             Assert.True(Opened(UIPanel.BattleEnd));
             Assert.Equal(battle.SpawnManager.TotalWave - 1, battle.SpawnManager.CurWave);
