@@ -183,7 +183,10 @@ namespace Player
             OneSet(panels.Find("PveBranch").GetComponent<PveBranchController>(), panels.Find("PveBranch"), "m_toggle_global", "m_toggle_friends");
             OneSet(panels.Find("Tech").GetComponent<TechController>(), panels.Find("Tech"), "m_toggle_tower", "m_toggle_pvp_item");
             OneSet(panels.Find("Pokedex").GetComponent<PokedexController>(), panels.Find("Pokedex"), "Toggle_Enemy", "Toggle_Terrain", "Toggle_Tower");
-            Inactive(panels.Find("Pokedex").GetComponent<PokedexController>(), "ModelMonster", "ModelTerrain", "ModelNeutralTower");
+            // each pokedex page's model (a template) inside its view, which its tab shows (the enemies' at first)
+            PokedexController pokedex = panels.Find("Pokedex").GetComponent<PokedexController>();
+            foreach (string[] page in new[] { new[] { "Obj_EnemyView", "ModelMonster" }, new[] { "Obj_TerrainView", "ModelTerrain" }, new[] { "Obj_TowerView", "ModelNeutralTower" } })
+                Field(pokedex, page[1], Field(pokedex, page[0], null, page[0] == "Obj_EnemyView").transform, false);
             Inactive(panels.Find("Gm").GetComponent<GmController>(), "RecordButton");
             BuildPvpPanel(panels.Find("Pvp").GetComponent<PvpController>());
             Inactive(panels.Find("PveInvade").GetComponent<PveInvadeController>(), "EnemyNode", "ItemNode", "LimitNode");
