@@ -136,8 +136,7 @@ namespace Player
             LaunchController controller = launch.AddComponent<LaunchController>();
             controller.IPInput = servers;
             // its toggles as the settings' defaults have them: online, the version checked, the tutorial on
-            controller.GuideToggle = NewChild("GuideToggle", launch.transform).AddComponent<Toggle>();
-            controller.GuideToggle.isOn = true;
+            Field(controller, "GuideToggle").GetComponent<Toggle>().isOn = true;
         }
 
         static void BuildLaunchId()
@@ -178,7 +177,7 @@ namespace Player
             }
             // the Pve panel opens on its first difficulty (stars), on in its prefab; its grey tips text has a holder it shows
             PveController pve = panels.Find("Pve").GetComponent<PveController>();
-            pve.m_text_gray_tips = NewChild("m_text_gray_tips", NewChild("GrayTips", pve.transform).transform).AddComponent<Text>();
+            Held(pve, "m_text_gray_tips");
             OneSet(pve, pve.transform, "m_toggle_star", "m_toggle_cup_1", "m_toggle_cup_2");
             OneSet(panels.Find("PveBranch").GetComponent<PveBranchController>(), panels.Find("PveBranch"), "m_toggle_global", "m_toggle_friends");
             OneSet(panels.Find("Tech").GetComponent<TechController>(), panels.Find("Tech"), "m_toggle_tower", "m_toggle_pvp_item");
@@ -195,8 +194,7 @@ namespace Player
             BuildBattlePanel(panels.Find("Battle").GetComponent<BattleController>());
             // the result screen's three win stars
             BattleEndController end = panels.Find("BattleEnd").GetComponent<BattleEndController>();
-            end.WinStarGo = new List<GameObject>();
-            for (int i = 1; i <= 3; i++) end.WinStarGo.Add(NewChild("WinStar" + i, end.transform));
+            Entries(end, "WinStarGo", end.transform, 3);
             // the Event and Shop panels' tabs, which Main opens by index (0 to 3), one set each
             EventController events = panels.Find("Event").GetComponent<EventController>();
             events.Toggles = Tabs(events.ToggleGroup = NewChild("ToggleGroup", events.transform).AddComponent<ToggleGroup>());
