@@ -254,6 +254,28 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // Restart on the result screen: the new battle ends with its own result, not checked against the last one's (J28)
+        [Fact]
+        public void ARestartedBattleEndsWithItsOwnResult()
+        {
+            Battle battle = FightLevel(101, UIPanel.Pve);
+            DragCard(101, "4,2");
+            Click("UIRoot/UIpanel/Battle/BattlePve/StartButton");
+            for (int n = 0; n < 600 && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
+            string first = battle.BattleInfo.Result;
+            Frames(30);
+            Click("UIRoot/UIpanel/BattleEnd/RestartButton");
+            Frames(30);
+            battle = BattleSystem.Instance.m_battle;
+            Assert.Empty(battle.Towers);
+            Click("UIRoot/UIpanel/Battle/BattlePve/StartButton");
+            for (int n = 0; n < 600 && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
+            Assert.True(Opened(UIPanel.BattleEnd));
+            Assert.NotEqual(first, battle.BattleInfo.Result);
+            Assert.Equal((ReplayCheck)0, battle.BattleInfo.ReplayCheck);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         // GM SkipPve(true): EditTeam's Fight opens the result of the unplayed battle at once (J23, J28); Quit goes back to Main
         [Fact]
         public void WithSkipPveTheFightOpensTheResultWithoutPlaying()

@@ -74,6 +74,14 @@ namespace Game.Tests
             Assert.Equal("7", pvp.Text_SelfRank.text);
             Assert.True(pvp.Rank1.gameObject.activeSelf);
             Assert.Equal(3600, PvpSystem.Instance.SeasonTimeLeft);
+            // closed, the ranking opens again on Rank with the server's new list (J36)
+            pvp.Button_CloseRank.onClick.Invoke();
+            Assert.False(pvp.RankView.activeSelf);
+            m_Sent.Clear();
+            pvp.Button_Rank.onClick.Invoke();
+            Assert.Contains("PvpRank+request", m_Sent);
+            Reply(S2C.PvpRank, new PvpRank.response { self_rankinfo = Rank(7, PlayerSystem.Instance.m_player.m_player_id, 3000), all_rankinfo = new List<pvp.PvpCountryRank>() });
+            Assert.True(pvp.RankView.activeSelf);
 
             // the arenas, one icon per row of the table; the player's last battles, each with its replay (J33)
             pvp.Button_Chapter.onClick.Invoke();

@@ -88,6 +88,7 @@ public class BattleInfo
         LastFrameID = 0;
         RandomSeed = GameTime.GameSystemTime;
         BattleRecord = new BattleRecord(this);
+        Result = string.Empty;
     }
 
     public class Hero

@@ -89,6 +89,7 @@ public class PvpController : UIController
         });
         PlayerSystem.Instance.m_action_medal_changed.AddListener(OnMedalChanged);
         Button_Chapter.onClick.AddListener(OnClickChapter);
+        Button_Rank.onClick.AddListener(OnClickRank);
         Button_Replay.onClick.AddListener(OnClickReplay);
         Button_Pair.onClick.AddListener(OnClickPair);
         Button_AddCrystal.onClick.AddListener(() =>
