@@ -1,8 +1,10 @@
 // The plain stand-in of the game's server (not the game's server rebuilt): on 127.0.0.1 only, it speaks the client's
 // transport (uint16 big-endian length framing, the goscon-style handshake, 0-packed sproto header `package` + body)
 // through the project's own Protocol table and SprotoType classes. It creates accounts (kept in memory for the run),
-// logs them in, loads a new player, and answers any other request that has a response type with that response,
-// code 0, its lists, maps and strings empty (PvpMatch: code 1, no match). It sends no push of its own and logs each
+// logs them in, loads a new player (the beginner's towers), holds each player's name (Rename) and level for the
+// questions about players (GetPlayerInfo, PvpRank's own entry), and answers any other request that has a response
+// type with that response, code 0, the request's fields that the response has under the same name carried back, its
+// other lists, maps and strings empty (PvpMatch: code 1, no match). It sends no push of its own and logs each
 // message it gets by name with its fields. Its HTTP side (version check, data update, notice) is HttpServer, which Main
 // starts beside it.
 using System;
@@ -24,6 +26,8 @@ public class GameServer
 
     private TcpListener m_listener;
     private readonly Dictionary<long, string> m_accounts = new Dictionary<long, string>();
+    // the players loaded, by uid: what the questions about players are answered with
+    private readonly Dictionary<long, player.Basic> m_players = new Dictionary<long, player.Basic>();
     private readonly List<TcpClient> m_clients = new List<TcpClient>();
     private long m_next_uid = 10000;
     private int m_next_client_id;
@@ -97,7 +101,8 @@ public class GameServer
             WritePacket(stream, Encoding.UTF8.GetBytes(id + "\n" + Convert.ToBase64String(BitConverter.GetBytes(key)) + "\n"));
             Console.WriteLine("client " + id + " connected");
             byte[] packet;
-            while ((packet = ReadPacket(stream)) != null) Answer(stream, packet);
+            long uid = 0;   // the account this client logged in as
+            while ((packet = ReadPacket(stream)) != null) Answer(stream, packet, ref uid);
         }
         catch (IOException) { }
         catch (ObjectDisposedException) { }
@@ -135,7 +140,7 @@ public class GameServer
         stream.Write(data, 0, data.Length);
     }
 
-    private void Answer(Stream stream, byte[] packet)
+    private void Answer(Stream stream, byte[] packet, ref long uid)
     {
         byte[] data = new SprotoPack().unpack(packet);
         package head = new package();
@@ -157,7 +162,7 @@ public class GameServer
         reply.type = id;
         reply.session = head.session;
         byte[] header = reply.encode();
-        SprotoTypeBase response = Respond(id, request, meta.Response.Value.Key);
+        SprotoTypeBase response = Respond(id, request, meta.Response.Value.Key, ref uid);
         byte[] content = response == null ? new byte[0] : response.encode();
         byte[] message = new byte[header.Length + content.Length];
         Buffer.BlockCopy(header, 0, message, 0, header.Length);
@@ -165,13 +170,39 @@ public class GameServer
         WritePacket(stream, new SprotoPack().pack(message));
     }
 
-    private SprotoTypeBase Respond(int id, SprotoTypeBase request, Type type)
+    private SprotoTypeBase Respond(int id, SprotoTypeBase request, Type type, ref long uid)
     {
         switch ((MessageId)id)
         {
             case MessageId.Create: return Create();
-            case MessageId.Login: return Login((Login.request)request);
+            case MessageId.Login:
+                Login.response login = Login((Login.request)request);
+                if (login.errcode == 0) uid = login.uid;
+                return login;
             case MessageId.LoadPlayer: return LoadPlayerResponse((LoadPlayer.request)request);
+            case MessageId.UseItemRename:
+                UseItemRename.request rename = (UseItemRename.request)request;
+                lock (m_players)
+                {
+                    if (m_players.ContainsKey(uid) && rename != null && rename.HasName)
+                    {
+                        m_players[uid].name = rename.name;
+                    }
+                }
+                break;
+            case MessageId.GetPlayerInfo:
+                GetPlayerInfo.response info = (GetPlayerInfo.response)Empty(type);
+                lock (m_players)
+                {
+                    if (request != null && ((GetPlayerInfo.request)request).HasUids)
+                    {
+                        foreach (long asked in ((GetPlayerInfo.request)request).uids)
+                        {
+                            if (m_players.ContainsKey(asked)) info.players[asked] = VisiPlayer(asked, m_players[asked]);
+                        }
+                    }
+                }
+                return info;
             case MessageId.SyncTime:
                 SyncTime.response time = new SyncTime.response();
                 time.timestamp = Now;
@@ -183,17 +214,59 @@ public class GameServer
                 return sign;
             case MessageId.PvpMatch:
                 // no second player here, so no match is made: code 1, the client's "matching failed"
-                PvpMatch.response match = (PvpMatch.response)Empty(type);
+                PvpMatch.response match = (PvpMatch.response)Plain(type, request);
                 match.code = 1;
                 return match;
             case MessageId.PvpRank:
-                // the client shows the player's own rank info on every success: an empty one
-                PvpRank.response rank = (PvpRank.response)Empty(type);
+                // the client shows the player's own rank info on every success: the asker's uid, name and level
+                PvpRank.response rank = (PvpRank.response)Plain(type, request);
                 rank.self_rankinfo = (pvp.PvpCountryRank)Empty(typeof(pvp.PvpCountryRank));
                 rank.self_rankinfo.player = (player.BasicPlayer)Empty(typeof(player.BasicPlayer));
+                lock (m_players)
+                {
+                    if (m_players.ContainsKey(uid))
+                    {
+                        rank.self_rankinfo.player.uid = uid;
+                        rank.self_rankinfo.player.name = m_players[uid].name;
+                        rank.self_rankinfo.player.level = m_players[uid].level;
+                    }
+                }
                 return rank;
         }
-        return type == null ? null : Empty(type);
+        return type == null ? null : Plain(type, request);
+    }
+
+    // a plain reply: empty, with the request's fields that the response has under the same name (set ones only)
+    private static SprotoTypeBase Plain(Type type, SprotoTypeBase request)
+    {
+        SprotoTypeBase message = Empty(type);
+        if (request == null) return message;
+        foreach (PropertyInfo field in request.GetType().GetProperties())
+        {
+            PropertyInfo has = request.GetType().GetProperty("Has" + field.Name,
+                BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+            PropertyInfo same = type.GetProperty(field.Name);
+            if (has != null && (bool)has.GetValue(request)
+                && same != null && same.CanWrite && same.PropertyType == field.PropertyType)
+            {
+                same.SetValue(message, field.GetValue(request));
+            }
+        }
+        return message;
+    }
+
+    // what it holds of a player, as another player sees it: uid, name, level, the card set it was given
+    private static player.VisiPlayer VisiPlayer(long uid, player.Basic basic)
+    {
+        player.VisiPlayer visit = (player.VisiPlayer)Empty(typeof(player.VisiPlayer));
+        visit.uid = uid;
+        visit.name = basic.name;
+        visit.level = basic.level;
+        visit.card_sets = new player.CardSet();   // a copy: a message is encoded by one thread at a time
+        visit.card_sets.number = basic.card_sets.number;
+        visit.card_sets.hero = basic.card_sets.hero;
+        visit.card_sets.towers = new List<long>(basic.card_sets.towers);
+        return visit;
     }
 
     // an empty message of that type: code 0, its lists, maps and strings empty rather than missing
@@ -246,8 +319,10 @@ public class GameServer
         return response;
     }
 
-    // a new player: empty lists and maps, level 1, the first hero of the Hero table in the card set
-    private static LoadPlayer.response LoadPlayerResponse(LoadPlayer.request request)
+    // a new player: empty lists and maps, level 1, the first hero of the Hero table and the beginner's towers (the
+    // Guide table's battle config: towers 101 and 201, their techs at level 1) in the card set; a player it holds
+    // keeps its name
+    private LoadPlayer.response LoadPlayerResponse(LoadPlayer.request request)
     {
         player.Basic basic = new player.Basic();
         basic.name = "";
@@ -256,6 +331,13 @@ public class GameServer
         basic.check_points = new Dictionary<long, player.CheckPoint>();
         basic.pokedex = new Dictionary<long, player.PokedexInfo>();
         basic.techs = new Dictionary<long, player.Tech>();
+        foreach (long type in new long[] { 10100, 20100 })
+        {
+            player.Tech tech = new player.Tech();
+            tech.tech_type = type;
+            tech.tech_level = 1;
+            basic.techs[type] = tech;
+        }
         player.Hero hero = new player.Hero();
         hero.hero_id = 1;
         hero.level = 1;
@@ -265,7 +347,12 @@ public class GameServer
         basic.card_sets = new player.CardSet();
         basic.card_sets.number = 1;
         basic.card_sets.hero = hero.hero_id;
-        basic.card_sets.towers = new List<long>();
+        basic.card_sets.towers = new List<long> { 101, 201 };
+        lock (m_players)
+        {
+            if (m_players.ContainsKey(request.uid)) basic.name = m_players[request.uid].name;
+            m_players[request.uid] = basic;
+        }
 
         player.Personal personal = new player.Personal();
         personal.pvp_chest_groove = new List<player.PvpChestGroove>();

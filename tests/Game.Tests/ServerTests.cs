@@ -1,7 +1,7 @@
 // J08/J12/J14 against the server stand-in (stubs/GameServer), in process on a free loopback port, through the game's
 // own code: the managers and systems on a GameObject as GameApp adds them, NetManager's NetClientImpl pumped frame by
 // frame, the guest login and the player load as the loading screen runs them; the launch screen's default start
-// against its HTTP side too (J05, J60, J61).
+// against its HTTP side too (J05, J60, J61); a new account played online (J16, J19, J20, J36, J44, J49, J50).
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -16,6 +16,7 @@ namespace Game.Tests
     public class ServerTests : EngineTest
     {
         readonly GameServer m_Server = new GameServer();
+        readonly bool m_SkipPve = Setting.SkipPve;   // GM SkipPve sets it
 
         public ServerTests()
         {
@@ -28,6 +29,7 @@ namespace Game.Tests
         {
             if (NetManager.Instance != null && NetManager.Instance.mNetClient != null) NetManager.Instance.DisConnect();
             m_Server.Stop();
+            Setting.SkipPve = m_SkipPve;
             base.Dispose();
         }
 
@@ -95,19 +97,110 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J36: the server's plain PvpRank reply (no rank list, the player's own rank info empty) is one the panel reads
-        [Fact]
-        public void The_PvP_panel_opened_online_shows_its_own_rank_from_the_servers_reply()
+        // typed commands, each followed by frames that leave the socket its time, as the Player runs them; each must find
+        // its object
+        static void Run(params string[] lines)
+        {
+            StringWriter output = new StringWriter();
+            Commands commands = new Commands(output);
+            foreach (string line in lines)
+            {
+                commands.Run(line);
+                for (int i = 0; i < 30; i++)
+                {
+                    EngineLoop.Step(Scenes.FrameTime());
+                    System.Threading.Thread.Sleep(2);
+                }
+            }
+            Assert.Equal("", output.ToString());
+        }
+
+        static string Text(string path)
+        {
+            return Commands.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+        }
+
+        // a new account's Rename (the name typed) and the sign-in panel closed: Main as the player sees it first
+        static void StartNew(string name = null)
         {
             StartAsThePlayer(false);
-            new Commands(TextWriter.Null).Run("click UIRoot/UIpanel/Main/m_button_openPvp");
-            PvpController pvp = Panel<PvpController>(UIPanel.Pvp);
-            Assert.True(Pump(() => pvp.Text_SelfRank.text != "" || EngineLoop.exceptions.Count > 0));
+            if (name == null) Run("click UIRoot/UIpanel/Rename/m_button_close");
+            else Run("type UIRoot/UIpanel/Rename/m_input_name " + name, "click UIRoot/UIpanel/Rename/m_button_ok");
+            Run("click UIRoot/UIpanel/Event/Button_Back");
+        }
 
+        // J19: a new player's card set holds the beginner's towers (101, 201): two cards in the first level, one dragged
+        // onto the field builds its tower for its cost
+        [Fact]
+        public void The_first_level_of_a_new_account_has_two_cards_and_a_drag_builds_a_tower()
+        {
+            StartNew();
+            Run("tap PveMap/world/world/am/Rotate/mainland1", "tap PveMap/Level1/101", "click UIRoot/UIpanel/Pve/m_button_fight",
+                "click UIRoot/UIpanel/EditTeam/m_button_fight");
+            Assert.True(Pump(() => UIManager.Instance.IsOpened(UIPanel.Battle) && !UIManager.Instance.IsOpened(UIPanel.BattleLoad)));
+            Frames(60);   // the camera's opening flight
+            Assert.Equal(2, UIManager.GetUI(UIPanel.Battle).GetComponentsInChildren<BattleTowerIcon>().Length);
+            Assert.Equal("200", Text("UIRoot/UIpanel/Battle/BattlePve/GoldText"));
+
+            Run("drag UIRoot/UIpanel/Battle/BattlePve/BattleUnitSkill/Tower0 4,2");
+            Assert.Equal("150", Text("UIRoot/UIpanel/Battle/BattlePve/GoldText"));
+            Assert.Contains("PveBattleUpdate+request", m_Sent);
             Assert.Empty(EngineLoop.exceptions);
-            Assert.Contains("PvpRank+request", m_Sent);
-            Assert.Equal("0", pvp.Text_SelfRank.text);
-            Assert.Equal("0", pvp.Text_SelfMedal.text);
+        }
+
+        // J44, J50: BuyGoods answered with its goods_id: a worker hired for its price, then a shop good bought for its
+        // crystals (GM AddItem gives them)
+        [Fact]
+        public void Shop_buys_a_worker_and_a_good_for_their_crystals()
+        {
+            StartNew();
+            Run("key F1", "type UIRoot/UIpanel/Gm/InputField AddItem(1,1000)", "click UIRoot/UIpanel/Gm/SubmitButton",
+                "click UIRoot/UIpanel/Gm/CloseButton", "click UIRoot/UIpanel/Main/m_button_workers", "click UIRoot/UIpanel/WorkerList/m_button_hire",
+                "click UIRoot/UIpanel/Shop/WorkerBar/WorkerGoods/BuyButton", "click UIRoot/UIpanel/Shop/GoodsInfo/GoodsInfoConfirmButton");
+            Assert.Equal("800", Text("UIRoot/UIpanel/Shop/CrystalNum"));
+            Assert.Equal("1", Text("UIRoot/UIpanel/Shop/WorkerNum"));
+
+            // the arena offer: 500 crystals for a chest
+            Run("click UIRoot/UIpanel/Shop/ShopGroup1/GoodsParent/ShopGoods(Clone)#2/BuyButton",
+                "click UIRoot/UIpanel/Shop/GoodsInfo/GoodsInfoConfirmButton");
+            Assert.Equal("300", Text("UIRoot/UIpanel/Shop/CrystalNum"));
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Chest));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // J36, J49: the PvP rank view's own entry (the asker's uid and name in PvpRank) visits the player the server holds
+        [Fact]
+        public void The_PvP_rank_views_own_entry_shows_the_players_info_with_the_name_given_by_Rename()
+        {
+            StartNew("Tester");
+            Run("click UIRoot/UIpanel/Main/m_button_openPvp", "click UIRoot/UIpanel/Pvp/Button_Rank");
+            Assert.Equal("0", Panel<PvpController>(UIPanel.Pvp).Text_SelfRank.text);
+            Assert.Equal("Tester", Text("UIRoot/UIpanel/Pvp/PvpMapRank00/PlayerName"));
+
+            Run("click UIRoot/UIpanel/Pvp/PvpMapRank00/ButtonPlayerInfo");
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.InfoPlayer));
+            Assert.Equal("Tester", Panel<InfoPlayerController>(UIPanel.InfoPlayer).m_text_name.text);
+            Assert.Null(Commands.Find("UIRoot/SortedPanel/Waiting"));
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // J16, J20: with chapter 1's levels cleared (GM SkipPve), Main asks level 106's rank and the reply carries its
+        // pve_level back: Main shows the level's top icon
+        [Fact]
+        public void Main_with_chapter_1_cleared_shows_the_endless_levels_top_icon()
+        {
+            StartNew();
+            Run("key F1", "type UIRoot/UIpanel/Gm/InputField SkipPve(true)", "click UIRoot/UIpanel/Gm/SubmitButton",
+                "click UIRoot/UIpanel/Gm/CloseButton", "tap PveMap/world/world/am/Rotate/mainland1");
+            for (int level = 101; level <= 105; level++)
+            {
+                Run("tap PveMap/Level1/" + level, "click UIRoot/UIpanel/Pve/m_button_fight",
+                    "click UIRoot/UIpanel/EditTeam/m_button_fight", "click UIRoot/UIpanel/BattleEnd/QuitButton");
+            }
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
+            Assert.Contains("GetPveBranchRank+request", m_Sent);
+            Assert.NotNull(Commands.Find("UIRoot/UIpanel/Main/m_branch_iconHolder/m_branch_icon(Clone)"));
+            Assert.Empty(EngineLoop.exceptions);
         }
 
         // Start without Local config: the version check, the data update (guide.dat) and the notice over HTTP, then the
