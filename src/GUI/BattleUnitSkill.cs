@@ -4,10 +4,12 @@ using UnityEngine.UI;
 using table;
 
 // The skill bar of one side: the towers to drag onto the map (BattleTowerIcon + BattleDrag), their costs shown
-// against the side's gold, and the toggles of the unit being dragged, cleared when a drag ends.
+// against the side's gold, the hero's active skills but its normal attack to drag onto the map (BattleDrag), and the
+// toggles of the unit being dragged, cleared when a drag ends.
 public class BattleUnitSkill : MonoBehaviour
 {
     public List<BattleTowerIcon> TowerIcons = new List<BattleTowerIcon>();
+    public List<BattleDrag> SkillIcons = new List<BattleDrag>();
     public List<Toggle> UnitToggles = new List<Toggle>();
 
     BattleController battleController;
@@ -27,6 +29,18 @@ public class BattleUnitSkill : MonoBehaviour
             {
                 TowerIcons[i].TowerDefine = ResManager.Config.GetTowerByid(battle.BattleInfo.towerList[i].ID);
                 TowerIcons[i].GetComponent<BattleDrag>().battle = battle;
+            }
+        }
+        // the skill slots take the hero's skills in the same way
+        List<ActiveSkill> skills = battle == null ? new List<ActiveSkill>() : battle.Hero.ActiveSkills.FindAll(s => !(s is NormalAttack));
+        for (int i = 0; i < SkillIcons.Count; i++)
+        {
+            bool used = i < skills.Count;
+            SkillIcons[i].gameObject.SetActive(used);
+            if (used)
+            {
+                SkillIcons[i].activeSkill = skills[i];
+                SkillIcons[i].battle = battle;
             }
         }
         if (battle != null)

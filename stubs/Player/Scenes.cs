@@ -192,13 +192,14 @@ namespace Player
             Inactive(sorted.Find("Tips").GetComponent<TipsController>(), "m_tips_info_model");
             BuildMainPanel(panels.Find("Main").GetComponent<MainController>());
             BuildBattlePanel(panels.Find("Battle").GetComponent<BattleController>());
-            // the result screen's three win stars
+            // the result screen's three win stars; its loot list inside the loot, which it hides and shows
             BattleEndController end = panels.Find("BattleEnd").GetComponent<BattleEndController>();
             Entries(end, "WinStarGo", end.transform, 3);
-            // the Event and Shop panels' tabs, which Main opens by index (0 to 3), one set each
-            EventController events = panels.Find("Event").GetComponent<EventController>();
-            events.Toggles = Tabs(events.ToggleGroup = NewChild("ToggleGroup", events.transform).AddComponent<ToggleGroup>());
-            Inactive(Field(events, "FirstRecharge").GetComponent<FirstRecharge>(), "FirstRechargeBar");
+            Field(end, "ItemParent", Field(end, "LootGo").transform);
+            // the player's exp panel plays its clips on its own Animation, whose events reach the panel
+            ShowPlayerExpController exp = panels.Find("ShowPlayerExp").GetComponent<ShowPlayerExpController>();
+            exp.m_anim = exp.gameObject.AddComponent<Animation>();
+            BuildEventPanel(panels.Find("Event").GetComponent<EventController>());
             // the chest panel's chest models, which it finds by the chest's model name
             ChestController chest = panels.Find("Chest").GetComponent<ChestController>();
             chest.chestModelRoot = NewChild("chestModelRoot", chest.transform).transform;
@@ -278,6 +279,9 @@ namespace Player
         static void BuildMainPanel(MainController main)
         {
             Held(main, "m_branch_icon", "m_obj_invade", "m_unlock_icons", "m_unlock_big_level");
+            // the endless level's top player: a label above its level that lets the level's press through
+            main.m_branch_icon.gameObject.AddComponent<UIFollowTarget>().AdjustPos = new Vector2(0f, 60f);
+            Field(main.m_branch_icon, "m_text_name").GetComponent<Text>().raycastTarget = false;
             Inactive(main, "m_win_rec");
             RateViewPanel rate = Field(main, "RateView", null, false).GetComponent<RateViewPanel>();
             Entries(rate, "StarObjList", rate.transform, 5);
@@ -330,10 +334,10 @@ namespace Player
                 plate.FightNowButton = plate.gameObject.AddComponent<Button>();
                 plate.StartButton = NewChild("StartButton", hud.transform).AddComponent<Button>();
             }
-            // the PvE and PvP HUDs' card and item bars
+            // the PvE, PvP and test HUDs' card bars, the PvP HUD's item bar
             battle.BattlePve.BattleUnitSkill = CardBar(battle.BattlePve.transform);
-            battle.BattlePve.PropBattle = ItemBar(battle.BattlePve.transform);
             battle.BattlePvp.BattleUnitSkill = CardBar(battle.BattlePvp.transform);
+            battle.BattleTest.BattleUnitSkill = CardBar(battle.BattleTest.transform);
             battle.BattlePvp.PropBattle = ItemBar(battle.BattlePvp.transform);
             // BattleCommonUI's widgets are a HUD's (each HUD hands over its own when the battle opens): the PvE HUD's,
             // the opponent's the PvP HUD's; the two that no HUD has are hidden
@@ -345,6 +349,27 @@ namespace Player
                 else if (widget.GetValue(hud) == null) Field(hud, f.Name);
                 if (widget != null) f.SetValue(battle.BattleCommonUI, widget.GetValue(hud));
             }
+        }
+
+        // Events: its four tabs, which Main opens by index (0 to 3), one set, each showing its own page and hiding the
+        // others: the invite page (Activity), the Facebook page, the first recharge (Gift; it hides its tab once paid for,
+        // and turns the first on) and the sign-in
+        static void BuildEventPanel(EventController events)
+        {
+            events.Toggles = Tabs(events.ToggleGroup = NewChild("ToggleGroup", events.transform).AddComponent<ToggleGroup>());
+            GameObject[] pages = { Field(events, "BindFriendView"), NewChild("FacebookPage", events.transform),
+                Field(events, "FirstRecharge"), Field(events, "SignView") };
+            Field(events, "m_button_facebook", pages[1].transform);
+            for (int i = 0; i < 4; i++)
+            {
+                pages[i].SetActive(i == 0);
+                events.Toggles[i].onValueChanged.AddListener(pages[i].SetActive);
+            }
+            FirstRecharge recharge = events.FirstRecharge;
+            Inactive(recharge, "FirstRechargeBar");
+            recharge.ToggleFirstRecharge = events.Toggles[2].gameObject;
+            recharge.ToggleGroup = events.ToggleGroup;
+            recharge.AnyToggle = events.Toggles[0];
         }
 
         // The Shop: its tabs in its ToggleGroup; the groups of goods that it fills, by the goods' ShowGroup (common,
@@ -399,27 +424,56 @@ namespace Player
             Entries(info, "m_wake_icons", Field(info, "m_obj_wake").transform, 3);
         }
 
-        // a HUD's skill bar: eight slots for the cards, each dragged onto the map
+        // A HUD's skill bar: eight slots for the cards and three for the hero's skills, each dragged onto the map, hidden
+        // until the bar gives them a tower or a skill; the cards in a row along the screen's bottom (the canvas's units are
+        // pixels), clear of the blank graphics at its corner, the skills one above another at its right (each its icon)
         static BattleUnitSkill CardBar(Transform hud)
         {
             BattleUnitSkill bar = NewChild("BattleUnitSkill", hud).AddComponent<BattleUnitSkill>();
-            for (int i = 0; i < 8; i++) bar.TowerIcons.Add(NewChild("Tower" + i, bar.transform).AddComponent<BattleTowerIcon>());
-            // in a row along the screen's bottom (the canvas's units are pixels), clear of the blank graphics at its corner
-            for (int i = 0; i < 8; i++) bar.TowerIcons[i].transform.localPosition = new Vector3(200f + 120f * i, 60f, 0f);
-            foreach (BattleTowerIcon icon in bar.TowerIcons) icon.gameObject.AddComponent<BattleDrag>();
+            for (int i = 0; i < 8; i++)
+            {
+                BattleTowerIcon card = NewChild("Tower" + i, bar.transform).AddComponent<BattleTowerIcon>();
+                card.transform.localPosition = new Vector3(200f + 120f * i, 60f, 0f);
+                card.gameObject.AddComponent<BattleDrag>();
+                card.gameObject.SetActive(false);
+                bar.TowerIcons.Add(card);
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject skill = NewChild("Skill" + i, bar.transform);
+                skill.transform.localPosition = new Vector3(1200f, 60f + 120f * i, 0f);
+                Placeholders.Unmark(skill);   // no tower card either
+                skill.AddComponent<Image>();
+                bar.SkillIcons.Add(skill.AddComponent<BattleDrag>());
+                skill.SetActive(false);
+            }
             return bar;
         }
 
-        // a HUD's PvP item bar: the model of its items (a template), whose drag handle InitPropInfo hands the item to
-        // and whose toggle is one of the bar's set, none chosen at first
+        // A HUD's PvP item bar: four slots for its items in a row above the cards, hidden until an item comes, each with
+        // its drag handle (InitPropInfo hands it the item) and a toggle of the bar's set, none chosen at first; the last
+        // is the model of its items (PropBattle.Awake lists it after the others); +slot and the cooldown's button beside
+        // them, with their prices
         static PropBattle ItemBar(Transform hud)
         {
             PropBattle bar = NewChild("PropBattle", hud).AddComponent<PropBattle>();
             bar.PropToggleGroup = NewChild("PropToggleGroup", bar.transform).AddComponent<ToggleGroup>();
             bar.PropToggleGroup.allowSwitchOff = true;
-            bar.Model = Field(bar, "Model", null, false).GetComponent<PropItem>();
-            bar.Model.BattleDrag = bar.Model.gameObject.AddComponent<BattleDrag>();
-            bar.Model.gameObject.AddComponent<Toggle>().group = bar.PropToggleGroup;
+            for (int i = 0; i < 4; i++)
+            {
+                PropItem item = NewChild("Item" + i, bar.transform).AddComponent<PropItem>();
+                Placeholders.Unmark(item.gameObject);   // no tower card: BattleDrag finds no BattleTowerIcon on it
+                item.transform.localPosition = new Vector3(200f + 120f * i, 180f, 0f);
+                item.BattleDrag = item.gameObject.AddComponent<BattleDrag>();
+                item.gameObject.AddComponent<Toggle>().group = bar.PropToggleGroup;
+                item.gameObject.SetActive(false);
+                if (i < 3) bar.PropItemList.Add(item);
+                else bar.Model = item;
+            }
+            Field(bar, "AddMoreItem").transform.localPosition = new Vector3(680f, 180f, 0f);
+            Field(bar, "MoreItemCost", bar.AddMoreItem.transform);
+            Field(bar, "PropCdDownButton").transform.localPosition = new Vector3(800f, 180f, 0f);
+            Field(bar, "PropCdDownCost", bar.PropCdDownButton.transform);
             return bar;
         }
 

@@ -21,6 +21,13 @@ namespace UnityEngine
             go.m_Placeholder = true;
         }
 
+        // Unmarks an object that its host builds whole (it holds just what it was given, as its prefab does): GetComponent
+        // and Find answer for it as for any object.
+        public static void Unmark(GameObject go)
+        {
+            go.m_Placeholder = false;
+        }
+
         // A new placeholder object under parent (a RectTransform under a RectTransform).
         public static GameObject NewObject(string name, Transform parent)
         {

@@ -267,14 +267,21 @@ namespace Game.Tests
         {
             StartAsThePlayer(true);
             Panel<EventController>(UIPanel.Event).Button_Back.onClick.Invoke();
-
+            Frames(1);
             Panel<MainController>(UIPanel.Main).Button_Gift.onClick.Invoke();
             Frames(1);
             EventController events = Panel<EventController>(UIPanel.Event);
             Assert.True(events.Toggles[2].isOn);
             Assert.False(events.Toggles[0].isOn);
+            // each tab shows its own page only
+            Assert.True(events.FirstRecharge.gameObject.activeInHierarchy);
+            Assert.False(events.SignView.gameObject.activeInHierarchy);
+            Assert.False(events.m_button_facebook.gameObject.activeInHierarchy);
 
-            events.m_button_facebook.onClick.Invoke();
+            Player.Commands commands = new Player.Commands(TextWriter.Null);
+            commands.Run("click UIRoot/UIpanel/Event/Toggle1");
+            Assert.False(events.FirstRecharge.gameObject.activeInHierarchy);
+            commands.Run("click UIRoot/UIpanel/Event/FacebookPage/m_button_facebook");
             Assert.Equal("https://facebook.example/game", Application.lastOpenedURL);
             Assert.Empty(EngineLoop.exceptions);
         }
@@ -288,6 +295,8 @@ namespace Game.Tests
             PlayerSystem.Instance.m_player.m_level = 5; // a new player may still enter a friend's code
             Frames(1);
             InvitationController invite = Panel<EventController>(UIPanel.Event).BindFriendView;
+            new Player.Commands(TextWriter.Null).Run("click UIRoot/UIpanel/Event/Toggle0");   // the invite page
+            Frames(1);
 
             invite.Button_New.onClick.Invoke();
             Assert.True(invite.Obj_Invitation.activeSelf);

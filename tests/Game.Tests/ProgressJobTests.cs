@@ -179,7 +179,7 @@ namespace Game.Tests
         }
 
         // A finished tech's exp takes a level-2 player over the line: level 3, the level's reward, and the exp panel,
-        // whose animation (its clip's event) counts the exp up and shows the new level.
+        // whose animation (its own clip's event) counts the exp up and shows the new level.
         [Fact]
         public void TechExpRaisesThePlayerALevelWithItsRewardAndTheExpPanel()
         {
@@ -196,9 +196,8 @@ namespace Game.Tests
             ShowPlayerExpController panel = Panel<ShowPlayerExpController>(UIPanel.ShowPlayerExp);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowPlayerExp));
             Assert.Equal("5", panel.m_text_add_value.text);
-            Assert.Equal("398/400", panel.m_text_player_exp.text);
 
-            panel.SendMessage("OnPlayAdd");
+            // its clip's event (OnPlayAdd) counts the exp up
             EngineLoop.Run(2, 0.1f);
             Assert.Equal("3", panel.m_text_player_level.text);
             Assert.Equal("3/900", panel.m_text_player_exp.text);

@@ -198,6 +198,20 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // a hero skill dragged from the HUD's skill bar onto the field: recorded and cast; a campaign HUD has no PvP items (J26)
+        [Fact]
+        public void AHeroSkillDraggedOntoTheFieldIsRecordedAndCast()
+        {
+            Battle battle = FightLevel(101, UIPanel.Pve);
+            Assert.Empty(UIManager.GetUI(UIPanel.Battle).GetComponentsInChildren<PropBattle>());
+            Frames(60);
+            Pointer("drag UIRoot/UIpanel/Battle/BattlePve/BattleUnitSkill/Skill0 4,2", 10);
+            ActiveSkill skill = battle.Hero.ActiveSkills.Find(s => !(s is NormalAttack));
+            Assert.Contains(battle.BattleInfo.BattleRecord.Inputs.Values, f => f.Exists(i => i.type == InputType.UseSkill && i.args[0] == skill.ActiveSkillDefine.id));
+            Assert.NotEqual(Fix64.Zero, battle.Hero.Prop.SkillCD);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         // Main's header and the buttons that open panels (J16)
         [Fact]
         public void TheMainScreenShowsThePlayerAndItsButtonsOpenTheirPanels()
@@ -276,14 +290,13 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // an endless level: its panel asks the global ranking and shows the server's list; fought to the waves reached (J20)
+        // an endless level: the server's ranking that Main asked for shows its top player above the level, whose icon still
+        // takes the tap; its panel shows the ranking's list; fought to the waves reached (J20)
         [Fact]
         public void AnEndlessLevelShowsItsRankingAndIsFoughtToTheWavesReached()
         {
             NetManager.Instance.InitMsgHandler();
             int level = PveSystem.Instance.GetBranchPveLevelByBigLevel(1);
-            OpenLevel(level);
-            Assert.True(Opened(UIPanel.PveBranch));
             var ranks = new SprotoType.GetPveBranchRank.response();
             ranks.pve_level = level;
             ranks.rank = 1;
@@ -292,6 +305,10 @@ namespace Game.Tests
                     battle_log = new SprotoType.battle.BattleLog { hero = new SprotoType.rep.Hero { id = 1, level = 30, star = 3 },
                         towers = new System.Collections.Generic.List<long> { 1011, 2011 } } } };
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.PveBranchRank, ranks);
+            Frames(1);
+            Assert.Equal("first", UIManager.GetUI<MainController>(UIPanel.Main).GetComponentInChildren<MainBranchTopIcon>().m_text_name.text);
+            OpenLevel(level);
+            Assert.True(Opened(UIPanel.PveBranch));
             PveBranchController panel = UIManager.GetUI<PveBranchController>(UIPanel.PveBranch);
             PveBranchRank entry = panel.GetComponentInChildren<PveBranchRank>();
             Assert.Equal("1", entry.m_text_rank.text);

@@ -507,6 +507,40 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // J41, J26: GM Pvp(), the robot PvP with the test HUD: a card dragged from its bar builds; with life enough to wait
+        // for the PvP item bar's first item to charge, the item tapped is selected, and dragged onto the field it is used
+        [Fact]
+        public void InTheGmRobotPvpACardBuildsAndTheChargedItemIsSelectedByATapAndUsedByADrag()
+        {
+            StartGame();
+            Commands commands = new Commands(TextWriter.Null);
+            foreach (string gm in new[] { "Pvp()", "AddLife(10000)" })
+            {
+                commands.Run("key F1");
+                Frames(2);
+                commands.Run("type UIRoot/UIpanel/Gm/InputField " + gm);
+                commands.Run("click UIRoot/UIpanel/Gm/SubmitButton");
+                Frames(150);
+            }
+            Battle battle = BattleSystem.Instance.m_battle;
+            var gold = battle.Gold;
+            commands.Run("drag UIRoot/UIpanel/Battle/BattleTest/BattleUnitSkill/Tower0 4,2");
+            Frames(10);
+            Assert.Single(battle.Towers);
+            Assert.True(battle.Gold < gold);
+
+            PropItemData item = battle.PropController.PropItemList[0];
+            for (int i = 0; i < 1200 && !item.IsCDReady; i++) Frames(1);
+            commands.Run("tap UIRoot/UIpanel/Battle/BattlePvp/PropBattle/Item0");
+            Frames(3);
+            Assert.Equal(InputState.SelectProp, battle.BattleInput.CurrentState);
+            commands.Run("drag UIRoot/UIpanel/Battle/BattlePvp/PropBattle/Item0 4,2");
+            Frames(10);
+            Assert.Contains(battle.BattleInfo.BattleRecord.Inputs.Values, f => f.Exists(i => i.type == InputType.UseItem && i.args[0] == item.ID));
+            Assert.NotSame(item, battle.PropController.PropItemList[0]);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         // J33 from the PvP result's Replay: the server's log of that battle (its net frames, the sides' result) replays
         // to the same result, which the replay finds verified
         [Fact]

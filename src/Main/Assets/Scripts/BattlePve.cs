@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The HUD of a PvE battle being played: waves, speed, gold, move points, life, the skill bar and the props.
+// The HUD of a PvE battle being played: waves, speed, gold, move points, life and the skill bar (PvP items are PvP's).
 // BattleController.Open empties BattleCommonUI, then each mode's HUD shows itself when the battle is of its mode
 // and hands its widgets to BattleCommonUI, which initialises and updates them.
 public class BattlePve : MonoBehaviour
@@ -14,7 +14,6 @@ public class BattlePve : MonoBehaviour
     public Text MovePointText;
     public Text LifeText;
     public BattleUnitSkill BattleUnitSkill;
-    public PropBattle PropBattle;
     public GameObject TipsNoMP;
 
     BattleController battleController;
@@ -39,7 +38,6 @@ public class BattlePve : MonoBehaviour
         ui.MovePointText = MovePointText;
         ui.LifeText = LifeText;
         ui.BattleUnitSkill = BattleUnitSkill;
-        ui.PropBattle = PropBattle;
         ui.TipsNoMP = TipsNoMP;
     }
 }
