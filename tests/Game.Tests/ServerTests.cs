@@ -185,7 +185,7 @@ namespace Game.Tests
         }
 
         // J16, J20: with chapter 1's levels cleared (GM SkipPve), Main asks level 106's rank and the reply carries its
-        // pve_level back: Main shows the level's top icon
+        // pve_level back: Main shows the level's top icon, and the level opens
         [Fact]
         public void Main_with_chapter_1_cleared_shows_the_endless_levels_top_icon()
         {
@@ -200,6 +200,9 @@ namespace Game.Tests
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
             Assert.Contains("GetPveBranchRank+request", m_Sent);
             Assert.NotNull(Commands.Find("UIRoot/UIpanel/Main/m_branch_iconHolder/m_branch_icon(Clone)"));
+            // the icon beside the level lets its press through: level 106's panel opens
+            Run("tap PveMap/Level1/106");
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.PveBranch));
             Assert.Empty(EngineLoop.exceptions);
         }
 
