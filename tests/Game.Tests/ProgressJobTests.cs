@@ -74,6 +74,52 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // the tower tech's upgrade through Civilization and InfoTower; when its worker is done the tech has its level, the
+        // player the exp and the next level, and the Task panel the task of the group opened at that level, to claim
+        TaskIcon UpgradeTowerTech(int pieces, int seconds)
+        {
+            ItemSystem.Instance.AddItem(10100, pieces);
+            Click(Panel<MainController>(UIPanel.Main).m_button_civilization);
+            TechController tech = Panel<TechController>(UIPanel.Tech);
+            Click(tech.TowerPage.TowerUnlockModel.transform.parent.Find("TowerIcon101").GetComponent<TechUnlockTowerIcon>().m_button_icon);
+            Click(Panel<InfoTowerController>(UIPanel.InfoTower).m_button_upgrade_tower);
+            Assert.Contains("UpgradeTech+request", m_Sent);
+            EngineLoop.Run(seconds + 1, 1);
+            Click(Panel<MainController>(UIPanel.Main).m_button_achive);
+            TaskIcon task = Array.Find(Panel<TaskController>(UIPanel.Task).GetComponentsInChildren<TaskIcon>(), i => i.m_task.m_finished);
+            Assert.NotNull(task);
+            return task;
+        }
+
+        // the canned offline player (level 15, its towers at 12): a tower goes to 13, the player to 16, whose task is claimed
+        [Fact]
+        public void TheCannedPlayersTowerUpgradeTakesItALevelUpWithATaskToClaim()
+        {
+            StartAsThePlayer(true);
+            TaskIcon task = UpgradeTowerTech(120, 720);
+            Assert.Equal(13, Me.m_techs[10100].m_tech_level);
+            Assert.Equal(16, Me.m_level);
+            int crystals = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
+            Click(task.m_button_get);
+            Assert.Equal(crystals + 100, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.Contains("TaskReceive+request", m_Sent);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // a new account (level 1, its starting tower's tech at 1) may upgrade it at once, which takes it to level 2 and its task
+        [Fact]
+        public void ANewAccountsFirstTowerUpgradeIsAllowedAtLevelOneAndTakesItToTwo()
+        {
+            StartAsThePlayer(true);
+            Me.m_level = 1;
+            Me.m_techs[10100].m_tech_level = 1;
+            TaskIcon task = UpgradeTowerTech(10, 60);
+            Assert.Equal(2, Me.m_level);
+            Assert.Equal(1, Me.m_exp);
+            Assert.Equal(5, task.m_task.m_task_id);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         // Main's Workers lists the running jobs; Finish now pays a crystal a minute left and the job ends on the next
         // frame; Hire goes to the shop's worker tab.
         [Fact]
@@ -185,7 +231,7 @@ namespace Game.Tests
         {
             StartAsThePlayer(true);
             Me.m_level = 2;
-            Me.m_exp = 398;
+            Me.m_exp = 6;
             Me.m_techs[210110].m_tech_level = 1;
             ItemSystem.Instance.AddItem(210110, 10);
             Assert.True(TechSystem.Instance.UpgradeTech(210110));
@@ -196,12 +242,12 @@ namespace Game.Tests
             ShowPlayerExpController panel = Panel<ShowPlayerExpController>(UIPanel.ShowPlayerExp);
             Assert.True(UIManager.Instance.IsOpened(UIPanel.ShowPlayerExp));
             Assert.Equal("5", panel.m_text_add_value.text);
-            Assert.Equal("398/400", panel.m_text_player_exp.text);
+            Assert.Equal("6/8", panel.m_text_player_exp.text);
 
             panel.SendMessage("OnPlayAdd");
             EngineLoop.Run(2, 0.1f);
             Assert.Equal("3", panel.m_text_player_level.text);
-            Assert.Equal("3/900", panel.m_text_player_exp.text);
+            Assert.Equal("3/12", panel.m_text_player_exp.text);
             ShowPlayerExpLevelUp up = Array.Find(panel.m_level_up.transform.parent.GetComponentsInChildren<ShowPlayerExpLevelUp>(), u => u != panel.m_level_up);
             Assert.Equal("3", up.m_text_level.text);
             Assert.Empty(EngineLoop.exceptions);
@@ -274,6 +320,26 @@ namespace Game.Tests
             Assert.Equal("4", shop.WorkerNum.text);
             Assert.Equal(1, PlayerSystem.Instance.GetPurchasedCount(1));
             Assert.Equal("400", shop.WorkerGoods.CostValueAfter.text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // Main's +crystal opens the Shop on its crystal tab; each list holds the goods of its ShowGroup (common goods, packs,
+        // crystals); a crystal good's Buy starts its real-money order at once (J51)
+        [Fact]
+        public void ShopListsTheGoodsOfEachGroupAndACrystalGoodIsOrderedAtOnce()
+        {
+            StartAsThePlayer(true);
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
+            Click(Panel<MainController>(UIPanel.Main).m_button_crystal_add);
+            Assert.True(shop.Toggles[3].isOn);
+            string[] lists = new string[3];
+            for (int g = 0; g < 3; g++)
+                foreach (ShopGoods goods in shop.ShopGroupList[g].GoodsParent.GetComponentsInChildren<ShopGoods>()) lists[g] += goods.goodsDefine.id + " ";
+            Assert.Equal(new[] { "2 3 ", "7 8 9 ", "10 " }, lists);
+
+            Click(shop.ShopGroupList[2].GoodsParent.GetComponentInChildren<ShopGoods>().BuyButton);
+            Assert.Contains("CreatePayOrder+request", m_Sent);
+            Assert.False(shop.GoodsInfo.gameObject.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
 
@@ -505,13 +571,13 @@ namespace Game.Tests
         public void SurplusTechCardsTurnIntoStardust()
         {
             StartAsThePlayer(true);
-            ItemSystem.Instance.AddItem(10100, 5);
-            Assert.Equal(0, ItemSystem.Instance.GetItemCount(10100));
+            ItemSystem.Instance.AddItem(10100, 125);
+            Assert.Equal(120, ItemSystem.Instance.GetItemCount(10100));
             Assert.Equal(505, ItemSystem.Instance.GetItemCount(ItemId.Stardust));
 
             Me.m_techs[210110].m_tech_level = 3;
-            ItemSystem.Instance.AddItem(210110, 100);
-            Assert.Equal(70, ItemSystem.Instance.GetItemCount(210110));
+            ItemSystem.Instance.AddItem(210110, 150);
+            Assert.Equal(120, ItemSystem.Instance.GetItemCount(210110));
             Assert.Equal(535, ItemSystem.Instance.GetItemCount(ItemId.Stardust));
         }
 

@@ -250,7 +250,29 @@ namespace Game.Tests
             for (int n = 0; n < 600 && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
             Assert.True(Opened(UIPanel.BattleEnd));
             Assert.Equal(battle.SpawnManager.TotalWave - 1, battle.SpawnManager.CurWave);
+            // on the way it walks its hero onto the road beside the path's end and casts the hero's skills (hero 1's)
+            foreach (var frame in battle.BattleInfo.BattleRecord.Inputs.Values) inputs.AddRange(frame);
+            Assert.Contains(inputs, i => i.type == InputType.MoveHero && i.args[0] == 11);
+            Assert.Contains(inputs, i => i.type == InputType.UseSkill && (i.args[0] == 100110 || i.args[0] == 100130));
             Assert.Empty(ResManager.Config.TableLogger.Lines);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // the hero dragged from the path's end along the road beside it, then Confirm: the move is recorded and the hero walks
+        // there, spending a move point a grid (J26)
+        [Fact]
+        public void TheHeroDraggedOntoTheRoadBesideThePathsEndWalksThereOnConfirm()
+        {
+            Battle battle = FightLevel(101, UIPanel.Pve);
+            Frames(60);
+            Pointer("drag BattleRoot/Pool/UnitPool/" + battle.Hero.View.name + " 11,3", 7);
+            Click("UIRoot/UIpanel/Battle/FunctionHero/MoveConfirm");
+            Frames(90);
+            var inputs = new System.Collections.Generic.List<BattleRecord.Input>();
+            foreach (var frame in battle.BattleInfo.BattleRecord.Inputs.Values) inputs.AddRange(frame);
+            Assert.Contains(inputs, i => i.type == InputType.MoveHero && string.Join(",", i.args) == "11,5,11,4,11,3");
+            Assert.Equal(new BattleGrid(11, 3), BattleFunc.GetGridPos(battle.Hero.Prop.Pos.ToFixVector2()));
+            Assert.Equal(battle.Hero.Prop.HeroDefine.MovePoint - 3, battle.Hero.Prop.MovePoint);
             Assert.Empty(EngineLoop.exceptions);
         }
 
