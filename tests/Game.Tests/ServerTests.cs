@@ -161,7 +161,7 @@ namespace Game.Tests
             Assert.Equal("1", Text("UIRoot/UIpanel/Shop/WorkerNum"));
 
             // the arena offer: 500 crystals for a chest
-            Run("click UIRoot/UIpanel/Shop/ShopGroup1/GoodsParent/ShopGoods(Clone)#2/BuyButton",
+            Run("click UIRoot/UIpanel/Shop/ShopGroup1/GoodsParent/ShopGoods(Clone)/BuyButton",
                 "click UIRoot/UIpanel/Shop/GoodsInfo/GoodsInfoConfirmButton");
             Assert.Equal("300", Text("UIRoot/UIpanel/Shop/CrystalNum"));
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Chest));
