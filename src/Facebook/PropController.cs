@@ -221,7 +221,7 @@ public class PropController
             var fresh = NewItem();
             if (fresh != null)
             {
-                PropItemList[i] = fresh;
+                item.TakeOver(fresh);
             }
             if (CurCDItem == item)
             {

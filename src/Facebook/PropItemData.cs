@@ -37,6 +37,20 @@ public class PropItemData
         }
     }
 
+    // a spent slot takes a new item in place, so the HUD's slot that holds this one charges and uses it
+    public void TakeOver(PropItemData other)
+    {
+        ID = other.ID;
+        PropID = other.PropID;
+        Level = other.Level;
+        PropDefine = other.PropDefine;
+        TargetArgs = other.TargetArgs;
+        ActionList = other.ActionList;
+        Targets = other.Targets;
+        CD = other.CD;
+        TotalCd = other.TotalCd;
+    }
+
     public bool IsCDReady
     {
         get { return CD <= Fix64.Zero; }

@@ -560,8 +560,10 @@ namespace Game.Tests
             EngineLoop.Run(0.5f, 0.1f);
             Assert.True(wake.gameObject.activeInHierarchy);
             Assert.Equal(Zalsatra.UILocalize.Get(ResManager.Config.GetHeroByid(5).Name), wake.m_text_name.text);
-            // its stars: the hero's one
+            // its stars: the hero's one; its attack, as InfoHero shows it, at the hero's level and star
             Assert.True(wake.m_list_star[0].activeSelf && !wake.m_list_star[1].activeSelf);
+            var define = ResManager.Config.GetHeroByid(5);
+            Assert.Equal(define.GetAttackMinByLevel(hero.m_level, hero.m_star) + "~" + define.GetAttackMaxByLevel(hero.m_level, hero.m_star), wake.m_text_att.text);
             Assert.Empty(EngineLoop.exceptions);
         }
 

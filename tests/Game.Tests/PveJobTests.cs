@@ -295,7 +295,7 @@ namespace Game.Tests
         }
 
         // the hero dragged from the path's end along the road beside it, then Confirm: the move is recorded and the hero walks
-        // there, spending a move point a grid (J26)
+        // one grid, all its move points (a road grid costs one step, 10 points, shown as 1), and no further (J26)
         [Fact]
         public void TheHeroDraggedOntoTheRoadBesideThePathsEndWalksThereOnConfirm()
         {
@@ -306,9 +306,9 @@ namespace Game.Tests
             Frames(90);
             var inputs = new System.Collections.Generic.List<BattleRecord.Input>();
             foreach (var frame in battle.BattleInfo.BattleRecord.Inputs.Values) inputs.AddRange(frame);
-            Assert.Contains(inputs, i => i.type == InputType.MoveHero && string.Join(",", i.args) == "11,5,11,4,11,3");
-            Assert.Equal(new BattleGrid(11, 3), BattleFunc.GetGridPos(battle.Hero.Prop.Pos.ToFixVector2()));
-            Assert.Equal(battle.Hero.Prop.HeroDefine.MovePoint - 3, battle.Hero.Prop.MovePoint);
+            Assert.Contains(inputs, i => i.type == InputType.MoveHero && string.Join(",", i.args) == "11,5");
+            Assert.Equal(new BattleGrid(11, 5), BattleFunc.GetGridPos(battle.Hero.Prop.Pos.ToFixVector2()));
+            Assert.Equal(battle.Hero.Prop.HeroDefine.MovePoint - 10, battle.Hero.Prop.MovePoint);
             Assert.Empty(EngineLoop.exceptions);
         }
 

@@ -542,10 +542,19 @@ namespace Game.Tests
             commands.Run("tap UIRoot/UIpanel/Battle/BattlePvp/PropBattle/Item0");
             Frames(3);
             Assert.Equal(InputState.SelectProp, battle.BattleInput.CurrentState);
-            commands.Run("drag UIRoot/UIpanel/Battle/BattlePvp/PropBattle/Item0 4,2");
-            Frames(10);
-            Assert.Contains(battle.BattleInfo.BattleRecord.Inputs.Values, f => f.Exists(i => i.type == InputType.UseItem && i.args[0] == item.ID));
-            Assert.NotSame(item, battle.PropController.PropItemList[0]);
+            for (int use = 0; use < 2; use++)
+            {
+                int id = item.ID;
+                commands.Run("drag UIRoot/UIpanel/Battle/BattlePvp/PropBattle/Item0 4,2");
+                Frames(10);
+                Assert.Contains(battle.BattleInfo.BattleRecord.Inputs.Values, f => f.Exists(i => i.type == InputType.UseItem && i.args[0] == id));
+                // the slot's item takes the next one in place: a tap doesn't select it until it has charged
+                Assert.Same(item, battle.PropController.PropItemList[0]);
+                commands.Run("tap UIRoot/UIpanel/Battle/BattlePvp/PropBattle/Item0");
+                Frames(3);
+                Assert.NotEqual(InputState.SelectProp, battle.BattleInput.CurrentState);
+                for (int i = 0; i < 1200 && !item.IsCDReady; i++) Frames(1);
+            }
             Assert.Empty(EngineLoop.exceptions);
         }
 

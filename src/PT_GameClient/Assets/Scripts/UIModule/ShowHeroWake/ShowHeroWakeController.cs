@@ -109,7 +109,7 @@ public class ShowHeroWakeController : UIController
         int star = m_hero.m_star;
         m_text_hp.text = m_define.GeLifeByLevel(level, star) + "";
         m_image_att.sprite = UIManager.GetSprite(Common.GetAttackSprite(m_define.DamageType));
-        m_text_att.text = m_define.GetAttackMinByLevel(level, star) + "~" + m_define.GetAttackMaxByLevel(level, star - 1);
+        m_text_att.text = m_define.GetAttackMinByLevel(level, star) + "~" + m_define.GetAttackMaxByLevel(level, star);
         m_text_reload.transform.parent.gameObject.SetActive(false);
         m_text_range.transform.parent.gameObject.SetActive(false);
         m_text_target.transform.parent.gameObject.SetActive(false);
