@@ -20,6 +20,8 @@ namespace Player
             SceneManager.RegisterScene("uipanel", BuildUIPanel);
             SceneManager.RegisterScene("pve_map", BuildPveMap);
             SceneManager.RegisterScene("prologue", BuildPrologue);
+            SceneManager.sceneLoaded -= IncludeNodes;
+            SceneManager.sceneLoaded += IncludeNodes;
             // the UI clips' closing events: a panel's "out" (UIManager.Close), the scene switch's "In" and "Out"
             AnimationClip.events["out"] = "UI_Close";
             AnimationClip.events["In"] = "OnFinishIn";
@@ -56,6 +58,22 @@ namespace Player
             arrange.Find("invalid");
             // the battle HUD's pooled prefabs are UI objects (a RectTransform each)
             foreach (string ui in new[] { "BuildingBar", "BloodBar", "TipsAddItem", "BigTipsAddItem", "DamagePanel" }) Resources.Load<RectTransform>("Battle/" + ui);
+        }
+
+        // Each item tips of a loaded scene (ShopGoodsInfo's, an ItemIcon's, a ChestShopGoods'), its serialized fields filled,
+        // holds in its include holder the nodes that UpdateTips indexes for a random chest, each with its count text: one
+        // fewer than a chest's DropMin list (ChestRandom 1: 50, 5).
+        const int IncludeCount = 1;
+        static void IncludeNodes(Scene scene, LoadSceneMode mode)
+        {
+            foreach (GameObject root in scene.GetRootGameObjects())
+                foreach (ItemIconTips tips in root.GetComponentsInChildren<ItemIconTips>(true))
+                    for (int i = tips.IncludeNodes.Count; i < IncludeCount; i++)
+                    {
+                        GameObject node = NewChild("IncludeNode" + i, tips.IncludeGo.transform);
+                        tips.IncludeNodes.Add(node);
+                        tips.IncludeCountTexts.Add(NewChild("CountText", node.transform).AddComponent<Text>());
+                    }
         }
 
         // one frame at the rate the game asks for (GameApp sets 30), 30 fps before it does

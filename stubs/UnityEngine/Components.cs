@@ -391,6 +391,8 @@ namespace UnityEngine
         public bool enabled;
         public WrapMode wrapMode;
         public int layer;
+        // the frame it was started in: it runs from the next one
+        internal int m_Frame;
         public float length { get { return clip == null ? 0f : clip.length; } }
         public float normalizedTime
         {
@@ -400,10 +402,14 @@ namespace UnityEngine
     }
 
     // Holds its clips' states; Play marks one as playing. Clips of the game's art are not here, so a blank Animation has
-    // none and plays nothing (Play answers false), as a real one without those clips does.
+    // none and plays nothing (Play answers false), as a real one without those clips does. Each frame (EngineLoop.Step)
+    // a playing state's time runs on: one that isn't looped ends after its clip's length, and then a queued clip plays.
     public sealed class Animation : Behaviour, IEnumerable
     {
+        static List<Animation> s_Running = new List<Animation>();
         public List<AnimationState> m_States = new List<AnimationState>();
+        // the clips that PlayQueued(CompleteOthers) holds back until the playing ones end
+        public List<string> m_Queued = new List<string>();
         public AnimationClip clip;
         public bool playAutomatically = true;
         public WrapMode wrapMode;
@@ -444,15 +450,22 @@ namespace UnityEngine
 
         public bool Play(string n, PlayMode mode)
         {
-            if (this[n] == null && Placeholders.IsPlaceholder(gameObject)) AddClip(new AnimationClip(), n);
-            AnimationState target = this[n];
+            AnimationState target = PlaceholderState(n);
             if (target == null) return false;
             AnimationClip.RaiseEvent(this, n);
             foreach (AnimationState s in m_States) { s.enabled = false; }
             target.enabled = true;
             target.time = 0f;
             target.weight = 1f;
+            target.m_Frame = Time.frameCount;
+            if (!s_Running.Contains(this)) s_Running.Add(this);
             return true;
+        }
+        // a placeholder's clip has no length: it ends at the next frame
+        AnimationState PlaceholderState(string n)
+        {
+            if (this[n] == null && Placeholders.IsPlaceholder(gameObject)) { AnimationClip c = new AnimationClip(); c.length = 0f; AddClip(c, n); }
+            return this[n];
         }
         public void CrossFade(string n) { Play(n); }
         public void CrossFade(string n, float fadeLength) { Play(n); }
@@ -461,18 +474,44 @@ namespace UnityEngine
         public AnimationState PlayQueued(string n, QueueMode queue)
         {
             if (queue == QueueMode.PlayNow || !isPlaying) Play(n);
+            else if (PlaceholderState(n) != null) m_Queued.Add(n);
             return this[n];
         }
         public AnimationState PlayQueued(string n, QueueMode queue, PlayMode mode) { return PlayQueued(n, queue); }
         public AnimationState CrossFadeQueued(string n) { return PlayQueued(n); }
         public AnimationState CrossFadeQueued(string n, float fadeLength) { return PlayQueued(n); }
         public AnimationState CrossFadeQueued(string n, float fadeLength, QueueMode queue) { return PlayQueued(n, queue); }
-        public void Stop() { foreach (AnimationState s in m_States) s.enabled = false; }
+        public void Stop() { foreach (AnimationState s in m_States) s.enabled = false; m_Queued.Clear(); }
         public void Stop(string n) { AnimationState s = this[n]; if (s != null) s.enabled = false; }
         public void Sample() { }
         public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
 
         public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
+
+        // for EngineLoop, once a frame after the coroutines: runs the playing states on by dt
+        internal static void Advance(float dt)
+        {
+            foreach (Animation a in s_Running.ToArray())
+            {
+                if (a.m_Destroyed) { s_Running.Remove(a); continue; }
+                if (!a.isActiveAndEnabled) continue;
+                foreach (AnimationState s in a.m_States)
+                {
+                    if (!s.enabled || s.m_Frame >= Time.frameCount) continue;
+                    s.time += dt * s.speed;
+                    WrapMode w = s.wrapMode != WrapMode.Default ? s.wrapMode : a.wrapMode;
+                    if (w != WrapMode.Loop && w != WrapMode.PingPong && w != WrapMode.ClampForever && s.time >= s.length) s.enabled = false;
+                }
+                if (!a.isPlaying && a.m_Queued.Count > 0)
+                {
+                    string n = a.m_Queued[0];
+                    a.m_Queued.RemoveAt(0);
+                    a.Play(n);
+                }
+                if (!a.isPlaying) s_Running.Remove(a);
+            }
+        }
+        internal static void Reset() { s_Running.Clear(); }
     }
 
     public sealed class Animator : Behaviour

@@ -1,5 +1,6 @@
 // Part of the UnityEngine stand-in: the player loop. Its caller (the Player program or a test) steps it one frame at a time;
-// it keeps the live objects, calls Start/Update/LateUpdate/OnGUI, resumes coroutines, runs Invoke timers and destroys at the end of the frame.
+// it keeps the live objects, calls Start/Update/LateUpdate/OnGUI, resumes coroutines, runs Invoke timers, the legacy
+// Animations' clips, and destroys at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,6 +50,7 @@ namespace UnityEngine
             }
             RunInvokes();
             ResumeCoroutines(Phase.Update);
+            Animation.Advance(Time.deltaTime);
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
             {
                 if (mb.m_Destroyed || !mb.m_Started || !mb.isActiveAndEnabled) continue;
@@ -84,6 +86,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             exceptions.Clear();
             Time.Reset();
+            Animation.Reset();
             Input.Reset();
             Resources.Reset();
             SceneManagement.SceneManager.Reset();

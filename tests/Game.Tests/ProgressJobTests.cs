@@ -292,6 +292,47 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // Two weapon upgrades finished at once, one after the other: the second exp panel counts up from the exp before it,
+        // as the first panel's clips have ended, and plays its closing clip (ShowPlayerExp2) when the count is done.
+        [Fact]
+        public void ASecondUpgradesExpPanelCountsUpFromTheExpBeforeIt()
+        {
+            StartAsThePlayer(true);
+            ShowPlayerExpController panel = Panel<ShowPlayerExpController>(UIPanel.ShowPlayerExp);
+            foreach (int tower in new[] { 101, 102 })
+            {
+                ItemSystem.Instance.AddItem(200010 + tower * 100, 50);   // its weapon's pieces
+                Click(Panel<MainController>(UIPanel.Main).m_button_civilization);
+                TechController tech = Panel<TechController>(UIPanel.Tech);
+                Click(tech.TowerPage.TowerUnlockModel.transform.parent.Find("TowerIcon" + tower).GetComponent<TechUnlockTowerIcon>().m_button_icon);
+                Click(Panel<InfoTowerController>(UIPanel.InfoTower).m_button_upgrade_weapon);
+                Click(Panel<MainController>(UIPanel.Main).m_button_workers);
+                WorkerListController list = Panel<WorkerListController>(UIPanel.WorkerList);
+                Click(Array.Find(list.WokerModel.transform.parent.GetComponentsInChildren<WorkerListIcon>(), i => i != list.WokerModel).m_button_finish_now);
+                EngineLoop.Run(5, 0.1f);
+            }
+            Assert.Equal("25", panel.m_text_add_value.text);
+            Assert.Equal("50/60", panel.m_text_player_exp.text);
+            Assert.Equal(50, Me.m_exp);
+            Assert.NotNull(panel.m_anim["ShowPlayerExp2"]);
+            Assert.Empty(panel.m_anim.m_Queued);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // the Shop's Card Pack (a random chest) shows its tips on Buy: the least count of the chest's cards it includes
+        [Fact]
+        public void ShopCardPackBuyShowsItsChestTips()
+        {
+            StartAsThePlayer(true);
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
+            Click(Panel<MainController>(UIPanel.Main).m_button_shop);
+            shop.Toggles[1].isOn = true;
+            Click(Array.Find(shop.ShopGroupList[1].GoodsParent.GetComponentsInChildren<ShopGoods>(), g => g.goodsDefine.Items[0] == 6101).BuyButton);
+            Assert.True(shop.GoodsInfo.ItemIconTips.IncludeGo.activeSelf);
+            Assert.Equal("5", shop.GoodsInfo.ItemIconTips.IncludeCountTexts[0].text);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
         // Main's Shop: a worker's Buy asks to confirm at the Lua price, the confirm sends BuyGoods; the server's yes
         // charges the crystals, counts the purchase, hires the worker and raises the next price.
         [Fact]
