@@ -326,7 +326,7 @@ namespace Game.Tests
             StartAsThePlayer(true);
             ShopController shop = Panel<ShopController>(UIPanel.Shop);
             Click(Panel<MainController>(UIPanel.Main).m_button_shop);
-            shop.Toggles[1].isOn = true;
+            new Player.Commands(TextWriter.Null).Run("click UIRoot/UIpanel/Shop/Toggle1");
             Click(Array.Find(shop.ShopGroupList[1].GoodsParent.GetComponentsInChildren<ShopGoods>(), g => g.goodsDefine.Items[0] == 6101).BuyButton);
             Assert.True(shop.GoodsInfo.ItemIconTips.IncludeGo.activeSelf);
             Assert.Equal("5", shop.GoodsInfo.ItemIconTips.IncludeCountTexts[0].text);
