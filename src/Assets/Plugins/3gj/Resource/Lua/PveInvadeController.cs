@@ -63,7 +63,10 @@ public class PveInvadeController : UIController
         LevelName.text = UILocalize.Get(pveInfo.Name);
 
         if (PveSystem.Instance.m_invade_id == 0)
+        {
+            m_obj_loading.SetActive(false);
             return;
+        }
 
         BossFlag.SetActive(mapInfo.InvadeBoss);
         BossFlag1.SetActive(mapInfo.InvadeBoss);
