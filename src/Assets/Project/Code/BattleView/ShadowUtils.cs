@@ -93,7 +93,7 @@ public static class ShadowUtils
 
             if (v.z > maxZ)
                 maxZ = v.z;
-            else if (v.z < minZ)
+            if (v.z < minZ)
                 minZ = v.z;
         }
 
@@ -115,14 +115,14 @@ public static class ShadowUtils
         lightCamera.transform.position = b.center;
         Matrix4x4 lightCameraWorldToLocal = (lightCamera.transform.worldToLocalMatrix);
 
-        Vector4 lv1 = lightCameraWorldToLocal * (Vector3)(new Vector3(b.max.x, b.max.y, b.max.z));
-        Vector4 lv2 = lightCameraWorldToLocal * (Vector3)(new Vector3(b.max.x, b.min.y, b.max.z));
-        Vector4 lv3 = lightCameraWorldToLocal * (Vector3)(new Vector3(b.max.x, b.max.y, b.min.z));
-        Vector4 lv4 = lightCameraWorldToLocal * (Vector3)(new Vector3(b.min.x, b.max.y, b.max.z));
-        Vector4 lv5 = lightCameraWorldToLocal * (Vector3)(new Vector3(b.min.x, b.min.y, b.min.z));
-        Vector4 lv6 = lightCameraWorldToLocal * (Vector3)(new Vector3(b.min.x, b.max.y, b.min.z));
-        Vector4 lv7 = lightCameraWorldToLocal * (Vector3)(new Vector3(b.min.x, b.min.y, b.max.z));
-        Vector4 lv8 = lightCameraWorldToLocal * (Vector3)(new Vector3(b.max.x, b.min.y, b.min.z));
+        Vector4 lv1 = lightCameraWorldToLocal * new Vector4(b.max.x, b.max.y, b.max.z, 1);
+        Vector4 lv2 = lightCameraWorldToLocal * new Vector4(b.max.x, b.min.y, b.max.z, 1);
+        Vector4 lv3 = lightCameraWorldToLocal * new Vector4(b.max.x, b.max.y, b.min.z, 1);
+        Vector4 lv4 = lightCameraWorldToLocal * new Vector4(b.min.x, b.max.y, b.max.z, 1);
+        Vector4 lv5 = lightCameraWorldToLocal * new Vector4(b.min.x, b.min.y, b.min.z, 1);
+        Vector4 lv6 = lightCameraWorldToLocal * new Vector4(b.min.x, b.max.y, b.min.z, 1);
+        Vector4 lv7 = lightCameraWorldToLocal * new Vector4(b.min.x, b.min.y, b.max.z, 1);
+        Vector4 lv8 = lightCameraWorldToLocal * new Vector4(b.max.x, b.min.y, b.min.z, 1);
         _vList.Clear();
         _vList.Add(lv1);
         _vList.Add(lv2);
@@ -150,7 +150,7 @@ public static class ShadowUtils
 
             if (v.z > maxZ)
                 maxZ = v.z;
-            else if (v.z < minZ)
+            if (v.z < minZ)
                 minZ = v.z;
         }
 
