@@ -27,6 +27,11 @@ public class ShopGoods : MonoBehaviour
         BuyButton.onClick.AddListener(OnClickBuy);
     }
 
+    void OnDestroy()
+    {
+        PlayerSystem.Instance.on_goods_purched -= OnGoodsPurched;
+    }
+
     Action<ShopGoods> BuyAction;
 
     public virtual void Init(ShopDefine goodsDefine, Action<ShopGoods> BuyAction)
