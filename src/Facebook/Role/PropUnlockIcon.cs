@@ -70,10 +70,10 @@ public class PropUnlockIcon : MonoBehaviour
     {
         Obj_UpGrade.SetActive(false);
         var detail = ResManager.Config.GetPropById(PropId);
-        var level = PlayerSystem.Instance.m_player.m_prop_info[PropId].Level;
+        var level = PlayerSystem.Instance.m_player.m_prop_info.ContainsKey(PropId) ? PlayerSystem.Instance.m_player.m_prop_info[PropId].Level : 0;
         Worker = WorkerSysten.Instance.GetWorkingProp(detail.Id);
         Image_Icon.sprite = UIManager.GetSprite(detail.Icon);
-        Text_Level.text = PlayerSystem.Instance.m_player.m_prop_info[PropId].Level.ToString();
+        Text_Level.text = level.ToString();
         if (Worker != null)
         {
             Text_Time.text =  Common.TimeShow((int)Worker.LeftUpgradeTime);

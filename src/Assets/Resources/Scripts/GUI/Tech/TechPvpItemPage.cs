@@ -97,7 +97,7 @@ public class TechPvpItemPage : MonoBehaviour
             Dictionary<int, int> sortDic = new Dictionary<int, int>();
             foreach (var item in UnlockIconDic.Keys)
             {
-                int level = PlayerSystem.Instance.m_player.m_prop_info[item].Level;
+                int level = PlayerSystem.Instance.m_player.m_prop_info.ContainsKey(item) ? PlayerSystem.Instance.m_player.m_prop_info[item].Level : 0;
                 sortDic.Add(item, level);
             }
             var _tower_sorted = Common.Sort(sortDic, true);
