@@ -95,7 +95,7 @@ public class InfoPvpItemController : UIController
             Slider_Piece.value = rate;
         }
 
-        if (item.GetPlayerLevel(level) >= PlayerSystem.Instance.m_player.m_level)
+        if (item.GetPlayerLevel(level) <= PlayerSystem.Instance.m_player.m_level)
         {
             ButtonGray.gameObject.SetActive(false);
         }
@@ -117,7 +117,6 @@ public class InfoPvpItemController : UIController
         Button_FinishNow.gameObject.SetActive(false);
         Button_Upgrade.gameObject.SetActive(false);
         Button_AD.Obj_Button.gameObject.SetActive(false);
-        ButtonGray.gameObject.SetActive(false);
         Text_ExpPlayer.transform.parent.gameObject.SetActive(false);
         Obj_Upgrade.gameObject.SetActive(false);
         Text_EmployWokerCount.gameObject.SetActive(false);
