@@ -462,7 +462,7 @@ public class UIManager : MonoBehaviour
             uicontroller.Close();
             uicontroller.gameObject.SetActive(false);
         }
-        manager.opentable.Clear();
+        manager.opentable.RemoveAll(p => p != UIPanel.Main);
     }
     
     public bool IsOpened(UIPanel uipanel)
@@ -657,7 +657,7 @@ public class UIManager : MonoBehaviour
                 {
                     MapInfo map_info = MapInfoLoad.StringToData(value, 0);
                     m_map_infoes.Add(map_name, map_info);
-                    m_action_load_map_info(map_info);
+                    action(map_info);
                 });
             }
             else
@@ -674,7 +674,7 @@ public class UIManager : MonoBehaviour
                 {
                     MapInfo map_info = MapInfoLoad.StringToDataForUI(value);
                     m_map_ui_infoes.Add(map_name, map_info);
-                    m_action_load_map_info(map_info);
+                    action(map_info);
                 });
             }
             else
