@@ -6,7 +6,7 @@ using UnityEngine;
 public class BattleLog
 {
     private Battle battle;
-    private TextWriter writer;
+    private TextWriter writer = TextWriter.Null;
 
     public bool DebugOn;
 
