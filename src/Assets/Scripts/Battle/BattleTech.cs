@@ -87,7 +87,7 @@ public class BattleTech
             if (towerMaxLevel.TryGetValue(towerType1, out upagrelevel))
             {
                 //增加对替换塔的累计升级设定
-                towerMaxLevel.Add(towerType2, upagrelevel);
+                towerMaxLevel[towerType2] = upagrelevel;
             }
             //替换物理塔可以有攻击专属技能，需要默认添加
             var towerDefine = ResManager.Config.GetTowerByid(towerindex1);
