@@ -16,12 +16,14 @@ public class GuideConfig
         guides.Clear();
         names.Clear();
         string path = Path.Combine(Application.streamingAssetsPath, FileName);
-        if (!File.Exists(path))
+        if (!path.Contains("://") && !File.Exists(path))
         {
             Debug.Log("no guide data: " + path);
             return;
         }
-        GuideConfig config = LitJson.JsonMapper.ToObject<GuideConfig>(File.ReadAllText(path));
+        GuideConfig config;
+        using (StreamReader reader = new StreamReader(ResManager.OpenStreamingFile(path)))
+            config = LitJson.JsonMapper.ToObject<GuideConfig>(reader.ReadToEnd());
         if (config.guides != null)
             guides.AddRange(config.guides);
         if (config.names != null)

@@ -21,13 +21,31 @@ namespace Zalsatra
             load = LoadStat.Loading;
             m_texts.Clear();
             string path = Path.Combine(Application.streamingAssetsPath, FileName);
-            if (!File.Exists(path))
+            string[] lines;
+            if (path.Contains("://"))
             {
-                Debug.LogError("UILocalize: no " + path);
-                load = LoadStat.LoadFinish;
-                return;
+                using (WWW www = new WWW(path))
+                {
+                    while (!www.isDone) { }
+                    if (!string.IsNullOrEmpty(www.error))
+                    {
+                        Debug.LogError("UILocalize: no " + path);
+                        load = LoadStat.LoadFinish;
+                        return;
+                    }
+                    lines = www.text.Split(new[] { "\r\n", "\n" }, System.StringSplitOptions.None);
+                }
             }
-            string[] lines = File.ReadAllLines(path);
+            else
+            {
+                if (!File.Exists(path))
+                {
+                    Debug.LogError("UILocalize: no " + path);
+                    load = LoadStat.LoadFinish;
+                    return;
+                }
+                lines = File.ReadAllLines(path);
+            }
             string[] head = lines.Length > 0 ? lines[0].Split('\t') : new string[0];
             int column = System.Array.IndexOf(head, lang.ToString());
             int english = System.Array.IndexOf(head, Localize_language.English.ToString());
