@@ -224,11 +224,11 @@ public static class XUtility
 				writer.Write((decimal)fieldVal);
 				break;
 			case "System.String":
-				writer.Write((string)fieldVal);
+				writer.Write((string)fieldVal ?? string.Empty);
 				break;
 			default:
 				// for struct, class.
-				writer.Write(Serialize(fieldVal).ToArray());
+				writer.Write(Serialize(fieldVal ?? Activator.CreateInstance(fieldType)).ToArray());
 				break;
 			}
 		}
@@ -309,7 +309,8 @@ public static class XUtility
 				break;
 			}
 
-			field.SetValue(result, fieldVal);
+			if(!field.IsLiteral && !field.IsStatic)
+				field.SetValue(result, fieldVal);
 		}
 
 		return result;
@@ -851,6 +852,13 @@ public static class XUtility
 		else
 		{
 			animation.Play(clipName);
+			while(animation.IsPlaying(clipName))
+				yield return null;
+
+			if(onComplete != null)
+			{
+				onComplete();
+			}
 		}
 	}
 	#endregion
