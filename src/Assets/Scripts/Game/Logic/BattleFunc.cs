@@ -140,8 +140,11 @@ public static class BattleFunc
             }
             else if (targetArgs.Center == table.TargetType.Target)
             {
-                if (optionTargets.Count == 0)
+                if (optionTargets == null || optionTargets.Count == 0)
+                {
                     BattleLog.LogError("center target is null");
+                    return targets;
+                }
                 center = optionTargets[0].Prop.Pos.ToFixVector2();
             }
             else
