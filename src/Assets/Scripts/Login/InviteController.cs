@@ -126,8 +126,8 @@ public class InvitationController : MonoBehaviour
             {
                 BindFriendWillGetIcon icon = UIManager.CloneChildren<BindFriendWillGetIcon>(IconModel);
                 ItemModel m = new ItemModel();
-                m.m_id = ResManager.Config.GetCommon().BindFriendReward[i];
-                m.m_count = ResManager.Config.GetCommon().BindFriendReward[i + 1];
+                m.m_id = ResManager.Config.GetCommon().BindFriendReward[i * 2];
+                m.m_count = ResManager.Config.GetCommon().BindFriendReward[i * 2 + 1];
                 icon.Init(m);
             }
             DoOnce = true;
@@ -148,7 +148,7 @@ public class InvitationController : MonoBehaviour
                 finishedIconIndex++;
             }
         }
-        for (int i = 1; i < dic.Count; i++)
+        for (int i = 1; i <= dic.Count; i++)
         {
             if (dic[i].Status == 0)
             {
