@@ -191,7 +191,7 @@ public class FBManager : MonoBehaviour
                 StartCoroutine(TakeTexture(f.id, f.picture.data.url));
             }
 
-            if (cb.paging.next.Length > 0)
+            if (cb.paging != null && cb.paging.next.Length > 0)
             {
                 ResManager.Instance.LoadTextUrl(cb.paging.next, (text) =>
                 {
