@@ -83,7 +83,7 @@ public class BattleReplayLoadController : UIController
             step = 1;
         }
         
-        if (battle.BattleInfo.IsPvp && battle.BattleInfo.LastFrameID - battle.Frame >= 1 || battle.Frame > battle.BattleInfo.LastFrameID)
+        if (battle.BattleInfo.IsPvp && battle.Frame >= battle.BattleInfo.LastFrameID || battle.Frame > battle.BattleInfo.LastFrameID)
         {
             UIManager.Close(this);
             return;
@@ -101,6 +101,7 @@ public class BattleReplayLoadController : UIController
         base.Close();
 
         Time.timeScale = 1;
+        AudioManager.Instance.m_battle_sound_on = soundOn;
         battleUpdate.InnerUpdate = false;
     }
 }
