@@ -70,7 +70,7 @@ public class PveBranchRewardIcon : MonoBehaviour
         {
             ItemIcon icon = UIManager.CloneChildren<ItemIcon>(m_reward_item_model);
             icon.UpdateIcon(item);
-            m_rewards.Add(wave, icon);
+            m_rewards.Add(m_rewards.Count, icon);
         }
     }
 
