@@ -174,13 +174,16 @@ public class NetSocket : IDisposable
     {
         try
         {
-            if (mSocket != null && Connected && mSendPack == null && mSendQueue.Count > 0)
+            lock (LOCK_OBJECT)
             {
-                mIsSending = true;
-                mSendPack = mSendQueue.Dequeue();
-                mSendSAEA.SetBuffer(mSendPack, 0, mSendPack.Length);
-                if (!mSocket.SendAsync(mSendSAEA))
-                    OnSendCompleted(this, mSendSAEA);
+                if (mSocket != null && Connected && mSendPack == null && mSendQueue.Count > 0)
+                {
+                    mIsSending = true;
+                    mSendPack = mSendQueue.Dequeue();
+                    mSendSAEA.SetBuffer(mSendPack, 0, mSendPack.Length);
+                    if (!mSocket.SendAsync(mSendSAEA))
+                        OnSendCompleted(this, mSendSAEA);
+                }
             }
         }
         catch (SocketException e)
@@ -199,16 +202,19 @@ public class NetSocket : IDisposable
     /// <param name="data"></param>
     public bool Send(byte[] data)
     {
-        if (mSocket == null || !Connected)
+        lock (LOCK_OBJECT)
         {
-            return false;
+            if (mSocket == null || !Connected)
+            {
+                return false;
+            }
+            if (data == null)
+            {
+                return false;
+            }
+            mSendQueue.Enqueue(data);
+            return true;
         }
-        if (data == null)
-        {
-            return false;
-        }
-        mSendQueue.Enqueue(data);
-        return true;
     }
 
     public void SendFlush()
