@@ -342,14 +342,16 @@ public class BattleInput : MonoBehaviour
             if (battle.BattleGuide.BuildInForbidPosition(legalX, legalY))
             {
                 AudioManager.Instance.PlaySound("Fight_BuildError");
-                return;
             }
-            //创建塔
-            battle.BattleInfo.BattleRecord.Record(InputType.BuildingTower, CurSampleTower.Prop.TowerDefine.id,
-                legalX, legalY);
+            else
+            {
+                //创建塔
+                battle.BattleInfo.BattleRecord.Record(InputType.BuildingTower, CurSampleTower.Prop.TowerDefine.id,
+                    legalX, legalY);
 
-            battle.ForceUpdate();
-            AudioManager.Instance.PlaySound("Fight_Build");
+                battle.ForceUpdate();
+                AudioManager.Instance.PlaySound("Fight_Build");
+            }
         }
 
         BattleController.SetUINodeVisible(true);
