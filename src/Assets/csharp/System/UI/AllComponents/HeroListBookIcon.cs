@@ -15,6 +15,8 @@ public class HeroListBookIcon : UnityEngine.MonoBehaviour
 
     public void Init(ItemDefine define)
     {
+        if (m_define != null)
+            ItemSystem.Instance.GetChangeEvent(m_define.id).RemoveListener(UpdateInfo);
         m_define = define;
         m_button_use.onClick.AddListener(OnclickUse);
 
@@ -45,5 +47,11 @@ public class HeroListBookIcon : UnityEngine.MonoBehaviour
     {
         UIManager.GetUI<InfoHeroController>(UIPanel.InfoHero).OnclickBookUse(m_define);
         UpdateInfo();
+    }
+
+    private void OnDestroy()
+    {
+        if (m_define != null)
+            ItemSystem.Instance.GetChangeEvent(m_define.id).RemoveListener(UpdateInfo);
     }
 }
