@@ -16,6 +16,7 @@ public class HeroListHeroIcon : MonoBehaviour
 
     private int m_hero_id;
     private bool add_action = false;
+    private HeroModel m_bound_hero;
 
     private void Start()
     {
@@ -40,6 +41,7 @@ public class HeroListHeroIcon : MonoBehaviour
         if (hero != null && !add_action)
         {
             hero.on_changed += Refresh;
+            m_bound_hero = hero;
             add_action = true;
         }
         m_text_level.text = UILocalize.Get("Tech_U_level", hero == null ? 1 : hero.m_level);
@@ -52,6 +54,16 @@ public class HeroListHeroIcon : MonoBehaviour
 
         m_obj_tips.SetActive(hero != null && hero.DispensabilityPoint > 0);
         m_button_locked.gameObject.SetActive(hero == null);
+    }
+
+    private void OnDestroy()
+    {
+        if (m_bound_hero != null)
+        {
+            m_bound_hero.on_changed -= Refresh;
+            m_bound_hero = null;
+        }
+        add_action = false;
     }
 
     private void OnclickIcon()
