@@ -135,15 +135,18 @@ public class PlayerModel
             m_lang = (int)player.basic.lang;
             m_level = (int)player.basic.level;
             m_exp = (int)player.basic.exp;
-            m_refresh_count = (int)player.personal.reset_treasurebox_remain;
-            m_ads_limit = (int)player.personal.ads_video_count;
+            if (player.HasPersonal)
+            {
+                m_refresh_count = (int)player.personal.reset_treasurebox_remain;
+                m_ads_limit = (int)player.personal.ads_video_count;
+            }
             SignSystem.Instance.CurrentSignId = (int)player.basic.sign_count;
             SignSystem.Instance.SignSymbol = ((int)player.basic.sign_symbol) == 0 ? false : true;
             //邀请码
             m_InviteCode = player.basic.invite_code;
             m_BindStatus = (int)player.basic.bind_status == 1? true:false;
             //邀请奖励数据       
-            if (player.personal.HasInvite_reward_info) {
+            if (player.HasPersonal && player.personal.HasInvite_reward_info) {
                 for (int i=0;i<player.personal.invite_reward_info.Count;i++)
                 {
                     m_InviteRewardInfos.Add(player.personal.invite_reward_info[i]);
@@ -151,6 +154,7 @@ public class PlayerModel
             }
 
             //战斗匣子信息
+            if (player.HasPersonal)
             foreach (var chest in player.personal.pvp_chest_groove)
             {
                 m_treasurebox_index.Add((int)chest.idx, chest);
