@@ -253,7 +253,7 @@ public class LoginManager : MonoBehaviour
           },
           delegate (int code, string error)
           {
-              HttpCheckVersion(checkUrlFinal);
+              Debug.LogError("check_version error : " + code + " " + error);
           }
          );
     }
@@ -275,9 +275,15 @@ public class LoginManager : MonoBehaviour
         },
         delegate (int code, string error)
         {
-            CheckUpdateFile(data_list_url, data_root_url);
+            StartCoroutine(DelayCheckUpdateFile(data_list_url, data_root_url));
         }
         );
+    }
+
+    private IEnumerator DelayCheckUpdateFile(string data_list_url, string data_root_url)
+    {
+        yield return new WaitForSeconds(5f);
+        CheckUpdateFile(data_list_url, data_root_url);
     }
 
     private bool isReceiveHttpCheckVersion = false;
