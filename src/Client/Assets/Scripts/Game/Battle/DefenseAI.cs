@@ -717,9 +717,9 @@ public class DefenseAI
         int xst = (int)(xstart * 100);
         int yst = (int)(ystart * 100);
 
-        for (int x = xst; x < times; x += 20)
+        for (int x = xst; x < xst + times; x += 20)
         {
-            for (int z = yst; z < times; z += 20)
+            for (int z = yst; z < yst + times; z += 20)
             {
                 int n = 0;
 
@@ -1951,8 +1951,11 @@ public class DefenseAI
             }
             else if (propData.PropDefine.AITarget == AITarget.SelfTower)
             {
-                Tower t1 = (Tower)battle.Towers[random.Range(0, battle.Towers.Count)];
-                topGrid = BattleFunc.GetGridPos(BattleFunc.ToFixVector2(t1.Prop.Pos));
+                if (battle.Towers.Count > 0)
+                {
+                    Tower t1 = (Tower)battle.Towers[random.Range(0, battle.Towers.Count)];
+                    topGrid = BattleFunc.GetGridPos(BattleFunc.ToFixVector2(t1.Prop.Pos));
+                }
             }
             else if (propData.PropDefine.AITarget == AITarget.EnemyMonster)
             {
