@@ -356,7 +356,7 @@ public class PlayerSystem : MonoBehaviour
         TowerDefine tower = new TowerDefine();
         int pokedexType = pokedex.Type;
         int type_id = pokedex.Typeid;
-        if (pokedexType == (int)EnumPokedex.Enemy)
+        if (pokedexType == (int)EnumPokedex.Tower)
         {
             tower = ResManager.Config.GetTowerByid(type_id);
         }     
