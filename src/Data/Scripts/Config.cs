@@ -4293,9 +4293,9 @@ namespace table
 				}
 				public HeroWakeDefine GetHeroWakeNext(int hero_id, int star)
 				{
-					if(star >= _herowake_star[hero_id].Count)
+					if(!_herowake_star[hero_id].ContainsKey(star + 1))
 					{
-						return _herowake_star[hero_id][_herowake_star[hero_id].Count - 1];
+						return _herowake_star[hero_id][_herowake_star[hero_id].Keys.Max()];
 					}
 					return _herowake_star[hero_id][star+1];
 				}
