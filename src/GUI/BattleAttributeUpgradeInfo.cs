@@ -25,7 +25,7 @@ public class BattleAttributeUpgradeInfo : MonoBehaviour
     public void Init(float new_value, float old_value ,string value ,bool color_rever = false)
     {
         m_obj_max.SetActive(false);
-        if (new_value > old_value || (color_rever && new_value < old_value))
+        if ((!color_rever && new_value > old_value) || (color_rever && new_value < old_value))
         { //增加
             m_image_icon.sprite = UIManager.GetSprite(m_icon_name_addition);
             m_image_icon.color = m_color_addition;
