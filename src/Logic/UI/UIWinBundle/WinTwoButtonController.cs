@@ -55,6 +55,7 @@ public class WinTwoButtonController : UIController
 
         action_ok = null;
         action_cancel = null;
+        m_type = 0;
 
         int type = (int)table["type"];
         if (type == 1)
