@@ -421,7 +421,7 @@ public class BattleController : UIController
 		if (BattleSystem.Instance.m_battle_type == BattleType.Test)
 		{
 			Exit();
-			yield return null;
+			yield break;
 		}
 
 		if (result != 0)
