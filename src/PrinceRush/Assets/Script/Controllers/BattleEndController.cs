@@ -187,7 +187,8 @@ public class BattleEndController : UIController
         {
             int type_a = ResManager.Config.GetItemByid(a.m_id).item_type;
             int type_b = ResManager.Config.GetItemByid(b.m_id).item_type;
-            if (type_a == 5 || type_a == 6) return 1;
+            bool last_a = type_a == 5 || type_a == 6, last_b = type_b == 5 || type_b == 6;
+            if (last_a != last_b) return last_a ? 1 : -1;
             return type_a.CompareTo(type_b);
         });
 
