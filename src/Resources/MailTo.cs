@@ -86,7 +86,7 @@ public class MailTo : MonoBehaviour
 				break;
 			case MailType.ServerIssueLog:
 				title += "Server issue log from " + device + " player " + playerName + "(" + playerId + ")";
-				content += (string)m_args[0] + enter;
+				content += MyEscapeURL((string)m_args[0]) + enter;
 				break;
 			case MailType.Others:
 				title += "Other issues from " + device + " player " + playerName + "(" + playerId + ")";
