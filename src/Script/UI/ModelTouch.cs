@@ -82,7 +82,7 @@ public class ModelTouch : MonoBehaviour
             for (int i = 0; i < obj.transform.childCount; i++)
             {
                 var tran = obj.transform.GetChild(i);
-                if (tran.gameObject.activeInHierarchy)
+                if (child == null && tran.gameObject.activeInHierarchy)
                 {
                     child = tran.gameObject.FindGameObjectInChildrenRecursively("Rotate");
                 }
