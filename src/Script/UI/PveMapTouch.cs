@@ -245,7 +245,7 @@ public class PveMapTouch : MonoBehaviour
                 (-gesture.deltaPosition.y) * speed * Time.deltaTime);
             m_camera.transform.localPosition += o;
             Vector2 pos = Common.NewPositionInRange(
-                new Vector2(m_camera.transform.localPosition.x, m_camera.transform.localPosition.y),
+                new Vector2(m_camera.transform.localPosition.x, m_camera.transform.localPosition.z),
                 new Vector2(m_faraway_slide_x, -m_faraway_slide_x),
                 new Vector2(m_faraway_slide_y, -m_faraway_slide_y));
             m_camera.transform.localPosition = new Vector3(pos.x, m_camera.transform.localPosition.y, pos.y);
