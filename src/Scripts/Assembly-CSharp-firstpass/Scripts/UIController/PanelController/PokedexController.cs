@@ -167,6 +167,7 @@ public class PokedexController : UIController
         {
             Obj_EnemyView.SetActive(true);
             Obj_TerrainView.SetActive(false);
+            Obj_TowerView.SetActive(false);
             Obj_EnemyNew.SetActive(false);
         }
     }
@@ -177,6 +178,7 @@ public class PokedexController : UIController
         {
             Obj_EnemyView.SetActive(false);
             Obj_TerrainView.SetActive(true);
+            Obj_TowerView.SetActive(false);
             Obj_TerrainNew.SetActive(false);
         }
     }
