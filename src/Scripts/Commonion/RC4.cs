@@ -35,7 +35,7 @@ public class RC4
         for (i = 0; i < 256; i++)
         {
             tmp += (byte)(permutation[i] + key[i % len]);
-            Swap(ref permutation, permutation[i], permutation[tmp]);
+            Swap(ref permutation, i, tmp);
         }
 #endif
     }
@@ -62,14 +62,14 @@ public class RC4
 
     public byte[] Crypt(byte[] data)
     {
-        byte[] buffer = new byte[RC4_BUFSIZE];
         int length = data.Length;
+        byte[] buffer = new byte[length];
         int inIndex = 0;
         for (inIndex = 0; inIndex < length; )
         {
             int chunk = length - inIndex;
             chunk = chunk <= RC4_BUFSIZE ? chunk : RC4_BUFSIZE;
-            this.RC4_Crypt(data, ref buffer, inIndex, chunk);
+            this.RC4_Crypt(data, ref buffer, inIndex, inIndex + chunk);
             inIndex += chunk;
         }
         byte[] ret = new byte[inIndex];
