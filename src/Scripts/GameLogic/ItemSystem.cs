@@ -268,7 +268,7 @@ public class ItemSystem : MonoBehaviour
     public void UseChestRandom(int item_id, int count, Action<int, List<ItemModel>> action)
     {
         CSUseItemChestRandom(item_id, count);
-        on_use_chest_random.Add(item_id, action);
+        on_use_chest_random[item_id] = action;
     }
 
     void CSUseItemChestRandom(int item_id, int count)
@@ -299,6 +299,10 @@ public class ItemSystem : MonoBehaviour
                 on_use_chest_random[chest_id](chest_id, items);
                 on_use_chest_random.Remove(chest_id);
             }
+        }
+        else
+        {
+            on_use_chest_random.Remove((int)response.item_id);
         }
     }
 
