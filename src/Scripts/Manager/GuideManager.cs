@@ -410,6 +410,8 @@ public class GuideManager : MonoBehaviour
         if (skip)
         {
             Debug.Log("引导" + guide.id + "检测被跳过");
+            if (!excuted.Contains(guide.id)) { excuted.Add(guide.id); }
+            step = guide.steps.Count;
         }
 
         while (step < guide.steps.Count)
@@ -956,6 +958,11 @@ public class GuideManager : MonoBehaviour
                         if (PveSystem.Instance.m_check_points.ContainsKey(m_pass_pve_level)
                             && PveSystem.Instance.m_check_points[m_pass_pve_level].m_star >= m_pass_pve_star)
                         {
+                            while_end_step = step;
+                            while (while_end_step < guide.steps.Count && (GuideEventType)guide.steps[while_end_step].t != GuideEventType.EndWhile)
+                            {
+                                while_end_step++;
+                            }
                             OnPveChange(m_pass_pve_level);
                         }
                         else
@@ -1019,6 +1026,7 @@ public class GuideManager : MonoBehaviour
             waiting = false;
 
             PveSystem.Instance.on_pve_changed -= OnPveChange;
+            UIManager.GetUI(UIPanel.Pve).OnOpened -= OnWhileInvoke;
         }
     }
 
