@@ -150,6 +150,10 @@ public class Buff
 			{
 				this.unit.Prop.RangeBuff += changeValue;
 			};
+			buffAction8.OnReduceOverlay = delegate
+			{
+				this.unit.Prop.RangeBuff -= changeValue;
+			};
 			this.AddAndInitBuffAction(buffAction8);
 		}
 		if (buffArgs.SkillTriggerProbList.Count > 0)
@@ -168,6 +172,10 @@ public class Buff
 			buffAction9.OnAddOverlay = delegate
 			{
 				this.unit.Prop.SkillTriggerProbBuff += changeValue2;
+			};
+			buffAction9.OnReduceOverlay = delegate
+			{
+				this.unit.Prop.SkillTriggerProbBuff -= changeValue2;
 			};
 			this.AddAndInitBuffAction(buffAction9);
 		}
@@ -188,6 +196,10 @@ public class Buff
 			{
 				this.unit.Prop.CritRateBuff += changeValue3;
 			};
+			buffAction10.OnReduceOverlay = delegate
+			{
+				this.unit.Prop.CritRateBuff -= changeValue3;
+			};
 			this.AddAndInitBuffAction(buffAction10);
 		}
 		if (buffArgs.CritDamageRateList.Count > 0)
@@ -206,6 +218,10 @@ public class Buff
 			buffAction11.OnAddOverlay = delegate
 			{
 				this.unit.Prop.CritDamageRateBuff += changeValue4;
+			};
+			buffAction11.OnReduceOverlay = delegate
+			{
+				this.unit.Prop.CritDamageRateBuff -= changeValue4;
 			};
 			this.AddAndInitBuffAction(buffAction11);
 		}
@@ -248,6 +264,10 @@ public class Buff
 			buffAction13.OnAddOverlay = delegate
 			{
 				this.unit.Prop.AttackValueBuff += changeValue6;
+			};
+			buffAction13.OnReduceOverlay = delegate
+			{
+				this.unit.Prop.AttackValueBuff -= changeValue6;
 			};
 			this.AddAndInitBuffAction(buffAction13);
 		}
@@ -294,6 +314,11 @@ public class Buff
 				this.unit.Prop.normalAttackCDRateBuff += changeValue8;
 				this.unit.DispathNormalAttackCDChanged();
 			};
+			buffAction15.OnReduceOverlay = delegate
+			{
+				this.unit.Prop.normalAttackCDRateBuff -= changeValue8;
+				this.unit.DispathNormalAttackCDChanged();
+			};
 			this.AddAndInitBuffAction(buffAction15);
 		}
 		if (buffArgs.BuffTimeRateList.Count > 0)
@@ -313,6 +338,10 @@ public class Buff
 			{
 				this.unit.Prop.buffTimeRate += changeValue9;
 			};
+			buffAction16.OnReduceOverlay = delegate
+			{
+				this.unit.Prop.buffTimeRate -= changeValue9;
+			};
 			this.AddAndInitBuffAction(buffAction16);
 		}
 		if (buffArgs.DebuffTimeRateList.Count > 0)
@@ -331,6 +360,10 @@ public class Buff
 			buffAction17.OnAddOverlay = delegate
 			{
 				this.unit.Prop.debuffTimeRate += changeValue10;
+			};
+			buffAction17.OnReduceOverlay = delegate
+			{
+				this.unit.Prop.debuffTimeRate -= changeValue10;
 			};
 			this.AddAndInitBuffAction(buffAction17);
 		}
@@ -352,6 +385,10 @@ public class Buff
 			{
 				monster2.Prop.HealRateBuff += changeValue11;
 			};
+			buffAction18.OnReduceOverlay = delegate
+			{
+				monster2.Prop.HealRateBuff -= changeValue11;
+			};
 			this.AddAndInitBuffAction(buffAction18);
 		}
 		if (buffArgs.PDEFRateList.Count > 0)
@@ -372,6 +409,10 @@ public class Buff
 			{
 				monster3.Prop.PDEFRateBuff += changeValue12;
 			};
+			buffAction19.OnReduceOverlay = delegate
+			{
+				monster3.Prop.PDEFRateBuff -= changeValue12;
+			};
 			this.AddAndInitBuffAction(buffAction19);
 		}
 		if (buffArgs.MDEFRateList.Count > 0)
@@ -391,6 +432,10 @@ public class Buff
 			buffAction20.OnAddOverlay = delegate
 			{
 				monster4.Prop.MDEFRateBuff += changeValue13;
+			};
+			buffAction20.OnReduceOverlay = delegate
+			{
+				monster4.Prop.MDEFRateBuff -= changeValue13;
 			};
 			this.AddAndInitBuffAction(buffAction20);
 		}
@@ -424,6 +469,10 @@ public class Buff
 			buffAction22.OnAddOverlay = delegate
 			{
 				this.unit.Prop.MinAttackRateBuff += _value;
+			};
+			buffAction22.OnReduceOverlay = delegate
+			{
+				this.unit.Prop.MinAttackRateBuff -= _value;
 			};
 			this.AddAndInitBuffAction(buffAction22);
 		}
@@ -661,13 +710,13 @@ public class Buff
 	}
 	public void ReduceOverlay()
 	{
-		this.overlayCount--;
-		if (this.overlayCount == 0)
+		if (this.overlayCount == 1)
 		{
 			this.battle.BattleTimer.RemoveTimer(this.destroyTimer);
 			this.Destroy();
 			return;
 		}
+		this.overlayCount--;
 		this.ResetTime();
 		foreach (BuffAction current in this.buffActions)
 		{
@@ -911,7 +960,7 @@ public class BuffManager
 			int num = list[i];
 			table.EffectDefine effectByid = ResManager.Config.GetEffectByid(num, null);
 			bool flag = false;
-			for (int j = i - 1; j >= 0; j--)
+			for (int j = list.Count - 1; j >= 0; j--)
 			{
 				table.EffectDefine effectByid2 = ResManager.Config.GetEffectByid(list[j], null);
 				if (effectByid2.Type == effectByid.Type && effectByid2.Priority > effectByid.Priority)
@@ -957,7 +1006,7 @@ public class BuffManager
 			{
 				for (int k = 0; k < effectByid3.ReplaceAnim.Count - 1; k += 2)
 				{
-					dictionary2.Add(effectByid3.ReplaceAnim[k], effectByid3.ReplaceAnim[k + 1]);
+					dictionary2[effectByid3.ReplaceAnim[k]] = effectByid3.ReplaceAnim[k + 1];
 				}
 			}
 			if (dictionary.ContainsKey(current2))
