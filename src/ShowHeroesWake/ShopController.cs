@@ -55,14 +55,18 @@ public class ShopController : UIController
 
         AddWorker.onClick.AddListener(() =>
         {
-            Contexts[0] = 1;
-            OpenToggle();
+            if (Contexts.Length > 0)
+                Contexts[0] = 1;
+            ToggleGroup.SetAllTogglesOff();
+            Toggles[1].isOn = true;
         });
 
         AddCrystal.onClick.AddListener(() =>
         {
-            Contexts[0] = 3;
-            OpenToggle();
+            if (Contexts.Length > 0)
+                Contexts[0] = 3;
+            ToggleGroup.SetAllTogglesOff();
+            Toggles[3].isOn = true;
         });
     }
 
