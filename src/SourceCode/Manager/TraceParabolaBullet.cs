@@ -123,7 +123,7 @@ public class TraceParabolaBullet : Bullet
             {
                 isTurn = true;
                 factor = Fix64.Zero;
-                factorLen = 1 / t1 - t0;
+                factorLen = 1 / (t1 - t0);
             }
         }
 
