@@ -81,8 +81,9 @@ public class ChestController : UIController
     /// </summary>
     private void OnclickOk()
     {
-        foreach (var item in curChestData.items)
-            ItemSystem.Instance.AddItem(item);
+        if (addToItemSystem)
+            foreach (var item in curChestData.items)
+                ItemSystem.Instance.AddItem(item);
         effect1.gameObject.SetActive(false);
         effect2.gameObject.SetActive(false);
         ModelGo.SetActive(false);
@@ -137,9 +138,6 @@ public class ChestController : UIController
         yield return new WaitForSeconds(0.3f);
         OKButton.gameObject.SetActive(false);
         WindowGo.SetActive(true);
-        UIManager.ClonePrefab(IconRoot, ChestIcon, curChestData.items.Count);
-        for (int i = 0; i < IconRoot.childCount; i++)
-            IconRoot.GetChild(i).gameObject.SetActive(false);
         if (curChestData.items == null)
         {
             ItemDefine item = ResManager.Config.GetItemByid(curChestData.id);
@@ -152,6 +150,9 @@ public class ChestController : UIController
             for (int i = 0; i < item.param_int_list.Count - 1; i = i + 2)
                 curChestData.items.Add(new ItemModel(item.param_int_list[i], item.param_int_list[i + 1]));
         }
+        UIManager.ClonePrefab(IconRoot, ChestIcon, curChestData.items.Count);
+        for (int i = 0; i < IconRoot.childCount; i++)
+            IconRoot.GetChild(i).gameObject.SetActive(false);
         for (int i = 0; i < curChestData.items.Count; i++)
         {
             var cell = IconRoot.GetChild(i);
