@@ -52,6 +52,7 @@ public class FriendSystem : MonoBehaviour
             m_me.SetTexture(pic);
         };
         m_friends.Clear();
+        m_friend_player_id.Clear();
         FBManager.Ins.LoadFriends(this.LoadFriendData);
     }
     
