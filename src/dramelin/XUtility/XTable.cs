@@ -174,7 +174,7 @@ public class XTable
 
         if (str != string.Empty)
         {
-            if (str.Length > 2 && str[0] == '{' && str[str.Length - 1] == '}')
+            if (str.Length >= 2 && str[0] == '{' && str[str.Length - 1] == '}')
             {
                 str = str.Substring(1, str.Length - 2).Trim();
                 string[] nodes = str.Split(new string[] { ";" }, System.StringSplitOptions.RemoveEmptyEntries);
@@ -263,7 +263,7 @@ public class XTable
         {
             FieldInfo fi = type.GetField(kv.Key.ToString());
             object value = kv.Value;
-            if (fi.FieldType != kv.Value.GetType())
+            if (kv.Value != null && fi.FieldType != kv.Value.GetType())
             {
                 value = Convert.ChangeType(kv.Value, fi.FieldType);
             }
