@@ -768,7 +768,10 @@ public class Actions
         {
             battle.BattleTimer.TimeOut(duration, () =>
             {
-                DespawnTower(tower);
+                if (!tower.IsDead)
+                {
+                    DespawnTower(tower);
+                }
             });
         }
 
