@@ -160,6 +160,19 @@ public class HeroSystem : MonoBehaviour
     {
         int point = 0;
         string str = string.Empty;
+        int pre_point = 0;
+        foreach (HeroFeatureModel feature in hero.m_features_pre.Values)
+        {
+            if ((int)ResManager.Config.GetHeroFeatureByid(feature.m_feature_id).UnlockType != 1)
+            {
+                pre_point += feature.m_point + (hero.m_features.ContainsKey(feature.m_feature_id) ? hero.m_features[feature.m_feature_id].m_point : 0);
+            }
+        }
+        if (hero.PointMax < pre_point)
+        {
+            Debuger.LogError("点数不足");
+            return;
+        }
         foreach (HeroFeatureModel feature in hero.m_features_pre.Values)
         {
             if (!hero.m_features.ContainsKey(feature.m_feature_id))
