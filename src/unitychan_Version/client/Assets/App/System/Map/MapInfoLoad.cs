@@ -619,7 +619,8 @@ public class MapInfoLoad
             {
                 bornGrid.BrushObjInfoList.ForEach(brush =>
                 {
-                    brush.obj.SetActive(false);
+                    if (brush.obj != null)
+                        brush.obj.SetActive(false);
                 });
             }
         }
