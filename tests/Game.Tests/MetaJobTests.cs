@@ -695,5 +695,22 @@ namespace Game.Tests
             Assert.Equal("", output.ToString());
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // J60: a guide whose skip condition holds (the player is at level 1 or above) runs none of its steps and counts as done
+        [Fact]
+        public void Guide_whose_skip_condition_holds_is_not_played_and_counts_as_done()
+        {
+            File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), "{\"guides\":[{\"id\":1,\"trigger\":0,\"skip\":1,\"skip_p\":\"1\",\"steps\":[" +
+                "{\"t\":3,\"s\":1,\"p\":\"1\"},{\"t\":18,\"s\":2,\"p\":\",Guide_Hello\"},{\"t\":4,\"s\":3,\"p\":\"0\"}," +
+                "{\"t\":0,\"s\":4,\"p\":\"\"}]}],\"names\":[\"UIRoot/UIpanel/Main/m_button_mail\",\"UIRoot/Guide/Dialogue\"]}");
+            StartAsThePlayer(true, guide: true);
+            GuideManager.Instance.LoadGuide();
+            GuideManager.Instance.StartGuide();
+            Frames(3);
+
+            Assert.False(GuideManager.Instance.IsRuning);
+            Assert.Contains(1L, PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
