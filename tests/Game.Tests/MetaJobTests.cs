@@ -712,5 +712,24 @@ namespace Game.Tests
             Assert.Contains(1L, PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids);
             Assert.Empty(EngineLoop.exceptions);
         }
+    
+
+        // J60: a guide's loop until level 101 has a star, with that star already won: the loop's body is passed over
+        [Fact]
+        public void Guide_loop_whose_level_is_already_passed_goes_on_after_its_end()
+        {
+            File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), "{\"guides\":[{\"id\":1,\"trigger\":0,\"steps\":[" +
+                "{\"t\":24,\"s\":1,\"p\":\"2|101|1\"},{\"t\":18,\"s\":2,\"p\":\",Guide_Hello\"},{\"t\":1,\"s\":3,\"p\":\"\"}," +
+                "{\"t\":0,\"s\":4,\"p\":\"\"}]}],\"names\":[]}");
+            StartAsThePlayer(true, guide: true);
+            PlayerSystem.Instance.m_player.m_check_points[101] = new CheckPointModel(101, 3, 10);
+            GuideManager.Instance.LoadGuide();
+            GuideManager.Instance.StartGuide();
+            Frames(3);
+
+            Assert.False(GuideManager.Instance.IsRuning);
+            Assert.Contains(1L, PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
