@@ -712,7 +712,6 @@ namespace Game.Tests
             Assert.Contains(1L, PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids);
             Assert.Empty(EngineLoop.exceptions);
         }
-    
 
         // J60: a guide's loop until level 101 has a star, with that star already won: the loop's body is passed over
         [Fact]
@@ -729,6 +728,31 @@ namespace Game.Tests
 
             Assert.False(GuideManager.Instance.IsRuning);
             Assert.Contains(1L, PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // J55: the first two invite rewards taken, the third's icon is the one shown
+        [Fact]
+        public void Invite_rewards_with_all_but_the_last_taken_show_the_last_one()
+        {
+            StartAsThePlayer(true);
+            Panel<EventController>(UIPanel.Event).Button_Back.onClick.Invoke();
+            Frames(1);
+            for (int grade = 1; grade <= 3; grade++)
+            {
+                SprotoType.rep.BindFriendRewardInfo info = new SprotoType.rep.BindFriendRewardInfo();
+                info.rewardType = (long)EnumRewardType.PlayerNumber;
+                info.rewardGrade = grade;
+                info.rewardStatus = grade < 3 ? 1 : 0;
+                PlayerSystem.Instance.m_player.m_InviteRewardInfos.Add(info);
+            }
+            Panel<MainController>(UIPanel.Main).Button_Gift.onClick.Invoke();
+            new Player.Commands(TextWriter.Null).Run("click UIRoot/UIpanel/Event/Toggle0");   // the invite page
+            Frames(1);
+
+            InvitationController invite = Panel<EventController>(UIPanel.Event).BindFriendView;
+            Assert.False(invite.RewardFriendNumDic[2].gameObject.activeSelf);
+            Assert.True(invite.RewardFriendNumDic[3].gameObject.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
     }
