@@ -696,7 +696,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J60: a guide whose skip condition holds (the player is at level 1 or above) runs none of its steps and counts as done
+        // a guide whose skip condition holds (the player is at level 1 or above) runs none of its steps and counts as done
         [Fact]
         public void Guide_whose_skip_condition_holds_is_not_played_and_counts_as_done()
         {
@@ -713,7 +713,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J60: a guide's loop until level 101 has a star, with that star already won: the loop's body is passed over
+        // a guide's loop until level 101 has a star, with that star already won: the loop's body is passed over
         [Fact]
         public void Guide_loop_whose_level_is_already_passed_goes_on_after_its_end()
         {
@@ -731,7 +731,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J55: the first two invite rewards taken, the third's icon is the one shown
+        // the first two invite rewards taken, the third's icon is the one shown
         [Fact]
         public void Invite_rewards_with_all_but_the_last_taken_show_the_last_one()
         {
@@ -753,6 +753,27 @@ namespace Game.Tests
             InvitationController invite = Panel<EventController>(UIPanel.Event).BindFriendView;
             Assert.False(invite.RewardFriendNumDic[2].gameObject.activeSelf);
             Assert.True(invite.RewardFriendNumDic[3].gameObject.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // the Oops window's mail to support carries the server's log whole in its body
+        [Fact]
+        public void Oops_log_mailed_to_support_keeps_its_ampersands_and_lines()
+        {
+            StartAsThePlayer(true);
+            NetManager.Instance.InitMsgHandler();
+            SprotoType.OopsNotify.request oops = new SprotoType.OopsNotify.request();
+            oops.code = "E42 a&b=1\n100%";
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.OOPSNotify, oops);
+            WinOopsController win = Panel<WinOopsController>(UIPanel.WinOops);
+            win.m_mail_to.Type = MailTo.MailType.ServerIssueLog;   // as the prefab sets it
+            Frames(1);
+
+            win.m_mail_to.GetComponent<Button>().onClick.Invoke();
+
+            string query = Application.lastOpenedURL.Substring(Application.lastOpenedURL.IndexOf('?') + 1);
+            string body = Array.Find(query.Split('&'), p => p.StartsWith("body="));
+            Assert.StartsWith(oops.code + "\n", Uri.UnescapeDataString(body.Substring(5)));
             Assert.Empty(EngineLoop.exceptions);
         }
     }
