@@ -705,5 +705,23 @@ namespace Game.Tests
             Assert.False(info.m_obj_weapon.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // The shop opened with no tab (as InfoHero's lack of crystals opens it) starts on the first tab; its Add buttons
+        // still switch to the worker and crystal tabs.
+        [Fact]
+        public void ShopOpenedWithoutATabSwitchesTabsOnItsAddButtons()
+        {
+            StartAsThePlayer(true);
+            UIManager.Open(UIPanel.Shop);
+            Step();
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
+            Assert.True(shop.Toggles[0].isOn);
+            Click(shop.AddCrystal);
+            Assert.True(shop.Toggles[3].isOn);
+            Click(shop.AddWorker);
+            Assert.True(shop.Toggles[1].isOn);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
     }
 }
