@@ -723,5 +723,26 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // A PvP item's page shows the grey "Requires player level" button while the player is below the level its next
+        // upgrade needs, and not once the player has that level.
+        [Fact]
+        public void InfoPvpItemShowsTheGreyButtonOnlyBelowTheNeededPlayerLevel()
+        {
+            StartAsThePlayer(true);
+            Me.m_prop_info[2000100].Level = 2;
+            InfoPvpItemController info = Panel<InfoPvpItemController>(UIPanel.InfoPvpItem);
+            Me.m_level = 2;
+            UIManager.Open(UIPanel.InfoPvpItem, 2000100);
+            Step();
+            Assert.Equal(Zalsatra.UILocalize.Get("UH_Need_Age", 3), info.Text_ButtonUnlockDes.text);
+            Assert.True(info.ButtonGray.gameObject.activeSelf);
+
+            UIManager.Close(UIPanel.InfoPvpItem);
+            Me.m_level = 5;
+            UIManager.Open(UIPanel.InfoPvpItem, 2000100);
+            Step();
+            Assert.False(info.ButtonGray.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
