@@ -744,5 +744,23 @@ namespace Game.Tests
             Assert.False(info.ButtonGray.gameObject.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // The pokedex's enemy and terrain tabs hide the tower page that the tower tab showed.
+        [Fact]
+        public void PokedexTabsHideTheTowerPage()
+        {
+            StartAsThePlayer(true);
+            Click(Panel<MainController>(UIPanel.Main).m_button_pokedex);
+            PokedexController pokedex = Panel<PokedexController>(UIPanel.Pokedex);
+            pokedex.Toggle_Tower.isOn = true;
+            pokedex.Toggle_Enemy.isOn = true;
+            Assert.True(pokedex.Obj_EnemyView.activeSelf);
+            Assert.False(pokedex.Obj_TowerView.activeSelf);
+            pokedex.Toggle_Tower.isOn = true;
+            pokedex.Toggle_Terrain.isOn = true;
+            Assert.True(pokedex.Obj_TerrainView.activeSelf);
+            Assert.False(pokedex.Obj_TowerView.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
