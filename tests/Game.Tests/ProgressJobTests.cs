@@ -762,5 +762,27 @@ namespace Game.Tests
             Assert.False(pokedex.Obj_TowerView.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // A bought fixed chest (the shop's goods 2, chest 6001) opens in the Chest panel with no item list: a click plays it,
+        // its items come from the chest's definition and OK takes them.
+        [Fact]
+        public void ABoughtFixedChestShowsItsDefinedItemsAndOkTakesThem()
+        {
+            StartAsThePlayer(true);
+            NetManager.Instance.InitMsgHandler();
+            ChestController panel = Panel<ChestController>(UIPanel.Chest);
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 0, goods_id = 2 });
+            Step();
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Chest));
+            int crystals = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
+
+            Click(panel.ClickButton);
+            EngineLoop.Run(1, 0.1f);
+            Assert.True(panel.OKButton.gameObject.activeSelf);
+            Click(panel.OKButton);
+            Assert.Equal(crystals + 100, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Chest));
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
