@@ -604,5 +604,28 @@ namespace Game.Tests
             Assert.True(battle.Hero.Prop.Life > 0);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // a drop on the tutorial's forbidden grid is refused and ends the drag: the map's input is back to normal
+        [Fact]
+        public void ADropOnTheTutorialsForbiddenGridEndsTheDrag()
+        {
+            string step = "{{\"t\":{0},\"s\":{1},\"p\":\"{2}\"}}";
+            string guide = "{\"guides\":[{\"id\":1,\"trigger\":0,\"steps\":[" + string.Join(",",
+                string.Format(step, (int)GuideEventType.Wait, 1, (int)GuideWaitType.OpenUI + "," + (int)UIPanel.Battle),
+                string.Format(step, (int)GuideEventType.Start, 2, (int)GuideStartType.ForbidBuildStart + ",(2,4)")) + "]}],\"names\":[]}";
+            File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), guide);
+            Setting.CloseGuide = false;
+            GuideManager.Instance.LoadGuide();
+            GuideManager.Instance.StartGuide();
+            Frames(2);
+
+            Battle battle = FightLevel(101, UIPanel.Pve);
+            Frames(2);
+            DragCard(battle.BattleInfo.towerList[0].Type, "2,4");
+            Frames(5);
+            Assert.Empty(battle.Towers);
+            Assert.Equal(InputState.Normal, battle.BattleInput.CurrentState);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
