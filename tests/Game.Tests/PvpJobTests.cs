@@ -594,5 +594,27 @@ namespace Game.Tests
             Assert.Equal(ReplayCheck.Pass, replay.BattleInfo.ReplayCheck);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // re-joining a running battle (the server's field at net frame 30): the reload screen stays while the
+        // battle catches up, then, with the server's next frame, closes with the battle sound as it was
+        [Fact]
+        public void ARejoinedBattleKeepsItsReloadScreenUntilCaughtUpThenGivesTheSoundBack()
+        {
+            StartGame();
+            Reply(S2C.PvpBattleFieldNotify, new PvpBattleFieldNotify.request { battlefield = Field(1, 30) });
+            for (int i = 0; i < 300 && !UIManager.Instance.IsOpened(UIPanel.BattleReplayLoad); i++) Frames(1);
+            Battle battle = BattleSystem.Instance.m_battle;
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.BattleReplayLoad));
+            Assert.False(AudioManager.Instance.m_battle_sound_on);
+            Frames(1);
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.BattleReplayLoad));
+            Frames(5);
+            Reply(S2C.PvpBattleUpdateNotify, Frame(30));
+            for (int i = 0; i < 300 && UIManager.Instance.IsOpened(UIPanel.BattleReplayLoad); i++) Frames(1);
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.BattleReplayLoad));
+            Assert.True(battle.Frame >= 30 * BattleDefine.NetFrame);
+            Assert.True(AudioManager.Instance.m_battle_sound_on);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
