@@ -695,5 +695,86 @@ namespace Game.Tests
             Assert.Equal("", output.ToString());
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // a guide whose skip condition holds (the player is at level 1 or above) runs none of its steps and counts as done
+        [Fact]
+        public void Guide_whose_skip_condition_holds_is_not_played_and_counts_as_done()
+        {
+            File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), "{\"guides\":[{\"id\":1,\"trigger\":0,\"skip\":1,\"skip_p\":\"1\",\"steps\":[" +
+                "{\"t\":3,\"s\":1,\"p\":\"1\"},{\"t\":18,\"s\":2,\"p\":\",Guide_Hello\"},{\"t\":4,\"s\":3,\"p\":\"0\"}," +
+                "{\"t\":0,\"s\":4,\"p\":\"\"}]}],\"names\":[\"UIRoot/UIpanel/Main/m_button_mail\",\"UIRoot/Guide/Dialogue\"]}");
+            StartAsThePlayer(true, guide: true);
+            GuideManager.Instance.LoadGuide();
+            GuideManager.Instance.StartGuide();
+            Frames(3);
+
+            Assert.False(GuideManager.Instance.IsRuning);
+            Assert.Contains(1L, PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // a guide's loop until level 101 has a star, with that star already won: the loop's body is passed over
+        [Fact]
+        public void Guide_loop_whose_level_is_already_passed_goes_on_after_its_end()
+        {
+            File.WriteAllText(Path.Combine(m_Dir, "guide.dat"), "{\"guides\":[{\"id\":1,\"trigger\":0,\"steps\":[" +
+                "{\"t\":24,\"s\":1,\"p\":\"2|101|1\"},{\"t\":18,\"s\":2,\"p\":\",Guide_Hello\"},{\"t\":1,\"s\":3,\"p\":\"\"}," +
+                "{\"t\":0,\"s\":4,\"p\":\"\"}]}],\"names\":[]}");
+            StartAsThePlayer(true, guide: true);
+            PlayerSystem.Instance.m_player.m_check_points[101] = new CheckPointModel(101, 3, 10);
+            GuideManager.Instance.LoadGuide();
+            GuideManager.Instance.StartGuide();
+            Frames(3);
+
+            Assert.False(GuideManager.Instance.IsRuning);
+            Assert.Contains(1L, PlayerSystem.Instance.m_player.m_guide_progress.excuted_ids);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // the first two invite rewards taken, the third's icon is the one shown
+        [Fact]
+        public void Invite_rewards_with_all_but_the_last_taken_show_the_last_one()
+        {
+            StartAsThePlayer(true);
+            Panel<EventController>(UIPanel.Event).Button_Back.onClick.Invoke();
+            Frames(1);
+            for (int grade = 1; grade <= 3; grade++)
+            {
+                SprotoType.rep.BindFriendRewardInfo info = new SprotoType.rep.BindFriendRewardInfo();
+                info.rewardType = (long)EnumRewardType.PlayerNumber;
+                info.rewardGrade = grade;
+                info.rewardStatus = grade < 3 ? 1 : 0;
+                PlayerSystem.Instance.m_player.m_InviteRewardInfos.Add(info);
+            }
+            Panel<MainController>(UIPanel.Main).Button_Gift.onClick.Invoke();
+            new Player.Commands(TextWriter.Null).Run("click UIRoot/UIpanel/Event/Toggle0");   // the invite page
+            Frames(1);
+
+            InvitationController invite = Panel<EventController>(UIPanel.Event).BindFriendView;
+            Assert.False(invite.RewardFriendNumDic[2].gameObject.activeSelf);
+            Assert.True(invite.RewardFriendNumDic[3].gameObject.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // the Oops window's mail to support carries the server's log whole in its body
+        [Fact]
+        public void Oops_log_mailed_to_support_keeps_its_ampersands_and_lines()
+        {
+            StartAsThePlayer(true);
+            NetManager.Instance.InitMsgHandler();
+            SprotoType.OopsNotify.request oops = new SprotoType.OopsNotify.request();
+            oops.code = "E42 a&b=1\n100%";
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.OOPSNotify, oops);
+            WinOopsController win = Panel<WinOopsController>(UIPanel.WinOops);
+            win.m_mail_to.Type = MailTo.MailType.ServerIssueLog;   // as the prefab sets it
+            Frames(1);
+
+            win.m_mail_to.GetComponent<Button>().onClick.Invoke();
+
+            string query = Application.lastOpenedURL.Substring(Application.lastOpenedURL.IndexOf('?') + 1);
+            string body = Array.Find(query.Split('&'), p => p.StartsWith("body="));
+            Assert.StartsWith(oops.code + "\n", Uri.UnescapeDataString(body.Substring(5)));
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }

@@ -705,5 +705,84 @@ namespace Game.Tests
             Assert.False(info.m_obj_weapon.activeSelf);
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // The shop opened with no tab (as InfoHero's lack of crystals opens it) starts on the first tab; its Add buttons
+        // still switch to the worker and crystal tabs.
+        [Fact]
+        public void ShopOpenedWithoutATabSwitchesTabsOnItsAddButtons()
+        {
+            StartAsThePlayer(true);
+            UIManager.Open(UIPanel.Shop);
+            Step();
+            ShopController shop = Panel<ShopController>(UIPanel.Shop);
+            Assert.True(shop.Toggles[0].isOn);
+            Click(shop.AddCrystal);
+            Assert.True(shop.Toggles[3].isOn);
+            Click(shop.AddWorker);
+            Assert.True(shop.Toggles[1].isOn);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // A PvP item's page shows the grey "Requires player level" button while the player is below the level its next
+        // upgrade needs, and not once the player has that level.
+        [Fact]
+        public void InfoPvpItemShowsTheGreyButtonOnlyBelowTheNeededPlayerLevel()
+        {
+            StartAsThePlayer(true);
+            Me.m_prop_info[2000100].Level = 2;
+            InfoPvpItemController info = Panel<InfoPvpItemController>(UIPanel.InfoPvpItem);
+            Me.m_level = 2;
+            UIManager.Open(UIPanel.InfoPvpItem, 2000100);
+            Step();
+            Assert.Equal(Zalsatra.UILocalize.Get("UH_Need_Age", 3), info.Text_ButtonUnlockDes.text);
+            Assert.True(info.ButtonGray.gameObject.activeSelf);
+
+            UIManager.Close(UIPanel.InfoPvpItem);
+            Me.m_level = 5;
+            UIManager.Open(UIPanel.InfoPvpItem, 2000100);
+            Step();
+            Assert.False(info.ButtonGray.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // The pokedex's enemy and terrain tabs hide the tower page that the tower tab showed.
+        [Fact]
+        public void PokedexTabsHideTheTowerPage()
+        {
+            StartAsThePlayer(true);
+            Click(Panel<MainController>(UIPanel.Main).m_button_pokedex);
+            PokedexController pokedex = Panel<PokedexController>(UIPanel.Pokedex);
+            pokedex.Toggle_Tower.isOn = true;
+            pokedex.Toggle_Enemy.isOn = true;
+            Assert.True(pokedex.Obj_EnemyView.activeSelf);
+            Assert.False(pokedex.Obj_TowerView.activeSelf);
+            pokedex.Toggle_Tower.isOn = true;
+            pokedex.Toggle_Terrain.isOn = true;
+            Assert.True(pokedex.Obj_TerrainView.activeSelf);
+            Assert.False(pokedex.Obj_TowerView.activeSelf);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // A bought fixed chest (the shop's goods 2, chest 6001) opens in the Chest panel with no item list: a click plays it,
+        // its items come from the chest's definition and OK takes them.
+        [Fact]
+        public void ABoughtFixedChestShowsItsDefinedItemsAndOkTakesThem()
+        {
+            StartAsThePlayer(true);
+            NetManager.Instance.InitMsgHandler();
+            ChestController panel = Panel<ChestController>(UIPanel.Chest);
+            NetManager.Instance.mNetClient.DispatchMessage((int)S2C.BuyGoods, new SprotoType.BuyGoods.response { code = 0, goods_id = 2 });
+            Step();
+            Assert.True(UIManager.Instance.IsOpened(UIPanel.Chest));
+            int crystals = ItemSystem.Instance.GetItemCount(ItemId.Crystal);
+
+            Click(panel.ClickButton);
+            EngineLoop.Run(1, 0.1f);
+            Assert.True(panel.OKButton.gameObject.activeSelf);
+            Click(panel.OKButton);
+            Assert.Equal(crystals + 100, ItemSystem.Instance.GetItemCount(ItemId.Crystal));
+            Assert.False(UIManager.Instance.IsOpened(UIPanel.Chest));
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }
