@@ -1,6 +1,6 @@
 // Part of the UnityEngine stand-in: blank placeholders for content that is not here (missing prefabs, scene objects,
 // serialized fields). A placeholder answers GetComponent<T> with a blank T and Find with a placeholder child; a
-// serialized field that nothing set is filled with a blank object in a child named after the field (PLAN.md).
+// serialized field that nothing set is filled with a blank object in a child named after the field.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The mends of issue 12 that change what the game does, through the game's own code: a grid step in each
+// The mends that change what the game does, through the game's own code: a grid step in each
 // direction, the item-type codes under their three names sorting a chest reward, the two achievement messages
 // under their own ids, the PvP start that stops while a battle runs, the sign-in countdown on elapsed time, and the
 // data_version file read through XFile.StreamingAssetsPath.

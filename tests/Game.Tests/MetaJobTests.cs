@@ -1,6 +1,6 @@
-// The session and meta jobs (J07 restart, J10/J11 account, J13 time, J15 pushes, J53-J58 sign-in, events, invites,
-// friends, mail, tasks, J60 guide, J61 operations, J66 analytics, J68/J69/J71 GM) through the game's own code, from the
-// Player's offline start (J11 online, against the server stand-in); the server's replies go to the client's dispatch.
+// The session and meta jobs (restart, account, time, pushes, sign-in, events, invites, friends, mail, tasks, guide,
+// operations, analytics, GM) through the game's own code, from the Player's offline start (the log-out online, against
+// the server stand-in); the server's replies go to the client's dispatch.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,7 +83,7 @@ namespace Game.Tests
             return Panel<GmController>(UIPanel.Gm);
         }
 
-        // J07
+        // restart
         [Fact]
         public void Restart_in_place_loads_the_game_again()
         {
@@ -100,7 +100,7 @@ namespace Game.Tests
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Main));
         }
 
-        // J10
+        // account bind
         [Fact]
         public void Bind_to_Facebook_or_Google_Play_ends_unbound_when_the_SDK_does_not_sign_in()
         {
@@ -120,7 +120,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J11: online, against the server stand-in: the restart after Back to login stops at the login buttons
+        // Log out, online, against the server stand-in: the restart after Back to login stops at the login buttons
         [Fact]
         public void Back_to_login_forgets_the_account_and_the_restart_shows_the_login_buttons()
         {
@@ -152,7 +152,7 @@ namespace Game.Tests
             }
         }
 
-        // J13
+        // time sync
         [Fact]
         public void Battle_end_syncs_the_time_with_the_server()
         {
@@ -169,7 +169,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J15
+        // server pushes
         [Fact]
         public void Oops_notice_opens_WinOops_and_OK_restarts_the_game()
         {
@@ -190,7 +190,7 @@ namespace Game.Tests
             Assert.NotSame(first, GameApp.Instance);
         }
 
-        // J15
+        // server pushes
         [Fact]
         public void Kicked_for_a_login_elsewhere_says_so_and_OK_quits()
         {
@@ -210,7 +210,7 @@ namespace Game.Tests
             Application.quitRequested = false;
         }
 
-        // J53
+        // daily sign-in
         [Fact]
         public void Daily_sign_in_gives_the_day_s_reward()
         {
@@ -234,7 +234,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J53: the server refuses the sign-in (already signed, or failed): a tip, and the button may be pressed again
+        // Daily sign-in: the server refuses the sign-in (already signed, or failed): a tip, and the button may be pressed again
         [Fact]
         public void Refused_sign_in_gives_nothing_and_lets_the_button_be_pressed_again()
         {
@@ -261,7 +261,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J54
+        // events
         [Fact]
         public void Events_panel_opens_on_the_asked_page_and_links_the_Facebook_page()
         {
@@ -286,7 +286,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J55
+        // invite codes
         [Fact]
         public void Invite_code_of_a_friend_binds_and_gives_the_reward()
         {
@@ -314,7 +314,7 @@ namespace Game.Tests
             Assert.Equal(before + 50, ItemSystem.Instance.GetItemCount(2));
         }
 
-        // J56
+        // Facebook friends
         [Fact]
         public void Facebook_account_asks_the_server_for_its_friends()
         {
@@ -334,7 +334,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J56: a device that had signed in to Facebook signs in again at the player's load; the SDK does not, so the
+        // Facebook friends: a device that had signed in to Facebook signs in again at the player's load; the SDK does not, so the
         // setting is dropped and saved
         [Fact]
         public void Facebook_sign_in_that_fails_at_load_is_forgotten()
@@ -349,7 +349,7 @@ namespace Game.Tests
             Assert.False(Sent("GetFriendsInfo"));
         }
 
-        // J57
+        // mail
         [Fact]
         public void Mail_panel_shows_the_loaded_mail_and_Get_receives_its_attachment()
         {
@@ -374,7 +374,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J57: a mail without attachment is kept on the device and listed until it expires; the open mailbox drops the
+        // Mail: a mail without attachment is kept on the device and listed until it expires; the open mailbox drops the
         // expired ones when an icon finds its mail expired
         [Fact]
         public void Expired_mails_leave_the_mailbox_and_the_device()
@@ -395,7 +395,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J57: a mail the server pushes lights Main's mail dot; opening the mailbox puts it out (nothing to receive)
+        // Mail: a mail the server pushes lights Main's mail dot; opening the mailbox puts it out (nothing to receive)
         [Fact]
         public void Pushed_mail_lights_the_mail_dot_until_the_mailbox_is_opened()
         {
@@ -424,7 +424,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J58
+        // tasks
         [Fact]
         public void Finished_task_is_claimed_from_the_task_panel()
         {
@@ -455,7 +455,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J60
+        // guide
         [Fact]
         public void Guide_speaks_waits_for_its_button_and_saves_its_progress()
         {
@@ -485,7 +485,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J60: a guide that starts on a button starts when that button is clicked (the click selects it)
+        // Guide: a guide that starts on a button starts when that button is clicked (the click selects it)
         [Fact]
         public void Guide_on_a_button_starts_when_the_button_is_clicked()
         {
@@ -508,7 +508,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J61
+        // operations
         [Fact]
         public void Login_notice_is_fetched_beside_the_notice_url_and_shown()
         {
@@ -531,7 +531,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J61
+        // operations
         [Fact]
         public void Login_notice_seen_today_is_not_shown_again()
         {
@@ -546,7 +546,7 @@ namespace Game.Tests
             Assert.Equal(string.Empty, OperationSystem.Instance.m_login_notice);
         }
 
-        // J61: Settings' Rate: under four stars the feedback page, four or more the store page
+        // Settings' Rate: under four stars the feedback page, four or more the store page
         [Fact]
         public void Rating_under_four_stars_asks_for_feedback_and_four_or_more_opens_the_store()
         {
@@ -578,7 +578,7 @@ namespace Game.Tests
             Assert.Contains("\"RateStar\":5", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
         }
 
-        // J61: Settings' Help opens the localized help page in a web view
+        // Settings' Help opens the localized help page in a web view
         [Fact]
         public void Help_opens_the_help_page_in_a_web_view()
         {
@@ -594,7 +594,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J66
+        // analytics
         [Fact]
         public void Guide_steps_are_counted_for_analytics_and_saved_a_little_later()
         {
@@ -607,7 +607,7 @@ namespace Game.Tests
             Assert.Contains("\"GstepSave\":[3", File.ReadAllText(Path.Combine(m_Dir, "Saved.data")));
         }
 
-        // J68: online, against the server stand-in, F1 opens the console too and To server sends the command
+        // GM server commands: online, against the server stand-in, F1 opens the console too and To server sends the command
         [Fact]
         public void GM_server_command_is_sent_to_the_server()
         {
@@ -633,7 +633,7 @@ namespace Game.Tests
             }
         }
 
-        // J69: GM AutoTest(0) plays the maps of StreamingAssets one after another with the defence AI at speed 32
+        // GM AutoTest(0) plays the maps of StreamingAssets one after another with the defence AI at speed 32
         [Fact]
         public void GM_AutoTest_plays_a_map_with_the_defence_AI_and_goes_on_to_the_next()
         {
@@ -662,7 +662,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J71, J67: typed GM commands; ShowFps's label is shown while it is on, and each history button runs its own command
+        // Typed GM commands; ShowFps's label is shown while it is on, and each history button runs its own command
         [Fact]
         public void GM_ShowFps_shows_the_frame_rate_until_hidden_and_history_buttons_run_their_own_command()
         {

@@ -1,6 +1,6 @@
-// Progression, shop, settings and audio jobs run through the game's own code after the Player's offline start: J43
-// tech tree, J44 workers, J46 heroes, J47 items and chests, J48 player level, J49 profile, J50 shop, J52 monthly card,
-// J59 pokedex, J62 settings, J65 audio; then the rules they rest on. Server replies go through the client's own dispatch.
+// Progression, shop, settings and audio jobs run through the game's own code after the Player's offline start: tech
+// tree, workers, heroes, items and chests, player level, profile, shop, monthly card, pokedex, settings, audio; then
+// the rules they rest on. Server replies go through the client's own dispatch.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -364,7 +364,7 @@ namespace Game.Tests
         }
 
         // Main's +crystal opens the Shop on its crystal tab; each list holds the goods of its ShowGroup (common goods, packs,
-        // crystals); a crystal good's Buy starts its real-money order at once (J51)
+        // crystals); a crystal good's Buy starts its real-money order at once
         [Fact]
         public void ShopListsTheGoodsOfEachGroupAndACrystalGoodIsOrderedAtOnce()
         {
@@ -383,7 +383,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // The shop's monthly card: Buy starts a real-money order (J51), which buys nothing by itself; a card holder's
+        // The shop's monthly card: Buy starts a real-money order, which buys nothing by itself; a card holder's
         // Receive asks the server, whose answer adds the day's crystals and marks the card received.
         [Fact]
         public void MonthlyCardBuyOnlyOrdersItAndItsHolderReceivesTheDaysCrystals()

@@ -129,8 +129,8 @@ namespace Game.Tests
             return BattleSystem.Instance.m_battle;
         }
 
-        // the core path: map icon (J17), level panel, EditTeam (J18), BattleLoad (J24), a card dragged and the waves called
-        // (J26), the result screen (J28) and its statistics (J32), Quit back to Main
+        // the core path: map icon, level panel, EditTeam, BattleLoad, a card dragged and the waves called, the result
+        // screen and its statistics, Quit back to Main
         [Fact]
         public void ACampaignLevelOpenedOnTheMapIsFoughtThroughEditTeamToItsResult()
         {
@@ -162,13 +162,13 @@ namespace Game.Tests
             // the loading's random tip, localised
             Assert.DoesNotContain(UIManager.GetUI(UIPanel.BattleLoad).GetComponentsInChildren<UnityEngine.UI.Text>(true), t => t.text.StartsWith("Battle_"));
 
-            // the new card dragged from the HUD's bar onto a free grid of the map: recorded and built there (J26)
+            // the new card dragged from the HUD's bar onto a free grid of the map: recorded and built there
             BattleTowerIcon icon = DragCard(301, "4,2");
             Frames(10);
             Assert.Contains(battle.Towers, u => ((Tower)u).Prop.TowerDefine.TowerType == 301 && ((Tower)u).Prop.GridPos.x == 4 && ((Tower)u).Prop.GridPos.y == 2);
             Assert.Contains(battle.BattleInfo.BattleRecord.Inputs.Values, f => f.Exists(i => i.type == InputType.BuildingTower && i.args[0] == icon.TowerDefine.id));
 
-            // Start calls the first wave; the wave plate, shown for the next one, is its Fight now (J26)
+            // Start calls the first wave; the wave plate, shown for the next one, is its Fight now
             Click("UIRoot/UIpanel/Battle/BattlePve/StartButton");
             for (int n = 0; n < 300 && Commands.Find("UIRoot/UIpanel/Battle/BattlePve/BattleWavePlate") == null; n++) Frames(1);
             Frames(5);   // (a call in the battle frame of the last input is taken for a replayed one)
@@ -180,7 +180,7 @@ namespace Game.Tests
             for (int n = 0; n < 600 && !Opened(UIPanel.BattleEnd); n++) EngineLoop.Step(0.5f);
             BattleEndController end = UIManager.GetUI<BattleEndController>(UIPanel.BattleEnd);
             Assert.Equal(battle.BattleResult.Star > 0, end.WinGo.activeSelf);
-            // the statistics uploaded with the result (J32): a campaign battle of this player on this map
+            // the statistics uploaded with the result: a campaign battle of this player on this map
             Assert.Equal(1, battle.StatBattleEnd.battle_type);
             Assert.Equal(PlayerSystem.Instance.m_player.m_player_id, battle.StatBattleEnd.uid);
             Assert.Equal("map_a1_1.Text", battle.StatBattleEnd.map_id);
@@ -198,7 +198,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // a hero skill dragged from the HUD's skill bar onto the field: recorded and cast; a campaign HUD has no PvP items (J26)
+        // a hero skill dragged from the HUD's skill bar onto the field: recorded and cast; a campaign HUD has no PvP items
         [Fact]
         public void AHeroSkillDraggedOntoTheFieldIsRecordedAndCast()
         {
@@ -212,7 +212,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // Main's header and the buttons that open panels (J16)
+        // Main's header and the buttons that open panels
         [Fact]
         public void TheMainScreenShowsThePlayerAndItsButtonsOpenTheirPanels()
         {
@@ -238,7 +238,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // the hidden switch: ten taps on Main's AI button within 5 s; then the defence AI plays the level (J29)
+        // the hidden switch: ten taps on Main's AI button within 5 s; then the defence AI plays the level
         [Fact]
         public void TenTapsOnTheHiddenButtonLetTheDefenceAiPlayTheLevel()
         {
@@ -272,7 +272,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // Restart on the result screen: the new battle ends with its own result, not checked against the last one's (J28)
+        // Restart on the result screen: the new battle ends with its own result, not checked against the last one's
         [Fact]
         public void ARestartedBattleEndsWithItsOwnResult()
         {
@@ -295,7 +295,7 @@ namespace Game.Tests
         }
 
         // the hero dragged from the path's end along the road beside it, then Confirm: the move is recorded and the hero walks
-        // one grid, all its move points (a road grid costs one step, 10 points, shown as 1), and no further (J26)
+        // one grid, all its move points (a road grid costs one step, 10 points, shown as 1), and no further
         [Fact]
         public void TheHeroDraggedOntoTheRoadBesideThePathsEndWalksThereOnConfirm()
         {
@@ -312,7 +312,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // GM SkipPve(true): EditTeam's Fight opens the result of the unplayed battle at once (J23, J28); Quit goes back to Main
+        // GM SkipPve(true): EditTeam's Fight opens the result of the unplayed battle at once; Quit goes back to Main
         [Fact]
         public void WithSkipPveTheFightOpensTheResultWithoutPlaying()
         {
@@ -335,7 +335,7 @@ namespace Game.Tests
         }
 
         // an endless level: the server's ranking that Main asked for shows its top player above the level, whose icon still
-        // takes the tap; its panel shows the ranking's list; fought to the waves reached (J20)
+        // takes the tap; its panel shows the ranking's list; fought to the waves reached
         [Fact]
         public void AnEndlessLevelShowsItsRankingAndIsFoughtToTheWavesReached()
         {
@@ -370,7 +370,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // the server's invasion push marks a level; its icon opens the invasion panel, whose Fight leads to an invade battle (J21)
+        // the server's invasion push marks a level; its icon opens the invasion panel, whose Fight leads to an invade battle
         [Fact]
         public void AnInvasionPushMarksTheLevelWhoseFightStartsAnInvadeBattle()
         {
@@ -390,7 +390,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // an unfinished campaign battle from the player's load: the dialog's OK reloads it and catches up to the saved frame (J22)
+        // an unfinished campaign battle from the player's load: the dialog's OK reloads it and catches up to the saved frame
         [Fact]
         public void AnUnfinishedBattleIsResumedAtItsSavedFrame()
         {
@@ -420,7 +420,7 @@ namespace Game.Tests
         }
 
         // an unfinished invasion of level 102 from the player's load, resumed with the dialog's OK: a wave lost, Reborn,
-        // and the inputs sent to the server hold the Reborn (J22)
+        // and the inputs sent to the server hold the Reborn
         [Fact]
         public void AResumedInvasionSendsItsReborn()
         {
@@ -459,7 +459,7 @@ namespace Game.Tests
             return Array.FindAll(UIManager.Instance.Tips.GetComponentsInChildren<TipsInfo>(), t => t.m_text_red.text == Zalsatra.UILocalize.Get(key)).Length;
         }
 
-        // the map's gates: a level needs the previous one passed and the player's level; a chapter needs its progress (J17)
+        // the map's gates: a level needs the previous one passed and the player's level; a chapter needs its progress
         [Fact]
         public void ALevelOpensOnlyAfterThePreviousOneAndAtThePlayersLevel()
         {
@@ -491,7 +491,7 @@ namespace Game.Tests
         }
 
         // a tutorial script (persistent guide.dat, loaded and started as the online loading does): it waits for the
-        // battle and a tower built, then gives gold and forbids building on a grid (J30)
+        // battle and a tower built, then gives gold and forbids building on a grid
         [Fact]
         public void ATutorialWaitsForATowerThenGivesGoldAndForbidsAGrid()
         {
@@ -523,7 +523,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // the first sight of a terrain in an online battle: a tip in the battle, the entry unlocked and marked new (J31).
+        // the first sight of a terrain in an online battle: a tip in the battle, the entry unlocked and marked new.
         // Online only (ShowNewTips reads Setting.OffLine): the offline start stands in for the login, then the flag is
         // left as an online session has it and the server's pokedex reply (nothing seen yet) is handed to the dispatch
         [Fact]
@@ -560,7 +560,7 @@ namespace Game.Tests
         }
 
         // Main's Edit team: cards join the set up to the player level's slots, a full set refuses one more with a red tip,
-        // a card of the set leaves it on a tap, a hero tapped leads it (J18 rules)
+        // a card of the set leaves it on a tap, a hero tapped leads it
         [Fact]
         public void TheCardSetTakesCardsUpToItsSlotsAndAHeroOnATap()
         {
@@ -590,7 +590,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // Reborn on a lost invasion wave pays its crystals and the battle goes on with the hero alive (J21 rule)
+        // Reborn on a lost invasion wave pays its crystals and the battle goes on with the hero alive
         [Fact]
         public void RebornOnALostInvasionWavePaysCrystalsAndGoesOn()
         {

@@ -1,4 +1,4 @@
-// The PvP arena and replay jobs (J33-J40, J42, J45) through the game's own code: the offline start as the Player
+// The PvP arena and replay jobs through the game's own code: the offline start as the Player
 // runs it, then the user's clicks, and the server's replies and pushes handed to the client's own dispatch.
 using System.Collections.Generic;
 using System.IO;
@@ -74,7 +74,7 @@ namespace Game.Tests
             Assert.Equal("7", pvp.Text_SelfRank.text);
             Assert.True(pvp.Rank1.gameObject.activeSelf);
             Assert.Equal(3600, PvpSystem.Instance.SeasonTimeLeft);
-            // closed, the ranking opens again on Rank with the server's new list (J36)
+            // closed, the ranking opens again on Rank with the server's new list
             pvp.Button_CloseRank.onClick.Invoke();
             Assert.False(pvp.RankView.activeSelf);
             m_Sent.Clear();
@@ -83,7 +83,7 @@ namespace Game.Tests
             Reply(S2C.PvpRank, new PvpRank.response { self_rankinfo = Rank(7, PlayerSystem.Instance.m_player.m_player_id, 3000), all_rankinfo = new List<pvp.PvpCountryRank>() });
             Assert.True(pvp.RankView.activeSelf);
 
-            // the arenas, one icon per row of the table; the player's last battles, each with its replay (J33)
+            // the arenas, one icon per row of the table; the player's last battles, each with its replay
             pvp.Button_Chapter.onClick.Invoke();
             Assert.True(pvp.ArenaView.activeSelf);
             Assert.Equal(ResManager.Config.Arena.Count, pvp.ArenaInfoList.Count);
@@ -147,13 +147,13 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // the server's update for net frame n: the inputs of that frame (J39)
+        // the server's update for net frame n: the inputs of that frame
         static PvpBattleUpdateNotify.request Frame(int n, params rep.PvpOneInput[] inputs)
         {
             return new PvpBattleUpdateNotify.request { inputs = new rep.PvpInput { frame_id = n, one_input = new List<rep.PvpOneInput>(inputs) } };
         }
 
-        // J38 as the server runs it: matched, ready, the field with both ready; both sides load on one field and wait,
+        // The online PvP start as the server runs it: matched, ready, the field with both ready; both sides load on one field and wait,
         // paused, for the server's start
         static Battle LoadOnlineBattle(params long[] moreTowers)
         {
@@ -172,7 +172,7 @@ namespace Game.Tests
             return BattleSystem.Instance.m_battle;
         }
 
-        // J38: a field where one side is not ready yet brings the prepare screen back and starts nothing
+        // A field where one side is not ready yet brings the prepare screen back and starts nothing
         [Fact]
         public void AFieldWithASideNotReadyReopensThePrepareScreenAndStartsNoBattle()
         {
@@ -209,7 +209,7 @@ namespace Game.Tests
             Assert.True(UIManager.Instance.IsOpened(UIPanel.Battle));
             Assert.False(UIManager.Instance.IsOpened(UIPanel.BattleLoad));
 
-            // J39: the battle stops at its first key frame until the server's frame; the player's build is sent, not
+            // The battle stops at its first key frame until the server's frame; the player's build is sent, not
             // applied, and comes back in that frame; the opponent's quit comes in a later frame and ends the battle
             int frame = battle.Frame;
             Frames(10);
@@ -233,7 +233,7 @@ namespace Game.Tests
             Assert.True(battle.IsOver);
             Assert.Equal(GameState.Win, battle.BattleInfo.GameState);
 
-            // J40: the result goes up (after the loser's fall), a won chest waits in the first empty slot; the reply adds
+            // The result goes up (after the loser's fall), a won chest waits in the first empty slot; the reply adds
             // the medals, opens the PvP result and then the promotion
             Frames(120);
             Assert.Contains("PvpBattleResult+request", m_Sent);
@@ -284,7 +284,7 @@ namespace Game.Tests
             Assert.Equal(1011, ((Tower)battle.Towers[0]).Prop.TowerDefine.id);
         }
 
-        // J39: frames that arrive together (the client fell behind) are caught up within the next step, both sides alike
+        // Frames that arrive together (the client fell behind) are caught up within the next step, both sides alike
         [Fact]
         public void ABattleBehindTheServerCatchesUpItsFramesAtOnce()
         {
@@ -330,7 +330,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J33 for a campaign log ("e" id): one of another replay version is refused with a notice, one of this version
+        // A replay of a campaign log ("e" id): one of another replay version is refused with a notice, one of this version
         // replays (the player's quit at frame 30) to its result screen
         [Fact]
         public void ACampaignReplayOfAnotherVersionIsRefusedAndOfThisVersionReplaysToItsEnd()
@@ -363,7 +363,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J34 on the PvP result: Share (once) and Report, a prefilled e-mail naming the opponent and the battle
+        // On the PvP result: Share (once) and Report, a prefilled e-mail naming the opponent and the battle
         [Fact]
         public void ThePvpResultSharesTheReplayOnceAndReportsTheOpponentByEmail()
         {
@@ -389,7 +389,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J35: the server's check of a battle log is only logged: 1 (pass) as a plain line, any other code as an error
+        // The server's check of a battle log is only logged: 1 (pass) as a plain line, any other code as an error
         [Fact]
         public void TheServersReplayCheckIsLoggedAPassPlainlyACheatAsAnError()
         {
@@ -420,7 +420,7 @@ namespace Game.Tests
             return slots;
         }
 
-        // J42: opening the arena asks the chest cd; a slot is bought for Lua's crystal price and the server's slots are
+        // Opening the arena asks the chest cd; a slot is bought for Lua's crystal price and the server's slots are
         // shown; Refresh is refused at the daily limit, else paid at Lua's price and the server's slots come back
         [Fact]
         public void ChestSlotsAreBoughtAndRefreshedForCrystalsAndShownAsTheServerSends()
@@ -462,7 +462,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J45: a piece unlocks an item; Civilization, the PvP items page, an item's info: Upgrade spends its pieces and a worker; when the work is
+        // A piece unlocks an item; Civilization, the PvP items page, an item's info: Upgrade spends its pieces and a worker; when the work is
         // done the item is a level up; Finish now pays crystals and the next level comes at once
         [Fact]
         public void APvpItemIsUnlockedByAPieceAndUpgradedByItsWorkerOrAtOnceForCrystals()
@@ -515,7 +515,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J41, J26: GM Pvp(), the robot PvP with the test HUD: a card dragged from its bar builds; with life enough to wait
+        // GM Pvp(), the robot PvP with the test HUD: a card dragged from its bar builds; with life enough to wait
         // for the PvP item bar's first item to charge, the item tapped is selected, and dragged onto the field it is used
         [Fact]
         public void InTheGmRobotPvpACardBuildsAndTheChargedItemIsSelectedByATapAndUsedByADrag()
@@ -558,7 +558,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J33 from the PvP result's Replay: the server's log of that battle (its net frames, the sides' result) replays
+        // The PvP result's Replay: the server's log of that battle (its net frames, the sides' result) replays
         // to the same result, which the replay finds verified
         [Fact]
         public void ThePvpResultsReplayRunsTheBattlesLogToTheSameVerifiedResult()

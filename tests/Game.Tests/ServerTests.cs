@@ -1,7 +1,7 @@
-// J08/J12/J14 against the server stand-in (stubs/GameServer), in process on a free loopback port, through the game's
+// The guest login, the player load and the transport against the server stand-in (stubs/GameServer), in process on a free loopback port, through the game's
 // own code: the managers and systems on a GameObject as GameApp adds them, NetManager's NetClientImpl pumped frame by
 // frame, the guest login and the player load as the loading screen runs them; the launch screen's default start
-// against its HTTP side too (J05, J60, J61); a new account played online (J16, J19, J20, J36, J44, J49, J50).
+// against its HTTP side too (version check, guide, operations); a new account played online.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -129,7 +129,7 @@ namespace Game.Tests
             Run("click UIRoot/UIpanel/Event/Button_Back");
         }
 
-        // J19: a new player's card set holds the beginner's towers (101, 201): two cards in the first level, one dragged
+        // A new player's card set holds the beginner's towers (101, 201): two cards in the first level, one dragged
         // onto the field builds its tower for its cost
         [Fact]
         public void The_first_level_of_a_new_account_has_two_cards_and_a_drag_builds_a_tower()
@@ -148,7 +148,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J44, J50: BuyGoods answered with its goods_id: a worker hired for its price, then a shop good bought for its
+        // BuyGoods answered with its goods_id: a worker hired for its price, then a shop good bought for its
         // crystals (GM AddItem gives them)
         [Fact]
         public void Shop_buys_a_worker_and_a_good_for_their_crystals()
@@ -168,7 +168,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J36, J49: the PvP rank view's own entry (the asker's uid and name in PvpRank) visits the player the server holds
+        // The PvP rank view's own entry (the asker's uid and name in PvpRank) visits the player the server holds
         [Fact]
         public void The_PvP_rank_views_own_entry_shows_the_players_info_with_the_name_given_by_Rename()
         {
@@ -184,7 +184,7 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
-        // J16, J20: with chapter 1's levels cleared (GM SkipPve), Main asks level 106's rank and the reply carries its
+        // With chapter 1's levels cleared (GM SkipPve), Main asks level 106's rank and the reply carries its
         // pve_level back: Main shows the level's top icon, and the level opens
         [Fact]
         public void Main_with_chapter_1_cleared_shows_the_endless_levels_top_icon()

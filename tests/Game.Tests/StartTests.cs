@@ -1,4 +1,4 @@
-// The start as the Player runs it (J01, J03, J04, J70): its scenes, the launch screen's Offline and Local-config toggles
+// The start as the Player runs it: its scenes, the launch screen's Offline and Local-config toggles
 // and Start clicked, frames stepped until the game's loading has finished; then Main's buttons, clicked as typed.
 using System;
 using System.Collections.Generic;

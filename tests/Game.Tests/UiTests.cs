@@ -1,5 +1,5 @@
-// UI through the game's own code: the launch screens, J01 (LaunchController: server dropdown, version input, toggles,
-// Start button) and J02 (LaunchIdController, whose Start wires its buttons), clicked as a pointer does.
+// UI through the game's own code: the launch screens (LaunchController: server dropdown, version input, toggles,
+// Start button; LaunchIdController, whose Start wires its buttons), clicked as a pointer does.
 using System;
 using System.Collections.Generic;
 using System.IO;
