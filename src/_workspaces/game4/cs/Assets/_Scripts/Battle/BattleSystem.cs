@@ -189,27 +189,27 @@ public class BattleSystem : MonoBehaviour
             
             if (ResManager.Config._tech_towers.ContainsKey(tower_type))
             {
-                table.TechDefine tech___ = ResManager.Config._tech_towers[tower_type];
-                if (tech___.TechActionType != table.TechActionType.UpgradeTowerLevel) UnityEngine.Debug.LogError("tech config is error");
-                if (PlayerSystem.Instance.m_player.m_techs.ContainsKey(tech___.TechType))
+                table.TechDefine tech = ResManager.Config._tech_towers[tower_type];
+                if (tech.TechActionType != table.TechActionType.UpgradeTowerLevel) UnityEngine.Debug.LogError("tech config is error");
+                if (PlayerSystem.Instance.m_player.m_techs.ContainsKey(tech.TechType))
                 {
-                    TechModel pp = PlayerSystem.Instance.m_player.m_techs[tech___.TechType];
+                    TechModel pp = PlayerSystem.Instance.m_player.m_techs[tech.TechType];
                     if (pp.m_tech_level > 0)
                     {
-                        info.techs.Add(new BattleInfo.Tech { ID = tech___.TechType, Level = pp.m_tech_level });
+                        info.techs.Add(new BattleInfo.Tech { ID = tech.TechType, Level = pp.m_tech_level });
                     }
                 }
             }
             if (ResManager.Config._tech_skill.ContainsKey(tower_type))
             {
-                table.TechDefine tech___ = ResManager.Config._tech_skill[tower_type];
-                if (tech___.TechActionType != table.TechActionType.UpgradeTowerSkillLevel) UnityEngine.Debug.LogError("tech config is error");
-                if (PlayerSystem.Instance.m_player.m_techs.ContainsKey(tech___.TechType))
+                table.TechDefine tech = ResManager.Config._tech_skill[tower_type];
+                if (tech.TechActionType != table.TechActionType.UpgradeTowerSkillLevel) UnityEngine.Debug.LogError("tech config is error");
+                if (PlayerSystem.Instance.m_player.m_techs.ContainsKey(tech.TechType))
                 {
-                    TechModel pp = PlayerSystem.Instance.m_player.m_techs[tech___.TechType];
+                    TechModel pp = PlayerSystem.Instance.m_player.m_techs[tech.TechType];
                     if (pp.m_tech_level > 0)
                     {
-                        info.techs.Add(new BattleInfo.Tech { ID = tech___.TechType, Level = pp.m_tech_level });
+                        info.techs.Add(new BattleInfo.Tech { ID = tech.TechType, Level = pp.m_tech_level });
                     }
                 }
             }
@@ -265,27 +265,27 @@ public class BattleSystem : MonoBehaviour
             
             if (ResManager.Config._tech_towers.ContainsKey(tower_type))
             {
-                table.TechDefine tech___ = ResManager.Config._tech_towers[tower_type];
-                if (tech___.TechActionType != table.TechActionType.UpgradeTowerLevel) UnityEngine.Debug.LogError("tech config is error");
-                if (PlayerSystem.Instance.m_player.m_techs.ContainsKey(tech___.TechType))
+                table.TechDefine tech = ResManager.Config._tech_towers[tower_type];
+                if (tech.TechActionType != table.TechActionType.UpgradeTowerLevel) UnityEngine.Debug.LogError("tech config is error");
+                if (PlayerSystem.Instance.m_player.m_techs.ContainsKey(tech.TechType))
                 {
-                    TechModel pp = PlayerSystem.Instance.m_player.m_techs[tech___.TechType];
+                    TechModel pp = PlayerSystem.Instance.m_player.m_techs[tech.TechType];
                     if (pp.m_tech_level > 0)
                     {
-                        info.techs.Add(new BattleInfo.Tech { ID = tech___.TechType, Level = pp.m_tech_level });
+                        info.techs.Add(new BattleInfo.Tech { ID = tech.TechType, Level = pp.m_tech_level });
                     }
                 }
             }
             if (ResManager.Config._tech_skill.ContainsKey(tower_type))
             {
-                table.TechDefine tech___ = ResManager.Config._tech_skill[tower_type];
-                if (tech___.TechActionType != table.TechActionType.UpgradeTowerSkillLevel) UnityEngine.Debug.LogError("tech config is error");
-                if (PlayerSystem.Instance.m_player.m_techs.ContainsKey(tech___.TechType))
+                table.TechDefine tech = ResManager.Config._tech_skill[tower_type];
+                if (tech.TechActionType != table.TechActionType.UpgradeTowerSkillLevel) UnityEngine.Debug.LogError("tech config is error");
+                if (PlayerSystem.Instance.m_player.m_techs.ContainsKey(tech.TechType))
                 {
-                    TechModel pp = PlayerSystem.Instance.m_player.m_techs[tech___.TechType];
+                    TechModel pp = PlayerSystem.Instance.m_player.m_techs[tech.TechType];
                     if (pp.m_tech_level > 0)
                     {
-                        info.techs.Add(new BattleInfo.Tech { ID = tech___.TechType, Level = pp.m_tech_level });
+                        info.techs.Add(new BattleInfo.Tech { ID = tech.TechType, Level = pp.m_tech_level });
                     }
                 }
             }
@@ -332,11 +332,11 @@ public class BattleSystem : MonoBehaviour
             
             if (ResManager.Config._tech_towers.ContainsKey(towerType))
             {
-                table.TechDefine tech___ = ResManager.Config._tech_towers[towerType];
-                if (tech___.TechActionType != table.TechActionType.UpgradeTowerLevel) UnityEngine.Debug.LogError("tech config is error");
-                if (techs.ContainsKey(tech___.TechType))
+                table.TechDefine tech = ResManager.Config._tech_towers[towerType];
+                if (tech.TechActionType != table.TechActionType.UpgradeTowerLevel) UnityEngine.Debug.LogError("tech config is error");
+                if (techs.ContainsKey(tech.TechType))
                 {
-                    lvl = techs[tech___.TechType];
+                    lvl = techs[tech.TechType];
                 }
             }
             tower.Level = lvl;
@@ -388,11 +388,11 @@ public class BattleSystem : MonoBehaviour
             
             if (ResManager.Config._tech_towers.ContainsKey(towerType))
             {
-                table.TechDefine tech___ = ResManager.Config._tech_towers[towerType];
-                if (tech___.TechActionType != table.TechActionType.UpgradeTowerLevel) UnityEngine.Debug.LogError("tech config is error");
-                if (techs.ContainsKey(tech___.TechType))
+                table.TechDefine tech = ResManager.Config._tech_towers[towerType];
+                if (tech.TechActionType != table.TechActionType.UpgradeTowerLevel) UnityEngine.Debug.LogError("tech config is error");
+                if (techs.ContainsKey(tech.TechType))
                 {
-                    lvl = techs[tech___.TechType];
+                    lvl = techs[tech.TechType];
                 }
             }
             tower.Level = lvl;
