@@ -717,12 +717,12 @@ public class Battle
                                         if (prop.PropDefine.PropSide == table.PropSide.Self)
                                         {
                                             Actions.HealByValue(monster, propDefine.ActionPara1[level - 1]);
-                                            Actions.HealByRate(monster, propDefine.ActionPara2[0] / (int)100);
+                                            Actions.HealByRate(monster, propDefine.ActionPara2[0] / 100);
                                         }
                                         else
                                         {
                                             BattleInfo.OpponentBattle.Actions.HealByValue(monster, propDefine.ActionPara1[level - 1]);
-                                            BattleInfo.OpponentBattle.Actions.HealByRate(monster, propDefine.ActionPara2[0] / (int)100);
+                                            BattleInfo.OpponentBattle.Actions.HealByRate(monster, propDefine.ActionPara2[0] / 100);
                                         }
                                     }
                                 }

@@ -182,7 +182,7 @@ public class PveSystem : MonoBehaviour
             // 发奖励
             if(star > lastStar)
             {
-                m_check_points[level].m_star = (int)star;
+                m_check_points[level].m_star = star;
             }
             for(int i = lastStar+1; i <= star; i++)
             {

@@ -290,7 +290,7 @@ public class WorkerSysten : MonoBehaviour
 
     public void CS_ReduceWorkerCD(int id, EnumAdsCdDownType type)
     {
-        Debug.Log("typeid"+ (int)id + "type" + type + "配置减少时间为"+ ResManager.Config.GetCommon().ADReduceTime);
+        Debug.Log("typeid"+ id + "type" + type + "配置减少时间为"+ ResManager.Config.GetCommon().ADReduceTime);
         AdsReduceTime.request request = new AdsReduceTime.request();
         switch (type)
         {

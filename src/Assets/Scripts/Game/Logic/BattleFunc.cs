@@ -177,9 +177,9 @@ public static class BattleFunc
                 {
                     targets = ListRandom(battle, targets);
                 }
-                if (targets.Count > (int)targetArgs.Count)
+                if (targets.Count > targetArgs.Count)
                 {
-                    targets.RemoveFromToEnd((int)targetArgs.Count);
+                    targets.RemoveFromToEnd(targetArgs.Count);
                 }
             }
             else if (targetArgs.Rule == table.TargetRule.HeroLast)
@@ -188,9 +188,9 @@ public static class BattleFunc
                 {
                     return ((a is Hero) ? 1 : 0).CompareTo((b is Hero) ? 1 : 0);
                 });
-                if (targets.Count > (int)targetArgs.Count)
+                if (targets.Count > targetArgs.Count)
                 {
-                    targets.RemoveFromToEnd((int)targetArgs.Count);
+                    targets.RemoveFromToEnd(targetArgs.Count);
                 }
             }
             else if (targetArgs.Rule == table.TargetRule.Split)
@@ -208,9 +208,9 @@ public static class BattleFunc
                         targets.RemoveAt(i);
                     }
                 }
-                if (targets.Count > (int)targetArgs.Count)
+                if (targets.Count > targetArgs.Count)
                 {
-                    targets.RemoveFromToEnd((int)targetArgs.Count);
+                    targets.RemoveFromToEnd(targetArgs.Count);
                 }
             }
             else if (targetArgs.Rule == table.TargetRule.HPDesc)
@@ -223,18 +223,18 @@ public static class BattleFunc
                         targets.Clear(); targets.Add(target);
                     }
                 }
-                else if (targets.Count > (int)targetArgs.Count)
+                else if (targets.Count > targetArgs.Count)
                 {
                     targets.Sort((Unit a, Unit b) =>
                     {
                         return ((MonsterProperty)b.Prop).HP.CompareTo(((MonsterProperty)a.Prop).HP);
                     });
-                    targets.RemoveFromToEnd((int)targetArgs.Count);
+                    targets.RemoveFromToEnd(targetArgs.Count);
                 }
             }
             else if (targetArgs.Rule == table.TargetRule.HPLess)
             {
-                int count = (int)targetArgs.Count;
+                int count = targetArgs.Count;
                 Fix64 hpPercent = targetArgs.HPPercent;
                 targets.RemoveAll((unit) =>
                 {
@@ -343,7 +343,7 @@ public static class BattleFunc
         bi.towers = new List<long>();
         foreach (var tower in battleInfo.towerList)
         {
-            bi.towers.Add((int)tower.ID);
+            bi.towers.Add(tower.ID);
         }
         foreach (var kv in battleInfo.ReplaceTowerDict)
         {
@@ -719,7 +719,7 @@ public static class BattleFunc
 
     public static Fix64 FromConfig(long value)
     {
-        return Fix64.FromRaw(((long)value << 12) / 100);
+        return Fix64.FromRaw((value << 12) / 100);
     }
 
     public static List<Fix64> ConvertListItemsFromString(string str, char separator = ',')

@@ -135,7 +135,7 @@ public class Actions
                 }
             case SkillAction.RemoveBuff:
                 {
-                    int lifeTime = args[1] > Fix64.Zero ? (int)(long)args[1] : (int)1000;
+                    int lifeTime = args[1] > Fix64.Zero ? (int)(long)args[1] : 1000;
 
                     target.BuffManager.RemoveBuff(new List<int> { (int)(long)args[0] }, lifeTime);
                     break;

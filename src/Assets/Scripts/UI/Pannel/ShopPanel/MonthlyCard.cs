@@ -109,7 +109,7 @@ public class MonthlyCard : MonoBehaviour
     public void Update()
     {
         if (player.monthly_card_state == 2) {
-            int time = (int)(player.m_monthly_card_get_ts - GameTime.GameSystemTime);
+            int time = player.m_monthly_card_get_ts - GameTime.GameSystemTime;
             ReceiveLeftTimeText.text =  Common.TimeShow(time);
             if (time <= 0) {
                 player.monthly_card_state = 1;
