@@ -101,7 +101,7 @@ public class Map
     private void InitSlowUnit()
     {
         var dummy = battle.Actions.SpawnDummyUnit(new FixVector2(Fix64.One, Fix64.One));
-        dummy.AddActiveSkill(400410, 1);
+        dummy.AddActiveSkill(BattleTableID.MapSlowSkillID, 1);
 
         dummy.Fsm = StateMachine.CreateWithInitState(typeof(DummyState), DummyState.DummySkill, dummy, Fix64.FromRaw(1024));
     }
@@ -121,7 +121,7 @@ public class Map
     private void InitSilenceUnit()
     {
         var dummy = battle.Actions.SpawnDummyUnit(new FixVector2(Fix64.One, Fix64.One));
-        dummy.AddActiveSkill(400710, 1);
+        dummy.AddActiveSkill(BattleTableID.MapSilenceSkillCD, 1);
 
         dummy.Fsm = StateMachine.CreateWithInitState(typeof(DummyState), DummyState.DummySkill, dummy, Fix64.FromRaw(409));
     }
@@ -130,7 +130,7 @@ public class Map
     private void InitDecreaceDEFUnit()
     {
         var dummy = battle.Actions.SpawnDummyUnit(new FixVector2(Fix64.One, Fix64.One));
-        dummy.AddActiveSkill(400810, 1);
+        dummy.AddActiveSkill(BattleTableID.MapDecreaseDEFSkillCD, 1);
 
         dummy.Fsm = StateMachine.CreateWithInitState(typeof(DummyState), DummyState.DummySkill, dummy, Fix64.FromRaw(409));
     }
@@ -168,13 +168,13 @@ public class Map
             }
 
             if (onStage)
-                tower.BuffManager.AddBuff(null, 4001101, Fix64.Zero);
+                tower.BuffManager.AddBuff(null, BattleTableID.MapStageRangeBuffID, Fix64.Zero);
             if (onBase)
-                tower.BuffManager.AddBuff(null, 4002101, Fix64.Zero);
+                tower.BuffManager.AddBuff(null, BattleTableID.MapShrubAttackBuffID, Fix64.Zero);
             if (onBlueHoly)
-                tower.BuffManager.AddBuff(null, 4007201, Fix64.Zero);
+                tower.BuffManager.AddBuff(null, BattleTableID.MapGreenHolyBuffID, Fix64.Zero);
             if (onPurpleHoly)
-                tower.BuffManager.AddBuff(null, 4008201, Fix64.Zero);
+                tower.BuffManager.AddBuff(null, BattleTableID.MapPurpleHolyBuffID, Fix64.Zero);
         };
     }
 

@@ -667,7 +667,7 @@ public class BattleInput : MonoBehaviour
                 //预建造塔的时候不产生数据增加的buff
                 if (map.HasBrush(gridx, gridy, EnumBrushType.Stage))
                 {
-                    CurSampleTower.BuffManager.AddBuff(null, 4001101, Fix64.Zero, 1, Fix64.Zero);
+                    CurSampleTower.BuffManager.AddBuff(null, BattleTableID.MapStageRangeBuffID, Fix64.Zero, 1, Fix64.Zero);
                 }
                 battle.BattleEvent.DispatchTowerPrebuild(CurSampleTower);
 
@@ -748,7 +748,7 @@ public class BattleInput : MonoBehaviour
                 //预建造塔的时候不产生数据增加的buff
                 if (map.HasBrush(gridx, gridy, EnumBrushType.Stage))
                 {
-                    CurSampleTower.BuffManager.AddBuff(null, 4001101, Fix64.Zero, 1, Fix64.Zero);
+                    CurSampleTower.BuffManager.AddBuff(null, BattleTableID.MapStageRangeBuffID, Fix64.Zero, 1, Fix64.Zero);
                 }
                 battle.BattleEvent.DispatchTowerPrebuild(CurSampleTower);
 
