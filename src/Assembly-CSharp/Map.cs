@@ -121,7 +121,7 @@ public class Map
     private void InitSilenceUnit()
     {
         var dummy = battle.Actions.SpawnDummyUnit(new FixVector2(Fix64.One, Fix64.One));
-        dummy.AddActiveSkill(BattleTableID.MapSilenceSkillCD, 1);
+        dummy.AddActiveSkill(BattleTableID.MapSilenceSkillID, 1);
 
         dummy.Fsm = StateMachine.CreateWithInitState(typeof(DummyState), DummyState.DummySkill, dummy, Fix64.FromRaw(409));
     }
@@ -130,7 +130,7 @@ public class Map
     private void InitDecreaceDEFUnit()
     {
         var dummy = battle.Actions.SpawnDummyUnit(new FixVector2(Fix64.One, Fix64.One));
-        dummy.AddActiveSkill(BattleTableID.MapDecreaseDEFSkillCD, 1);
+        dummy.AddActiveSkill(BattleTableID.MapDecreaseDEFSkillID, 1);
 
         dummy.Fsm = StateMachine.CreateWithInitState(typeof(DummyState), DummyState.DummySkill, dummy, Fix64.FromRaw(409));
     }

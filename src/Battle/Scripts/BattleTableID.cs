@@ -10,9 +10,9 @@ public class BattleTableID
     public const int MapSlowSkillID = 400410;
     public const int MapPoisonSkillID = 400510;
     //沉默
-    public const int MapSilenceSkillCD = 400710;
+    public const int MapSilenceSkillID = 400710;
     //削防
-    public const int MapDecreaseDEFSkillCD = 400810;
+    public const int MapDecreaseDEFSkillID = 400810;
 
     public const int MapStageRangeBuffID = 4001101;
     public const int MapShrubAttackBuffID = 4002101;
