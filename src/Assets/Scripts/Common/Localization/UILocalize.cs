@@ -22,29 +22,16 @@ namespace Zalsatra
             m_texts.Clear();
             string path = Path.Combine(Application.streamingAssetsPath, FileName);
             string[] lines;
-            if (path.Contains("://"))
+            try
             {
-                using (WWW www = new WWW(path))
-                {
-                    while (!www.isDone) { }
-                    if (!string.IsNullOrEmpty(www.error))
-                    {
-                        Debug.LogError("UILocalize: no " + path);
-                        load = LoadStat.LoadFinish;
-                        return;
-                    }
-                    lines = www.text.Split(new[] { "\r\n", "\n" }, System.StringSplitOptions.None);
-                }
+                using (StreamReader reader = new StreamReader(ResManager.OpenStreamingFile(path)))
+                    lines = reader.ReadToEnd().Split(new[] { "\r\n", "\n" }, System.StringSplitOptions.None);
             }
-            else
+            catch (IOException)
             {
-                if (!File.Exists(path))
-                {
-                    Debug.LogError("UILocalize: no " + path);
-                    load = LoadStat.LoadFinish;
-                    return;
-                }
-                lines = File.ReadAllLines(path);
+                Debug.LogError("UILocalize: no " + path);
+                load = LoadStat.LoadFinish;
+                return;
             }
             string[] head = lines.Length > 0 ? lines[0].Split('\t') : new string[0];
             int column = System.Array.IndexOf(head, lang.ToString());
