@@ -114,11 +114,11 @@ public class FlyObj : MonoBehaviour
                     break;
                 case EnumFlyType.EnemyToEnemy:
                     CloneObj.transform.rectTransform().localPosition = CloneObj.transform.rectTransform().localPosition +
-                       SpringFly(MiddlePos, Vec_PosTo, SecondStageTime * FactorTime, SecondStageTime * FactorTime - FlyTime, elapsed);
+                       SpringFly(MiddlePos, Vec_PosFrom, SecondStageTime * FactorTime, SecondStageTime * FactorTime - FlyTime, elapsed);
                     break;
                 case EnumFlyType.EnemyToSelf:
                     CloneObj.transform.rectTransform().localPosition = CloneObj.transform.rectTransform().localPosition +
-                        SpringFly(MiddlePos, Vec_PosFrom, SecondStageTime * FactorTime, SecondStageTime * FactorTime - FlyTime, elapsed);
+                        SpringFly(MiddlePos, Vec_PosTo, SecondStageTime * FactorTime, SecondStageTime * FactorTime - FlyTime, elapsed);
                     break;
                 default:
                     break;
