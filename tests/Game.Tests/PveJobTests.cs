@@ -81,13 +81,14 @@ namespace Game.Tests
             return icon;
         }
 
-        // the server's invasion push on level 102 (or the player's load with it), its invader map merged
-        static void InvadePush()
+        // the server's invasion push on level 102 (or the player's load with it), its invader map merged; the map limits given
+        static void InvadePush(params long[] limits)
         {
             NetManager.Instance.InitMsgHandler();
             var push = new SprotoType.InvadeBattleNotify.request();
             push.invade_info = new SprotoType.player.InvadeBattleInfo { map_level_id = 1021, invade_id = 1, cur_count = 3, path_idx = 1,
                 reward = new System.Collections.Generic.Dictionary<long, SprotoType.player.Item> { { 1, new SprotoType.player.Item { id = 1, count = 200 } } } };
+            if (limits.Length > 0) push.invade_info.limit_id = new System.Collections.Generic.List<long>(limits);
             NetManager.Instance.mNetClient.DispatchMessage((int)S2C.InvadeBattleNotify, push);
             Frames(2);
             Assert.True(PveSystem.Instance.IsInvade(102));
@@ -625,6 +626,28 @@ namespace Game.Tests
             Frames(5);
             Assert.Empty(battle.Towers);
             Assert.Equal(InputState.Normal, battle.BattleInput.CurrentState);
+            Assert.Empty(EngineLoop.exceptions);
+        }
+
+        // an invasion's team set under its own hero and towers (map limit 3), then Main's Edit team: the player's own
+        // towers are back, and a tap on one goes into the player's set
+        [Fact]
+        public void MainsEditTeamAfterARestrictedInvasionEditsThePlayersOwnSet()
+        {
+            InvadePush(3);
+            OpenLevel(102);
+            Click("UIRoot/UIpanel/PveInvade/FightButton");
+            Frames(1);
+            Assert.Null(Commands.Find("UIRoot/UIpanel/EditTeam/EditTeamTower301"));
+            Click("UIRoot/UIpanel/EditTeam/m_button_back");
+            Frames(30);
+            Click("UIRoot/UIpanel/PveInvade/CloseButton");
+            Frames(30);
+            Click("UIRoot/UIpanel/Main/m_button_edit_team");
+            Frames(1);
+
+            Click("UIRoot/UIpanel/EditTeam/EditTeamTower301/m_button_use");
+            Assert.Contains(301, PlayerSystem.Instance.m_player.m_card_set.m_towers);
             Assert.Empty(EngineLoop.exceptions);
         }
     }

@@ -108,6 +108,10 @@ public class EditTeamController : UIController
         int _check_Point;
         //当前的战斗类型
         this.m_battle_type = (BattleType)this.Contexts[0];
+        //清除当前的战斗限制类型
+        this.m_limit_TowerFrobidde = null;
+        this.m_limit_UseDisposeData = null;
+        this.m_limit_CardSlotLimit = null;
         if (this.m_battle_type == BattleType.Pve)
         {
             //第二个参数是战斗id
@@ -115,10 +119,6 @@ public class EditTeamController : UIController
             //这个是第三个参数是关卡对战信息
             this.m_map_info = (MapInfo)this.Contexts[2];
 
-            //清除当前的战斗限制类型
-            this.m_limit_TowerFrobidde = null;
-            this.m_limit_UseDisposeData = null;
-            this.m_limit_CardSlotLimit = null;
             //表示根据战斗id得到当前的所有的信息
             this.m_check_point = ResManager.Config.GetCheckPointByid(_check_Point);
 
