@@ -784,5 +784,27 @@ namespace Game.Tests
             Assert.False(UIManager.Instance.IsOpened(UIPanel.Chest));
             Assert.Empty(EngineLoop.exceptions);
         }
+
+        // Restore after a level-1 hero's one talent point is spent gives it back: Add takes it again
+        [Fact]
+        public void RestoredTalentPointsCanBeAddedAgain()
+        {
+            StartAsThePlayer(true);
+            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
+            HeroModel hero = HeroSystem.Instance.GetHero(1);
+            hero.m_level = 1;
+            UIManager.Open(UIPanel.InfoHero, 1);
+            Step();
+            info.m_toggle_feature.isOn = true;
+            HeroListFeatureIcon talent = Array.Find(info.m_feature_stage.transform.parent.GetComponentsInChildren<HeroListFeatureIcon>(), i => i.m_define != null && i.m_define.id == 101);
+            Click(talent.m_button_icon);
+            Click(info.m_button_point_add);
+            Assert.Equal(1, hero.m_features_pre[101].m_point);
+            Click(info.m_button_restore);
+            Assert.Empty(hero.m_features_pre);
+            Click(info.m_button_point_add);
+            Assert.Equal(1, hero.m_features_pre[101].m_point);
+            Assert.Empty(EngineLoop.exceptions);
+        }
     }
 }

@@ -795,8 +795,8 @@ public Image m_image_anim_hero_icon;
 			return;
 		m_hero.m_features_pre.Clear();
 		m_assigning = false;
-		CheckFeature(m_choise_feature);
 		RefreshAllFeaturePoint();
+		CheckFeature(m_choise_feature);
 		RefreshButtons();
 	}
 
