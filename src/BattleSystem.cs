@@ -118,6 +118,9 @@ public class BattleSystem : MonoBehaviour
         //把关卡地图替换之前的地图
         PveSystem.Instance.SetMapVisible(false);
         BattleInfo battle_info = BattleFunc.ConvertToBattleInfo(PlayerSystem.Instance.m_player.m_unfinish_log);
+        battle_info.UseDefenseAI = Setting.IsAIStart;
+        battle_info.PveID = m_check_point_battle.id;
+        battle_info.MapID = m_check_point_battle.MapInfo;
         battle_info.IsInvade = true;
         UIManager.CloseAll();
         XTable battle_dic = new XTable();
