@@ -68,13 +68,13 @@ public class MapPveUILoader : MonoBehaviour
                                 MapInfo mymap = player_on_left == 0 ? map_info1 : map_info2;
                                 MapInfo other_map = player_on_left == 0 ? map_info2 : map_info1;
                                 region.Init(player_on_left, m_tower_root, mymap, other_map);
+
+                                if (on_finish != null)
+                                {
+                                    on_finish();
+                                }
                             });
                     });
-
-                if (on_finish != null)
-                {
-                    on_finish();
-                }
             }, false
         );
     }
