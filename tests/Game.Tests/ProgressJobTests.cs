@@ -553,19 +553,26 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.exceptions);
         }
 
+        // InfoHero of hero 1 opened on its talent page, talent 101 tapped
+        static InfoHeroController ChooseTalent101()
+        {
+            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
+            UIManager.Open(UIPanel.InfoHero, 1);
+            Step();
+            info.m_toggle_feature.isOn = true;
+            HeroListFeatureIcon talent = Array.Find(info.m_feature_stage.transform.parent.GetComponentsInChildren<HeroListFeatureIcon>(), i => i.m_define != null && i.m_define.id == 101);
+            Click(talent.m_button_icon);
+            return info;
+        }
+
         // A talent point added on InfoHero's talent page is kept only on Save (HeroSaveFeature); Reset asks to pay
         // the Lua price, and its OK charges it, clears the points and tells the server.
         [Fact]
         public void HeroTalentsAreSavedAndResetForCrystals()
         {
             StartAsThePlayer(true);
-            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
             HeroModel hero = HeroSystem.Instance.GetHero(1);
-            UIManager.Open(UIPanel.InfoHero, 1);
-            Step();
-            info.m_toggle_feature.isOn = true;
-            HeroListFeatureIcon talent = Array.Find(info.m_feature_stage.transform.parent.GetComponentsInChildren<HeroListFeatureIcon>(), i => i.m_define != null && i.m_define.id == 101);
-            Click(talent.m_button_icon);
+            InfoHeroController info = ChooseTalent101();
             Click(info.m_button_point_add);
             Assert.False(hero.m_features.ContainsKey(101));
             Click(info.m_button_save);
@@ -790,14 +797,9 @@ namespace Game.Tests
         public void RestoredTalentPointsCanBeAddedAgain()
         {
             StartAsThePlayer(true);
-            InfoHeroController info = Panel<InfoHeroController>(UIPanel.InfoHero);
             HeroModel hero = HeroSystem.Instance.GetHero(1);
             hero.m_level = 1;
-            UIManager.Open(UIPanel.InfoHero, 1);
-            Step();
-            info.m_toggle_feature.isOn = true;
-            HeroListFeatureIcon talent = Array.Find(info.m_feature_stage.transform.parent.GetComponentsInChildren<HeroListFeatureIcon>(), i => i.m_define != null && i.m_define.id == 101);
-            Click(talent.m_button_icon);
+            InfoHeroController info = ChooseTalent101();
             Click(info.m_button_point_add);
             Assert.Equal(1, hero.m_features_pre[101].m_point);
             Click(info.m_button_restore);
